@@ -1,0 +1,15 @@
+using Fenratro.FSM.Battle;
+
+namespace Fenratro.Battle
+{
+    internal class HumanUnitPlayer : UnitPlayer
+    {
+        public override void Play(BattleStateMachine fsm)
+        {
+        }
+
+        public override void Update()
+        {
+        }
+    }
+}

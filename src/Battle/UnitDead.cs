@@ -1,0 +1,25 @@
+/*
+ * A UnitState subtype that is built through the base constructor alone.
+ */
+using UnityEngine;
+using DG.Tweening;
+using Fenratro.Utility;
+using Fenratro.Audio;
+
+namespace Fenratro.Battle
+{
+    public class UnitDead : UnitState
+    {
+
+        public UnitDead() : base()
+        {
+
+
+
+
+
+
+        }
+
+    }
+}

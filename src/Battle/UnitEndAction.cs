@@ -1,0 +1,18 @@
+/*
+ * A UnitState subtype that is built through the base constructor alone.
+ */
+using UnityEngine;
+using DG.Tweening;
+using Fenratro.Utility;
+
+namespace Fenratro.Battle
+{
+    public class UnitEndAction : UnitState
+    {
+
+
+        public UnitEndAction() : base()
+        {
+        }
+    }
+}

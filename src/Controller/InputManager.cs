@@ -1,0 +1,422 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using System.IO;
+using System.Text;
+using Fenratro.Utility;
+using Newtonsoft.Json;
+
+namespace Fenratro.Controller {
+
+    public class InputManager {
+
+        /// <summary>
+        /// 用來記錄當前的玩家輸入設備
+        /// </summary>
+        public event Action<InputType> OnCurrentInputTypeChanged;
+
+        public InputType CurrentInputType {
+            get => currentInputType;
+            private set {
+                if(currentInputType == value) return;
+                currentInputType = value;
+                OnCurrentInputTypeChanged?.Invoke(currentInputType);
+            }
+        }
+        private InputType currentInputType;
+
+        public bool IsPS4 = false;
+
+        private static DefaultInputControl defaultKeyboard;
+        private static DefaultInputControl defaultXbox360;
+        private static DefaultInputControl defaultPS4;
+
+
+        private List<IControllable> controllables = new List<IControllable>();
+
+        private InputControl[] inputControls = new InputControl[2];
+
+        private bool isLock = false;
+
+        public bool IsLoading = false;
+
+        public InputManager() {
+            Load<KeyboardInputControl>();
+            string[] controllers = Input.GetJoystickNames();
+            for(int i = 0; i < controllers.Length; i++) {
+                string controller = controllers[i].ToLower();
+                if(controller.IsNullOrEmpty())
+                    continue;
+                if(controller.Contains("wireless controller")) {
+                    Load<PS4InputControl>();
+                    IsPS4 = true;
+                    return;
+                }
+                Load<Xbox360InputControl>();
+                IsPS4 = false;
+            }
+        }
+
+
+        public void Update() {
+            float rightAxisSqrMagnitude = 0f;
+            float leftAxisSqrMagnitude = 0f;
+            float dpadAxisSqrMagnitude = 0f;
+            float thirdAxisSqrMagnitude = 0f;
+            int inputType = 0;
+
+            for (int i = 0; i < inputControls.Length; i++) {
+                if (inputControls[i] == null)
+                    continue;
+
+                inputControls[i].Process();
+
+                float temp = inputControls[i].RightAxis.sqrMagnitude;
+                if (temp > rightAxisSqrMagnitude) {
+                    rightAxisSqrMagnitude = temp;
+                    inputType = i;
+                }
+
+                temp = inputControls[i].LeftAxis.sqrMagnitude;
+                if (temp > leftAxisSqrMagnitude) {
+                    leftAxisSqrMagnitude = temp;
+                    inputType = i;
+                }
+
+                temp = inputControls[i].DPadAxis.sqrMagnitude;
+                if (temp > dpadAxisSqrMagnitude) {
+                    dpadAxisSqrMagnitude = temp;
+                    inputType = i;
+                }
+
+                float tempFloat = inputControls[i].ThirdAxis;
+                if(tempFloat > thirdAxisSqrMagnitude) {
+                    thirdAxisSqrMagnitude = tempFloat;
+                    inputType = i;
+                }
+            }
+
+            if (leftAxisSqrMagnitude > 0 ||
+                rightAxisSqrMagnitude > 0 ||
+                dpadAxisSqrMagnitude > 0 ||
+                thirdAxisSqrMagnitude > 0) {
+
+                CurrentInputType = (InputType) inputType;
+            }
+
+            RightAxisMove(inputControls[inputType].RightAxis);
+            LeftAxisMove(inputControls[inputType].LeftAxis);
+            DPadAxisMove(inputControls[inputType].DPadAxis);
+            ThirdAxisMove(inputControls[inputType].ThirdAxis);
+
+            if(isLock) isLock = false;
+        }
+
+        private void KeyDown(Key key, InputType inputType) {
+            if (IsLoading)
+                return;
+            if (isLock && controllables.Count == 0)
+                return;
+            CurrentInputType = inputType;
+            controllables.Peek()?.OnKeyDown(key);
+
+            if(inputType == InputType.Joystick)
+                Cursor.visible = false;
+        }
+
+        private void KeyUp(Key key, InputType inputType) {
+            if (IsLoading)
+                return;
+            if (isLock && controllables.Count == 0)
+                return;
+            CurrentInputType = inputType;
+            controllables.Peek()?.OnKeyUp(key);
+        }
+
+        private void KeyHeld(Key key, InputType inputType) {
+            if (IsLoading)
+                return;
+            if (isLock && controllables.Count == 0)
+                return;
+            CurrentInputType = inputType;
+            controllables.Peek()?.OnKeyHeld(key);
+        }
+
+        private void RightAxisMove(Vector2 axis) {
+            if (IsLoading)
+                return;
+            if (isLock)
+                return;
+            controllables.Peek()?.OnRightAxisMove(axis);
+        }
+
+        private void LeftAxisMove(Vector2 axis) {
+            if (IsLoading)
+                return;
+            if (isLock)
+                return;
+            controllables.Peek()?.OnLeftAxisMove(axis);
+        }
+
+        private void DPadAxisMove(Vector2 axis) {
+            if (IsLoading)
+                return;
+            if (isLock)
+                return;
+            controllables.Peek()?.OnDPadAxisMove(axis);
+        }
+
+        private void ThirdAxisMove(float axis) {
+            if (IsLoading)
+                return;
+            if (isLock)
+                return;
+            controllables.Peek()?.OnThirdAxisMove(axis);
+        }
+
+        public void Push(IControllable controllable) {
+            isLock = true;
+            if(controllables.Count != 0)
+                Pop(controllable);
+            controllables.Push(controllable);
+            Logger.Log($"Push Controllable : {controllable.GetType()}");
+        }
+
+        public void Pop(IControllable controllable) {
+            isLock = true;
+            if(controllables.Count == 0)
+                return;
+            IControllable current = controllables.Find(x => x.GetType() == controllable.GetType());
+            if(current == null)
+                return;
+            controllables.Remove(controllable);
+            Logger.Log($"Pop Controllable : {controllable.GetType()}");
+        }
+        public IControllable Peek() {
+            return controllables.Peek();
+        }
+
+        public EnumArray<Key, InputEvent> GetInputMapping(InputType inputType) {
+            return inputControls[(int) inputType].Mapping;
+        }
+
+        public KeyCode GetKeyCode(InputType inputType, Key key, int index = 0) {
+            InputEvent inputEvent = GetInputMapping(inputType)[key];
+
+            if(index >= inputEvent.KeyCode.Length) {
+                Logger.Log($"InputType{inputType}, Key{key}, Index{index} 沒有可以拿取的Index", Logger.LogLevel.MESSAGE);
+                return default;
+            }
+
+            return inputEvent.KeyCode[index];
+        }
+
+        public void SetKeyCode(InputType inputType, Key key, KeyCode keyCode, int index = 0) {
+            InputEvent inputEvent = GetInputMapping(inputType)[key];
+
+            if(index >= inputEvent.KeyCode.Length) {
+                Logger.Log($"InputType{inputType}, Key{key}, KeyCode{keyCode}, Index{index} 沒有可以變動的Index", Logger.LogLevel.MESSAGE);
+                return;
+            }
+
+            inputEvent.KeyCode[index] = keyCode;
+        }
+
+        public void SetJoystickSensitivity(float value) {
+            (inputControls[1] as JoystickInputControl).Sensitivity = value;
+        }
+
+        public void Save<T>() where T : InputControl, new() {
+            T inputControl = default;
+            for(int i = 0; i < inputControls.Length; i++) {
+                InputControl control = inputControls[i];
+                if(control.GetType() == typeof(T)) {
+                    inputControl = control as T;
+                    break;
+                }
+            }
+
+            string path = GetDefaultInputControl(typeof(T)).FilePath;
+
+            try {
+                string hotkey = JsonConvert.SerializeObject(inputControl.Mapping);
+                File.WriteAllText(path, hotkey, Encoding.UTF8);
+            }
+            catch(Exception) {
+                Logger.Log($"HotKey: {typeof(T)} 檔案寫入錯誤 !!", Logger.LogLevel.ERROR);
+            }
+        }
+
+        private void Load<T>() where T : InputControl, new() {
+
+            DefaultInputControl defaultInputControl = GetDefaultInputControl(typeof(T));
+
+            EnumArray<Key, InputEvent> mapping = new EnumArray<Key, InputEvent>();
+            if(File.Exists(defaultInputControl.FilePath)) {
+                string json = File.ReadAllText(defaultInputControl.FilePath, Encoding.UTF8);
+                try {
+                    mapping = JsonConvert.DeserializeObject<EnumArray<Key, InputEvent>>(json);
+                }
+                catch(Exception) {
+                    Logger.Log($"HotKey : {typeof(T)} 解析文本出錯", Logger.LogLevel.ERROR);
+                }
+            }
+
+            AddNewDefaultKey(defaultInputControl.Mapping, ref mapping);
+
+            int index = defaultInputControl.Index;
+            if(inputControls[index] == null)
+                inputControls[index] = new T();
+            inputControls[index].Mapping = mapping;
+            inputControls[index].KeyDown = KeyDown;
+            inputControls[index].KeyUp = KeyUp;
+            inputControls[index].KeyHeld = KeyHeld;
+        }
+
+        private void AddNewDefaultKey(EnumArray<Key, InputEvent> defaultMapping, ref EnumArray<Key, InputEvent> mapping) {
+            for(int i = 0; i < mapping.Count; i++) {
+                if(mapping[i] == null) {
+                    mapping[i] = new InputEvent();
+                    if(defaultMapping[i]?.KeyCode != null) {
+                        mapping[i].KeyCode = new KeyCode[defaultMapping[i].KeyCode.Length];
+                        for(int j = 0; j < defaultMapping[i].KeyCode.Length; j++) {
+                            mapping[i].KeyCode[j] = defaultMapping[i].KeyCode[j];
+                        }
+                    }
+                }
+            }
+        }
+
+        private DefaultInputControl GetDefaultInputControl(Type type) {
+            if(type == typeof(Xbox360InputControl))
+                return defaultXbox360;
+            else if(type == typeof(PS4InputControl))
+                return defaultPS4;
+            else
+                return defaultKeyboard;
+        }
+
+        static InputManager() {
+            #region 預設的鍵盤控制
+            defaultKeyboard = new DefaultInputControl() {
+                Index = 0,
+                FilePath = "Hotkey_Keyboard.json",
+                Mapping = new EnumArray<Key, InputEvent>() {
+                    { Key.Ok, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Cancel, new InputEvent { KeyCode = new KeyCode[] { KeyCode.W, KeyCode.UpArrow } } },
+                    { Key.Back, new InputEvent { KeyCode = new KeyCode[] { KeyCode.S, KeyCode.DownArrow } } },
+                    { Key.Left, new InputEvent { KeyCode = new KeyCode[] { KeyCode.A, KeyCode.LeftArrow } } },
+                    { Key.Right, new InputEvent { KeyCode = new KeyCode[] { KeyCode.D, KeyCode.RightArrow } } },
+                    { Key.Info, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Jump, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Attack, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Skill, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.CallNpc, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Interact, new InputEvent { KeyCode = new KeyCode[] { KeyCode.F5 } } },
+                    { Key.SelectDown, new InputEvent { KeyCode = new KeyCode[] { KeyCode.F6 } } },
+                    { Key.SelectUp, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.PageDown, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.PageUp, new InputEvent { KeyCode = new KeyCode[] { KeyCode.M } } },
+                    { Key.Menu, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.MouseEnable, new InputEvent { KeyCode = new KeyCode[] { KeyCode.E, KeyCode.Return } } },
+                    { Key.MouseCancel, new InputEvent { KeyCode = new KeyCode[] { KeyCode.Escape } } },
+                    { Key.ToggleHUD, new InputEvent { KeyCode = new KeyCode[] { KeyCode.R } } },
+                    { Key.ToggleMap, new InputEvent { KeyCode = new KeyCode[] { KeyCode.T } } },
+                    { Key.ToggleInventory, new InputEvent { KeyCode = new KeyCode[] { KeyCode.K } } },
+                    { Key.ToggleAchievement, new InputEvent { KeyCode = new KeyCode[] { KeyCode.L } } },
+                    { Key.ToggleData, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.ToggleBoosting, new InputEvent { KeyCode = new KeyCode[] { KeyCode.Tab } } }
+                }
+            };
+            #endregion
+
+            #region 預設的XBox360控制
+            defaultXbox360 = new DefaultInputControl() {
+                Index = 1,
+                FilePath = "Hotkey_JoystickX.json",
+                Mapping = new EnumArray<Key, InputEvent>() {
+                    { Key.Ok, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton8 } } },
+                    { Key.Cancel, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Back, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Left, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Right, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Info, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton9 } } },
+                    { Key.Jump, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Attack, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Skill, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.CallNpc, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Interact, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.SelectDown, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.SelectUp, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.PageDown, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.PageUp, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton2 } } },
+                    { Key.Menu, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton3 } } },
+                    { Key.MouseEnable, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton0 } } },
+                    { Key.MouseCancel, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton1 } } },
+                    { Key.ToggleHUD, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton4 } } },
+                    { Key.ToggleMap, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton5 } } },
+                    { Key.ToggleInventory, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.ToggleAchievement, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.ToggleData, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton7 } } },
+                    { Key.ToggleBoosting, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton6 } } }
+                }
+            };
+            #endregion
+
+            #region 預設的Joystick控制
+            defaultPS4 = new DefaultInputControl() {
+                Index = 1,
+                FilePath = "Hotkey_JoystickP.json",
+                Mapping = new EnumArray<Key, InputEvent>() {
+                    { Key.Ok, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton8 } } },
+                    { Key.Cancel, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Back, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Left, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Right, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Info, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton9 } } },
+                    { Key.Jump, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Attack, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Skill, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.CallNpc, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.Interact, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.SelectDown, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.SelectUp, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.PageDown, new InputEvent { KeyCode = new KeyCode[] { KeyCode.None } } },
+                    { Key.PageUp, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton0 } } },
+                    { Key.Menu, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton3 } } },
+                    { Key.MouseEnable, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton2 } } },
+                    { Key.MouseCancel, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton1 } } },
+                    { Key.ToggleHUD, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton4 } } },
+                    { Key.ToggleMap, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton5 } } },
+                    { Key.ToggleInventory, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton6 } } },
+                    { Key.ToggleAchievement, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton7 } } },
+                    { Key.ToggleData, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton9 } } },
+                    { Key.ToggleBoosting, new InputEvent { KeyCode = new KeyCode[] { KeyCode.JoystickButton8 } } }
+                }
+            };
+            #endregion
+        }
+    }
+
+    public class DefaultInputControl {
+        public int Index;
+        // Json的檔案位置
+        public string FilePath;
+        public EnumArray<Key, InputEvent> Mapping;
+    }
+
+    static class Helper {
+        public static void Push<T>(this List<T> list, T item) => list.Add(item);
+
+        public static T Pop<T>(this List<T> list) where T : class {
+            if(list.Count == 0)
+                return default;
+            T temp = list[list.Count - 1];
+
+            list.RemoveAt(list.Count - 1);
+
+            return temp;
+        }
+        public static T Peek<T>(this List<T> list) where T : class => list.Count > 0 ? list[list.Count - 1] : default;
+    }
+}

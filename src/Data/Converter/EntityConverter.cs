@@ -1,0 +1,27 @@
+using Artemis;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+
+namespace Fenratro.Data.Converter
+{
+    [SerializableAttribute]
+    public class EntityConverter : JsonConverter
+    {
+        public override bool CanConvert(Type objectType) => objectType == typeof(Entity);
+
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
+            JsonSerializer serializer)
+        {
+            Entity entity = existingValue as Entity;
+            var jarray = JArray.Load(reader);
+            serializer.Populate(reader, existingValue);
+            return existingValue;
+        }
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            Entity entity = value as Entity;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fenratro.Data
+{
+    public interface IValue
+    {
+        int Base { get; set; }
+
+        void Add(int val); 
+    }
+}

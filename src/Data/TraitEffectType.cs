@@ -1,0 +1,13 @@
+namespace Fenratro.Data
+{
+    public enum TraitEffectType
+    {
+        PropertyMaxLevel,
+        UpgradableProperty,
+        SkillQuicken,
+        MantraQuicken,
+        WorkMoney,
+        StoreDiscount,
+        SelfBuffer
+    }
+}

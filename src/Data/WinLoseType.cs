@@ -1,0 +1,9 @@
+namespace Fenratro.Data
+{
+	public enum WinLoseType
+	{
+		None = 0,
+		Win = 1,
+		Lose = 2
+	}
+}

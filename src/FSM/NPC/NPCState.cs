@@ -1,0 +1,7 @@
+namespace Fenratro.FSM.NPC
+{
+    public abstract class NPCState : GameState<NPCStateMachine>
+    {
+        public virtual void Initialization() { }
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * Empty base that groups skill-related actions under GameAction.
+ */
+using Newtonsoft.Json;
+using Fenratro.FSM.Action;
+using Fenratro.Utility;
+using Artemis;
+using Fenratro.FSM.Main;
+using Fenratro.Data;
+
+namespace Fenratro.Flow
+{
+    public abstract class AbilityAction : GameAction
+    {
+    }
+}

@@ -1,0 +1,39 @@
+/*
+ * Tests whether the current damage's attacker carries the buff with id buffid, and succeeds when
+ * that presence matches IsExist.
+ */
+using Enums.NET;
+using UnityEngine;
+using FenratroData = Fenratro.Data;
+using Artemis;
+using Artemis.Manager;
+using Fenratro.Battle;
+using Newtonsoft.Json;
+
+namespace Fenratro.Flow.Battle
+{
+    [Description("增益條件/攻擊者是否存在指定buff")]
+    public class AttackerHasBufferCondition : BufferCondition
+    {
+        public override Status GetValue()
+        {
+            var dmg = BattleGlobalVariable.CurrentDamage;
+            var unit = dmg.Attacker;
+
+            // A missing attacker fails even when IsExist is false, so having no unit never counts
+            // as the buff being absent.
+            if (unit == null)
+                return Status.Failure;
+            else if (unit.HasBuffer(buffid) == IsExist)
+                return Status.Success;
+            else
+                return Status.Failure;
+        }
+
+        [InputField("指定的buff id", false)]
+        public string buffid = string.Empty;
+
+        [InputField("是否存在", false)]
+        public bool IsExist = true;
+    }
+}

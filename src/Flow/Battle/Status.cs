@@ -1,0 +1,10 @@
+namespace Fenratro.Flow.Battle
+{
+    public enum Status
+    {
+    	Success,
+	    Failure,
+	    Running,
+	    Error
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Fenratro.Flow
+{
+    public interface IAccessor
+    {
+        object Value { get; set; }
+
+        Type Type { get; }
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fenratro.Flow
+{
+    public interface IMultiOutput
+    {
+        IOutput this[string name] { get; }
+    }
+}

@@ -1,0 +1,50 @@
+/*
+ * Outputs a Unity object that is not serialised itself. After loading, it is restored from the
+ * graph's ObjectReference table, keyed by the guid string.
+ */
+using System;
+using UnityEngine;
+using Newtonsoft.Json;
+
+namespace Fenratro.Flow
+{
+	[GenericTypeConstraint(TypeConstraint.UnityObject)]
+	[Description("Unity 物件輸出")]
+	public class ObjectNode<T> : OutputNode<T> where T : UnityEngine.Object
+	{
+		public Guid guid = Guid.Empty;
+		[JsonIgnore]
+		private T value;
+
+		public override T GetValue(){
+			return value;
+		}
+
+		internal override void OnAfterDeserialize (INodeGraph cond)
+		{
+			base.OnAfterDeserialize(cond);
+			if(guid == Guid.Empty)
+				return;
+			
+			if(cond.ObjectReference.ContainsKey(guid.ToString()))
+			{
+				value = cond.ObjectReference[guid.ToString()] as T;
+			}
+			else
+			{
+				Debug.LogError("Lost object reference " + guid);
+				// When the lookup fails, the guid is cleared, so value stays null and ToString
+				// reports NULL.
+				guid = Guid.Empty;
+			}          
+		}
+			
+		public override string ToString(){
+			if(value){
+				return value.name + " = " + guid;
+			}else{
+				return "NULL !!";
+			}
+		}
+	}
+}

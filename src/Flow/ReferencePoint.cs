@@ -1,0 +1,7 @@
+namespace Fenratro.Flow
+{
+    public enum ReferencePoint
+    {
+		None, Player, EventBox
+    }
+}

@@ -1,0 +1,9 @@
+namespace MagicalFX
+{
+    public enum SpawnMode
+    {
+        Static,
+
+        OnDirection
+    }
+}

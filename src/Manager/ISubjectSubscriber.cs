@@ -1,0 +1,7 @@
+namespace Fenratro.Manager
+{
+    public interface ISubjectSubscriber
+    {
+        void ReceiveEvent<T>(eSubject subject, T eventData);
+    }
+}

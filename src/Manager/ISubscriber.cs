@@ -1,0 +1,7 @@
+namespace Fenratro.Manager
+{
+    public interface ISubscriber
+    {
+        void ReceiveEvent<T>(T eventData);
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Fenratro.Resource
+{
+	public class ExternalResourceProvider : ObjectResourceProvider
+	{
+		private string ExternalDirectory = string.Empty;
+
+		public ExternalResourceProvider(ICoroutineRunner runner)
+			: base(runner)
+		{
+		}
+
+		public override T Load<T>(string path)
+		{
+			if (string.IsNullOrEmpty(ExternalDirectory))
+				return default(T);
+			var filename = System.IO.Path.Combine(ExternalDirectory, path);
+			Type type = typeof(T);
+			// 檢查檔案是否存在
+			if (!File.Exists(filename))
+				return default(T);
+
+			if (type == typeof(Texture2D) || type == typeof(Sprite))
+			{
+				var data = File.ReadAllBytes(filename);
+				Texture2D tex = new Texture2D(2, 2);
+				tex.LoadImage(data);
+				if (type == typeof(Sprite))
+				{
+					Sprite result = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2((float)(tex.width / 2), (float)(tex.height / 2)));
+					return result as T;
+				}
+				else
+				{
+					return tex as T;
+				}
+			}
+			return default(T);
+		}
+
+		public override byte[] LoadBytes(string path)
+		{
+			if (string.IsNullOrEmpty(ExternalDirectory))
+				return null;
+			var filename = System.IO.Path.Combine(ExternalDirectory, path);
+			bool isExists = System.IO.File.Exists(filename);
+			if (!isExists)
+				return null;
+			byte[] fileData = System.IO.File.ReadAllBytes(filename);
+			return fileData;
+		}
+	}
+}

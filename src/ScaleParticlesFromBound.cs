@@ -1,0 +1,41 @@
+/*
+ * Sets this object's scale to the world-space bounds size of the nearest ancestor that has a
+ * Collider, found once in Start by walking up the parents.
+ */
+using UnityEngine;
+
+public class ScaleParticlesFromBound : MonoBehaviour
+{
+    Collider targetCollider;
+    void GetMeshFilterParent(Transform t)
+    {
+        // The search starts at the parent, so a collider on this object is never used.
+        if (t.parent == null) return;
+        Collider collider = t.parent.GetComponent<Collider>();
+        if (collider == null)
+        {
+            this.GetMeshFilterParent(t.parent);
+        }
+        else
+        {
+            this.targetCollider = collider;
+        }
+    }
+    // Use this for initialization
+    void Start()
+    {
+        this.GetMeshFilterParent(transform);
+
+        // If no ancestor has a collider, the scale stays as it was.
+        if (targetCollider == null) return;
+
+        Vector3 size = targetCollider.bounds.size;
+        this.transform.localScale = size;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace TriangleNet.IO
+{
+    public interface IFileFormat
+    {
+        bool IsSupported(string file);
+    }
+}

@@ -1,0 +1,9 @@
+namespace TriangleNet
+{
+    public enum NodeNumbering
+    {
+        None,
+        Linear,
+        CuthillMcKee
+    }
+}

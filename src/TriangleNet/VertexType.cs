@@ -1,0 +1,11 @@
+namespace TriangleNet
+{
+    public enum VertexType
+    {
+        InputVertex,
+        SegmentVertex,
+        FreeVertex,
+        DeadVertex,
+        UndeadVertex
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fenratro.UI
+{
+    public interface IController
+    {
+        IView View { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fenratro.UI
+{
+    public interface IView
+    {
+        void UpdateView(object sender, string name);
+    }
+}

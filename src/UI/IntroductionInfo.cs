@@ -1,0 +1,7 @@
+namespace Fenratro.UI
+{
+	public class IntroductionInfo
+	{
+	    public string Description;
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Fenratro.Data;
+
+namespace Fenratro.UI
+{
+    public class InventoryWindowInfo
+    {
+        public List<PropsInfo> Sort;
+        public CharacterMapping Mapping;
+    }
+}

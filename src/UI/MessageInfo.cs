@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Fenratro.UI
+{
+    public class MessageInfo
+    {
+        public string FullName;
+        public Sprite HalfProtrait;
+        public string Message;
+    }
+}

@@ -1,0 +1,12 @@
+namespace Fenratro.UI
+{
+    public enum NumberType
+    {
+        Hit,
+        Heal,
+        Crits,
+        Poison,
+        Block,
+        Parry
+    }
+}

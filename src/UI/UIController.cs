@@ -1,0 +1,15 @@
+using Artemis;
+
+namespace Fenratro.UI {
+
+    public abstract class UIController : IController {
+
+        public virtual IView View {
+            get; set;
+        }
+
+        public UIController(IView view) {
+            View = view;
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using Fenratro.Animation;
+using Fenratro.Controller;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Fenratro.UI
+{
+    public class WGEventNode : UIWidget, IPointerDownHandler, IDragHandler
+    {
+        #region Fields
+        public UnityEngine.UI.Button Btn;
+        public AnimatorEventNode node = null;
+        public UnityEngine.UI.Image Image;
+        public UnityEngine.UI.Text Text;
+
+        public static List<UnityEngine.Color> ColorList;
+
+        public System.Action<AnimatorEventNode> OnNodeClick;
+        public System.Action<float> OnNodeDrag;
+
+        private float levelY = 50f, baseY = 10f;
+        private float minX = 0f, maxX = 1000f;
+        private int minLevel = 0, maxLevel = 8, level = 5;
+
+
+        #endregion
+
+        #region Method
+        public override void Init(UIController controller)
+        {
+            base.Init(controller);
+        }
+
+        private void initColorLisr()
+        {
+            if (ColorList != null) return;
+
+            ColorList = new List<UnityEngine.Color>();
+            ColorList.Add(Color.white);
+            ColorList.Add(Color.green);
+            ColorList.Add(Color.red);
+            ColorList.Add(Color.black);
+            ColorList.Add(Color.yellow);
+            ColorList.Add(Color.blue);
+            ColorList.Add(Color.magenta);
+            ColorList.Add(Color.gray);
+            ColorList.Add(Color.cyan);
+        }
+
+        public void SetEventNode(AnimatorEventNode node, Vector3 pos)
+        {
+        }
+
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            OnNodeClick?.Invoke(node);
+        }
+
+        public void SetColor(int idx)
+        {
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+        }
+
+        public override void Hide()
+        {
+            base.Hide();
+        }
+        #endregion
+    }
+
+}

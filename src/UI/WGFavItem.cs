@@ -1,0 +1,28 @@
+using Fenratro.Utility;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Fenratro.UI {
+    public class WGFavItem : UIWidget {
+        [SerializeField]
+        private Text  item_name;
+
+        [SerializeField]
+        private Image item_icon;
+
+
+        public void SetFavItem(string _name, Sprite _icon)
+        {
+            if (_name.IsNullOrEmpty() || _icon == null) {
+                item_name.gameObject.SetActive(false);
+                item_icon.gameObject.SetActive(false);
+            } else
+            {
+                item_name.gameObject.SetActive(true);
+                item_icon.gameObject.SetActive(true);
+                item_name.text = _name;
+                item_icon.sprite = _icon;
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace Fenratro.UI
+{
+    public class WGMixedStudyIntroduction : UIWidget
+    {
+        [SerializeField] private WGImage icon;
+
+        [SerializeField] private WGText name;
+
+        [SerializeField] private WGText description;
+
+        [SerializeField] private WGText readEffect;
+
+        public void UpdateWidget(MixedStudyIntroductionInfo readIntroductionInfo)
+        {
+            if (readIntroductionInfo != null)
+            {
+                if (icon != null) icon.Sprite = readIntroductionInfo.Icon;
+                if (name != null) name.Text = readIntroductionInfo.Name;
+                if (description != null) description.Text = readIntroductionInfo.Description;
+                if (readEffect != null) readEffect.Text = readIntroductionInfo.ReadEffect;
+
+                Show();
+            }
+            else
+            {
+                Hide();
+            }
+        }
+    }
+}

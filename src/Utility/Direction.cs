@@ -1,0 +1,10 @@
+namespace Fenratro.Utility
+{
+    public enum Direction
+    {
+        Up,
+        Down,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenratro.Utility
+{
+    public enum Quadrant
+    {
+        One,
+        Two,
+        Three,
+        Four
+    }
+}
