@@ -138,16 +138,18 @@ namespace Fenratro
 
         //Nurturance Path
         public static string NurturanceBackPath = "Image/NurturanceBack/{0}_{1}.png";
+        // 養成指令按下後, 等按鈕退場動畫 (UINurturance.BtnOutTime) 播完才執行.
+        public static float NurturanceLookMovieTime = 0.2f;
         #endregion
 
         #region -----![Logger]!-----
         /// <summary>
-        /// StringEnumConverter writes the level as its name, such as "Error", and reads it back
+        /// StringEnumConverter writes the level as its name, such as "ERROR", and reads it back
         /// from that name.
         /// </summary>
         [JsonPropertyAttribute]
         [JsonConverter(typeof(StringEnumConverter))]
-        public static Logger.LogLevel LogLevel = Logger.LogLevel.Error;
+        public static Logger.LogLevel LogLevel = Logger.LogLevel.ERROR;
         #endregion
 
         #region -----![Image suffix]!-----

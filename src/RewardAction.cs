@@ -2,19 +2,12 @@ using UnityEngine;
 using Fenratro.Manager;
 using Fenratro.Data;
 using Fenratro.Utility;
-using Fenratro.FLOW;
 
 //獎勵相關的節點
 namespace Fenratro
 {
     namespace Flow
     {
-        [Description("獎勵/屬性/玩家/升級屬性")]
-        public class SetPlayerUpgradableProperty : SetCharacterUpgradableProperty
-        {
-            protected override string GetId() => GameConfig.Player;
-        }
-
         [Description("獎勵/屬性/NPC/升級屬性")]
         public class SetNpcUpgradableProperty : SetCharacterUpgradableProperty
         {

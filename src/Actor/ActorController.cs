@@ -387,7 +387,7 @@ namespace Fenratro.Actor
             var clip = Game.Resource.Load<AnimationClip>(path);
             return clip;
         }
-        public virtual AnimationClip PlayAnimation(string name, Action callback)
+        public virtual AnimationClip PlayAnimation(string name, Action callback = null)
         {
             var clip = Game.Resource.Load<AnimationClip>($"Character/All_action/Animation/{name}.anim");
 

@@ -118,7 +118,7 @@ namespace Fenratro.Animation
             var prefab = Game.Resource.Load<GameObject>(path);
             if (prefab == null)
             {
-                Logger.Log(string.Format("找不到路徑: {0} 的prefab", path), logLevel: Logger.LogLevel.ERROR);
+                Logger.Log(string.Format("找不到路徑: {0} 的prefab", path), level: Logger.LogLevel.ERROR);
                 return;
             }
             GameObject model = prefab.Instantiate();

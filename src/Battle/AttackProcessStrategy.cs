@@ -207,7 +207,7 @@ namespace Fenratro.Battle
                         time = dieTime;
                     }
 
-                    manager.UnitGenerator.OnUnitDestory(item.Defender);
+                    manager.UnitGenerator.OnUnitDestory(item.Defender, true);
 
                     manager.OnBattleEvent(BattleEventToggleTime.AfterDead);
                     manager.OnBufferEvent(BufferTiming.AfterDead);
@@ -229,7 +229,7 @@ namespace Fenratro.Battle
             if (damageInfo.DamageToAttacker != 0)
             {
                 await AsyncTools.GetAwaiter(0.2f);
-                damageInfo.Attacker.Damage(damageInfo.DamageToAttacker);
+                damageInfo.Attacker.Damage(damageInfo.DamageToAttacker, MessageType.Normal);
 
                 if (damageInfo.Attacker.IsDead)
                 {
@@ -267,7 +267,7 @@ namespace Fenratro.Battle
                 }
                 else if (damage.final_damage > 0)
                 {
-                    MessageType damageType = damage.IsCritical ? MessageType.Critical : MessageType.Normal;
+                    MessageType damageType = damage.IsCritical ? MessageType.Crit : MessageType.Normal;
                     damage.Defender.Damage(damage.final_damage, damageType);
                 }
 

@@ -9,13 +9,10 @@ using Fenratro.Manager;
 using Fenratro.Utility;
 using UnityEngine;
 
-using static Common;
 using static Fenratro.Hexagon.HexCoord;
-using Logger = Fenratro.Utility.Logger;
+using Logger = Fenratro.Logger;
 using System.Linq;
-using LogLevel = Fenratro.Utility.Logger.LogLevel;
-using static Fenratro.HexagonUtility;
-using static Fenratro.Battle.BattleManager;
+using LogLevel = Fenratro.Logger.LogLevel;
 
 namespace Fenratro.Battle
 {
@@ -60,7 +57,7 @@ namespace Fenratro.Battle
             var buffSkillList = skillDataList.Where(x => x.Item.DamageType == DamageType.Buff).ToList();
 
             // 攻擊技能
-            var attackSkillList = skillDataList.Where(x => x.Item.DamageType == DamageType.Physical || x.Item.DamageType == DamageType.Throwing).ToList();
+            var attackSkillList = skillDataList.Where(x => x.Item.DamageType == DamageType.Damage || x.Item.DamageType == DamageType.Throwing).ToList();
 
             // 優先使用回復技能 
             if (healSkillList.Count > 0)

@@ -14,7 +14,6 @@ using Fenratro.FSM.Battle;
 using Fenratro.Hexagon;
 using Fenratro.Utility;
 using UnityEngine;
-using static Fenratro.Battle.BattleConst;
 
 namespace Fenratro.Battle
 {
@@ -81,7 +80,7 @@ namespace Fenratro.Battle
 
             if (!exitList.HasData())
             {
-                Logger.LogMessage("戰鬥AI有問題：沒有設定逃脫點，無法取得最近的逃脫點");
+                Logger.Log("戰鬥AI有問題：沒有設定逃脫點，無法取得最近的逃脫點");
                 return null;
             }
 

@@ -6,12 +6,10 @@ using Fenratro.Events;
 using Fenratro.Flow;
 using Fenratro.Hexagon;
 using Fenratro.Resource;
-using Fenratro.Story;
 using Fenratro.Utility;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;
-using static Fenratro.Data.FormulaLoader;
 
 namespace Fenratro.Battle
 {
@@ -338,7 +336,7 @@ namespace Fenratro.Battle
         /// <param name="unit">指定單位</param>
         /// <param name="skill">技能</param>
         /// <param name="is_self">指定自己 否則就是敵人</param>
-        protected void AddBuffer(WuxiaUnit unit, SkillData skill, bool is_self)
+        protected void AddBuffer(WuxiaUnit unit, SkillData skill, bool is_self = false)
         {
             var bufferId = skill.GetBufferList(is_self);
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using static Fenratro.Utility.NativeMethods;
 using Fenratro.Flow;
-using Game;
 
 namespace Fenratro.Battle
 {
@@ -28,22 +26,22 @@ namespace Fenratro.Battle
         [ContextMenu("測試成就")]
         public void NEW_ACHIEVEMENT_TEST()
         {
-            Platform.SetAchievement("NEW_ACHIEVEMENT_TEST", 1, 1);
+            Game.Platform.SetAchievement("NEW_ACHIEVEMENT_TEST", 1, 1);
         }
 
         [ContextMenu("測試成就2")]
         public void TEST2()
         {
-            Platform.SetAchievement("ach0002", 200, 200);
+            Game.Platform.SetAchievement("ach0002", 200, 200);
         }
 
         [ContextMenu("清除成就")]
         public void ClearAchievement()
         {
-            Platform.ClearAchievement("NEW_ACHIEVEMENT_TEST");
-            Platform.ClearAchievement("ach0002");
-            Platform.ClearAchievement("ac9000101_07");
-            Platform.ClearAchievement("ac9000104_00");
+            Game.Platform.ClearAchievement("NEW_ACHIEVEMENT_TEST");
+            Game.Platform.ClearAchievement("ach0002");
+            Game.Platform.ClearAchievement("ac9000101_07");
+            Game.Platform.ClearAchievement("ac9000104_00");
         }
 
         private void OnGUI()

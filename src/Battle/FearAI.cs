@@ -8,7 +8,6 @@ using Fenratro.FSM.Battle;
 using Fenratro.Hexagon;
 using Fenratro.Utility;
 using UnityEngine;
-using static Fenratro.Battle.BattleConst;
 
 namespace Fenratro.Battle
 {

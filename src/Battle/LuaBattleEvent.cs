@@ -6,18 +6,17 @@ using UnityEngine;
 
 namespace Fenratro.Battle
 {
-    using BattleEventHandler = Battle.LuaBattleEventHandler;
     public class LuaBattleEvent
     {
-        private EnumArray<BattleEventToggleTime, List<BattleEventHandler>> eventTable = new EnumArray<BattleEventToggleTime, List<BattleEventHandler>>();
+        private EnumArray<BattleEventToggleTime, List<LuaBattleEventHandler>> eventTable = new EnumArray<BattleEventToggleTime, List<LuaBattleEventHandler>>();
 
-        public List<BattleEventHandler> this[BattleEventToggleTime index]
+        public List<LuaBattleEventHandler> this[BattleEventToggleTime index]
         {
             get
             {
                 if (eventTable[index] == null)
                 {
-                    eventTable[index] = new List<BattleEventHandler>();
+                    eventTable[index] = new List<LuaBattleEventHandler>();
                 }
                 return eventTable[index];
             }

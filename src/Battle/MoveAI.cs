@@ -8,7 +8,6 @@ using System.Linq;
 using Fenratro.FSM.Battle;
 using Fenratro.Utility;
 using UnityEngine;
-using static Fenratro.Battle.BattleConst;
 
 namespace Fenratro.Battle
 {

@@ -1,6 +1,5 @@
 using Fenratro.Hexagon;
 using Fenratro.Resource;
-using Fenratro.Story;
 using Fenratro.Utility;
 using Fenratro.Data;
 using System.Threading.Tasks;

@@ -4,7 +4,6 @@
 using UnityEngine;
 using DG.Tweening;
 using Fenratro.Utility;
-using Fenratro.Audio;
 
 namespace Fenratro.Battle
 {

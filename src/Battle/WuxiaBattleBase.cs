@@ -3,14 +3,12 @@
  * field for subclasses, so overrides must call the base method to keep that field set.
  */
 using UnityEngine;
-using Fenratro.GUI.Battle;
 using Fenratro.Flow.Battle;
 using FileHelpers;
 using Fenratro.Data;
 using Fenratro.FSM.Battle;
 using Fenratro.Flow;
 using Fenratro.Resource;
-using static Fenratro.Battle.BattleGridGenerator;
 using Newtonsoft.Json;
 using MoonSharp.Interpreter;
 

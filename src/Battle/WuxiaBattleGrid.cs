@@ -510,7 +510,7 @@ namespace Fenratro.Battle
         public List<WuxiaCell> GetWalkPath(WuxiaCell start_, WuxiaCell end_, List<WuxiaCell> range_, Faction faction)
         {
             //抽出起始與目標 FirstCell & TargetCell 進行搜尋 ( 會有每次都要查 Dictionty 的狀況(效能低落)，目前暫不做優化 )
-            PriorityQueue<WuxiaCell> SearchingQueue = new PriorityQueue<WuxiaCell>();
+            Utility.PriorityQueue<WuxiaCell> SearchingQueue = new Utility.PriorityQueue<WuxiaCell>();
             SearchingQueue.Enqueue(start_, 0);
             Dictionary<string, WuxiaCell> streams = new Dictionary<string, WuxiaCell>();
             streams.Add(start_.Key, null);//流的起始值, 表示走到此格子應從什麼格子來 (目前用來表達 Walkable 的格子)

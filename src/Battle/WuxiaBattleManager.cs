@@ -1,5 +1,3 @@
-using Game.Event;
-using Game.View;
 using Fenratro.Data;
 using Fenratro.Events;
 using Fenratro.FSM.Battle;
@@ -105,7 +103,7 @@ namespace Fenratro.Battle
             BattleFSM = bsm;
 
             BattleArea = data.Get<BattleArea>(battleID);
-            int mapID = BattleArea.BattleMap;
+            string mapID = BattleArea.BattleMap;
             //------地圖生成------
             BattleGrid battleGrid = data.Get<BattleGrid>(mapID);
             GridGenerator.Initialized(this);
@@ -129,10 +127,10 @@ namespace Fenratro.Battle
             bsm.BattleEvent += BattleWinLose.CheckWinLose;
 
             //------ 战斗效果 ------
-            EffectHandler.EffectPostProcess += OnEffectPostProcess;
-            BattleHitEventHander.BattleHitPostProcess += HitTarget;
-            BattleMoveEventHander.BattleMovePostProcess += SkillMove;
-            BattleCatahEventHander.BattleCatahPostProcess += PushOrChatah;
+            Game.Event.EffectHandler.EffectPostProcess += OnEffectPostProcess;
+            Game.Event.BattleHitEventHander.BattleHitPostProcess += HitTarget;
+            Game.Event.BattleMoveEventHander.BattleMovePostProcess += SkillMove;
+            Game.Event.BattleCatahEventHander.BattleCatahPostProcess += PushOrChatah;
 
             string musicName = (BattleArea.MusicName).IsNullOrEmpty() ? "In_battle_01.wav" : BattleArea.MusicName;
             Game.MusicPlayer.ChangeMusic(musicName, 2f);
@@ -216,7 +214,7 @@ namespace Fenratro.Battle
         /// <param name="end_"></param>
         /// <param name="range_"></param>
         /// <returns></returns>
-        public List<WuxiaCell> GetWalkPath(WuxiaCell start_, WuxiaCell end_, List<WuxiaCell> range_, Faction faction)
+        public List<WuxiaCell> GetWalkPath(WuxiaCell start_, WuxiaCell end_, List<WuxiaCell> range_, Faction faction = Faction.None)
         {
             PriorityQueue<WuxiaCell> frontier = new PriorityQueue<WuxiaCell>();
             frontier.Enqueue(start_, 0);
@@ -577,10 +575,10 @@ namespace Fenratro.Battle
 
         private void OnDestroy()
         {
-            EffectHandler.EffectPostProcess -= OnEffectPostProcess;
-            BattleHitEventHander.BattleHitPostProcess -= HitTarget;
-            BattleMoveEventHander.BattleMovePostProcess -= SkillMove;
-            BattleCatahEventHander.BattleCatahPostProcess -= PushOrChatah;
+            Game.Event.EffectHandler.EffectPostProcess -= OnEffectPostProcess;
+            Game.Event.BattleHitEventHander.BattleHitPostProcess -= HitTarget;
+            Game.Event.BattleMoveEventHander.BattleMovePostProcess -= SkillMove;
+            Game.Event.BattleCatahEventHander.BattleCatahPostProcess -= PushOrChatah;
         }
 
         public void CameraMove(Transform target, float x, float distance, Action OnFinish)

@@ -35,7 +35,7 @@ namespace Fenratro.Battle
             Win.Remove(data);
         }
 
-        public void AddLoseNode(string id, WinLoseOption option, string value1, string value2)
+        public void AddLoseNode(string id, WinLoseOption option, string value1 = "", string value2 = "")
         {
             var d = new WinLoseData(id, option, value1, value2);
             RemoveLoseNode(id);

@@ -323,7 +323,7 @@ namespace Fenratro.Battle
             BattleBuffer.OnBufferEvent(time);
         }
 
-        public void AddBuffer(string _buffer_id, bool _is_born)
+        public void AddBuffer(string _buffer_id, bool _is_born = false)
         {
             BattleBuffer.AddBuffer(this, _buffer_id, _is_born);
         }
@@ -655,7 +655,7 @@ namespace Fenratro.Battle
 
                     SkillData skill = LearnedSkills[id];
 
-                    if (skill.Item.DamageType == DamageType.Wound)
+                    if (skill.Item.DamageType == DamageType.Damage)
                     {
                         return LearnedSkills[id];
                     }

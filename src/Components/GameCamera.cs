@@ -8,15 +8,12 @@
  */
 using Fenratro.Controller;
 using Fenratro.Data;
-using Fenratro.Data.DataPack;
 using Fenratro.Flow;
-using Fenratro.Interface.UI;
 using Fenratro.Manager;
-using Fenratro.Module;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Logger = Fenratro.Utility.Logger;
+using Logger = Fenratro.Logger;
 
 namespace Fenratro.Components
 {
@@ -45,6 +42,9 @@ namespace Fenratro.Components
 
             [DisplayName("完全定點")]
             Point,
+
+            [DisplayName("無")]
+            None,
         }
 
         /// <summary>
@@ -372,7 +372,7 @@ namespace Fenratro.Components
         /// Every argument is passed unchanged to the controller; oncomplete is invoked, if at all,
         /// by the controller.
         /// </summary>
-        public void ShakeCamera(float duration, float level, int vibrato, float random, bool snapping, bool fadeOut, int loop, Action oncomplete)
+        public void ShakeCamera(float duration, float level, int vibrato, float random, bool snapping, bool fadeOut, int loop, Action oncomplete = null)
         {
             Controller.ShakeCamera(duration, level, vibrato, random, snapping, fadeOut, loop, oncomplete);
         }
@@ -495,7 +495,7 @@ namespace Fenratro.Components
         /// <param name="isIn">是否是進場效果。true代表是由模糊到正常。false代表由正常到模糊。</param>
         /// <param name="duration">模糊畫面每秒。預設為2。</param>
         /// <param name="OnComplete">完成後做什麼。</param>
-        public void Blur(bool isIn, float duration, Action OnComplete, float blurValue = 2f)
+        public void Blur(bool isIn = false, float duration = 0.5f, Action OnComplete = null, float blurValue = 2f)
         {
             // blurValue defaults to 2 and, like the other arguments, is passed unchanged to the
             // controller's coroutine.

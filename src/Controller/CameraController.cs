@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using BeautifyEffect;
 using DG.Tweening;
-using Game.UI;
 using Fenratro.Components;
 using Fenratro.Utility;
 using UnityEngine;
@@ -110,8 +109,8 @@ namespace Fenratro.Controller
 		{
 			Camera = GetComponentInChildren<Camera>();
 			beautify = Camera.gameObject.AddComponentIfNotExist<BeautifyEffect.Beautify>(false);
-			TouchController.OnTouchDragRightButton = OnCameraDrag;
-			TouchController.OnTouchScroll = Zoom;
+			Game.UI?.TouchController?.OnTouchDragRightButton = OnCameraDrag;
+			Game.UI?.TouchController?.OnTouchScroll = Zoom;
 			target = param.Target;
 			Mode = param.Mode;
 			this.param = param;

@@ -6,7 +6,6 @@ namespace Fenratro.Controller {
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
     
-    using Event;
 
     public class InputSelectable : MonoBehaviour {
         #region Field

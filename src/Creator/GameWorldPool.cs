@@ -52,7 +52,7 @@ namespace Fenratro.Creator
         public GameWorldPool()
         {
             root = new GameObject("GameWoeldPool");
-            root.AddComponent<DontDestroyOnLoad>();
+            root.AddComponent<Components.DontDestroyOnLoad>();
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ namespace Fenratro.Data
     /// </summary>
     public class Achievement : Item
     {
+        [FieldOrder(10)]
         private string mName;
 
         /// <summary>
@@ -17,6 +18,7 @@ namespace Fenratro.Data
         [FieldOrder(10)]
         public string Name { get => mName; set { if (String.Equals(mName, value, StringComparison.Ordinal)) return; mName = value; OnPropertyChanged(nameof(Name)); } }
 
+        [FieldOrder(20)]
         private string mDesc;
 
         /// <summary>
@@ -26,6 +28,7 @@ namespace Fenratro.Data
         [FieldOrder(20)]
         public string Desc { get => mDesc; set { if (String.Equals(mDesc, value, StringComparison.Ordinal)) return; mDesc = value; OnPropertyChanged(nameof(Desc)); } }
 
+        [FieldOrder(30)]
         private int mMaxValue;
 
         /// <summary>

@@ -10,15 +10,25 @@ namespace Fenratro.Data
 {
     public class Adjustment : Item
     {
+        [FieldOrder(10)]
         private string name;
+        [FieldOrder(20)]
         private string remark;
+        [FieldOrder(30)]
         private string description;
+        [FieldOrder(40)]
         private Element recommendationElement;
+        [FieldOrder(50)]
         private Element restrainElement;
+        [FieldOrder(55)]
         private int minPartyCount = 1;
+        [FieldOrder(60)]
         private int maxPartyCount = 4;
+        [FieldConverter(typeof(StringListConverter)), FieldOrder(70)]
         private List<string> mustMember = new List<string>();
+        [FieldOrder(80), FieldConverter(typeof(StringListConverter))]
         private List<string> prohibitMember = new List<string>();
+        [FieldOrder(90)]
         private string cinematicId;
 
         [FieldOrder(10)]

@@ -8,19 +8,33 @@ namespace Fenratro.Data
     [DelimitedRecord("\t")]
     public class Appearance : Item
     {
+        [FieldOrder(10)]
         private string description = string.Empty;
+        [FieldConverter(typeof(EnumConverter<Gender>)), FieldOrder(20)]
         private Gender gender = Gender.Male;
+        [FieldConverter(typeof(EnumConverter<Size>)), FieldOrder(30)]
         private Size size = Size.S;
+        [FieldOrder(40)]
         private string elementModel = string.Empty;
+        [FieldOrder(50)]
         private string hair = string.Empty;
+        [FieldOrder(60)]
         private string head = string.Empty;
+        [FieldOrder(70)]
         private string body = string.Empty;
+        [FieldOrder(80), FieldConverter(typeof(JsonConverter<ColorChannel>))]
         private ColorChannel bodyColor = new ColorChannel();
+        [FieldOrder(510)]
         private string hand_L = string.Empty;
+        [FieldOrder(520)]
         private string hand_R = string.Empty;
+        [FieldOrder(530)]
         private string pelvis_F = string.Empty;
+        [FieldOrder(540)]
         private string pelvis_L = string.Empty;
+        [FieldOrder(550)]
         private string pelvis_R = string.Empty;
+        [FieldOrder(560)]
         private string spine1_B = string.Empty;
 
         [FieldOrder(10)]

@@ -38,12 +38,19 @@ namespace Fenratro.Data
     }
     public class BattleArea : Item, IAfterItemParse
     {
+        [FieldOrder(10)]
         private string _battleMap;
+        [FieldOrder(20)]
         private string _scheduleID;
+        [FieldConverter(typeof(BattleDropPropListConverter)), FieldOrder(25)]
         private List<BattleDropProp> _dropProps;
+        [FieldOrder(30)]
         private string musicName = "In_battle_01.wav";
+        [FieldOrder(40)]
         private string _remark;
+        [FieldOrder(50)]
         private string _afterWinMovie;
+        [FieldOrder(60)]
         private string _afterLoseMovie;
 
         [DisplayName("戰鬥網格編號")]

@@ -44,6 +44,7 @@ namespace Fenratro.Data
         /// <summary>
         /// Backing field for the grid's center position.
         /// </summary>
+        [FieldOrder(20), FieldConverter(typeof(Vector3Converter))]
         private Vector3 position;
         /// <summary>
         /// 格數的位置
@@ -64,6 +65,7 @@ namespace Fenratro.Data
                 OnPropertyChanged(nameof(Position));
             }
         }
+        [FieldOrder(30), FieldConverter(typeof(Vector3Converter))]
         private Vector3 eulerAngles;
         /// <summary>
         /// 格數的方向
@@ -87,6 +89,7 @@ namespace Fenratro.Data
         /// <summary>
         /// Starts as an empty list so AllCells is never null before a row is parsed.
         /// </summary>
+        [FieldConverter(typeof(CellDataConverter)), FieldOrder(40)]
         private List<CellData> allCells = new List<CellData>();
         /// <summary>
         /// 每個格子數據

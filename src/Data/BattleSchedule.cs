@@ -10,6 +10,7 @@ namespace Fenratro.Data
     public class BattleSchedule: Item
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(5)]
         string _Name;
 
         [FileHelpers.FieldOrder(5)]
@@ -26,6 +27,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(50), FileHelpers.FieldConverter(typeof(BattleBehaviourConverter))]
         BattleBehaviourGraph battleSchedules;
 
         [FileHelpers.FieldOrder(50)]
@@ -43,6 +45,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(60)]
         string _Remark;
 
         [FileHelpers.FieldOrder(60)]
@@ -59,6 +62,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(80)]
         string _WinTip;
 
         [FileHelpers.FieldOrder(80)]
@@ -75,6 +79,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(90)]
         string _LoseTip;
 
         [FileHelpers.FieldOrder(90)]

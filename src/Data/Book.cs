@@ -13,54 +13,71 @@ namespace Fenratro.Data
     public class Book : Item, IAfterItemParse
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(10)]
         private string name;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(13)]
         private string remark = string.Empty;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(15)]
         private bool isLibary = true;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(17)]
         private BookTab bookTab;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(20)]
         private string description;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(25)]
         private string iconName;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldHidden]
         private Sprite icon;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(30)]
         private int maxReadTime = 5;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldConverter(typeof(StringListConverter)), FieldOrder(40)]
         private List<string> readEffect;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(50)]
         private string learnSkill = "武學/心法/物品Id";
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldConverter(typeof(BaseFlowGraphConverter)), FieldOrder(60)]
         private BaseFlowGraph readCondition;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(70)]
         private string readConditionDescription = "無閱讀條件";
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(75), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph showCondition;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldConverter(typeof(StringListConverter)), FieldOrder(80)]
         private List<string> tipsCanRead;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(90), FieldConverter(typeof(StringListConverter))]
         private List<string> tipsCanNotRead;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(100)]
         private string notReadFinishMovie;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(110)]
         private string readFinishMovie;
 
         /// <summary>

@@ -5,13 +5,21 @@ namespace Fenratro.Data
 {
     public class Buffer : Item
     {
+        [FieldOrder(5), DisplayName("名稱")]
         private string name;
+        [FieldOrder(10), DisplayName("描述")]
         private string desc;
+        [FieldOrder(30), DisplayName("圖片")]
         private string iconName;
+        [FieldOrder(50), DisplayName("持續作用次數")]
         private int times;
+        [FieldOrder(55), DisplayName("是否可疊加(數字=疊加層數)")]
         private int overlay;
+        [FieldOrder(60), DisplayName("增益效果"), FieldConverter(typeof(Converter.BufferBehaviourConverter))]
         private Flow.Battle.BufferBehaviourGraph bufferEffect;
+        [FieldOrder(20), DisplayName("備註")]
         private string remark = string.Empty;
+        [FieldOrder(40), DisplayName("效果面向")]
         private BufferOriented oriented = BufferOriented.None;
 
         [FieldOrder(5), DisplayName("名稱")]

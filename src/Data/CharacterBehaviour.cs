@@ -9,11 +9,17 @@ namespace Fenratro.Data
 
     public class CharacterBehaviour : Item
     {
+        [FieldOrder(30), FieldConverter(typeof(Vector3Converter))]
         private Vector3 Position_y;
+        [FieldOrder(40), FieldConverter(typeof(Vector3Converter))]
         private Vector3 Rotation_y;
+        [FieldOrder(1000), FieldConverter(typeof(EnumConverter<ClickType>))]
         private ClickType ClickType_y;
+        [FieldOrder(1300), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph InteractiveEvent_x;
+        [FieldOrder(2000), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph CreateCondition_x;
+        [FieldOrder(2100), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph AppearCondition_x;
 
         [FieldOrder(20)]
@@ -205,11 +211,17 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(20)]
         private string Remark_y = string.Empty;
+        [FieldOrder(50)]
         private bool IsTuen_y = false;
+        [FieldOrder(60)]
         private string TalkId_y = string.Empty;
+        [FieldOrder(70)]
         private string Animation_y = string.Empty;
+        [FieldOrder(80)]
         private string SchedulerId_y = string.Empty;
+        [FieldOrder(1100)]
         private string InteractiveName_x = string.Empty;
     }
 }

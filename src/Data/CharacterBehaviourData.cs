@@ -217,22 +217,38 @@ namespace Fenratro.Data {
     /// 動畫名稱對應
     /// </summary>
     public class AnimationMapping : Item, IEnumerable<(string, string)> {
+        [FileHelpers.FieldOrderAttribute( 10 )]
         private string m_Name;
+        [FileHelpers.FieldOrderAttribute( 15 )]
         private string m_Description;
 
+        [FileHelpers.FieldOrderAttribute( 20 )]
         private string m_Stand;
+        [FileHelpers.FieldOrderAttribute( 30 )]
         private string m_Walk;
+        [FileHelpers.FieldOrderAttribute( 31 )]
         private string m_BeginWalk;
+        [FileHelpers.FieldOrderAttribute( 32 )]
         private string m_EndWalk;
+        [FileHelpers.FieldOrderAttribute( 40 )]
         private string m_Run;
+        [FileHelpers.FieldOrderAttribute( 100 )]
         private string m_Idle;
+        [FileHelpers.FieldOrderAttribute( 110 )]
         private string m_Move;
+        [FileHelpers.FieldOrderAttribute( 120 )]
         private string m_Hurt;
+        [FileHelpers.FieldOrderAttribute( 130 )]
         private string m_BigHurt;
+        [FileHelpers.FieldOrderAttribute( 140 )]
         private string m_Daze;
+        [FileHelpers.FieldOrderAttribute( 150 )]
         private string m_Dodge;
+        [FileHelpers.FieldOrderAttribute( 160 )]
         private string m_Die;
+        [FileHelpers.FieldOrderAttribute( 170 )]
         private string m_Block;
+        [FileHelpers.FieldOrderAttribute( 180 )]
         private string m_Buffer;
 
         /// <summary>

@@ -94,6 +94,7 @@ namespace Fenratro.Data
         /// <summary>
         /// Backing field for Remark. Setting the same value again raises no notification.
         /// </summary>
+        [FieldOrder(10)]
         private string remark;
         /// <summary>
         /// 備註
@@ -111,6 +112,7 @@ namespace Fenratro.Data
                 OnPropertyChanged(nameof(Remark));
             }
         }
+        [FieldOrder(20)]
         private string text;
         /// <summary>
         /// 文字

@@ -257,31 +257,44 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(10)]
         private string remark;
 
+        [FieldOrder(20)]
         private string surName;
 
+        [FieldOrder(30)]
         private string name;
 
+        [FieldOrder(40)]
         private string nickname;
 
+        [FieldOrder(50)]
         private string portrait;
 
+        [FieldOrder(60)]
         private string description;
 
+        [FieldOrder(110), FieldConverter(typeof(EnumListConverter<PropsCategory>))]
         private List<PropsCategory> preferenceType;
 
+        [FieldOrder(70), FieldConverter(typeof(EnumConverter<Gender>))]
         private Gender gender = Gender.Male;
 
+        [FieldOrder(80), FieldConverter(typeof(EnumConverter<Size>))]
         private Size size = Size.S;
 
+        [FieldOrder(90)]
         private string model = string.Empty;
 
+        [FieldOrder(100)]
         private string anim = string.Empty;
 
         // default to 150cm
+        [FieldOrder(105)]
         private float height = 1.5f;
 
+        [FieldOrder(120)]
         private bool isShowProtrait = true;
 
         public CharacterExterior() { }

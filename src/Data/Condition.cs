@@ -10,6 +10,7 @@ namespace Fenratro.Data
     public class Condition : Item
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(10)]
         private string _description;
 
         [FileHelpers.FieldOrder(10)]

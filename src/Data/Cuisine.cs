@@ -8,12 +8,19 @@ namespace Fenratro.Data
 
     public class Cuisine : Item
     {
+        [FieldOrder(10)]
         private string Name_x;
+        [FieldOrder(20)]
         private string Remark_x;
+        [FieldOrder(30)]
         private string Description_x;
+        [FieldOrder(40)]
         private string EffectDescription_x;
+        [FieldOrder(50), FieldConverter(typeof(StringListConverter))]
         private List<string> Effect_x;
+        [FieldOrder(60)]
         private bool IsAll_x;
+        [FieldOrder(70), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph Condition_x;
 
         [DisplayName("料理名稱")]
@@ -160,7 +167,9 @@ namespace Fenratro.Data
                 OnPropertyChanged("NPCMessage");
             }
         }
+        [FieldOrder(80)]
         private int Price_x = 0;
+        [FieldOrder(90)]
         private string NPCMessage_x = string.Empty;
     }
 }

@@ -18,7 +18,6 @@ using System.Threading.Tasks;
 
 namespace Fenratro.Data
 {
-    using Fenratro.Audio;
     using Resource;
     using UnityEngine;
     using Utility;

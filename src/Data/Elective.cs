@@ -23,27 +23,35 @@ namespace Fenratro.Data
         public Elective() { }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(10)]
         private string name;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(15)]
         private string remark = string.Empty;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(20)]
         private string exteriorId;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(30)]
         private string description;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(50), FieldConverter(typeof(EnumConverter<Grade>))]
         private Grade grade;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(1000)]
         private string conditionDescription;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(1005), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph condition;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(1010)]
         private bool isRepeat;
 
         [DisplayName("名稱")]

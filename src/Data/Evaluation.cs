@@ -9,10 +9,15 @@ namespace Fenratro.Data
 {
     public class Evaluation : Item
     {
+        [FieldOrder(10), DisplayName("名稱")]
         private string name;
+        [FieldOrder(15), DisplayName("備註")]
         private string remark;
+        [FieldOrder(20), DisplayName("描述 (記事本用)")]
         private string description;
+        [FieldOrder(30), DisplayName("評價點資訊"), FieldConverter(typeof(EnumEvaluationPointArrayConverter<EvaluationPoint>))]
         private EnumArray<EvaluationPoint, EvaluationPointInfo> evaluationPointInfo;
+        [FieldOrder(40), DisplayName("評價獎勵 (編號 : 道具編號, 除了錢用特殊字串表示)"),FieldConverter(typeof(EnumEvaluationRewardArrayConverter<EvaluationLevel>))]
         private EnumArray<EvaluationLevel, EvaluationReward> evaluationReward;
 
         [FieldOrder(10), DisplayName("名稱")]

@@ -73,14 +73,26 @@ namespace Fenratro.Data
         [FieldOrder(210)]
         public bool IsTrigger { get => mIsTrigger; set { if (mIsTrigger == value) return; mIsTrigger = value; OnPropertyChanged(nameof(IsTrigger)); } }
 
+        [FieldOrder(200)]
         private bool mIsOnTerrain = false;
+        [FieldOrder(10)]
         private string mName = string.Empty;
+        [FieldOrder(20)]
         private string mPrefabName = string.Empty;
-        private Vector3 mPosition = Vector3.zero, mRotation = Vector3.zero, mScale = Vector3.one, mColliderSize = Vector3.one;
+        [FieldOrder(40), FieldConverter(typeof(Vector3Converter))]
+        private Vector3 mPosition = Vector3.zero;
+        [FieldOrder(50), FieldConverter(typeof(Vector3Converter))]
+        private Vector3 mRotation = Vector3.zero;
+        [FieldOrder(60), FieldConverter(typeof(Vector3Converter))]
+        private Vector3 mScale = Vector3.one;
+        [FieldOrder(70), FieldConverter(typeof(Vector3Converter))]
+        private Vector3 mColliderSize = Vector3.one;
+        [FieldOrder(210)]
         private bool mIsTrigger = true;
         #endregion
 
 
+        [FieldOrder(1000), FieldConverter(typeof(EnumConverter<ClickType>))]
         private ClickType mClickType;
         /// <summary>
         /// 點擊的類型
@@ -90,6 +102,7 @@ namespace Fenratro.Data
         [FieldConverter(typeof(EnumConverter<ClickType>))]
         public ClickType ClickType { get => mClickType; set { if (mClickType == value) return; mClickType = value; OnPropertyChanged(nameof(ClickType)); } }
 
+        [FieldOrder(1100)]
         private string mRemarks = string.Empty;
 
         /// <summary>
@@ -100,6 +113,7 @@ namespace Fenratro.Data
         public string Remarks { get => mRemarks; set { if (mRemarks == value) return; mRemarks = value; OnPropertyChanged(nameof(Remarks)); } }
 
 
+        [FieldOrder(1200)]
         private float mInteractiveHeight = 0.5f;
         /// <summary>
         /// 互動介面出現高度
@@ -108,6 +122,7 @@ namespace Fenratro.Data
         [FieldOrder(1200)]
         public float InteractiveHeight { get => mInteractiveHeight; set { if (mInteractiveHeight == value) return; mInteractiveHeight = value; OnPropertyChanged(nameof(InteractiveHeight)); } }
 
+        [FieldOrder(1300), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph mInteractiveEvent;
         /// <summary>
         /// 互動事件
@@ -118,6 +133,7 @@ namespace Fenratro.Data
         public BaseFlowGraph InteractiveEvent { get => mInteractiveEvent; set { if (mInteractiveEvent == value) return; mInteractiveEvent = value; OnPropertyChanged(nameof(InteractiveEvent)); } }
 
 
+        [FieldOrder(2000), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph mCreateCondition;
         /// <summary>
         /// 生成條件
@@ -127,6 +143,7 @@ namespace Fenratro.Data
         [FieldConverter(typeof(BaseFlowGraphConverter))]
         public BaseFlowGraph CreateCondition { get => mCreateCondition; set { if (mCreateCondition == value) return; mCreateCondition = value; OnPropertyChanged(nameof(CreateCondition)); } }
 
+        [FieldOrder(2100), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph mAppearCondition;
         /// <summary>
         /// 出現條件

@@ -8,6 +8,7 @@ namespace Fenratro.Data
     public class Forge : Item
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(15)]
         string _Remark = string.Empty;
 
 
@@ -25,6 +26,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(20)]
         string _PropsId;
 
         [FileHelpers.FieldOrder(20)]
@@ -41,6 +43,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(30)]
         int _Level;
 
         [FileHelpers.FieldOrder(30)]
@@ -58,6 +61,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(50)]
         private int _OpenRound;
 
         [FileHelpers.FieldOrder(50)]
@@ -76,6 +80,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(100)]
         bool _IsSpecial;
 
         [FileHelpers.FieldOrder(100)]
@@ -94,6 +99,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FileHelpers.FieldOrder(110)]
         bool _IsRestrictionCount;
 
         [FileHelpers.FieldOrder(110)]

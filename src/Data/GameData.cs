@@ -6,8 +6,6 @@
  * field.
  */
 using Fenratro.Data.Converter;
-using Fenratro.FlowChart;
-using Fenratro.Interface;
 using Fenratro.Manager;
 using MessagePack;
 using MoonSharp.Interpreter;

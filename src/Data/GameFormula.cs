@@ -16,12 +16,15 @@ namespace Fenratro.Data
     public class GameFormula : Item
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(10)]
         private string remark;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(20)]
         private string alias;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldConverter(typeof(FormulaConverter)), FieldOrder(30)]
         private Formula formula;
 
         public static GameFormula Default => defaultFormula;

@@ -16,6 +16,7 @@ namespace Fenratro.Data
     [DelimitedRecord("\t")]
     public class Mantra : Item, IAfterItemParse
     {
+        [FieldOrder(10)]
         private string mName;
         /// <summary>
         /// 名稱
@@ -24,6 +25,7 @@ namespace Fenratro.Data
         [FieldOrder(10)]
         public string Name { get => mName; set { if (String.Equals(mName, value, StringComparison.Ordinal)) return; mName = value; OnPropertyChanged(nameof(Name)); } }
 
+        [FieldOrder(20)]
         private string mDescription;
         /// <summary>
         /// 描述
@@ -32,6 +34,7 @@ namespace Fenratro.Data
         [FieldOrder(20)]
         public string Description { get => mDescription; set { if (String.Equals(mDescription, value, StringComparison.Ordinal)) return; mDescription = value; OnPropertyChanged(nameof(Description)); } }
 
+        [FieldOrder(30)]
         private string mRemark = string.Empty;
         [FieldOrder(30)]
         [DisplayName("備註")]
@@ -39,6 +42,7 @@ namespace Fenratro.Data
 
         #region Properties
 
+        [FieldOrder(40)]
         private string mIconName;
         /// <summary>
         /// 圖片名稱
@@ -47,12 +51,14 @@ namespace Fenratro.Data
         [FieldOrder(40)]
         public string IconName { get => mIconName; set { if (String.Equals(mIconName, value, StringComparison.Ordinal)) return; mIconName = value; OnPropertyChanged(nameof(IconName)); } }
 
+        [FieldHidden]
         private Sprite mIcon;
 
         [Filter]
         [FieldHidden]
         public Sprite Icon { get => mIcon; private set { if (ReferenceEquals(mIcon, value)) return; mIcon = value; OnPropertyChanged(nameof(Icon)); } }
 
+        [FieldOrder(50)]
         private CharacterUpgradablePropertyTable mRequireAttribute = CharacterUpgradablePropertyTable.Str;
         /// <summary>
         /// 基本功需求四維
@@ -71,6 +77,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(60)]
         private int mRequireValue;
         /// <summary>
         /// 基本功需求值
@@ -79,6 +86,7 @@ namespace Fenratro.Data
         [FieldOrder(60)]
         public int RequireValue { get => mRequireValue; set { if (mRequireValue == value) return; mRequireValue = value; OnPropertyChanged(nameof(RequireValue)); } }
 
+        [FieldOrder(70), FieldConverter(typeof(MantraEffectDescriptionListConverter))]
         private List<MantraEffectDescription> mMantraRunEffectDescription;
 
         /// <summary>
@@ -99,6 +107,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(80), FieldConverter(typeof(MantraEffectDescriptionListConverter))]
         private List<MantraEffectDescription> mMantraPracticeEffectDescription;
 
         /// <summary>
@@ -121,6 +130,7 @@ namespace Fenratro.Data
 
 
 
+        [FieldOrder(90), FieldConverter(typeof(MantraPropertyEffectListConverter))]
         private List<MantraPropertyEffect> mMantraPropertyEffects;
         /// <summary>
         /// 心法基礎屬性效果
@@ -140,6 +150,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(100), FieldConverter(typeof(MantraBufferEffectListConverter))]
         private List<MantraBufferEffect> mBufferEffects;
         /// <summary>
         /// 內功Buff情報
@@ -158,6 +169,7 @@ namespace Fenratro.Data
                 OnPropertyChanged(nameof(BufferEffects));
             }
         }
+        [FieldOrder(110), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph mLevelUpRewards;
 
         /// <summary>

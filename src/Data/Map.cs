@@ -11,6 +11,7 @@ namespace Fenratro.Data
     public class Map : Item
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(10)]
         string name;
 
         [FieldOrder(10)]
@@ -27,6 +28,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(20)]
         string scenes;
 
         [FieldOrder(20)]
@@ -43,6 +45,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(30)]
         string place;
 
         [FieldOrder(30)]
@@ -59,6 +62,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(40), FieldConverter(typeof(Fenratro.Data.Converter.Vector3Converter))]
         Vector3 defaultPosition;
 
         [FieldOrder(40)]
@@ -76,6 +80,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(50), FieldConverter(typeof(Fenratro.Data.Converter.Vector3Converter))]
         Vector3 defaultRotation;
 
         [FieldOrder(50)]
@@ -93,6 +98,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(60)]
         string music;
 
         [FieldOrder(60)]
@@ -109,6 +115,7 @@ namespace Fenratro.Data
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(70)]
         float battleDis;
 
         [FieldOrder(70)]

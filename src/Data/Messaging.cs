@@ -83,12 +83,16 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(10)]
         private string exteriorId;
         
+        [FieldOrder(15)]
         private string remark = string.Empty;
 
+        [FieldOrder(20)]
         private string message;
 
+        [FieldOrder(30), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph appearCondition;
     }
 }

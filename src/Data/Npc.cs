@@ -9,6 +9,7 @@ namespace Fenratro.Data
     [DelimitedRecord("\t")]
     public class Npc : Item
     {
+        [FieldOrder(10)]
         private string name = string.Empty;
 
         [FieldOrder(10)]
@@ -26,6 +27,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(15)]
         private string remark = string.Empty;
 
         [DisplayName("備註")]
@@ -43,6 +45,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(20)]
         private string characterInfoId = string.Empty;
 
         [FieldOrder(20)]
@@ -60,6 +63,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(30)]
         private string exteriorId = string.Empty;
 
         [FieldOrder(30)]
@@ -77,6 +81,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(40)]
         private bool isTrigger = false;
 
         [FieldOrder(40)]
@@ -94,6 +99,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(500), FieldConverter(typeof(StringListConverter))]
         private List<string> behaviourId = new List<string>();
 
         [FieldOrder(500)]
@@ -113,6 +119,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(1200)]
         private float interactiveHeight = 0.5f;
 
         [DisplayName("互動介面出現高度")]

@@ -111,6 +111,7 @@ namespace Fenratro.Data
         /// Backing field for Icon. It stays null until OnAfterItemParse loads a sprite, and it is
         /// never filled from the table because Icon is marked FieldHidden.
         /// </summary>
+        [FieldHidden]
         private Sprite icon;
         /// <summary>
         /// 按鈕Icon

@@ -43,6 +43,7 @@ namespace Fenratro.Data
                 OnPropertyChanged("Weights");
             }
         }
+        [FieldOrder(40)]
         private int Weights_x = 1;
 
         /// <summary>

@@ -15,45 +15,59 @@ namespace Fenratro.Data
     public class Props : Item, IAfterItemParse
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(10)]
         private string name;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(15)]
         private string remark = string.Empty;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(20)]
         private string description;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldConverter(typeof(EnumConverter<PropsType>)), FieldOrder(30)]
         private PropsType propsType;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(40), FieldConverter(typeof(EnumConverter<PropsCategory>))]
         private PropsCategory propsCategory = PropsCategory.Fist;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(50)]
         private string model;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(60)]
         private string icon;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(70)]
         private int price;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldConverter(typeof(EnumConverter<PropsUseTime>)), FieldOrder(80)]
         private PropsUseTime useTime;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(90)]
         private bool canDeals;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(95)]
         private bool isShow;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(100), FieldConverter(typeof(StringListConverter))]
         private List<string> buffList;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldConverter(typeof(BaseFlowGraphConverter)), FieldOrder(110)]
         private BaseFlowGraph condition;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(115)]
         private string conditionDescription;
 
         [FieldOrder(116)]
@@ -62,9 +76,11 @@ namespace Fenratro.Data
         public List<string> CanUseID;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldConverter(typeof(CustomEffectListConverter<PropsEffectType, PropsEffect>)), FieldOrder(120)]
         private List<PropsEffect> propsEffect;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [FieldOrder(130)]
         private string propsEffectDescription;
 
         /// <summary>

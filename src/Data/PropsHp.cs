@@ -79,7 +79,7 @@ namespace Fenratro.Data
             {
                 val = (int)Execute(user.HP, 0);
             }
-            MessageType msgtype = val > 0 ? MessageType.Damage : MessageType.Cost;
+            Battle.MessageType msgtype = val > 0 ? Battle.MessageType.Heal : Battle.MessageType.Normal;
             user.Damage(val, msgtype);
             return true;
         }

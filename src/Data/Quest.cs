@@ -43,6 +43,7 @@ namespace Fenratro.Data
         [FieldHidden]
         public Adjustment Adjustment;
 
+        [FieldOrder(10)]
         private string name;
 
         [DisplayName("名稱")]
@@ -59,6 +60,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(15)]
         private string consignorId;
 
         [DisplayName("委託人ID")]
@@ -75,6 +77,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(20)]
         private string remark;
 
         [DisplayName("備註")]
@@ -91,6 +94,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(30)]
         private QuestType type;
 
         [DisplayName("類型")]
@@ -107,6 +111,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(50)]
         private string brief;
 
         [DisplayName("簡要 (追蹤當前任務用)")]
@@ -123,6 +128,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(55)]
         private string description;
 
         [DisplayName("描述 (佈告欄. 備戰用)")]
@@ -142,6 +148,7 @@ namespace Fenratro.Data
         /// <summary>
         /// 是否顯示任務完成提示
         /// </summary>
+        [FieldOrder(200)]
         private bool isShowHint;
 
         [DisplayName("是否顯示任務完成提示")]
@@ -162,6 +169,7 @@ namespace Fenratro.Data
         /// <summary>
         /// 顯示條件
         /// </summary>
+        [FieldConverter(typeof(BaseFlowGraphConverter)), FieldOrder(1000)]
         private BaseFlowGraph showCondition;
 
         [DisplayName("顯示條件")]
@@ -182,6 +190,7 @@ namespace Fenratro.Data
         /// <summary>
         /// 接取條件
         /// </summary>
+        [FieldConverter(typeof(BaseFlowGraphConverter)), FieldOrder(2000)]
         private BaseFlowGraph pickUpCondition;
 
         [DisplayName("接取條件")]
@@ -199,6 +208,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(2100)]
         private string pickUpConditionDescription;
 
         [DisplayName("接取條件描述")]
@@ -215,6 +225,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(2200)]
         private string deadLine;
 
         [DisplayName("期限(傳書顯示用)")]
@@ -231,6 +242,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(2300)]
         private int schedule;
 
         [DisplayName("所需日程(0.半日  1.一日 2.不耗)")]
@@ -247,6 +259,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(2400), FieldConverter(typeof(EnumEvaluationRewardArrayConverter<EvaluationLevel>))]
         private EnumArray <EvaluationLevel, EvaluationReward> evaluationReward;
 
         /// <summary>
@@ -267,6 +280,7 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(2500)]
         private bool isRepeat;
 
         [DisplayName("是否可重複")]

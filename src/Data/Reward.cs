@@ -11,6 +11,7 @@ namespace Fenratro.Data
 	{
 		//備註
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(10), DisplayName("備註")]
 		private string remark;
 
 		/// <summary>
@@ -31,6 +32,7 @@ namespace Fenratro.Data
 
 		//是否顯示訊息
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(15), DisplayName("是否顯示訊息")]
 		private bool isShowMessage = true;
 
 		[FieldOrder(15), DisplayName("是否顯示訊息")]
@@ -47,6 +49,7 @@ namespace Fenratro.Data
 		}
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(20), DisplayName("描述")]
 		private string description;
 
 		/// <summary>
@@ -67,6 +70,7 @@ namespace Fenratro.Data
 
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(30), DisplayName("獎勵內容"), FieldConverter(typeof(BaseFlowGraphConverter))]
 		private BaseFlowGraph rewards;
 
 		/// <summary>

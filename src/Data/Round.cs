@@ -22,9 +22,11 @@ namespace Fenratro.Data
 	public class Round : Item
 	{
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(10)]
 		private string name;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(15)]
 		private string remark = string.Empty;
 
 		/// <summary>
@@ -32,24 +34,31 @@ namespace Fenratro.Data
 		/// applied.
 		/// </summary>
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldConverter(typeof(EnumConverter<WeatherType>)), FieldOrder(20)]
 		private WeatherType weatherType = WeatherType.Sunny;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(50)]
 		private bool isGroupPractice;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(60)]
 		private bool isInternalPractice;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(100)]
 		private string beginMapId;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(110)]
 		private string beginCinematicId;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(150)]
 		private string forceMapId;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(160)]
 		private string forceCinematicId;
 
 		[FieldOrder(10)]

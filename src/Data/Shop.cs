@@ -85,8 +85,10 @@ namespace Fenratro.Data
             }
         }
 
+        [FieldOrder(10)]
         private string remark = string.Empty;
 
+        [FieldOrder(40), FieldConverter(typeof(BaseFlowGraphConverter))]
         private BaseFlowGraph condition;
     }
 }

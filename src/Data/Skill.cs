@@ -31,20 +31,28 @@ namespace Fenratro.Data
 		/// properties, which return the same values.
 		/// </summary>
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(10)]
 		private string name;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(20)]
 		private string description;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(30)]
 		private string remark = string.Empty;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(40)]
 		private int rank;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(50)]
 		private CharacterUpgradablePropertyTable requireAttribute = CharacterUpgradablePropertyTable.Str;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(55)]
 		private int requireValue;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(60)]
 		private string iconName;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldHidden]
 		private Sprite icon;
 
 		/// <summary>
@@ -63,44 +71,60 @@ namespace Fenratro.Data
         public GameFormula DamageFormula;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(70), FieldConverter(typeof(EnumConverter<PropsCategory>))]
 		private PropsCategory type;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(80), FieldConverter(typeof(EnumConverter<DamageType>))]
 		private DamageType damageType;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(90), FieldConverter(typeof(EnumConverter<TargetType>))]
 		private TargetType targetType;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(100), FieldConverter(typeof(EnumConverter<TargetArea>))]
 		private TargetArea targetRange;
 		/// <summary>
 		/// The range defaults to a minimum of 0 and a maximum of 1 when a row leaves these columns
 		/// unset.
 		/// </summary>
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(110)]
 		private int maxRange = 1;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(120)]
 		private int minRange;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(130)]
 		private int aoe;
 		/// <summary>
 		/// The default is Multiplication. The column's label lists 0 for addition and 1 for
 		/// multiplication.
 		/// </summary>
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(145), FieldConverter(typeof(EnumConverter<Algorithm>))]
 		private Algorithm algorithm = global::Fenratro.Data.Algorithm.Multiplication;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(150)]
 		private int requestAP;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(160)]
 		private int maxCD;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(170), FieldConverter(typeof(StringListConverter))]
 		private List<string> targetBuffList;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(180), FieldConverter(typeof(StringListConverter))]
 		private List<string> selfBuffList;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(190)]
 		private string effect;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(200)]
 		private int pushDistance = 0;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(210)]
 		private string summonid = string.Empty;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[FieldOrder(230), FieldConverter(typeof(BaseFlowGraphConverter))]
 		private BaseFlowGraph rewards;
 
 		[DisplayName("名稱")]

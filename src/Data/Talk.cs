@@ -8,15 +8,23 @@ namespace Fenratro.Data
 {
     public class Talk : Item
     {
+        [FieldOrder(30), FieldConverter(typeof(Converter.EnumConverter<EmotionType>))]
         private EmotionType emotionType;
+        [FieldOrder(100), FieldConverter(typeof(Converter.EnumConverter<MessageType>))]
         private MessageType messageType;
+        [FieldOrder(200), FieldConverter(typeof(Converter.EnumConverter<TalkType>))]
         private TalkType nextTalkType;
+        [FieldOrder(400)]
         private string animation;
+        [FieldOrder(1000), FieldConverter(typeof(Converter.BaseFlowGraphConverter))]
         private Flow.BaseFlowGraph _condition;
+        [FieldOrder(1100), FieldConverter(typeof(Converter.BaseFlowGraphConverter))]
         private Flow.BaseFlowGraph _behaviour;
+        [FieldOrder(110)]
         private string message = string.Empty;
 
         [DisplayName("NPC 編號(說話的人)"), FieldOrder(10), LinkTo("Talker")]
+        [FieldHidden]
         public string TalkerId;
 
         [DisplayName("情感"), FieldOrder(30), FieldConverter(typeof(Converter.EnumConverter<EmotionType>))]
@@ -56,6 +64,7 @@ namespace Fenratro.Data
         }
 
         [DisplayName("條件失敗對話編號"), FieldOrder(150), LinkTo("FailTalk")]
+        [FieldHidden]
         public string FailTalkId = string.Empty;
 
         [DisplayName("下一個對話類型"), FieldOrder(200), FieldConverter(typeof(Converter.EnumConverter<TalkType>))]
@@ -71,6 +80,7 @@ namespace Fenratro.Data
         }
 
         [DisplayName("下一個對話"), FieldOrder(210), LinkTo("NextTalk")]
+        [FieldHidden]
         public string NextTalkId = string.Empty;
 
         [DisplayName("動畫"), FieldOrder(400)]

@@ -10,13 +10,21 @@ namespace Fenratro.Data
 {
     public class Trait : Item
     {
+        [FieldOrder(10)]
         private string name;
+        [FieldOrder(20)]
         private string description;
+        [FieldOrder(30)]
         private string remark = string.Empty;
+        [FieldOrder(40)]
         private bool isInitial = false;
+        [FieldOrder(50)]
         private int point = 0;
+        [FieldOrder(60), FieldConverter(typeof(StringListConverter))]
         private List<string> checkChainTrait;
+        [FieldOrder(70), FieldConverter(typeof(StringListConverter))]
         private List<string> addChainTrait;
+        [FieldOrder(80), FieldConverter(typeof(CustomEffectListConverter<TraitEffectType, TraitEffect>))]
         private List<TraitEffect> traitEffects;
 
         [FieldOrder(10)]
@@ -178,6 +186,7 @@ namespace Fenratro.Data
             {
                 case TraitEffectType.PropertyMaxLevel:
                 case TraitEffectType.UpgradableProperty:
+                case TraitEffectType.BaseProperty:
                     var temp = new TraitEffect();
                     temp.Type = type;
 

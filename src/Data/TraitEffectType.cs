@@ -8,6 +8,7 @@ namespace Fenratro.Data
         MantraQuicken,
         WorkMoney,
         StoreDiscount,
-        SelfBuffer
+        SelfBuffer,
+        BaseProperty
     }
 }

@@ -5,7 +5,7 @@ using Fenratro.Creator;
 using Fenratro.Data;
 using Fenratro.Features;
 using UnityEngine;
-using Logger = Fenratro.Utility.Logger;
+using Logger = Fenratro.Logger;
 
 namespace Fenratro.Features
 {

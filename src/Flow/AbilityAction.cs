@@ -2,7 +2,6 @@
  * Empty base that groups skill-related actions under GameAction.
  */
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 using Fenratro.Utility;
 using Artemis;
 using Fenratro.FSM.Main;

@@ -2,7 +2,6 @@
  * Base for skill actions that turn a current int into a new one using the chosen method and value.
  */
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 using Fenratro.Utility;
 using Artemis;
 using Fenratro.FSM.Main;

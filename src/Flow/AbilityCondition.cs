@@ -6,8 +6,6 @@
  * handle.
  */
 using Artemis;
-using Component = Fenratro.FSM.Tansform.Component;
-using Flow;
 using Fenratro.Data;
 using Fenratro.Manager;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Fenratro.Features;
-using Fenratro.Story;
 using Fenratro.Utility;
 using System;
 using System.Collections;

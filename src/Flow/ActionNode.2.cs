@@ -1,7 +1,6 @@
 using Fenratro.Data;
 using Fenratro.Events;
 using Fenratro.Features;
-using Fenratro.Story;
 using Fenratro.Utility;
 using System.Collections;
 using System.Collections.Generic;

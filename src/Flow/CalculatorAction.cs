@@ -1,4 +1,5 @@
 using Fenratro.Data;
+using Fenratro.Utility;
 using Newtonsoft.Json;
 
 namespace Fenratro.Flow

@@ -3,9 +3,7 @@
  * NPC id field or the player id from GameConfig.
  */
 using Fenratro.Data;
-using Fenratro.Data.Repository;
 using Fenratro.Features;
-using Fenratro.Location;
 using UnityEngine;
 using Fenratro.Utility;
 namespace Fenratro.Flow {

@@ -4,7 +4,6 @@
  */
 using System;
 using DG.Tweening;
-using Fenratro.Location;
 using UnityEngine;
 using Fenratro.Components;
 

@@ -2,7 +2,6 @@
  * Clears the main camera's follow target, undoing a lock; it runs without a play-mode check.
  */
 using Fenratro.Features;
-using Fenratro.Location;
 using Fenratro.Utility;
 namespace Fenratro.Flow {
 /// <summary> 動作/鏡頭/解鎖 NPC 或  Player </summary>

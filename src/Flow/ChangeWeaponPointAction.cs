@@ -4,7 +4,6 @@ using Fenratro.Features;
 using Fenratro.Data;
 using Fenratro.Utility;
 using Newtonsoft.Json;
-using Fenratro.Exterior;
 using Fenratro.Features.Wearing;
 using System;
 

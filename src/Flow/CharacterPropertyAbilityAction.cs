@@ -5,7 +5,6 @@
  * false outside play mode or when no character id is set.
  */
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 using Fenratro.Utility;
 using Artemis;
 using Fenratro.FSM.Main;

@@ -1,7 +1,6 @@
 /*
  * Outputs Unity's Time.deltaTime, the seconds since the previous frame.
  */
-using Fenratro.Data.Text;
 using UnityEngine;
 
 namespace Fenratro.Flow {

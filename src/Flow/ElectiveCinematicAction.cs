@@ -2,7 +2,6 @@
  * Tells the elective data in Game.GameData to run its cinematic; it returns true only in play
  * mode, and outside it nothing runs.
  */
-using Fenratro.FSM.Action;
 using Fenratro.Manager;
 using Fenratro.Utility;
 using UnityEngine;

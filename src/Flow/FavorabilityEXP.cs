@@ -6,8 +6,6 @@
  * the change, when the graph's IsShowMessage variable is false.
  */
 using Artemis;
-using Component = Fenratro.FSM.Tansform.Component;
-using Flow;
 using Fenratro;
 using UnityEngine;
 using Fenratro.Data;

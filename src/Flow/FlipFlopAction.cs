@@ -1,7 +1,6 @@
 /*
  * Alternates between two actions on successive calls.
  */
-using Fenratro.Data.Repository;
 using Fenratro.Data;
 using Newtonsoft.Json;
 

@@ -2,7 +2,6 @@
  * Teaches SkillId to the character whose id the owning graph holds in its CharacterId variable.
  */
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 using Fenratro.Utility;
 using Artemis;
 using Fenratro.FSM.Main;

@@ -3,7 +3,6 @@
  */
 using System.Collections;
 using Fenratro.Data;
-using Fenratro.Data.Repository;
 
 namespace Fenratro.Flow {
 

@@ -260,7 +260,7 @@ namespace Fenratro.Flow
                 return false;
             UINurturance uinrt = Game.UI.Get<UINurturance>();
             string path = string.Format(GameConfig.NurturanceBackPath, backid,
-            ((TimeType)Game.GameData.Round.CurrentTime).ToString());
+            ((Data.TimeType)Game.GameData.Round.CurrentTime).ToString());
             Sprite back = Game.Resource.Load<Sprite>(path);
             Debug.Log("bkpath : " + path + " Sprite back : " + back);
             uinrt.ChangeBackground(back);

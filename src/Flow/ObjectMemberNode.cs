@@ -4,7 +4,6 @@
  */
 using System;
 using System.Reflection;
-using Fenratro.Data.Repository;
 using Fenratro.Data;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -5,7 +5,6 @@
 using System;
 using System.Reflection;
 using Fenratro.Data;
-using Fenratro.Data.Repository;
 
 namespace Fenratro.Flow
 {

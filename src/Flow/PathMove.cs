@@ -5,8 +5,6 @@
  */
 using UnityEngine;
 using Fenratro.Data;
-using Component = Fenratro.FSM.Tansform.Component;
-using Flow;
 using Artemis;
 using Fenratro.FSM;
 using Newtonsoft.Json;

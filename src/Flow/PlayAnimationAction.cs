@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using static Fenratro.Utility.Extensions;
 using Fenratro.Utility;
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 
 namespace Fenratro.Flow
 {

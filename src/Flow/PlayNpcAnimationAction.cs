@@ -2,7 +2,6 @@
  * Plays the inherited animation sequence on NPCs named in npcId, several separated by commas.
  */
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 using Fenratro.Utility;
 
 namespace Fenratro.Flow

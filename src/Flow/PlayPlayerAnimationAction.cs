@@ -2,7 +2,6 @@
  * Plays the inherited animation sequence on the player, using the id held in GameConfig.Player.
  */
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 using Fenratro.Utility;
 using Artemis;
 using Fenratro.Actor;

@@ -1,4 +1,3 @@
-using Fenratro.Story;
 using System.ComponentModel;
 using UnityEngine;
 

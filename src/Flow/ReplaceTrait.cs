@@ -6,8 +6,6 @@
  * they format.
  */
 using Artemis;
-using Component = Fenratro.FSM.Tansform.Component;
-using Flow;
 using Fenratro;
 using UnityEngine;
 using Fenratro.Data;

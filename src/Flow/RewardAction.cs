@@ -5,7 +5,6 @@
  * graph's IsShowMessage variable makes that choice; a node with no graph always posts. Messages
  * come from string-table templates chosen by method and filled in with string.Format.
  */
-using Enums.NET;
 using Fenratro.Data;
 using Fenratro.UI;
 using Fenratro.Utility;

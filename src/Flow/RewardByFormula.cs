@@ -4,7 +4,6 @@
  */
 using System;
 using UnityEngine;
-using Flow;
 using Fenratro.Data;
 using Fenratro.Flow;
 using Fenratro.Utility;

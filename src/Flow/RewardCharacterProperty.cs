@@ -7,7 +7,6 @@
  * everything outside play mode, return false for an empty id and follow the graph's IsShowMessage
  * variable.
  */
-using Enums.NET;
 using Fenratro.Data;
 using Fenratro.UI;
 using Fenratro.Utility;

@@ -3,8 +3,6 @@
  * whose wording grows with the size of the change.
  */
 using UnityEngine;
-using Component = Fenratro.FSM.Tansform.Component;
-using Flow;
 using Fenratro.Utility;
 using Fenratro.Data;
 using Fenratro.UI;

@@ -6,8 +6,6 @@
  */
 using System;
 using UnityEngine;
-using Component = Fenratro.FSM.Tansform.Component;
-using Flow;
 using Fenratro.UI;
 
 namespace Fenratro.Flow

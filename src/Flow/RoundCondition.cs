@@ -7,8 +7,6 @@ using Fenratro.Manager;
 using sysRandom = System.Random;
 using UnityEngine.Events;
 using Fenratro.Flow;
-using Fenratro.UI.Theatre;
-using Fenratro.Level;
 using Fenratro.Utility;
 using Fenratro.FSM.Main;
 using Fenratro.UI;

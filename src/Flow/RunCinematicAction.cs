@@ -3,7 +3,6 @@
  * machine.
  */
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 using Fenratro.Utility;
 using Artemis;
 using Fenratro.FSM.Main;

@@ -3,7 +3,6 @@
  * RunCinematicAction sends CINEMATIC.
  */
 using Newtonsoft.Json;
-using Fenratro.FSM.Action;
 using Fenratro.Utility;
 using Artemis;
 using Fenratro.FSM.Main;

@@ -1,6 +1,5 @@
 using Fenratro.Data;
 using Fenratro.Data.Converter;
-using Fenratro.Story;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@
 using Newtonsoft.Json;
 using UnityEngine;
 using Fenratro.Data;
-using Fenratro.Data.Runtime;
 using Fenratro.Components;
 using Fenratro.UI;
 using Fenratro.Events;

@@ -5,13 +5,10 @@
  */
 using UnityEngine;
 using Fenratro.Flow;
-using Fenratro.Data.Runtime;
 using Fenratro.Data;
 using Fenratro.Components;
 using Fenratro.Data.Converter;
 using Fenratro.Events;
-using Fenratro.Location;
-using Fenratro.Algo;
 using Fenratro.Utility;
 namespace Fenratro.Flow {
 /// <summary> 動作/NPC 設定/當前行為排程 </summary>

@@ -6,7 +6,6 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine;
 using Fenratro.Data;
-using Fenratro.Data.Runtime;
 using Fenratro.Components;
 using Fenratro.UI;
 using Fenratro.Events;

@@ -4,8 +4,6 @@
  * target for the player.
  */
 using UnityEngine;
-using Component = Fenratro.FSM.Tansform.Component;
-using Flow;
 using Fenratro.UI;
 using Fenratro.Utility;
 

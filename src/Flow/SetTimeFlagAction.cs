@@ -4,7 +4,6 @@
 using System;
 using UnityEngine;
 using Fenratro.Data;
-using Component = Fenratro.FSM.Tansform.Component;
 using Newtonsoft.Json;
 using Fenratro.Manager;
 

@@ -4,8 +4,6 @@
  * trait name, while the NPC prompt formats the NPC name first and then the trait name.
  */
 using UnityEngine;
-using Component = Fenratro.FSM.Tansform.Component;
-using Flow;
 using Fenratro.UI;
 
 namespace Fenratro.Flow
@@ -22,12 +20,12 @@ namespace Fenratro.Flow
         {
             string messageText = "{0}";
 
-            // Set and Add share the learn-trait text. For any other method the format stays "{0}",
+            // Assign and Add share the learn-trait text. For any other method the format stays "{0}",
             // so the prompt shows only the trait name.
             switch (this.method)
             {
                 //武學增加
-                case Method.Set:
+                case Method.Assign:
                 case Method.Add:
                     messageText = Game.Data.Get<Fenratro.Data.StringTable>("Reward31501_PlayerLearnTrait").Text;
                     break;
@@ -51,12 +49,12 @@ namespace Fenratro.Flow
         {
             string messageText = "{0}";
 
-            // The default "{0}" takes only the first argument, so for methods other than Set and
+            // The default "{0}" takes only the first argument, so for methods other than Assign and
             // Add the prompt shows just the NPC name.
             switch (this.method)
             {
                 //武學增加
-                case Method.Set:
+                case Method.Assign:
                 case Method.Add:
 
                     messageText = Game.Data.Get<Fenratro.Data.StringTable>("Reward31601_NpcLearnTrait").Text;

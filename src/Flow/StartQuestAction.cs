@@ -6,12 +6,10 @@
 using Newtonsoft.Json;
 using UnityEngine;
 using Fenratro.Data;
-using Fenratro.Data.Runtime;
 using Fenratro.Data.Converter;
 using Fenratro.Components;
 using Fenratro.UI;
 using Fenratro.Events;
-using Fenratro.Location;
 namespace Fenratro.Flow
 {
 /// <summary> 動作/任務/開始任務 </summary>

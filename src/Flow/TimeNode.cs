@@ -1,7 +1,6 @@
 /*
  * Outputs Unity's Time.time, the seconds elapsed since the game started.
  */
-using Fenratro.Data.Text;
 using UnityEngine;
 
 namespace Fenratro.Flow {

@@ -6,7 +6,7 @@ namespace Fenratro.Flow
 {
     [Description("資料輸出")]
 	[GenericTypeConstraint(TypeConstraint.All)]
-	public class ValueNode<T> : OutputNode<T>, IInput<T>
+	public class ValueNode<T> : OutputNode<T>, IInput<T>, IInput
 	{
 		[InputField("資料值", false)]
 		public T value;

@@ -2,7 +2,6 @@
  * Runs the action node repeatedly, in one synchronous loop, for as long as the condition node
  * returns true.
  */
-using Fenratro.Data.Repository;
 using Fenratro.Data;
 
 namespace Fenratro.Flow {

@@ -56,6 +56,10 @@ namespace Fenratro
         void Update();
     }
 
+    public interface IUpdate
+    {
+    }
+
     public interface ILateUpdate
     {
         void LateUpdate();
@@ -453,7 +457,9 @@ namespace Fenratro.Battle
         Support,
         Invincibility,
         Restrict,
-        Miss
+        Miss,
+        MPUp,
+        MPDown
     }
 
     public enum NurturanceProperty
@@ -539,6 +545,28 @@ namespace Fenratro.Controller
         RT,
         Menu,
         Home,
+        Ok,
+        Back,
+        Left,
+        Right,
+        Info,
+        Jump,
+        Attack,
+        Skill,
+        CallNpc,
+        Interact,
+        SelectDown,
+        SelectUp,
+        PageDown,
+        PageUp,
+        MouseEnable,
+        MouseCancel,
+        ToggleHUD,
+        ToggleMap,
+        ToggleInventory,
+        ToggleAchievement,
+        ToggleData,
+        ToggleBoosting,
     }
 }
 

@@ -28,7 +28,7 @@ namespace Fenratro.Manager
         {
             if (Id.IsNullOrEmpty())
             {
-                Logger.LogMessage("當前沒有選課, 無法執行當前選課的演出");
+                Logger.Log("當前沒有選課, 無法執行當前選課的演出");
                 return;
             }
 

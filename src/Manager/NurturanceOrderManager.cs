@@ -1,5 +1,4 @@
 using Fenratro.Data;
-using Fenratro.FlowExtend;
 using Fenratro.Tree;
 using Fenratro.Utility;
 using UnityEngine;

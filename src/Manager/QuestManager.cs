@@ -95,12 +95,12 @@ namespace Fenratro.Manager
                         TrackedKind = QuestKind.Main;
                     }
                         break;
-                    case QuestType.Dialogue:
-                    case QuestType.Assist:
-                    case QuestType.Explore:
-                    case QuestType.Drama:
-                    case QuestType.Trigger:
-                    case QuestType.Receive:
+                    case QuestType.Community:
+                    case QuestType.Teacher:
+                    case QuestType.EveryDay:
+                    case QuestType.Emergency:
+                    case QuestType.Working:
+                    case QuestType.Invitation:
                     {
                         TrackedKind = QuestKind.Side;
                     }

@@ -1,4 +1,3 @@
-using Fenratro.Log;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;

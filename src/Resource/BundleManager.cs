@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using System.Text;
 using MessagePack;
 using Fenratro.Data;
-using Fenratro.Data.Model;
 using System.Threading;
 
 namespace Fenratro.Resource

@@ -6,7 +6,6 @@ using Fenratro.Flow;
 using Fenratro.FSM.Battle;
 using Fenratro.Utility;
 using UnityEngine;
-using Event = Fenratro.FSM.Battle.Event;
 
 namespace Fenratro.UI
 {

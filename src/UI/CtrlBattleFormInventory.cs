@@ -1,7 +1,6 @@
 using System.Linq;
 using Fenratro.Battle;
 using Fenratro.Data;
-using Fenratro.TTGAttribute;
 using Fenratro.Utility;
 using UnityEngine;
 

@@ -5,8 +5,6 @@ using Fenratro.Flow;
 using Fenratro.Features;
 using Fenratro.Resource;
 using Fenratro.Utility;
-using static Fenratro.Data.CultivateData;
-using static Fenratro.Data.PropsData;
 using Fenratro.Manager;
 
 

@@ -1,8 +1,5 @@
-using Artemis.Utils;
 using Fenratro.Data;
 using Fenratro.FSM.Main;
-using Fenratro.FSM.Wuxia;
-using Fenratro.Input;
 using Fenratro.UI;
 using System;
 using System.Collections.Generic;

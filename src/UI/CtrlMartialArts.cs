@@ -8,8 +8,8 @@ namespace Fenratro.UI
     {
         protected UIMartialArts view
         {
-            get { return bzx as UIMartialArts; }
-            set { bzx = value; }
+            get { return UIFormMartialArts as UIMartialArts; }
+            set { UIFormMartialArts = value; }
         }
 
         private int index = 0;

@@ -11,7 +11,7 @@ namespace Fenratro.UI
         private CtrlMartialArts.UISkillColumn skillColumn;
         private int index;
 
-        protected UIMartialArtsWindow view { get { return bzx as UIMartialArtsWindow; } set { bzx = value; } }
+        protected UIMartialArtsWindow view { get { return UIFormMartialArts as UIMartialArtsWindow; } set { UIFormMartialArts = value; } }
         public CtrlMartialArtsWindow(UIMartialArtsWindow view) : base(view) { }
 
         public void SetSortMartialArts(MartialArtsWindowInfo martialArtsWindowInfo)

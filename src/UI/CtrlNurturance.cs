@@ -5,7 +5,6 @@ using Fenratro.Data;
 using Fenratro.Tree;
 using UnityEngine;
 using Fenratro.Flow;
-using Fenratro.Logic;
 using Fenratro.Utility;
 
 namespace Fenratro.UI
@@ -786,7 +785,7 @@ namespace Fenratro.UI
             float final = 0;
             switch (reward.Type)
             {
-                case Data.NurturanceRewardType.UpgradableProperty:
+                case NurturanceRewardType.UpgradableProperty:
                     {
                         NurturanceRewardUpgradableProperty property = reward as NurturanceRewardUpgradableProperty;
                         info.key = property.Prop.ToString();
@@ -806,10 +805,10 @@ namespace Fenratro.UI
                         info.afteraddvalue = upgradeable.Value;
                     }
                     break;
-                case Data.NurturanceRewardType.CharacterProperty:
+                case NurturanceRewardType.CharacterProperty:
                     //給Buff
                     break;
-                case Data.NurturanceRewardType.Money:
+                case NurturanceRewardType.Money:
                     {
                         NurturanceRewardMoney money = reward as NurturanceRewardMoney;
                         info.key = MoneyKey;

@@ -1,5 +1,4 @@
 using Fenratro.Data;
-using Fenratro.TTGAttribute;
 using Fenratro.Utility;
 using System.Collections.Generic;
 using UnityEngine;

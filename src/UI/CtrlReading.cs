@@ -1,6 +1,7 @@
 using Fenratro.Data;
 using Fenratro.FSM;
 using Fenratro.Utility;
+using Fenratro.UI.Component;
 using System;
 using System.Collections.Generic;
 

@@ -100,7 +100,7 @@ namespace Fenratro.UI
         {
             if (talk == null) return;
 
-            if (talk.MessageType == MessageType.Option)
+            if (talk.MessageType >= MessageType.OptionOne)
             {
                 Debug.LogError(string.Format("走錯路, 遇到鬼, {0}這句對話不是Message, 是Option??", talk.Id));
                 return;
@@ -152,7 +152,7 @@ namespace Fenratro.UI
             for (int i = 0; i < list.Count; i++)
             {
                 temp = list[i];
-                if (temp.MessageType == MessageType.Option)
+                if (temp.MessageType >= MessageType.OptionOne)
                     info.Options.Add(ReplaceMessage(temp.Message));
             }
 

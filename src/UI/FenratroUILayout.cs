@@ -85,7 +85,7 @@ namespace Fenratro.UI
         }
 
         public static WGInputField InputField(string name, string title, Vector3 pos,
-            System.Action<string> OnValueChanged, System.Action<string, int, char> OnValidateInput)
+            System.Action<string> OnValueChanged, System.Action<string, int, char> OnValidateInput = null)
         {
             GameObject inputObj = CreateUIObject(name, InputPath);
             SnapToPos(inputObj.transform, pos);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Fenratro.FlowCanvas;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using Fenratro;
-using Fenratro.FlowChart;
 using Fenratro.Data;
 
 namespace Fenratro.UI

@@ -21,6 +21,22 @@ namespace Fenratro.UI
             }
         }
 
+        /// <summary>
+        /// Fades the black screen in (to black) or out (to clear, then hidden), then calls onComplete.
+        /// </summary>
+        public void DoFade(bool isFadeIn, float duration = .3f, System.Action onComplete = null)
+        {
+            Show();
+            this.blackScreen.DOKill();
+            this.blackScreen.color = new Color(0, 0, 0, isFadeIn ? 0f : 1f);
+            this.blackScreen.DOFade(isFadeIn ? 1f : 0f, duration).OnComplete(() =>
+            {
+                if (!isFadeIn)
+                    Hide();
+                onComplete?.Invoke();
+            });
+        }
+
         public void Stop()
         {
             this.blackScreen.DOKill(true);

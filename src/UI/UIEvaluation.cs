@@ -2,7 +2,6 @@ using Fenratro.Controller;
 using Fenratro.Data;
 using Fenratro.Events;
 using UnityEngine;
-using HUI = Fenratro.UI.WGHelper;
 
 namespace Fenratro.UI
 {

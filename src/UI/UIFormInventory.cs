@@ -1,6 +1,5 @@
 using Fenratro.Controller;
 using Fenratro.Data;
-using Fenratro.FSM.Widget;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,7 @@ namespace Fenratro.UI
 {
 	public class UIGiftInvertoryWindow : UIFormInventory
 	{
-		protected CtrlGiftInvertoryWindow controller { get { return bxs as CtrlGiftInvertoryWindow; } set { bxs = value; } }
+		protected CtrlGiftInvertoryWindow controller { get { return inventoryController as CtrlGiftInvertoryWindow; } set { inventoryController = value; } }
 
 		private event Action<bool, string> onResult;
 

@@ -1,4 +1,5 @@
 using Fenratro.Controller;
+using Fenratro.Data;
 using UnityEngine;
 using DG.Tweening;
 

@@ -5,7 +5,6 @@ using Fenratro.Utility;
 using Ninject;
 using System;
 using System.Collections.Generic;
-using TriggerHappy;
 using UnityEngine;
 
 namespace Fenratro.UI

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Fenratro.Data;
 using Fenratro.Controller;
-using Fenratro.Controller.Logic;
 
 namespace Fenratro.UI
 {
@@ -21,7 +20,7 @@ namespace Fenratro.UI
 
         private WGTab tab;
 
-        protected CtrlMartialArts controller { get => this.baseController as CtrlMartialArts; set => this.baseController = value; }
+        protected CtrlMartialArts controller { get => base.controller as CtrlMartialArts; set => base.controller = value; }
 
         #endregion
 

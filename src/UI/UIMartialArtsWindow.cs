@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using Artemis.Utility;
 
 using Fenratro.Controller;
 using Fenratro.Data;

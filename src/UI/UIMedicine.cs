@@ -7,7 +7,7 @@ namespace Fenratro.UI
     {
         private UIHome home;
 
-        protected CtrlMedicine controller { get { return bxs as CtrlMedicine; } set { bxs = value; } }
+        protected CtrlMedicine controller { get { return inventoryController as CtrlMedicine; } set { inventoryController = value; } }
 
         public override void Show()
         {

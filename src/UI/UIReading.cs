@@ -1,9 +1,9 @@
 using UnityEngine;
 using Fenratro.Data;
 using Fenratro.Controller;
-using Fenratro.Controller.Logic;
 using System.Collections.Generic;
 using Fenratro.Resource;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

@@ -123,6 +123,22 @@ namespace Fenratro.UI
         }
         public void OpenInventoryEmptyWindow(string message) => UI.OpenMessageWindow(message);
 
+        public void UpdateRelationship(RelationshipInfo info)
+        {
+            community_attribute.sprite = info.CommunityAttribute;
+            community_name.text = info.CommunityName;
+            community_head.sprite = info.CommunityHead;
+            community_introduction.text = info.CommunityIntroduction;
+            for (int i = 0; i < community_fav_item.Length && i < info.FavItemInfos.Count; i++)
+                community_fav_item[i].SetFavItem(info.FavItemInfos[i].Name, info.FavItemInfos[i].Icon);
+            for (int i = 0; i < community_fav_level.Length && i < info.FavLevelInfos.Count; i++)
+            {
+                community_fav_level[i].LockFavorability(info.FavLevelInfos[i].IsLock);
+                community_fav_level[i].SetFavorability(info.FavLevelInfos[i].IsCurrent, info.FavLevelInfos[i].Title, info.FavLevelInfos[i].Content);
+            }
+            expbar.value = info.FavValue;
+        }
+
 
         public override void OnKeyDown(Key key)
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Fenratro.Controller;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

@@ -3,6 +3,7 @@ using Fenratro.Resource;
 using Fenratro.Utility;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

@@ -7,7 +7,6 @@ using Artemis;
 using Fenratro;
 using Fenratro.Battle;
 using Fenratro.Utility;
-using Fenratro.Builders;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

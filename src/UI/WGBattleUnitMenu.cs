@@ -4,6 +4,7 @@ using Fenratro.Utility;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

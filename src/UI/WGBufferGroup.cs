@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using TMPro;
 
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,7 +7,6 @@ using UnityEngine.UI;
 using Fenratro;
 using Fenratro.Battle;
 using Fenratro.Data;
-using Fenratro.FlowChart;
 using Fenratro.UI;
 using Fenratro.Utility;
 

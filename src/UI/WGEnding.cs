@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Video;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using TMPro;
 
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,7 +10,6 @@ using Fenratro.Data;
 using Fenratro.UI;
 using Fenratro.Animation;
 using Fenratro.Battle;
-using DOTweenUI;
 using Fenratro.Utility;
 
 namespace Fenratro.UI

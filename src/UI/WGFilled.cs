@@ -32,6 +32,13 @@ namespace Fenratro.UI
             ImageFilled = filled.GetComponent<Image>();
         }
 
+        public virtual void SetValue(float value, float max)
+        {
+            this.max = max;
+            ratio = max > 0 ? 1 / max : 0;
+            SetValue(value);
+        }
+
         public virtual void SetValue(float value)
         {
             this.value = Mathf.Clamp(value, 0, max);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

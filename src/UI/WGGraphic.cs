@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.UI;
 
 namespace Fenratro.UI
@@ -16,6 +17,12 @@ namespace Fenratro.UI
                 if (graphic.raycastTarget == value) return;
                 graphic.raycastTarget = value;
             }
+        }
+
+        public Color Color
+        {
+            get => graphic.color;
+            set => graphic.color = value;
         }
 
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

@@ -12,7 +12,7 @@ namespace Fenratro.UI
         protected string filterText;
         protected List<string> filterList;
 
-        public override void Init(UIController controller)
+        public override void Init(UIController controller = null)
         {
             drop.ClearOptions();
             dropList = new List<string>();

@@ -3,6 +3,7 @@ using Fenratro.Manager;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

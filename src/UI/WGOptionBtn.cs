@@ -7,6 +7,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

@@ -2,6 +2,7 @@ using Fenratro.Controller;
 using Fenratro.Data;
 using UnityEngine;
 using UnityEngine.UI;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

@@ -10,6 +10,7 @@ using Fenratro.Controller;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using Fenratro.UI.Component;
 
 namespace Fenratro.UI
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fenratro.UI.Component;
 using WGUI = UnityEngine.UI;
 
 namespace Fenratro.UI

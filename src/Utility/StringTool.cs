@@ -9,7 +9,6 @@ using Fenratro;
 using Fenratro.Data;
 
 using System;
-using Fenratro.Data.Adapt;
 using Fenratro.Data.Converter;
 using System.Linq;
 using Fenratro.UI;

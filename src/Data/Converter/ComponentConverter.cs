@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Artemis;
-using Artemis.Utils;
 using MessagePack;
 using Newtonsoft.Json;
 using Fenratro.Utility;

@@ -1,5 +1,4 @@
 using FileHelpers;
-using Fenratro.Editor.Data.Converter;
 using System;
 using System.Collections.Generic;
 

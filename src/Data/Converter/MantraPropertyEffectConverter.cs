@@ -1,6 +1,5 @@
 using FileHelpers;
 using Fenratro.Battle;
-using Fenratro.Editor.Data.Converter;
 using Fenratro.Flow;
 using System.Collections.Generic;
 

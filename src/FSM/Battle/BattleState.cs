@@ -6,7 +6,6 @@ using Fenratro.Flow;
 using Fenratro.Components;
 using UnityEngine.EventSystems;
 using UnityEngine;
-using Fenratro.Battle.Action;
 
 namespace Fenratro.FSM.Battle
 {
@@ -150,7 +149,7 @@ namespace Fenratro.FSM.Battle
             return units[index];
         }
 
-        protected void MarkCells(List<WuxiaCell> cells, CellMarkType type, WuxiaCell exception)
+        protected void MarkCells(List<WuxiaCell> cells, CellMarkType type, WuxiaCell exception = null)
         {
             if (cells == null)
                 return;

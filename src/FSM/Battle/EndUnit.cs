@@ -43,7 +43,7 @@ namespace Fenratro.FSM.Battle
 			}
 
 			fsm.WinLose.CheckWinLose(BattleEventToggleTime.EndTurn);
-			if (fsm.WinLose.Type != WinLose.Result.None)
+			if (fsm.WinLose.Type != WinLoseType.None)
 			{
 				SendEvent("ENDTURN");
 				return;

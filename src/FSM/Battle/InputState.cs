@@ -10,7 +10,6 @@ using Artemis.System;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using TriggerHappy;
 
 
 using QuickGraph;
@@ -23,9 +22,6 @@ using Fenratro.Data;
 using Fenratro.Battle;
 using Fenratro.Controller;
 using Fenratro.FSM.Battle;
-using Fenratro.FiniteStateMachine;
-using Fenratro.FiniteStateMachine.ECS;
-using Fenratro.UI.State;
 namespace Fenratro.FSM.Battle
 {
     class BattleInputInfo

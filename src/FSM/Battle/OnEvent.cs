@@ -50,7 +50,7 @@ namespace Fenratro.FSM.Battle
 		{
 			fsm.OnEvent = false;
             fsm.WinLose.CheckWinLose(fsm.Time);
-            if (fsm.WinLose.Type != WinLose.Result.None)
+            if (fsm.WinLose.Type != WinLoseType.None)
             {
                 SendEvent("ENDBATTLE");
                 return;

@@ -38,7 +38,7 @@ namespace Fenratro.FSM.Battle
 			fsm.OnBattleEvent(BattleEventToggleTime.EndMove);
 			if (fsm.WinLose.Type == WinLoseType.None)
 			{
-				SendEvent(FINISHED);	// 移動結束進入選擇攻擊前回復狀態
+				SendEvent(GameStateMachine.FINISHED);	// 移動結束進入選擇攻擊前回復狀態
 			}
 			else
 			{

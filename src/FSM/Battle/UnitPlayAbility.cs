@@ -9,28 +9,18 @@ using Fenratro.FSM;
 using Fenratro.FSM.Battle;
 
 using Fenratro.Battle;
-using Fenratro.FiniteStateMachine;
 using Fenratro.Data;
-using Core.UI;
-using Fenratro.DI;
 
 using Artemis.Attributes;
-using Artemis.Config;
 using MessagePack;
-using TriggerHappy;
 using QuickGraph;
 using UnityEngine.UI;
 using Fenratro.UI;
-using Fenratro.Extension;
 
 using BehaviourMachine;
 
-using Fenratro.UI.State;
 using Fenratro.Controller;
-using DOTweenHelper;
 
-using Fenratro.FiniteStateMachine.ECS;
-using Fenratro.FiniteStateMachine.ECS.Serialization;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
@@ -42,7 +32,6 @@ using MessagePack.Resolvers;
 
 using Artemis.System;
 
-using MessagePack.Unity;
 
 namespace Fenratro.FSM.Battle
 {

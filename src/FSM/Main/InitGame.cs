@@ -7,12 +7,9 @@ using Fenratro.Actor;
 using Fenratro.Art;
 using Fenratro.Components;
 using Fenratro.Data;
-using Fenratro.FSM.ClearRole;
 using Fenratro.Resource;
-using Fenratro.Threading;
 using Fenratro.UI;
 using Fenratro.Utility;
-using Fenratro.Logging;
 
 namespace Fenratro.FSM.Main
 {

@@ -8,7 +8,6 @@ using Artemis;
 using BehaviourMachine;
 using Fenratro;
 using Fenratro.Actor;
-using Fenratro.Artemis.Components;
 using Fenratro.Art;
 using Fenratro.Components;
 using Fenratro.Data;
@@ -17,16 +16,10 @@ using Fenratro.Flow;
 using Fenratro.FSM.NPC;
 using Fenratro.FSM.Player;
 using Fenratro.Manager;
-using Fenratro.Services;
-using Fenratro.Threading;
 using Fenratro.UI;
-using Fenratro.UI.Elements;
 using Fenratro.Utility;
 using Fenratro.Resource;
-using Fenratro.Data.Suzunoya.Adapter;
-using Fenratro.Logging;
 using Ninject;
-using Fenratro.Messages;
 using MessagePack;
 using static Fenratro.Features.IEntityManager;
 using Game = Fenratro.GameLauncher;
@@ -333,7 +326,7 @@ namespace Fenratro.FSM.Main
         private void ChangeByTimeStage()
         {
             TimeStage stage = args.TimeStage;
-            if (stage == TimeStage.NonFixed)
+            if (stage == TimeStage.None)
             {
                 return;
             }

@@ -2,7 +2,6 @@ using System;
 using UnityEngine.Events;
 using UnityEngine;
 using Fenratro.Manager;
-using UIResource = Fenratro.UI.Resource;
 
 namespace Fenratro.FSM.Main
 {

@@ -5,7 +5,6 @@ using Fenratro.Flow;
 using Fenratro.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UITitle = Fenratro.UI.GameMenu.TitleMenu.UITitle;
 using Fenratro.Components;
 using System.Diagnostics;
 using Game = Fenratro.GameLauncher;

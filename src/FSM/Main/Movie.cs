@@ -1,7 +1,6 @@
 using Fenratro.Flow;
 using Fenratro.UI;
 using UnityEngine;
-using UITitle = Fenratro.UI.GameMenu.TitleMenu.UITitle;
 
 namespace Fenratro.FSM.Main
 {

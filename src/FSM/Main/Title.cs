@@ -33,7 +33,7 @@ namespace Fenratro.FSM.Main
 		{
 			string filePath = string.Format(title_movie, GameConfig.Language);
 			MovieEventArgs args = new MovieEventArgs { MovieID = filePath, UITitle = title };
-			SendEvent(FINISHED, args);
+			SendEvent(GameStateMachine.FINISHED, args);
 		}
 
 	}

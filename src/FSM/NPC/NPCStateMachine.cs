@@ -1,11 +1,8 @@
 using BehaviourMachine;
 using Fenratro.Actor;
 using Fenratro.Data;
-using Fenratro.Datas;
 using Fenratro.Features;
 using Fenratro.Flow;
-using Fenratro.Message;
-using Fenratro.Script;
 using Artemis;
 using Artemis.Interface;
 using Newtonsoft.Json;

@@ -2,7 +2,6 @@
  * Holds a jump force and a force mode as named inspector settings for a player state, plus two
  * private working vectors for direction and movement.
  */
-using Fenratro.Character;
 using Fenratro.Utility;
 using UnityEngine;
 

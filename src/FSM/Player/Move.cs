@@ -8,9 +8,7 @@
 using Fenratro.Actor;
 using Fenratro.Controller;
 using Fenratro.Animation;
-using Fenratro.Hierarchy;
 using Fenratro.Utility;
-using Fenratro.Extension;
 using Newtonsoft.Json;
 using System;
 using System.IO;

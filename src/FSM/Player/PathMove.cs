@@ -3,7 +3,6 @@
  * it to the machine, the model and the actor controller, and starts it with the event arguments
  * read as MoveEventArgs.
  */
-using Fenratro.Character;
 using UnityEngine;
 
 namespace Fenratro.FSM.Player

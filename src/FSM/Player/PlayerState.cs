@@ -3,10 +3,8 @@
  * input to the active state, and a state overrides only the inputs it reacts to.
  */
 using UnityEngine;
-using Fenratro.Extension;
 using Fenratro.UI;
 using Fenratro.Controller;
-using Arthur.Unity;
 
 namespace Fenratro.FSM.Player
 {

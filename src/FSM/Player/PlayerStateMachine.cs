@@ -8,14 +8,12 @@
  * UITarget prompt. Input callbacks go to whichever PlayerState child is active.
  */
 using UnityEngine;
-using Arthur.Unity;
+using BehaviourMachine;
 using Artemis;
 using Artemis.Interface;
 using Fenratro.Features;
 using Fenratro.Controller;
 using Fenratro.UI;
-using Fenratro.Mouse;
-using Fenratro.Extension;
 using Fenratro.Utility;
 using Fenratro.Actor;
 using System.Collections.Generic;
@@ -414,7 +412,7 @@ namespace Fenratro.FSM.Player
 
                 // The prompt shows only when a candidate was chosen and its ClickType is not None;
                 // otherwise, including when no entity is near, it is hidden.
-                if (temp != null && info.ClickType != InteractiveType.None)
+                if (temp != null && info.ClickType != Data.ClickType.None)
                 {
                     uiTarget?.SetTarget(info, interactive.OnClick);
                     uiTarget?.Show();

@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 using Fenratro.Utility;
-using Fenratro.Character;
 
 namespace Fenratro.FSM.Player
 {

@@ -784,7 +784,7 @@ namespace Fenratro.Features.Wearing
                     {
                         PropsCategory.Short => AttachPointType.ha_Pelvis_L,
                         PropsCategory.DualWielding => AttachPointType.ha_Pelvis_L,
-                        _ => AttachPointType.ha_Back_B
+                        _ => AttachPointType.ha_Spine1_B
                     }
                 };
             }

@@ -2,7 +2,6 @@
  * Supplies the value that the current damage's attacker holds for the chosen positive state to the
  * inherited comparison. With no attacker it yields 0, so Equal 0 succeeds and GreaterThen 0 fails.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -3,7 +3,6 @@
  * type.
  */
 using System;
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

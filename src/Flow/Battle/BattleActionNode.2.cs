@@ -2,12 +2,11 @@ using System;
 using Fenratro.Battle;
 using Fenratro.Data;
 using Fenratro.Flow;
-using Fenratro.Interface;
 using Fenratro.Utility;
 using UnityEngine;
 using System.Collections.Generic;
-using Method = Fenratro.Flow.Battle.Method;
-using Logger = Fenratro.Utility.Logger;
+using Method = Fenratro.Flow.Method;
+using Logger = Fenratro.Logger;
 
 namespace Fenratro.Flow.Battle
 {

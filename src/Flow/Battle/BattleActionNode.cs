@@ -2,7 +2,6 @@
  * Serves as the base type for action nodes; Category holds their group label, and it adds no
  * behaviour to BattleNode.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

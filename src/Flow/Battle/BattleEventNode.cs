@@ -14,7 +14,7 @@ namespace Fenratro.Flow.Battle
         [InputField("發生時機")]
         public BattleEventToggleTime eventType;
 
-        public override BattleNode.Status GetValue() => Status.Success;
+        public override Status GetValue() => Status.Success;
 
         public List<BattleNode> child = new List<BattleNode>();
 

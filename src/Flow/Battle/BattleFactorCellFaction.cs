@@ -2,7 +2,6 @@
  * Succeeds when the unit on the given grid cell belongs to the chosen faction, and describes the
  * check using the faction's DisplayName when one exists.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -3,7 +3,6 @@
  * comma-separated text and compared through the battle manager's per-unit tile lookup.
  */
 using System;
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -2,7 +2,6 @@
  * Succeeds once the battle manager counts no units left in the chosen faction.
  */
 using System;
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

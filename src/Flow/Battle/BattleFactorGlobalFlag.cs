@@ -2,7 +2,6 @@
  * Compares a named entry of the game-wide flag table, not the graph's own variables, against the
  * configured value, and renders the test as text.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

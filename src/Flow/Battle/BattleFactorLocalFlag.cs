@@ -2,7 +2,6 @@
  * Compares a named integer flag stored among the battle graph's variables against the configured
  * value, and renders the test as readable text.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

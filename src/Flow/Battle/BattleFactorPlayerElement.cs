@@ -3,7 +3,6 @@
  * result. It also builds a display sentence that uses the enum's DisplayName when one exists.
  */
 using System;
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

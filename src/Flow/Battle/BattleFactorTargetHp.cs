@@ -2,7 +2,6 @@
  * Compares a named unit's remaining HP, as a whole percentage, against the configured value, and
  * renders the test as text.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

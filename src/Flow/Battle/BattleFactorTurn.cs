@@ -2,7 +2,6 @@
  * Compares the battle manager's current turn against the configured value, and describes that
  * comparison as text for display.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -1,7 +1,6 @@
 /*
  * Succeeds when the unit standing on the given grid cell has exactly the configured unit id.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -2,7 +2,6 @@
  * Acts as the root that holds a graph's event nodes, and prints them one per line with a newline
  * after each, so the text ends with a newline.
  */
-using Artemis.Data;
 using Artemis.Manager;
 using Newtonsoft.Json;
 

@@ -2,7 +2,6 @@
  * Serves as the base type for nodes that wait on an action, adding only the Category label to
  * BattleNode.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

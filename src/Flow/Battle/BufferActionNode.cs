@@ -69,11 +69,11 @@ namespace Fenratro.Flow.Battle
             {
                 case BattleProperty.HP:
                     int damage = (int)Execute(unit.GetBaseProperty(BattleProperty.HP), attributes[Property]);
-                    unit.Damage(damage, damage > 0 ? MessageType.Normal : MessageType.Cure);
+                    unit.Damage(damage, damage > 0 ? Fenratro.Battle.MessageType.Normal : Fenratro.Battle.MessageType.Heal);
                     break;
                 case BattleProperty.Max_HP:
                     int m_damage = (int)Execute(unit.GetBaseProperty(BattleProperty.Max_HP), attributes[Property]);
-                    unit.Damage(m_damage, m_damage > 0 ? MessageType.Normal : MessageType.Cure);
+                    unit.Damage(m_damage, m_damage > 0 ? Fenratro.Battle.MessageType.Normal : Fenratro.Battle.MessageType.Heal);
                     break;
                 case BattleProperty.MP:
                     int mp = (int)Execute(unit.GetBaseProperty(BattleProperty.MP), attributes[Property]);
@@ -173,11 +173,11 @@ namespace Fenratro.Flow.Battle
             }
             if (State == BattleRestrictedState.Seal && Value >= 1)
             {
-                manager.SendBillborard(new BillborardArg() { Pos = info.Unit.transform.position, Numb = 0, MessageType = MessageType.Restrict });
+                manager.SendBillborard(new BillborardArg() { Pos = info.Unit.transform.position, Numb = 0, MessageType = Fenratro.Battle.MessageType.Restrict });
             }
             if (State == BattleRestrictedState.Daze && Value >= 1)
             {
-                manager.SendBillborard(new BillborardArg() { Pos = info.Unit.transform.position, Numb = 0, MessageType = MessageType.Dizzi });
+                manager.SendBillborard(new BillborardArg() { Pos = info.Unit.transform.position, Numb = 0, MessageType = Fenratro.Battle.MessageType.Dizzi });
             }
             return Status.Success;
         }
@@ -320,11 +320,11 @@ namespace Fenratro.Flow.Battle
             {
                 case BattleProperty.HP:
                     int damage = (int)Execute(unit.GetBaseProperty(BattleProperty.HP), attributes[Property], time);
-                    unit.Damage(damage, damage > 0 ? MessageType.Normal : MessageType.Cure);
+                    unit.Damage(damage, damage > 0 ? Fenratro.Battle.MessageType.Normal : Fenratro.Battle.MessageType.Heal);
                     break;
                 case BattleProperty.Max_HP:
                     int m_damage = (int)Execute(unit.GetBaseProperty(BattleProperty.Max_HP), attributes[Property], time);
-                    unit.Damage(m_damage, m_damage > 0 ? MessageType.Normal : MessageType.Cure);
+                    unit.Damage(m_damage, m_damage > 0 ? Fenratro.Battle.MessageType.Normal : Fenratro.Battle.MessageType.Heal);
                     break;
                 case BattleProperty.MP:
                     int mp = (int)Execute(unit.GetBaseProperty(BattleProperty.MP), attributes[Property], time);                    

@@ -2,7 +2,6 @@
  * Compares the same battle property of the current damage's attacker and defender against each
  * other using the configured operator. The inherited value field plays no part.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -2,7 +2,6 @@
  * Compares one integer read from the buff context against a configured value and maps the outcome
  * to Success or Failure. Subclasses supply only that integer through GetProperty.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -2,7 +2,6 @@
  * Succeeds only when the unit in the graph's BufferInfo variable is the defender of
  * BattleGlobalVariable.CurrentDamage, compared with ==; any other unit gives Failure.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

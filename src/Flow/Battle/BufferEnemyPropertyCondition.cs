@@ -2,7 +2,6 @@
  * Supplies a battle property of the defender in BattleGlobalVariable.CurrentDamage to the
  * inherited comparison, instead of the buff holder's own unit.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

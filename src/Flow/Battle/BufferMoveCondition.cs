@@ -2,7 +2,6 @@
  * Succeeds when the BufferInfo unit's moved flag matches IsMoved, so leaving IsMoved false makes
  * the condition pass only for a unit that has not moved.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

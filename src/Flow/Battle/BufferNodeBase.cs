@@ -6,7 +6,7 @@ using Fenratro.Data;
 using Fenratro.Utility;
 using Newtonsoft.Json;
 using UnityEngine;
-using Logger = Fenratro.Utility.Logger;
+using Logger = Fenratro.Logger;
 
 namespace Fenratro.Flow.Battle
 {

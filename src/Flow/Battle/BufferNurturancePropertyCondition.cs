@@ -2,7 +2,6 @@
  * Reads a nurturance property of the unit held in the graph's BufferInfo variable through that
  * unit's indexer, so the inherited comparison tests the buff holder's own nurturance stat.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -2,7 +2,6 @@
  * Supplies a battle property of the unit in the graph's BufferInfo variable to the inherited
  * comparison, with HP and MP turned into whole percentages.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

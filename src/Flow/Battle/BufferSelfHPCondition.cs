@@ -2,7 +2,6 @@
  * Feeds the inherited comparison the BufferInfo unit's HP as a whole percentage: the fraction
  * times 100, truncated, so 0.499 gives 49 and fails Equal 50.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

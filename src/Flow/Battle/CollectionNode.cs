@@ -5,7 +5,6 @@
  */
 using System.Collections;
 using System.Collections.Generic;
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

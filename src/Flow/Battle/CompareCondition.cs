@@ -3,7 +3,6 @@
  * conditions use. Subclasses return one integer from GetProperty, and the operator and value
  * fields decide the status.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

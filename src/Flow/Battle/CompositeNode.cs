@@ -2,7 +2,6 @@
  * Serves as the base for flow-control nodes built on EventCollectionNode, adding only a Category
  * label.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -2,7 +2,6 @@
  * Returns whatever status is configured, so a graph branch can be forced to Success, Failure or
  * Error for testing; ToString shows that fixed status.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

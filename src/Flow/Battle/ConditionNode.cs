@@ -2,7 +2,6 @@
  * Groups every battle condition node under one base type, whose Category constant holds the
  * condition label.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

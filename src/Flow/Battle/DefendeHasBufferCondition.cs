@@ -2,7 +2,6 @@
  * Tests whether the current damage's defender carries the buff with id buffid, and succeeds when
  * that presence matches IsExist.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -2,7 +2,6 @@
  * Compares the current damage's dodge flag against IsDodge, so the default false succeeds when the
  * defender did not dodge.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

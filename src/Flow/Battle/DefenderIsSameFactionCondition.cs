@@ -2,7 +2,6 @@
  * Compares the current damage's defender faction with the faction of the unit in the graph's
  * BufferInfo variable. IsSameFaction picks whether a match or a mismatch counts as Success.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -2,7 +2,6 @@
  * Supplies the value that the current damage's defender holds for the chosen negative state to the
  * inherited comparison. With no defender it yields 0, so Equal 0 succeeds and GreaterThen 0 fails.
  */
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

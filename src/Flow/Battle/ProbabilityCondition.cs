@@ -2,7 +2,6 @@
  * Rolls a fresh chance on every evaluation and succeeds with Value percent probability.
  */
 using System;
-using Enums.NET;
 using UnityEngine;
 using FenratroData = Fenratro.Data;
 using Artemis;

@@ -3,6 +3,7 @@
  * each passed commission, read from Game.GameData.Commission.
  */
 using System.Collections.Generic;
+using Fenratro.Data;
 using Fenratro.Manager;
 using UnityEngine;
 

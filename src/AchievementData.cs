@@ -1,0 +1,12 @@
+/*
+ * The achievement file a platform loads and saves as JSON.
+ */
+using System;
+
+namespace Fenratro
+{
+    [Serializable]
+    public class AchievementData
+    {
+    }
+}

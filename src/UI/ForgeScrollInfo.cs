@@ -1,0 +1,7 @@
+namespace Fenratro.UI
+{
+    public class ForgeScrollInfo : ScrollInfo
+    {
+        public bool IsNew;
+    }
+}

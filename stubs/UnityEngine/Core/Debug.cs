@@ -1,0 +1,40 @@
+// Stands in for UnityEngine.Debug: logging to the console (Log to standard output; warnings, errors and exceptions to standard error).
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static bool isDebugBuild => false;
+
+		public static void Log(object message) => Console.Out.WriteLine(message);
+		public static void Log(object message, Object context) => Log(message);
+		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+		public static void LogFormat(Object context, string format, params object[] args) => Log(string.Format(format, args));
+		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
+		public static void LogWarning(object message, Object context) => LogWarning(message);
+		public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
+		public static void LogWarningFormat(Object context, string format, params object[] args) => LogWarning(string.Format(format, args));
+		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
+		public static void LogError(object message, Object context) => LogError(message);
+		public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
+		public static void LogErrorFormat(Object context, string format, params object[] args) => LogError(string.Format(format, args));
+		public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
+		public static void LogException(Exception exception, Object context) => LogException(exception);
+
+		public static void Assert(bool condition) => Assert(condition, "Assertion failed");
+		public static void Assert(bool condition, object message)
+		{
+			if (!condition) LogError(message);
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+		public static void Break() { }
+	}
+}

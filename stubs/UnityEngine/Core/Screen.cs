@@ -1,0 +1,35 @@
+// Stands in for UnityEngine.Screen and Resolution: a fixed 1920x1080 screen.
+namespace UnityEngine
+{
+	public struct Resolution
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+		public int refreshRate { get; set; }
+		public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
+	}
+
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1920;
+		public static int height { get; private set; } = 1080;
+		public static float dpi => 96f;
+		public static bool fullScreen { get; set; } = true;
+
+		public static Resolution[] resolutions => new[]
+		{
+			new Resolution { width = 1280, height = 720, refreshRate = 60 },
+			new Resolution { width = 1600, height = 900, refreshRate = 60 },
+			new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+		};
+
+		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
+			Screen.height = height;
+			fullScreen = fullscreen;
+		}
+	}
+}
