@@ -1,25 +1,108 @@
 // The start: does the Unity player's part and no more. It opens the first scene the way Unity
 // would (a "Game" object with the game's own launcher component) and runs frames until the game
-// quits or the frame count given as the first argument is reached.
+// quits or the frame count given as the first argument is reached. It stands in for keyboard,
+// mouse and screen too: each line on redirected standard input is one command applied between
+// frames (wait N, key KeyCode, click path, type path text, look); when the input ends, frames
+// just run. Each state the main state machine enters is printed.
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Player
 {
     public static class Program
     {
+        static string state;
+
         public static int Main(string[] args)
         {
             int frames = args.Length > 0 ? int.Parse(args[0]) : 600;
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            TextReader input = Console.IsInputRedirected ? Console.In : null;
 
             var game = new GameObject(Fenratro.GameConfig.MainGameObjectName);
             game.AddComponent<Fenratro.GameLauncher>();
+            PrintState();
 
+            int wait = 0;
             while (EngineLoop.FrameCount < frames && !EngineLoop.QuitRequested)
+            {
+                while (wait == 0 && input != null)
+                {
+                    string line = input.ReadLine();
+                    if (line == null)
+                        input = null;
+                    else
+                        wait = Apply(line.Trim());
+                    PrintState();
+                }
                 EngineLoop.Frame();
+                PrintState();
+                if (wait > 0)
+                    wait--;
+            }
             return 0;
+        }
+
+        /// <summary>Applies one command; returns the number of frames it asks to run.</summary>
+        static int Apply(string line)
+        {
+            string[] parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#"))
+                return 0;
+            switch (parts[0])
+            {
+                case "wait":
+                    return parts.Length > 1 ? int.Parse(parts[1]) : 1;
+                case "key":
+                    Input.SetKeyDown(Enum.Parse<KeyCode>(parts[1], true));
+                    return 0;
+                case "click":
+                    GameObject target = Find(line.Substring(line.IndexOf(' ') + 1).Trim());
+                    Console.WriteLine(target == null ? $"> click: no active object at {parts[1]}" : $"> click {Path(target.transform)}: {EventSystem.Click(target)}");
+                    return 0;
+                case "type":
+                    InputField field = parts.Length > 1 ? Find(parts[1])?.GetComponent<InputField>() : null;
+                    Console.WriteLine(field == null ? $"> type: no input field at {(parts.Length > 1 ? parts[1] : "")}" : $"> type {parts[1]}: {field.SimulateType(parts.Length > 2 ? parts[2] : "")}");
+                    return 0;
+                case "look":
+                    Console.WriteLine("> look");
+                    foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+                        if (text.enabled && text.GetComponentInParent<Canvas>() != null)
+                            Console.WriteLine($"  {Path(text.transform)}: {text.text}");
+                    return 0;
+                default:
+                    Console.WriteLine($"> unknown command: {line}");
+                    return 0;
+            }
+        }
+
+        /// <summary>The active object at a hierarchy path whose first name is a root object's.</summary>
+        static GameObject Find(string path)
+        {
+            string[] names = path.Split('/', 2);
+            foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>())
+            {
+                if (root.parent != null || root.name != names[0])
+                    continue;
+                Transform found = names.Length > 1 ? root.Find(names[1]) : root;
+                if (found != null && found.gameObject.activeInHierarchy)
+                    return found.gameObject;
+            }
+            return null;
+        }
+
+        static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+        static void PrintState()
+        {
+            string name = Fenratro.Game.FSM?.enabledState?.stateName;
+            if (name == null || name == state)
+                return;
+            state = name;
+            Console.WriteLine($"[state] {name}");
         }
     }
 }

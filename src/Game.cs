@@ -61,6 +61,9 @@ namespace Fenratro
             string[] size = GameConfig.Resolution.Split('x');
             Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), GameConfig.FullScreen);
             QualitySettings.vSyncCount = GameConfig.vSyncCount;
+            int quality = Array.IndexOf(QualitySettings.names, GameConfig.Quality);
+            if (quality >= 0)
+                QualitySettings.SetQualityLevel(quality, true);
         }
 
         /// <summary>
@@ -81,15 +84,16 @@ namespace Fenratro
 
         /// <summary>
         /// Reads SaveData/{filename} back through the platform, makes it the game's data and sends
-        /// LOADING, so that the main state machine loads the saved map and position.
+        /// LOADING, so that the main state machine loads the saved map and position. The data is the
+        /// game's before it initialises, since its managers reach it through Game.GameData.
         /// </summary>
         public static async Task LoadAsync(string filename)
         {
             GameData data = await Platform.LoadFileAsync(string.Format(GameConfig.SaveFilePath, filename));
             if (data == null)
                 return;
-            data.Initialize();
             GameData = data;
+            data.Initialize();
             var args = new LoadingEventArgs
             {
                 MapId = data.MapId,

@@ -10,6 +10,7 @@ using Fenratro.Creator;
 using Fenratro.Data;
 using Fenratro.Events;
 using Fenratro.Features;
+using Fenratro.FSM.Main;
 using Fenratro.Platform;
 using Fenratro.Resource;
 using Fenratro.UI;
@@ -22,6 +23,25 @@ namespace Fenratro
 {
     public class GameLauncher : MonoBehaviour
     {
+        // The main state machine's states (FSM/Main) and, after each, the events it answers and
+        // the states they lead to (the transitions lived in the first scene).
+        private static readonly string[][] mainStates =
+        {
+            new[] { "InitGame", "FINISHED", "Title", "LOADING", "Loading" },
+            new[] { "Title", "FINISHED", "Movie" },
+            new[] { "Movie", "FINISHED", "MainMenu" },
+            new[] { "MainMenu", "LOADING", "Loading", "MOVIE", "Movie" },
+            new[] { "Loading", "FINISHED", "InGame", "CINEMATIC", "InCinematic", "BATTLE", "InBattle", "NURTURANCE", "InNurturance", "MAINMENU", "MainMenu" },
+            new[] { "InGame", "UI", "UIOpen", "UINURTURANCE", "UINurturanceOpen", "LOADING", "Loading", "CINEMATIC", "InCinematic", "BATTLE", "InBattle", "NURTURANCE", "InNurturance", "ENDGAME", "EndGame" },
+            new[] { "UIOpen", "UI_END", "InGame", "UI_RETURNMENU", "MenuEndGame", "LOADING", "Loading" },
+            new[] { "UINurturanceOpen", "UINURTURANCE_END", "InGame", "LOADING", "Loading", "NURTURANCE", "InNurturance", "UI", "UIOpen" },
+            new[] { "InCinematic", "CINEMATIC_END", "InGame", "LOADING", "Loading", "BATTLE", "InBattle", "ENDGAME", "EndGame", "CINEMATIC", "InCinematic" },
+            new[] { "InNurturance", "NURTURANCE_END", "InGame", "LOADING", "Loading" },
+            new[] { "InBattle", "LOADING", "Loading", "BATTLE_END", "InGame", "UI_RETURNMENU", "MenuEndGame", "CINEMATIC", "InCinematic" },
+            new[] { "EndGame", "FINISHED", "Loading", "CINEMATIC", "InCinematic" },
+            new[] { "MenuEndGame", "FINISHED", "Loading" },
+        };
+
         private EntityWorld world;
 
         private void Awake()
@@ -67,6 +87,26 @@ namespace Fenratro
             Game.Culler = new CullingManager();
 
             Game.GameData = GameData.GetDefault(kernel);
+            CreateMainStateMachine();
+        }
+
+        /// <summary>
+        /// Adds the machine and its states to this object while it is inactive, so that no state
+        /// wakes on its own; activating it again enables the machine, which enables InitGame.
+        /// </summary>
+        private void CreateMainStateMachine()
+        {
+            gameObject.SetActive(false);
+            Game.FSM = gameObject.AddComponent<MainStateMachine>();
+            foreach (string[] row in mainStates)
+            {
+                var state = (MainState)gameObject.AddComponent(typeof(MainState).Assembly.GetType(typeof(MainState).Namespace + "." + row[0]));
+                state.enabled = false;
+                for (int i = 1; i < row.Length; i += 2)
+                    state.transitions.Add(new BehaviourMachine.Transition(row[i], row[i + 1]));
+            }
+            Game.FSM.startState = GetComponent<InitGame>();
+            gameObject.SetActive(true);
         }
 
         private IPlatform CreatePlatform(IKernel kernel)

@@ -74,7 +74,7 @@ namespace Fenratro.Creator
 					fsm = statemachinePrefab.Instantiate().GetComponent<PlayerStateMachine>();
 				}
 
-				GameObject go = Game.WorldPool.GetObjectFromPool(prefab.name, prefab);
+				GameObject go = Game.WorldPool.GetObjectFromPool(prefab.name, prefab, true, 1);
 				go.tag = "Player";
 				var layer = LayerMask.NameToLayer("Player");
 				go.layer = layer;
@@ -158,11 +158,11 @@ namespace Fenratro.Creator
 					return;
 				}
 
-				GameObject pool_go = Game.WorldPool.GetObjectFromPool("NPCStateMachine", statemachinePrefab);
+				GameObject pool_go = Game.WorldPool.GetObjectFromPool("NPCStateMachine", statemachinePrefab, true, 1);
 				pool_go.name += string.Format("_{0}", npc.Id);
 
 				CharacterBehaviourData behaviourData = Game.GameData.Behaviour[behaviourId];
-				GameObject go = Game.WorldPool.GetObjectFromPool(prefab.name, prefab);
+				GameObject go = Game.WorldPool.GetObjectFromPool(prefab.name, prefab, true, 1);
 				go.tag = "Npc";
 				var layer = LayerMask.NameToLayer("Npc");
 				go.layer = layer;

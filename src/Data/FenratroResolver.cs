@@ -11,6 +11,7 @@ namespace Fenratro.Data
         private static readonly IFormatterResolver[] resolvers = new IFormatterResolver[]
         {
             NativeDateTimeResolver.Instance,
+            MessagePack.Unity.UnityResolver.Instance,
             ContractlessStandardResolver.Instance,
         };
 

@@ -61,6 +61,9 @@ namespace Fenratro.Manager
         }
 
         public List<CommissionData> GetPassedCommission() {
+            if (!IsInitialization)
+                Initialization();
+
             List<CommissionData> list = new List<CommissionData>();
 
             for (int i = 0; i < CommissionDatas.Count; i++)

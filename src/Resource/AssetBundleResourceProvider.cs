@@ -188,7 +188,7 @@ namespace Fenratro.Resource
 
         public override void Unload()
         {
-            Game.Resource.Unload();
+            assetbundles?.UnloadALL();
         }
     }
 }

@@ -1,8 +1,9 @@
 /*
  * Runs the blacksmith forge screen. OnShow reads the blacksmith's favorability to set his skill
- * level and price discount, then loads every shown forge entry and sorts it into one list per
- * category tab. As rows scroll into view, UpdateEquipBtn checks each entry against level, money
- * and inventory limits, and stores the result and the matching blacksmith lines on its ForgeInfo.
+ * level and price discount, then loads every shown forge entry whose open round has come and
+ * sorts it into one list per category tab. As rows scroll into view, UpdateEquipBtn checks each
+ * entry against level, money and inventory limits, and stores the result and the matching
+ * blacksmith lines on its ForgeInfo.
  * Selecting a row shows its details and marks it watched, which feeds the new-item badges on each
  * tab. ExecuteForge then asks for confirmation or refuses, and ConfirmForge performs the forge and
  * refreshes the list and the money.
@@ -129,6 +130,8 @@ namespace Fenratro.UI
                 // Initialize resolves the Forge record and its Props, and the category switch
                 // below reads Equip from it.
                 _info.Initialize();
+                if (_info.Item.OpenRound > GameData.Round.CurrentRound)
+                    continue;
                 var kind = _info.Equip.PropsCategory;
                 // Armor is the fallback, so any PropsCategory not named in the switch goes to the
                 // armor tab.

@@ -64,6 +64,7 @@ namespace Fenratro.UI
 
                 characterMapping.Add(charactorMap);
             }
+            if (communityIndex >= characterMapping.Count) communityIndex = characterMapping.Count - 1;
         }
 
         public override void ShowForm(int index)

@@ -22,7 +22,6 @@ namespace Fenratro.Tests
             Assert.Equal(new[] { "begin_01" }, info.Talents);
             Assert.Equal("Yun", Game.Data.Get<CharacterExterior>("in0101").Name);
             Assert.Null(Game.Data.Get<CharacterInfo>("no_such_id"));
-            Assert.Empty(Game.Data.Get<Npc>());
         }
 
         [Fact]

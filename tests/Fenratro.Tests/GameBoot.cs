@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using Fenratro;
 using UnityEngine;
 
@@ -13,6 +14,9 @@ namespace Fenratro.Tests
     {
         public static GameObject Start(int frames = 1)
         {
+            // The player has no synchronization context; without this, xunit would wait for the
+            // game's own async void work (it runs on the frames) after each test.
+            SynchronizationContext.SetSynchronizationContext(null);
             EngineLoop.Reset();
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             var game = new GameObject(GameConfig.MainGameObjectName);

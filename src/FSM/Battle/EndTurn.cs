@@ -2,7 +2,8 @@
  * Closes the current faction's turn: its units end their turn (EndTurn buffers), the EndTurn
  * events run (EndAITurn for a computer faction), then the next faction that has units opens its
  * turn (BEGINTURN); when the order comes back round to the player's faction the turn count
- * rises. Coming back after those events (fsm.Time already at this end) it only goes on.
+ * rises. Coming back after those events (fsm.Time already at this end) it only goes on. A battle
+ * already won or lost (EndUnit and AITurn end the turn for it) ends here (ENDBATTLE).
  */
 using Fenratro.Battle;
 using Fenratro.Data;
@@ -14,6 +15,12 @@ namespace Fenratro.FSM.Battle
 		protected override void OnEnable()
 		{
 			base.OnEnable();
+
+			if (fsm.WinLose.Type != WinLoseType.None)
+			{
+				SendEvent(BattleStateMachine.ENDBATTLE);
+				return;
+			}
 
 			BattleEventToggleTime time = fsm.CurrentFaction == Faction.Player ? BattleEventToggleTime.EndTurn : BattleEventToggleTime.EndAITurn;
 			if (fsm.Time != time)

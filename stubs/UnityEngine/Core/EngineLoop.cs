@@ -48,6 +48,7 @@ namespace UnityEngine
 			RunMessage("Update");
 			RunInvokes();
 			StepCoroutines(false);
+			Animator.UpdateAll();
 			RunMessage("LateUpdate");
 			inEndOfFrame = true;
 			StepCoroutines(true);
@@ -89,6 +90,7 @@ namespace UnityEngine
 			timedDestroy.Clear();
 			pendingOps.Clear();
 			invokes.Clear();
+			Animator.live.Clear();
 			FrameCount = 0;
 			QuitRequested = false;
 			inEndOfFrame = false;
@@ -175,6 +177,7 @@ namespace UnityEngine
 				objects.Add(g);
 				foreach (var c in g.components)
 					if (c is MonoBehaviour mb) behaviours.Add(mb);
+					else if (c is Animator a) Animator.live.Add(a);
 			}
 			if (root.activeInHierarchy)
 				ActiveChanged(root, true);
@@ -187,6 +190,7 @@ namespace UnityEngine
 				behaviours.Add(mb);
 				Wake(mb);
 			}
+			else if (c is Animator a) Animator.live.Add(a);
 		}
 
 		static void Wake(MonoBehaviour mb)

@@ -14,7 +14,7 @@ namespace UnityEngine
 		{
 			"Sprite", "Texture", "Texture2D", "Texture3D", "Cubemap", "RenderTexture", "AudioClip", "Material", "AnimationClip", "Mesh",
 			"RuntimeAnimatorController", "AnimatorOverrideController", "Avatar", "VideoClip", "Shader", "Font", "PhysicMaterial",
-			"TerrainData", "AudioMixer", "AudioMixerSnapshot", "Motion", "GUISkin",
+			"TerrainData", "AudioMixer", "AudioMixerSnapshot", "Motion", "GUISkin", "ShaderVariantCollection",
 		};
 
 		internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -117,16 +117,33 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		// Unity's bundle files can't be read here: loading fails as Unity's does for a file it can't open.
+		readonly HashSet<string> assets = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+		// A bundle file here is plain JSON, the list of the asset paths it holds (its scenes load empty, as
+		// every scene does); anything else fails as Unity's loading does for a file it can't read.
 		public static AssetBundle LoadFromFile(string path)
 		{
-			Debug.LogError(File.Exists(path) ? $"Unable to read asset bundle '{path}'" : $"Unable to open archive file: {path}");
-			return null;
+			if (!File.Exists(path))
+			{
+				Debug.LogError($"Unable to open archive file: {path}");
+				return null;
+			}
+			try
+			{
+				var bundle = new AssetBundle { name = Path.GetFileName(path) };
+				bundle.assets.UnionWith(Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>(File.ReadAllText(path)));
+				return bundle;
+			}
+			catch (Exception)
+			{
+				Debug.LogError($"Unable to read asset bundle '{path}'");
+				return null;
+			}
 		}
 
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(path);
 
-		public bool Contains(string name) => false;
+		public bool Contains(string name) => assets.Contains(name);
 		public T LoadAsset<T>(string name) where T : Object => null;
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => new AssetBundleRequest(() => LoadAsset<T>(name));
 		public void Unload(bool unloadAllLoadedObjects) => destroyed = true;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator, its state/clip info and StateMachineBehaviour (Unity engine): parameters are kept, states are named by Play; nothing is animated.
+// Stand-in for Unity's Animator, its state/clip info and StateMachineBehaviour (Unity engine): parameters are kept; the controller's states (from `states`) are entered by Play, triggers, bools and integers, timed by the frames, and fire their animation events; nothing is animated.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,9 +9,23 @@ namespace UnityEngine
 		[System.NonSerialized] readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 		[System.NonSerialized] readonly Dictionary<int, int> ints = new Dictionary<int, int>();
 		[System.NonSerialized] readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-		[System.NonSerialized] readonly Dictionary<int, int> states = new Dictionary<int, int>();
+		[System.NonSerialized] readonly Dictionary<int, int> playing = new Dictionary<int, int>();
+		[System.NonSerialized] RuntimeAnimatorController madeController;
+		[System.NonSerialized] AnimatorStateData current;
+		[System.NonSerialized] float time;
+		[System.NonSerialized] int nextEvent;
+		[System.NonSerialized] bool started;
+		internal static readonly List<Animator> live = new List<Animator>();
 
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		// The controller's states (layer 0); the first is the default state, entered when the Animator wakes.
+		public List<AnimatorStateData> states = new List<AnimatorStateData>();
+		RuntimeAnimatorController controller;
+
+		public RuntimeAnimatorController runtimeAnimatorController
+		{
+			get => controller ?? (states != null && states.Count > 0 ? madeController ??= new RuntimeAnimatorController { name = name } : null);
+			set => controller = value;
+		}
 		public bool applyRootMotion { get; set; }
 		public float speed { get; set; } = 1f;
 
@@ -44,15 +58,83 @@ namespace UnityEngine
 		public void ResetTrigger(int id) => SetBool(id, false);
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-			=> states[layer < 0 ? 0 : layer] = StringToHash(stateName);
+		{
+			playing[layer < 0 ? 0 : layer] = StringToHash(stateName);
+			var state = layer > 0 ? null : states?.Find(s => s.name == stateName);
+			if (state != null) Enter(state, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * state.length);
+		}
 
 		public void Rebind()
 		{
-			floats.Clear(); ints.Clear(); bools.Clear(); states.Clear();
+			floats.Clear(); ints.Clear(); bools.Clear(); playing.Clear();
+			current = null; started = false;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-			=> new AnimatorStateInfo(states.TryGetValue(layerIndex, out int h) ? h : 0);
+		{
+			if (layerIndex == 0 && Wake() && current != null)
+				return new AnimatorStateInfo(StringToHash(current.name), current.length > 0f ? time / current.length : 1f, current.length);
+			return new AnimatorStateInfo(playing.TryGetValue(layerIndex, out int h) ? h : 0, 0f, 0f);
+		}
+
+		// Enters the default state on waking; a disabled Animator forgets its state and parameters (as with keepAnimatorStateOnDisable off).
+		bool Wake()
+		{
+			if (states == null || states.Count == 0) return false;
+			if (!isActiveAndEnabled)
+			{
+				if (started) Rebind();
+				return false;
+			}
+			if (!started)
+			{
+				started = true;
+				Enter(states[0], 0f);
+			}
+			return true;
+		}
+
+		void Enter(AnimatorStateData state, float at)
+		{
+			current = state;
+			time = at;
+			nextEvent = 0;
+			while (nextEvent < state.events.Count && state.events[nextEvent].time < at) nextEvent++;
+			playing[0] = StringToHash(state.name);
+		}
+
+		bool Holds(string condition)
+		{
+			if (string.IsNullOrEmpty(condition)) return false;
+			int eq = condition.IndexOf('=');
+			if (eq >= 0) return int.TryParse(condition.Substring(eq + 1), out int v) && GetInteger(condition.Substring(0, eq)) == v;
+			return GetBool(condition);
+		}
+
+		// One animator step of the frame (after the scripts' Update): transitions by parameters, time, animation events, then the next state.
+		internal void Step(float deltaTime)
+		{
+			if (!Wake()) return;
+			var enter = states.Find(s => s != current && Holds(s.condition)) ?? states.Find(s => Holds(s.condition) && s.trigger);
+			if (enter != null)
+			{
+				if (enter.trigger) ResetTrigger(enter.condition);
+				Enter(enter, 0f);
+			}
+			var state = current;
+			time += deltaTime * speed;
+			while (current == state && nextEvent < state.events.Count && state.events[nextEvent].time <= time)
+				state.events[nextEvent++].Send(gameObject);
+			if (current == state && !string.IsNullOrEmpty(state.next) && time >= state.length && states.Find(s => s.name == state.next) is AnimatorStateData next)
+				Enter(next, 0f);
+		}
+
+		internal static void UpdateAll()
+		{
+			live.RemoveAll(a => a.destroyed);
+			foreach (var a in live.ToArray())
+				if (!a.destroyed) a.Step(Time.deltaTime);
+		}
 
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
 
@@ -65,11 +147,58 @@ namespace UnityEngine
 		}
 	}
 
+	// One state of the controller: entered from any state when its condition holds (a trigger or bool parameter's name, or "Param=3"
+	// for an integer; `trigger` consumes it and may re-enter the state), lasting `length` seconds, then going on to `next` if set.
+	[System.Serializable]
+	public class AnimatorStateData
+	{
+		public string name;
+		public string condition;
+		public bool trigger = true;
+		public float length;
+		public string next;
+		public List<AnimationEventData> events = new List<AnimationEventData>();
+	}
+
+	// An animation event of a state's clip: at `time` seconds it calls functionName on the Animator's GameObject (as SendMessage does).
+	[System.Serializable]
+	public class AnimationEventData
+	{
+		public float time;
+		public string functionName;
+		public string stringParameter;
+		public int intParameter;
+		public float floatParameter;
+
+		internal void Send(GameObject target)
+		{
+			bool received = false;
+			foreach (var c in target.GetComponents<MonoBehaviour>())
+			{
+				if (c.destroyed) continue;
+				var m = EngineLoop.FindMethod(c.GetType(), functionName, 1);
+				object arg = null;
+				if (m != null)
+				{
+					var t = m.GetParameters()[0].ParameterType;
+					arg = t == typeof(string) ? stringParameter : t == typeof(int) ? intParameter : t == typeof(float) ? floatParameter : (object)null;
+					if (arg == null) m = null;
+				}
+				m ??= EngineLoop.FindMethod(c.GetType(), functionName, 0);
+				if (m == null) continue;
+				received = true;
+				m.Invoke(c, System.Reflection.BindingFlags.DoNotWrapExceptions, null, arg == null || m.GetParameters().Length == 0 ? null : new[] { arg }, null);
+			}
+			if (!received) Debug.LogError($"'{target.name}' AnimationEvent '{functionName}' has no receiver!");
+		}
+	}
+
 	public struct AnimatorStateInfo
 	{
 		readonly int nameHash;
-		internal AnimatorStateInfo(int nameHash) { this.nameHash = nameHash; normalizedTime = 0f; }
+		internal AnimatorStateInfo(int nameHash, float normalizedTime, float length) { this.nameHash = nameHash; this.normalizedTime = normalizedTime; this.length = length; }
 		public float normalizedTime { get; }
+		public float length { get; }
 		public int shortNameHash => nameHash;
 		public bool IsName(string name) => nameHash != 0 && Animator.StringToHash(name) == nameHash;
 	}

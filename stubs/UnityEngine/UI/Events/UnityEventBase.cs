@@ -21,13 +21,15 @@ namespace UnityEngine.Events
     }
 
     // One call wired in a prefab: m_Target is an object (or a GameObject, whose components are searched),
-    // m_MethodName a public method taking nothing, the event's arguments, or one value given in m_Argument.
+    // m_MethodName a public method taking nothing, the event's arguments, one value given in m_Argument, or one object given in
+    // m_ObjectArgument (a GameObject passes its component of the parameter's type).
     [Serializable]
     public class PersistentCall
     {
         public Object m_Target;
         public string m_MethodName;
         public string m_Argument;
+        public Object m_ObjectArgument;
 
         public void Invoke(object[] args)
         {
@@ -40,7 +42,15 @@ namespace UnityEngine.Events
                     if (m.Name != m_MethodName) continue;
                     var ps = m.GetParameters();
                     object[] callArgs;
-                    if (m_Argument != null && ps.Length == 1)
+                    if (m_ObjectArgument != null && ps.Length == 1)
+                    {
+                        object arg = m_ObjectArgument is GameObject ago && typeof(Component).IsAssignableFrom(ps[0].ParameterType)
+                            ? ago.GetComponent(ps[0].ParameterType) : m_ObjectArgument;
+                        if (arg == null || !ps[0].ParameterType.IsInstanceOfType(arg)) continue;
+                        callArgs = new[] { arg };
+                    }
+                    else if (m_ObjectArgument != null) continue;
+                    else if (m_Argument != null && ps.Length == 1)
                         callArgs = new[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, m_Argument)
                             : Convert.ChangeType(m_Argument, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
                     else if (m_Argument == null && ps.Length == args.Length && Matches(ps, args))

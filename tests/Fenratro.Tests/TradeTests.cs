@@ -1,0 +1,212 @@
+using Fenratro.Data;
+using Fenratro.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Fenratro.Tests
+{
+    /// <summary>
+    /// The trade and crafting forms (shop, pawnshop, forge, alchemy, reading) opened through their
+    /// managers or Game.UI, driven by the buttons a player presses, on the data rows p_tr*, sh_tr*,
+    /// fg_tr*, al_tr*, bk_tr* of src/Resources.
+    /// </summary>
+    public class TradeTests
+    {
+        static GameData Boot(int money)
+        {
+            GameBoot.Start();
+            for (int i = 0; i < 600 && Game.MainCamera == null; i++)
+                EngineLoop.Frame();
+            Game.GameData.Money = money;
+            return Game.GameData;
+        }
+
+        static void Click(UIForm form, string path) => Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
+
+        static UIMessageWindow Window => Game.UI.Get<UIMessageWindow>();
+
+        static bool WindowOpen => Window != null && Window.gameObject.activeSelf;
+
+        static string Message => Window.transform.Find("Message").GetComponent<UnityEngine.UI.Text>().text;
+
+        static void Confirm() => Click(Window, "Confirm");
+
+        static int Held(string id) => Game.GameData.Inventory[id]?.Count ?? 0;
+
+        [Fact]
+        public void Buying_takes_the_price_gives_the_item_and_sells_it_out_for_the_period()
+        {
+            GameData data = Boot(1000);
+            UIShop shop = data.Shop.OpenUIShop();
+            shop.OnCommodityBtnIsOn(0, true);
+            Click(shop, "Buy");
+            Confirm();
+
+            Assert.Equal(800, data.Money);
+            Assert.Equal(1, Held("p_tr0101"));
+
+            shop.OnCommodityBtnIsOn(0, true);
+            Click(shop, "Buy");
+            Assert.Equal("Sold out.", Message);
+            Confirm();
+            Assert.Equal(800, data.Money);
+            Assert.Equal(1, Held("p_tr0101"));
+        }
+
+        [Fact]
+        public void The_shop_refuses_without_the_money_and_offers_only_the_goods_of_the_round()
+        {
+            GameData data = Boot(30);
+            UIShop shop = data.Shop.OpenUIShop();
+            Assert.Equal(2, shop.transform.Find("Shop/Content").childCount - 1);
+            shop.OnCommodityBtnIsOn(1, true);
+            Click(shop, "Buy");
+            Assert.Equal("You do not have enough money.", Message);
+            Confirm();
+            Assert.Equal(30, data.Money);
+            Assert.Equal(0, Held("p_tr0102"));
+        }
+
+        [Fact]
+        public void Pawning_sells_the_chosen_count_for_half_the_price()
+        {
+            GameData data = Boot(0);
+            data.Inventory.Add("p_tr0101", 3);
+            UIPawnshop pawnshop = Game.UI.Open<UIPawnshop>();
+            Click(pawnshop, "Add");
+            Click(pawnshop, "Sell");
+            Confirm();
+
+            Assert.Equal(200, data.Money);
+            Assert.Equal(1, Held("p_tr0101"));
+        }
+
+        [Fact]
+        public void The_pawnshop_lists_no_unsellable_item_and_sells_no_more_than_is_held()
+        {
+            GameData data = Boot(0);
+            data.Inventory.Add("p_tr0107", 1);
+            data.Inventory.Add("p_tr0101", 1);
+            UIPawnshop pawnshop = Game.UI.Open<UIPawnshop>();
+            Assert.Equal("Iron Sword", pawnshop.transform.Find("Introduction/Name").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.False(pawnshop.transform.Find("Props/Content/1")?.gameObject.activeSelf ?? false);
+            Click(pawnshop, "Add");
+            Click(pawnshop, "Add");
+            Assert.Equal("1", pawnshop.transform.Find("Deal/Count").GetComponent<UnityEngine.UI.Text>().text);
+            Click(pawnshop, "Sell");
+            Confirm();
+
+            Assert.Equal(100, data.Money);
+            Assert.Equal(0, Held("p_tr0101"));
+            Assert.Equal(1, Held("p_tr0107"));
+        }
+
+        [Fact]
+        public void Forging_takes_the_price_gives_the_equipment_and_uses_up_a_counted_drawing()
+        {
+            GameData data = Boot(1000);
+            data.Forge.Open("fg_tr01");
+            UIForge forge = data.Forge.OpenUIForge();
+            forge.OnTabBtnIsOn(1, true);
+            forge.OnEquipBtnIsOn(0, true);
+            Click(forge, "Forge");
+            Confirm();
+
+            Assert.Equal(800, data.Money);
+            Assert.Equal(1, Held("p_tr0101"));
+            Assert.DoesNotContain("fg_tr01", data.Forge.Showed);
+        }
+
+        [Theory]
+        [InlineData(1, 1000, false)]
+        [InlineData(4, 100, false)]
+        [InlineData(4, 1000, true)]
+        public void The_blacksmith_forges_only_at_his_favorability_level_for_the_money(int favorability, int money, bool forged)
+        {
+            GameData data = Boot(money);
+            data.Community["in0703"].Favorability.Level = favorability;
+            data.Forge.Open("fg_tr02");
+            UIForge forge = data.Forge.OpenUIForge();
+            forge.OnTabBtnIsOn(1, true);
+            forge.OnEquipBtnIsOn(0, true);
+            Click(forge, "Forge");
+            if (!forged)
+                Assert.Equal("The blacksmith cannot forge this now.", Message);
+            Confirm();
+
+            Assert.Equal(forged ? money - 500 : money, data.Money);
+            Assert.Equal(forged ? 1 : 0, Held("p_tr0105"));
+        }
+
+        [Fact]
+        public void A_drawing_is_not_offered_before_its_open_round()
+        {
+            GameData data = Boot(1000);
+            data.Forge.Open("fg_tr03");
+            UIForge forge = data.Forge.OpenUIForge();
+            forge.OnTabBtnIsOn(4, true);
+            Assert.False(forge.transform.Find("Equip/Content/0")?.gameObject.activeSelf ?? false);
+        }
+
+        [Fact]
+        public void Brewing_makes_the_chosen_count_of_a_learned_recipe_for_its_price()
+        {
+            GameData data = Boot(1000);
+            data.Alchemy.Learn("al_tr01");
+            UIAlchemy alchemy = data.Alchemy.OpenUIAlchemy();
+            Click(alchemy, "Add");
+            Click(alchemy, "Add");
+            Click(alchemy, "Brew");
+            Confirm();
+
+            Assert.Equal(880, data.Money);
+            Assert.Equal(3, Held("p_tr0102"));
+        }
+
+        [Fact]
+        public void Brewing_more_than_the_money_pays_for_is_refused()
+        {
+            GameData data = Boot(50);
+            data.Alchemy.Learn("al_tr01");
+            UIAlchemy alchemy = data.Alchemy.OpenUIAlchemy();
+            Click(alchemy, "Add");
+            Assert.Equal("You do not have enough money.", alchemy.transform.Find("Deal/Tip").GetComponent<UnityEngine.UI.Text>().text);
+            Click(alchemy, "Brew");
+
+            Assert.False(WindowOpen);
+            Assert.Equal(50, data.Money);
+            Assert.Equal(0, Held("p_tr0102"));
+        }
+
+        [Fact]
+        public void Reading_a_book_to_its_end_teaches_its_skill()
+        {
+            GameData data = Boot(0);
+            data.ReadBookManager.GetBook("bk_tr01");
+            for (int time = 0; time < 2; time++)
+            {
+                UIReading reading = data.ReadBookManager.OpenUIReading();
+                Click(reading, "Read");
+                Confirm();
+            }
+
+            Assert.True(data.ReadBookManager["bk_tr01"].IsReadFinish);
+            Assert.True(data.Character[GameConfig.Player].Skill.ContainsKey("sk_tr01"));
+            Assert.DoesNotContain(data.ReadBookManager.bookDatas(), book => book.Id == "bk_tr01");
+        }
+
+        [Fact]
+        public void A_book_whose_condition_is_unmet_is_not_read()
+        {
+            GameData data = Boot(0);
+            data.ReadBookManager.GetBook("bk_tr02");
+            UIReading reading = data.ReadBookManager.OpenUIReading();
+            Click(reading, "Read");
+
+            Assert.False(WindowOpen);
+            Assert.Equal("You are not ready for this book.", reading.transform.Find("NpcTalk/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(0, data.ReadBookManager["bk_tr02"].CurrentReadTime);
+        }
+    }
+}
