@@ -20,6 +20,7 @@ namespace Player
         {
             int frames = args.Length > 0 ? int.Parse(args[0]) : 600;
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            System.Threading.SynchronizationContext.SetSynchronizationContext(EngineLoop.MainThreadContext);
             TextReader input = Console.IsInputRedirected ? Console.In : null;
 
             var game = new GameObject(Fenratro.GameConfig.MainGameObjectName);

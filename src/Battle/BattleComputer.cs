@@ -279,7 +279,7 @@ namespace Fenratro.Battle
         public float ProcessElementTable(EnumArray<Element, (Element, Element)> ElementTable)
         {
             float element_coef = 1;
-            bool isElement = (int)ElementTable[attacker.Element].Item1 == defender.Element;
+            bool isElement = attacker.Element != (int)Element.None && (int)ElementTable[attacker.Element].Item1 == defender.Element;
 
             float level = Convert.ToSingle(Game.GameData.Exterior[GameConfig.Player].Protrait.Split('_')[1]) - 1;
             //相生克

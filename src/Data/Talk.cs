@@ -24,7 +24,6 @@ namespace Fenratro.Data
         private string message = string.Empty;
 
         [DisplayName("NPC 編號(說話的人)"), FieldOrder(10), LinkTo("Talker")]
-        [FieldHidden]
         public string TalkerId;
 
         [DisplayName("情感"), FieldOrder(30), FieldConverter(typeof(Converter.EnumConverter<EmotionType>))]
@@ -64,7 +63,6 @@ namespace Fenratro.Data
         }
 
         [DisplayName("條件失敗對話編號"), FieldOrder(150), LinkTo("FailTalk")]
-        [FieldHidden]
         public string FailTalkId = string.Empty;
 
         [DisplayName("下一個對話類型"), FieldOrder(200), FieldConverter(typeof(Converter.EnumConverter<TalkType>))]
@@ -80,7 +78,6 @@ namespace Fenratro.Data
         }
 
         [DisplayName("下一個對話"), FieldOrder(210), LinkTo("NextTalk")]
-        [FieldHidden]
         public string NextTalkId = string.Empty;
 
         [DisplayName("動畫"), FieldOrder(400)]

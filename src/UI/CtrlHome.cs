@@ -64,13 +64,13 @@ namespace Fenratro.UI
 
                 characterMapping.Add(charactorMap);
             }
-            if (communityIndex >= characterMapping.Count) communityIndex = characterMapping.Count - 1;
         }
 
         public override void ShowForm(int index)
         {
             base.ShowForm(index);
             UpdateMoney();
+            if (communityIndex >= characterMapping.Count) communityIndex = characterMapping.Count - 1;
             switch (current.GetType().Name)
             {
                 case nameof(UIStatus):

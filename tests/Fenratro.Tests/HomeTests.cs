@@ -1,7 +1,6 @@
 using Fenratro.Data;
 using Fenratro.FSM.Main;
 using Fenratro.UI;
-using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
@@ -13,11 +12,12 @@ namespace Fenratro.Tests
     /// </summary>
     public class HomeTests
     {
-        /// <summary>Boots the game and makes its main camera as InitGame does once its first scene is loaded.</summary>
+        /// <summary>Boots the game and loads the school gate, as a new game does, until the main machine is in game.</summary>
         private static GameData StartGame()
         {
-            GameBoot.Start();
-            Game.FSM.GetComponent<InitGame>().LoadingMainCamera();
+            GameBoot.Start(5);
+            Game.FSM.SendEvent("LOADING", new LoadingEventArgs { MapId = "S0605", LoadType = LoadType.Default });
+            for (int i = 0; i < 600 && !(Game.FSM.enabledState is InGame); i++) GameBoot.Run(1);
             return Game.GameData;
         }
 
@@ -60,7 +60,9 @@ namespace Fenratro.Tests
             GameData data = StartGame();
             data.Inventory.Add("p_fm2_sword");
 
-            Game.UI.Open<UIHome>().OpenForm(2);
+            UIHome home = Game.UI.Open<UIHome>();
+            home.OpenForm(4);
+            home.OpenForm(2);
             Game.UI.Get<UIEquip>().OnWeaponBtnPressed();
             Game.UI.Get<UIInventoryWindow>().OnPropsBtnPressed();
 

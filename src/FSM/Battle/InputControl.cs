@@ -169,7 +169,7 @@ namespace Fenratro.FSM.Battle
                 //攻擊跟使用技能          
                 if (unit[BattleRestrictedState.Daze] > 0 ||
                     unit[BattleRestrictedState.Seal] > 0 ||
-                    !unit.IsAction)
+                    unit.IsAction)
                 {
                     unit.OnUnitEnd();
                 }

@@ -8,6 +8,30 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
+		/// <summary>The player's main-thread context: set it as the current one, and an await in a script
+		/// resumes on the frame loop (after Update), as in Unity's player.</summary>
+		public static System.Threading.SynchronizationContext MainThreadContext => mainThread;
+
+		sealed class FrameSynchronizationContext : System.Threading.SynchronizationContext
+		{
+			readonly System.Collections.Concurrent.ConcurrentQueue<(System.Threading.SendOrPostCallback, object)> queue = new();
+
+			public override void Post(System.Threading.SendOrPostCallback d, object state) => queue.Enqueue((d, state));
+
+			public override void Send(System.Threading.SendOrPostCallback d, object state) => d(state);
+
+			public void Run()
+			{
+				for (int n = queue.Count; n > 0 && queue.TryDequeue(out var item); n--)
+				{
+					try { item.Item1(item.Item2); }
+					catch (Exception e) { Debug.LogException(e); }
+				}
+			}
+		}
+
+		static readonly FrameSynchronizationContext mainThread = new FrameSynchronizationContext();
+
 		sealed class InvokeEntry { public MonoBehaviour mb; public string method; public float time, repeat; }
 
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -46,6 +70,7 @@ namespace UnityEngine
 			}
 
 			RunMessage("Update");
+			mainThread.Run();
 			RunInvokes();
 			StepCoroutines(false);
 			Animator.UpdateAll();
