@@ -14,15 +14,45 @@ namespace Fenratro.Tests
     {
         public static GameObject Start(int frames = 1)
         {
-            // The player has no synchronization context; without this, xunit would wait for the
-            // game's own async void work (it runs on the frames) after each test.
-            SynchronizationContext.SetSynchronizationContext(null);
+            // As in the player, the game's awaits resume on the frame loop.
+            SynchronizationContext.SetSynchronizationContext(EngineLoop.MainThreadContext);
             EngineLoop.Reset();
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             var game = new GameObject(GameConfig.MainGameObjectName);
             game.AddComponent<GameLauncher>();
             Run(frames);
             return game;
+        }
+
+        /// <summary>Runs frames until the game's task is done (its awaits resume on the frames).</summary>
+        public static void RunUntil(System.Threading.Tasks.Task task, int maxFrames = 600)
+        {
+            for (int i = 0; i < maxFrames && !task.IsCompleted; i++)
+            {
+                EngineLoop.Frame();
+                if (!task.IsCompleted)
+                    Thread.Sleep(1);
+            }
+            task.GetAwaiter().GetResult();
+        }
+
+        public static string State => Game.FSM.enabledState?.stateName;
+
+        /// <summary>Runs frames until the main state machine is in the given state.</summary>
+        public static void RunUntil(string state, int maxFrames = 3000)
+        {
+            for (int i = 0; i < maxFrames && State != state; i++)
+                EngineLoop.Frame();
+        }
+
+        /// <summary>Boots, passes the title with a key and waits for the main menu, as a player does.</summary>
+        public static void BootToMainMenu()
+        {
+            Start();
+            RunUntil("Title");
+            Run(120);
+            UnityEngine.Input.SetKeyDown(KeyCode.Space);
+            RunUntil("MainMenu");
         }
 
         public static void Run(int frames)

@@ -1,6 +1,7 @@
 using System.IO;
-using System.Threading.Tasks;
+using System.Reflection;
 using Fenratro.Data;
+using Fenratro.Platform;
 using Fenratro.UI;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -10,6 +11,13 @@ namespace Fenratro.Tests
 {
     public class SaveTests
     {
+        /// <summary>The file name of a save slot, as the platform lists them (SaveData/ left off).</summary>
+        static string Slot(int index, bool auto = false)
+        {
+            var pattern = (string)typeof(PlatformBase).GetField(auto ? "AutoSavePath" : "SavePath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            return Path.GetFileName(string.Format(pattern, index));
+        }
+
         static void Delete(params string[] names)
         {
             foreach (string name in names)
@@ -17,9 +25,9 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public async Task ASavedGameLoadsBackWithTheSameData()
+        public void ASavedGameLoadsBackWithTheSameData()
         {
-            GameBoot.Start();
+            GameBoot.BootToMainMenu();
             GameData data = Game.GameData;
             data.Money = 1234;
             data.Flag["met_teacher"] = 2;
@@ -29,18 +37,18 @@ namespace Fenratro.Tests
             bool finished = false;
             try
             {
-                await Game.SaveAsync("PathOfWuxia_03.save", () => finished = true);
-                PathOfWuxiaSaveHeader header = Game.Platform.ListSaveHeaderFile(GameSaveType.Manual)[3];
+                GameBoot.RunUntil(Game.SaveAsync(Slot(3), () => finished = true));
+                var header = Game.Platform.ListSaveHeaderFile(GameSaveType.Manual)[3];
                 Assert.True(header.HasData);
                 Assert.Equal(data.Exterior[GameConfig.Player].FullName(), header.Name);
                 Assert.Equal(data.Round.CurrentMonth, header.Month);
                 Game.GameData = GameData.GetDefault(Game.Kernel);
 
-                await Game.LoadAsync("PathOfWuxia_03.save");
+                GameBoot.RunUntil(Game.LoadAsync(Slot(3)));
             }
             finally
             {
-                Delete("PathOfWuxia_03.save");
+                Delete(Slot(3));
             }
 
             Assert.True(finished);
@@ -56,28 +64,28 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public async Task ContinueLoadsTheNewestOfTheManualAndAutoSaves()
+        public void ContinueLoadsTheNewestOfTheManualAndAutoSaves()
         {
             GameBoot.Start();
             try
             {
-                foreach ((string name, int money) in new[] { ("PathOfWuxia_05.save", 100), ("PathOfWuxia_02.autosave", 200), ("PathOfWuxia_07.save", 300) })
+                foreach ((string name, int money) in new[] { (Slot(5), 100), (Slot(2, true), 200), (Slot(7), 300) })
                 {
                     Game.GameData.Money = money;
-                    await Game.SaveAsync(name);
+                    GameBoot.RunUntil(Game.SaveAsync(name));
                     Game.GameData = GameData.GetDefault(Game.Kernel);
 
                     UIMain main = Game.UI.Open<UIMain>();
                     Assert.True(main.btnContinue.activeSelf);
                     main.OnBtnContinuePressed();
                     for (int i = 0; i < 200 && Game.GameData.Money == 0; i++)
-                        await Task.Delay(10);
+                        GameBoot.Run(1);
                     Assert.Equal(money, Game.GameData.Money);
                 }
             }
             finally
             {
-                Delete("PathOfWuxia_05.save", "PathOfWuxia_02.autosave", "PathOfWuxia_07.save");
+                Delete(Slot(5), Slot(2, true), Slot(7));
             }
         }
 
@@ -107,25 +115,25 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public async Task ASaveWithAnotherHeaderOrAMissingSlotLeavesTheGameAsItWas()
+        public void ASaveWithAnotherHeaderOrAMissingSlotLeavesTheGameAsItWas()
         {
             GameBoot.Start();
             GameData data = Game.GameData;
             Directory.CreateDirectory("SaveData");
-            File.WriteAllText("SaveData/PathOfWuxia_04.save", "OTHERGAME_SAVE_2_0 not a wuxia save");
+            File.WriteAllText("SaveData/" + Slot(4), "OTHERGAME_SAVE_2_0 another game's save");
             try
             {
                 Assert.False(Game.Platform.ListSaveHeaderFile(GameSaveType.Manual)[4].HasData);
-                await Game.LoadAsync("PathOfWuxia_04.save");
+                GameBoot.RunUntil(Game.LoadAsync(Slot(4)));
                 Assert.Same(data, Game.GameData);
             }
             finally
             {
-                Delete("PathOfWuxia_04.save");
+                Delete(Slot(4));
             }
 
-            Assert.False(Game.Platform.IsSaveFileExist("SaveData/PathOfWuxia_09.save"));
-            await Game.LoadAsync("PathOfWuxia_09.save");
+            Assert.False(Game.Platform.IsSaveFileExist("SaveData/" + Slot(9)));
+            GameBoot.RunUntil(Game.LoadAsync(Slot(9)));
             Assert.Same(data, Game.GameData);
             Assert.Equal("InitGame", Game.FSM.enabledState.stateName);
         }

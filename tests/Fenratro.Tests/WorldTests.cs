@@ -1,3 +1,4 @@
+using Fenratro.Features;
 using Fenratro.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -10,22 +11,11 @@ namespace Fenratro.Tests
     /// </summary>
     public class WorldTests
     {
-        static string State => Game.FSM.enabledState?.stateName;
+        static string State => GameBoot.State;
 
-        static void RunUntil(string state, int maxFrames = 3000)
-        {
-            for (int i = 0; i < maxFrames && State != state; i++)
-                EngineLoop.Frame();
-        }
+        static void RunUntil(string state, int maxFrames = 3000) => GameBoot.RunUntil(state, maxFrames);
 
-        static void BootToMainMenu()
-        {
-            GameBoot.Start();
-            RunUntil("Title");
-            GameBoot.Run(120);
-            UnityEngine.Input.SetKeyDown(KeyCode.Space);
-            RunUntil("MainMenu");
-        }
+        static void BootToMainMenu() => GameBoot.BootToMainMenu();
 
         static void NewGame()
         {
@@ -50,6 +40,46 @@ namespace Fenratro.Tests
             Assert.Equal("InGame", State);
             Assert.Equal(GameConfig.DefaultMapId, Game.GameData.MapId);
             Assert.NotNull(Game.EntityManager.GetPlayerEntity());
+            GameObject npc = Game.EntityManager.GetEntity("npc_gate").GetComponent<NpcComponent>().Model;
+            Assert.True(npc.activeInHierarchy);
+            Assert.Equal(new Vector3(0, 0, 2), npc.transform.position);
+            Assert.NotNull(Game.EntityManager.GetEntity("ec_notice").GetComponent<EventCubeComponent>().Model);
+        }
+
+        static string TalkText() => Object.FindObjectOfType<UITalk>().transform.Find("Message/Text").GetComponent<UnityEngine.UI.Text>().text;
+
+        static void NextMessage()
+        {
+            Assert.True(EventSystem.Click(Object.FindObjectOfType<UITalk>().transform.Find("Message").gameObject));
+            GameBoot.Run(2);
+        }
+
+        [Fact]
+        public void Clicking_the_NPC_runs_its_talk_chain_message_by_message_then_returns_to_the_world()
+        {
+            BootToMainMenu();
+            NewGame();
+            Game.EntityManager.GetEntity("npc_gate").GetComponent<InteractiveComponent>().OnClick();
+            GameBoot.Run(2);
+            Assert.Equal("UIOpen", State);
+            Assert.Equal("Welcome to the school, new student.", TalkText());
+            NextMessage();
+            Assert.Equal("The teacher waits for you in the hall.", TalkText());
+            NextMessage();
+            Assert.Equal("InGame", State);
+            Assert.Null(Object.FindObjectOfType<UITalk>());
+        }
+
+        [Fact]
+        public void Clicking_the_event_cube_runs_its_click_event()
+        {
+            BootToMainMenu();
+            NewGame();
+            Game.EntityManager.GetEntity("ec_notice").GetComponent<InteractiveComponent>().OnClick();
+            GameBoot.Run(2);
+            Assert.Equal("Notice: new students gather in the hall at noon.", TalkText());
+            NextMessage();
+            Assert.Equal("InGame", State);
         }
 
         [Fact]

@@ -20,6 +20,8 @@ namespace UnityEngine
 
 			public override void Send(System.Threading.SendOrPostCallback d, object state) => d(state);
 
+			public void Clear() => queue.Clear();
+
 			public void Run()
 			{
 				for (int n = queue.Count; n > 0 && queue.TryDequeue(out var item); n--)
@@ -105,6 +107,7 @@ namespace UnityEngine
 		/// <summary>Destroys every object, clears the scene and resets Time (between test runs).</summary>
 		public static void Reset()
 		{
+			mainThread.Clear();
 			foreach (var g in objects.ToArray())
 				if (!g.destroyed && g.transform.parentTr == null)
 					DestroyNow(g);
