@@ -21,11 +21,32 @@ namespace UnityEngine
 		public List<AnimatorStateData> states = new List<AnimatorStateData>();
 		RuntimeAnimatorController controller;
 
+		// The controller's StateMachineBehaviours, by full type name.
+		public List<string> behaviours = new List<string>();
+
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
-			get => controller ?? (states != null && states.Count > 0 ? madeController ??= new RuntimeAnimatorController { name = name } : null);
+			get => controller ?? ((states != null && states.Count > 0) || (behaviours != null && behaviours.Count > 0) ? madeController ??= new RuntimeAnimatorController { name = name } : null);
 			set => controller = value;
 		}
+
+		// Made from `behaviours` once: controllers here are blank placeholder assets, so the behaviours
+		// the data gives stay with the Animator whichever controller it is given.
+		List<StateMachineBehaviour> MadeBehaviours()
+		{
+			if (madeBehaviours != null) return madeBehaviours;
+			madeBehaviours = new List<StateMachineBehaviour>();
+			foreach (string typeName in behaviours ?? new List<string>())
+				foreach (var assembly in System.AppDomain.CurrentDomain.GetAssemblies())
+					if (assembly.GetType(typeName) is System.Type type)
+					{
+						madeBehaviours.Add((StateMachineBehaviour)ScriptableObject.CreateInstance(type));
+						break;
+					}
+			return madeBehaviours;
+		}
+		[System.NonSerialized] List<StateMachineBehaviour> madeBehaviours;
+
 		public bool applyRootMotion { get; set; }
 		public float speed { get; set; } = 1f;
 
@@ -140,6 +161,8 @@ namespace UnityEngine
 
 		public T GetBehaviour<T>() where T : StateMachineBehaviour
 		{
+			foreach (var b in MadeBehaviours())
+				if (b is T t) return t;
 			if (runtimeAnimatorController == null) return null;
 			foreach (var b in runtimeAnimatorController.behaviours)
 				if (b is T t) return t;
