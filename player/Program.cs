@@ -2,9 +2,10 @@
 // would (a "Game" object with the game's own launcher component) and runs frames until the game
 // quits or the frame count given as the first argument is reached. It stands in for keyboard,
 // mouse and screen too: each line on redirected standard input is one command applied between
-// frames (wait N, key KeyCode, click path, type path text, look); when the input ends, frames
-// just run. Each state the main state machine enters is printed.
+// frames (wait N, key KeyCode, hold KeyCode N, click path, type path text, look); when the
+// input ends, frames just run. Each state the main state machine enters is printed.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -15,6 +16,7 @@ namespace Player
     public static class Program
     {
         static string state;
+        static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
 
         public static int Main(string[] args)
         {
@@ -39,7 +41,16 @@ namespace Player
                         wait = Apply(line.Trim());
                     PrintState();
                 }
+                foreach (KeyCode key in new List<KeyCode>(held.Keys))
+                {
+                    Input.SetKeyDown(key);
+                    if (--held[key] == 0)
+                        held.Remove(key);
+                }
                 EngineLoop.Frame();
+                // A frame takes at least a millisecond, so the work the game hands to other threads
+                // (saving, loading) moves on between frames as it does on a device.
+                System.Threading.Thread.Sleep(1);
                 PrintState();
                 if (wait > 0)
                     wait--;
@@ -59,6 +70,9 @@ namespace Player
                     return parts.Length > 1 ? int.Parse(parts[1]) : 1;
                 case "key":
                     Input.SetKeyDown(Enum.Parse<KeyCode>(parts[1], true));
+                    return 0;
+                case "hold":
+                    held[Enum.Parse<KeyCode>(parts[1], true)] = parts.Length > 2 ? int.Parse(parts[2]) : 1;
                     return 0;
                 case "click":
                     GameObject target = Find(line.Substring(line.IndexOf(' ') + 1).Trim());
