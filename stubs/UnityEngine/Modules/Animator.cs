@@ -122,6 +122,8 @@ namespace UnityEngine
 			nextEvent = 0;
 			while (nextEvent < state.events.Count && state.events[nextEvent].time < at) nextEvent++;
 			playing[0] = StringToHash(state.name);
+			foreach (var a in state.active)
+				if ((a.path.Length == 0 ? transform : transform.Find(a.path)) is Transform t) t.gameObject.SetActive(a.active);
 		}
 
 		bool Holds(string condition)
@@ -172,6 +174,7 @@ namespace UnityEngine
 
 	// One state of the controller: entered from any state when its condition holds (a trigger or bool parameter's name, or "Param=3"
 	// for an integer; `trigger` consumes it and may re-enter the state), lasting `length` seconds, then going on to `next` if set.
+	// `active` are its clip's curves on m_IsActive: objects (by path from the Animator's, "" = its own) switched on or off as it is entered.
 	[System.Serializable]
 	public class AnimatorStateData
 	{
@@ -181,6 +184,14 @@ namespace UnityEngine
 		public float length;
 		public string next;
 		public List<AnimationEventData> events = new List<AnimationEventData>();
+		public List<AnimatorActiveData> active = new List<AnimatorActiveData>();
+	}
+
+	[System.Serializable]
+	public class AnimatorActiveData
+	{
+		public string path = "";
+		public bool active;
 	}
 
 	// An animation event of a state's clip: at `time` seconds it calls functionName on the Animator's GameObject (as SendMessage does).
