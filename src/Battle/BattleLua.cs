@@ -119,6 +119,7 @@ namespace Fenratro.Battle
         public BattleLua(ILuaScript table)
         {
             Id = table.Id;
+            Order = table.Order;
             if (table.LuaCode.IsNullOrEmpty())
             {
                 Debug.LogError(table.Id + "Lua code null :" + table.LuaCode);

@@ -125,6 +125,7 @@ namespace Fenratro.Battle
 
             BattleWinLose.Initialized(this);
             bsm.BattleEvent += BattleWinLose.CheckWinLose;
+            bsm.BattleEvent += OnUnitsBattleEvent;
 
             //------ 战斗效果 ------
             Game.Event.EffectHandler.EffectPostProcess += OnEffectPostProcess;
@@ -428,6 +429,12 @@ namespace Fenratro.Battle
         private void SkillMove(BattlMoveEventArgs e)
         {
             currentProcess.SkillMove(e);
+        }
+
+        private void OnUnitsBattleEvent(BattleEventToggleTime time)
+        {
+            for (int i = 0; i < UnitGenerator.WuxiaUnits.Count; i++)
+                UnitGenerator.WuxiaUnits[i].OnBattleEvent(time);
         }
 
         public void OnBufferEvent(BufferTiming time)

@@ -217,6 +217,7 @@ namespace Fenratro.Battle
             InitBattleProperty(isParty);
             BattleBuffer = new WuxiaBattleBuffer();
             BattleBuffer.Initialized(Game.Resource, manager);
+            BattleLuas = new BattleLuaDictionary(luaEvent);
 
             AttachMantraEffect();
 
@@ -321,6 +322,22 @@ namespace Fenratro.Battle
         public void OnBufferEvent(BufferTiming time)
         {
             BattleBuffer.OnBufferEvent(time);
+        }
+
+        public BattleLuaDictionary BattleLuas { get; private set; }
+
+        /// <summary>Adds the Lua script Config/Battle/Lua/{name}.txt; its functions run at the battle events named after them.</summary>
+        public void AddLua(string name, BufferOrder order = BufferOrder.Zero)
+        {
+            var lua = new BattleLua(new BattleLuaScript(name, order));
+            lua.SetBattleUnit(this);
+            BattleLuas.Add(lua);
+        }
+
+        public void OnBattleEvent(BattleEventToggleTime time)
+        {
+            foreach (BufferOrder order in Enum.GetValues(typeof(BufferOrder)))
+                luaEvent[order]?.OnEvent(time, this);
         }
 
         public void AddBuffer(string _buffer_id, bool _is_born = false)

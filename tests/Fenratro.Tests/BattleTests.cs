@@ -84,5 +84,75 @@ namespace Fenratro.Tests
             Assert.Equal(2, fsm.Turn);
             Assert.Equal(Faction.Player, fsm.CurrentFaction);
         }
+
+        static void EndPlayerTurn(BattleStateMachine fsm)
+        {
+            for (int i = 0; i < 4 && fsm.CurrentState is UnitMenu; i++)
+            {
+                fsm.UI.unit_menu.OnRestClick();
+                RunWhile(() => !(fsm.CurrentState is UnitMenu) && !(fsm.CurrentState is AITurn));
+            }
+            RunWhile(() => !(fsm.CurrentState is UnitMenu));
+        }
+
+        [Fact]
+        public void MendAppliesGuardWhichRaisesDefenseUntilItsTurnsRunOut()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"];
+            int defense = ally[BattleProperty.Defense];
+            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
+            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            fsm.UI.unit_menu.OnSkillClick(1);                                             // Mend
+            fsm.CurrentState.OnCellSelected(ally.Cell);
+            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            RunWhile(() => fsm.CurrentState is UnitPlayAbility);
+            Assert.Equal(defense + 10, ally[BattleProperty.Defense]);
+
+            EndPlayerTurn(fsm);
+            Assert.Equal(2, fsm.Turn);
+            Assert.Equal(defense + 10, ally[BattleProperty.Defense]);
+            EndPlayerTurn(fsm);
+            Assert.Equal(3, fsm.Turn);
+            Assert.Equal(defense, ally[BattleProperty.Defense]);
+        }
+
+        [Fact]
+        public void AUnitsLuaScriptRunsAtTheBattleEventItNames()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"], enemy = fsm.UnitGenerator["btl_enemy01"];
+            int allyMax = ally.MaxHP, enemyMax = enemy.MaxHP;
+            ally.AddLua("btl_rally");                       // Config/Battle/Lua/btl_rally.txt: BeginTurn raises MaxHP by 10
+            EndPlayerTurn(fsm);
+
+            Assert.Equal(2, fsm.Turn);
+            Assert.Equal(allyMax + 10, ally.MaxHP);
+            Assert.Equal(enemyMax, enemy.MaxHP);
+        }
+
+        [Fact]
+        public void StrikingDownTheLastEnemyWinsGivesTheDropsAndEndsTheBattle()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"], enemy = fsm.UnitGenerator["btl_enemy01"];
+            fsm.UnitGenerator.OnUnitDestory(fsm.UnitGenerator["btl_enemy02"], true);   // one enemy already fallen
+            enemy[BattleProperty.HP] = 1;
+            int money = Game.GameData.Money;
+            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
+            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            fsm.UI.unit_menu.OnSkillClick(0);
+            fsm.CurrentState.OnCellSelected(enemy.Cell);
+            fsm.CurrentState.OnCellClicked(enemy.Cell, PointerEventData.InputButton.Left);
+            RunWhile(() => !(fsm.CurrentState is EndBattle));
+
+            Assert.Equal(WinLoseType.Win, fsm.WinLose.Type);
+            Assert.Equal(money + 100, Game.GameData.Money);                 // (Money,50) counts twice
+            Assert.True(Game.GameData.Inventory.ContainsKey("p_tr0102"));
+            fsm.UI.settlement.OnAnimationFinish();
+            fsm.UI.settlement.OnBattleSettlementClick();
+            RunWhile(() => !(Game.FSM.enabledState is InGame));
+            Assert.IsType<InGame>(Game.FSM.enabledState);
+        }
     }
 }
