@@ -154,5 +154,97 @@ namespace Fenratro.Tests
             RunWhile(() => !(Game.FSM.enabledState is InGame));
             Assert.IsType<InGame>(Game.FSM.enabledState);
         }
+            static string[] Keys(System.Collections.Generic.IEnumerable<WuxiaCell> cells) => cells.Select(c => c.Key).OrderBy(k => k).ToArray();
+
+        [Fact]
+        public void AUnitWalksAsFarAsItsMoveAndAnEnemysNeighbourEndsTheWalk()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaBattleManager manager = fsm.BattleManager;
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"];       // at 0,1,-1, Move 3; btl_enemy01 next to it at 1,0,-1
+            var range = manager.GetCellRange(ally.Coord, ally.faction, ally[BattleProperty.Move]);
+
+            // 1,1,-2 touches the enemy: it can be entered but not left, so 2,0,-2 (two cells away) is out of reach
+            // and 2,1,-3 is reached the long way round; cells with units and the rock at 2,2,-4 are never in range
+            Assert.Equal(new[] { "0,2,-2", "1,1,-2", "1,2,-3", "2,1,-3" }, Keys(range));
+            Assert.Equal(new[] { "0,2,-2", "1,1,-2", "1,2,-3" }, Keys(manager.GetCellRange(ally.Coord, ally.faction, 2)));
+            var path = manager.GetWalkPath(ally.Cell, manager.HexInfoList["2,1,-3"], range, ally.faction);
+            Assert.Equal(new[] { "2,1,-3", "1,2,-3", "0,2,-2", "0,1,-1" }, path.Select(c => c.Key).ToArray());
+        }
+
+        [Fact]
+        public void TheFiveElementsGiveTheirBonusOnlyToTheElementThatOvercomesTheDefenders()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"], enemy = fsm.UnitGenerator["btl_enemy01"];
+            BattleComputer computer = BattleComputer.Instantiate;
+            float Coefficient(Element attacker, Element defender)
+            {
+                ally.Element = (int)attacker;
+                enemy.Element = (int)defender;
+                computer.Initialize();
+                computer.AttachBattleComputerProperty(ally, enemy);
+                return computer.ProcessElementTable(fsm.BattleManager.ElementTable);
+            }
+
+            // metal > wood > earth > water > fire > metal: damage_coefficient_of_wuxing 1.5 (player level 1 adds nothing)
+            Assert.Equal(1.5f, Coefficient(Element.Metal, Element.Wood));
+            Assert.Equal(1.5f, Coefficient(Element.Wood, Element.Earth));
+            Assert.Equal(1.5f, Coefficient(Element.Earth, Element.Water));
+            Assert.Equal(1.5f, Coefficient(Element.Water, Element.Fire));
+            Assert.Equal(1.5f, Coefficient(Element.Fire, Element.Metal));
+            Assert.Equal(1f, Coefficient(Element.Wood, Element.Metal));    // the overcome side gets no penalty
+            Assert.Equal(1f, Coefficient(Element.Metal, Element.Earth));
+            Assert.Equal(1f, Coefficient(Element.Metal, Element.Metal));
+            Assert.Equal(1f, Coefficient(Element.None, Element.Wood));
+            Assert.Equal(1f, Coefficient(Element.Metal, Element.None));
+            ally[BattleProperty.Attack_Weak_Add] = 20;                     // +20% for the attacker, -10% for the defender
+            enemy[BattleProperty.Defend_Weak_Sub] = 10;
+            Assert.Equal(1.5f * 1.2f * 0.9f, Coefficient(Element.Metal, Element.Wood), 4);
+        }
+
+        [Fact]
+        public void AParriedStrikeDoesAThirdADodgedOneNothingAndEitherMakesTheCounterSure()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"], enemy = fsm.UnitGenerator["btl_enemy01"];
+            enemy[BattleProperty.Parry_Rate] = 100;
+            enemy[BattleRestrictedState.No_Counter] = 1;
+            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
+            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            fsm.UI.unit_menu.OnSkillClick(0);
+            UnityEngine.Random.InitState(7);
+            float random = UnityEngine.Random.Range(0.95f, 1.05f);
+            UnityEngine.Random.InitState(7);
+            fsm.CurrentState.OnCellSelected(enemy.Cell);
+            fsm.CurrentState.OnCellClicked(enemy.Cell, PointerEventData.InputButton.Left);
+            RunWhile(() => fsm.CurrentState is UnitPlayAbility);
+
+            Assert.Equal(100 - (int)((int)((int)(35 * random) / 3f * 1.5f) / 0.75f), enemy.HP);
+            Assert.Equal(ally.MaxHP, ally.HP);                              // No_Counter: nothing came back
+
+            // a sure dodge takes all the damage away, unless the attacker is sure to hit
+            BattleComputer computer = BattleComputer.Instantiate;
+            computer.AttachBattleComputerProperty(ally, enemy);
+            var damage = new Damage(ally, enemy) { basic_damage = 35 };
+            enemy[BattleProperty.Dodge_Rate] = 100;
+            Assert.True(computer.IsDodge(damage));
+            damage.IsDodge = true;
+            computer.Calculate_Final_Damage(damage, ally.LearnedSkills["btl_strike"]);
+            Assert.Equal(0, damage.final_damage);
+            ally[BattleLiberatedState.Force_Hit] = 1;
+            Assert.False(computer.IsDodge(damage));
+
+            // the counter rate is the defender's Counter_Rate, + 20 after a dodge or + 10 after a parry, within 2 + Counter_Range cells
+            enemy[BattleRestrictedState.No_Counter] = 0;
+            enemy[BattleProperty.Counter_Rate] = 80;
+            Assert.True(computer.IsCounterAttack(damage));
+            damage.IsDodge = false;
+            damage.IsParry = true;
+            enemy[BattleProperty.Counter_Rate] = 90;
+            Assert.True(computer.IsCounterAttack(damage));
+            enemy[BattleProperty.Counter_Range] = -2;
+            Assert.False(computer.IsCounterAttack(damage));
+        }
     }
 }
