@@ -2,8 +2,9 @@
 // would (a "Game" object with the game's own launcher component) and runs frames until the game
 // quits or the frame count given as the first argument is reached. It stands in for keyboard,
 // mouse and screen too: each line on redirected standard input is one command applied between
-// frames (wait N, key KeyCode, hold KeyCode N, click path, type path text, look); when the
-// input ends, frames just run. Each state the main state machine enters is printed.
+// frames (wait N, key KeyCode, hold KeyCode N, click path, type path text, look, seed N: the
+// random source's seed, so a battle plays the same each run); when the input ends, frames just
+// run. Each state the main state machine enters is printed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,6 +82,9 @@ namespace Player
                 case "type":
                     InputField field = parts.Length > 1 ? Find(parts[1])?.GetComponent<InputField>() : null;
                     Console.WriteLine(field == null ? $"> type: no input field at {(parts.Length > 1 ? parts[1] : "")}" : $"> type {parts[1]}: {field.SimulateType(parts.Length > 2 ? parts[2] : "")}");
+                    return 0;
+                case "seed":
+                    UnityEngine.Random.InitState(int.Parse(parts[1]));
                     return 0;
                 case "look":
                     Console.WriteLine("> look");

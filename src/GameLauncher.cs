@@ -34,7 +34,7 @@ namespace Fenratro
             new[] { "Loading", "FINISHED", "InGame", "CINEMATIC", "InCinematic", "BATTLE", "InBattle", "NURTURANCE", "InNurturance", "MAINMENU", "MainMenu" },
             new[] { "InGame", "UI", "UIOpen", "UINURTURANCE", "UINurturanceOpen", "LOADING", "Loading", "CINEMATIC", "InCinematic", "BATTLE", "InBattle", "NURTURANCE", "InNurturance", "ENDGAME", "EndGame" },
             new[] { "UIOpen", "UI_END", "InGame", "UI_RETURNMENU", "MenuEndGame", "LOADING", "Loading" },
-            new[] { "UINurturanceOpen", "UINURTURANCE_END", "InGame", "LOADING", "Loading", "NURTURANCE", "InNurturance", "UI", "UIOpen" },
+            new[] { "UINurturanceOpen", "UINURTURANCE_END", "InGame", "LOADING", "Loading", "NURTURANCE", "InNurturance", "UI", "UIOpen", "ENDGAME", "EndGame" },
             new[] { "InCinematic", "CINEMATIC_END", "InGame", "LOADING", "Loading", "BATTLE", "InBattle", "ENDGAME", "EndGame", "CINEMATIC", "InCinematic" },
             new[] { "InNurturance", "NURTURANCE_END", "InGame", "LOADING", "Loading" },
             new[] { "InBattle", "LOADING", "Loading", "BATTLE_END", "InGame", "UI_RETURNMENU", "MenuEndGame", "CINEMATIC", "InCinematic" },

@@ -75,6 +75,7 @@ namespace Fenratro.UI
             if (isLock) return;
             isContentShow = isLock = true;
             openBtn.OnPressed();
+            OnOpenBtnPassedExit();
         }
 
         public void OnCloseBtnHighlighted()

@@ -23,6 +23,7 @@ namespace Fenratro.UI
             if (propsIntroductionInfo != null)
             {
                 Show();
+                foreach (WGText text in new[] { propsName, description, effectDescription, conditionDescription }) if (text != null) text.Show();
                 if (propsName != null)
                     propsName.Text = propsIntroductionInfo.PropsName;
                 if (propsCategory != null)

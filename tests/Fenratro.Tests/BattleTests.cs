@@ -36,6 +36,24 @@ namespace Fenratro.Tests
             Assert.IsType<UnitMenu>(fsm.CurrentState);
         }
 
+        [Fact]
+        public void ClickingTheBanditCampCubeInTheWorldStartsItsBattle()
+        {
+            GameBoot.Start(5);
+            Game.FSM.SendEvent("LOADING", new LoadingEventArgs { MapId = "S0605", LoadType = LoadType.Default });
+            GameBoot.RunUntil("InGame");
+            GameBoot.Run(60);
+            // ec_battle_bandits' click: { "BattleAction" : "bta_0001"}
+            Game.EntityManager.GetEntity("ec_battle_bandits").GetComponent<Fenratro.Features.InteractiveComponent>().OnClick();
+            for (int i = 0; i < 600 && Game.BattleStateMachine == null; i++) GameBoot.Run(1);
+
+            Assert.Equal("InBattle", GameBoot.State);
+            BattleStateMachine fsm = Game.BattleStateMachine;
+            Assert.Equal("bta_0001", fsm.BattleManager.BattleArea.Id);
+            Assert.Equal(1, fsm.Turn);
+            Assert.IsType<UnitMenu>(fsm.CurrentState);
+        }
+
         static void RunWhile(System.Func<bool> busy)
         {
             for (int i = 0; i < 3000 && busy(); i++) GameBoot.Run(1);

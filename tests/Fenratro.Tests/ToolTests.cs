@@ -1,8 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using Fenratro.Battle;
+using Fenratro.Data;
+using Fenratro.FSM.Battle;
+using Fenratro.UI;
 using Fenratro.Unit.Test;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -67,6 +72,26 @@ namespace Fenratro.Tests
                 Assert.Equal(inRange.OrderBy(s => s.name), tool.result.OrderBy(s => s.name));
                 Assert.Equal(inRange.OrderBy(s => s.name), spheres.Where(s => s.activeSelf).OrderBy(s => s.name));
             }
+        }
+
+        [Fact]
+        public void BattleTestStartsTheBattleItNamesFromTheWorld()
+        {
+            GameBoot.BootToMainMenu();
+            Assert.True(EventSystem.Click(UnityEngine.Object.FindObjectOfType<UIMain>().transform.Find("Buttons/BtnNewGame").gameObject));
+            UnityEngine.Object.FindObjectOfType<UIRegistration>().EnterGame();
+            GameBoot.RunUntil("InGame");
+            var tool = new GameObject("BattleTest").AddComponent<BattleTest>();
+            tool.battle = "bta_0001";
+            GameBoot.Run(1);
+
+            tool.StartBattle();
+            for (int i = 0; i < 600 && !(Game.BattleStateMachine?.CurrentState is UnitMenu); i++) GameBoot.Run(1);
+            Assert.Equal("InBattle", GameBoot.State);
+            BattleStateMachine fsm = Game.BattleStateMachine;
+            string[] Units(Faction side) => fsm[side].Select(u => u.UnitID).OrderBy(id => id, StringComparer.Ordinal).ToArray();
+            Assert.Equal(new[] { "Player", "btl_ally01" }, Units(Faction.Player));    // bts_0001: party0 (the hero) and btl_ally01
+            Assert.Equal(new[] { "btl_enemy01", "btl_enemy02" }, Units(Faction.Enemy));
         }
     }
 }

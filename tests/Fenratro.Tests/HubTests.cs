@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using Fenratro.Controller;
+using Fenratro.Data;
+using Fenratro.FSM.Main;
+using Fenratro.Manager;
+using Fenratro.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Fenratro.Tests
+{
+    /// <summary>
+    /// The training hub: the main machine on S0202 in the Free stage opens UINurturance; an order's
+    /// button runs its nurturance cinematic, whose end adds the order's rewards.
+    /// </summary>
+    public class HubTests : IDisposable
+    {
+        // Entering the hub at the first time of a round autosaves: the files a test made are removed.
+        private static readonly string SaveData = Path.Combine(AppContext.BaseDirectory, "SaveData");
+
+        private readonly string[] autoSaves = AutoSaves();
+
+        private static string[] AutoSaves() => Directory.Exists(SaveData) ? Directory.GetFiles(SaveData, "*.autosave") : new string[0];
+
+        public void Dispose()
+        {
+            foreach (string file in AutoSaves().Except(autoSaves))
+                File.Delete(file);
+        }
+
+        /// <summary>A new game's data with the given orders open, loaded onto the hub map in the Free stage.</summary>
+        private static UINurturance EnterHub(params string[] orders)
+        {
+            GameBoot.BootToMainMenu();
+            foreach (string order in orders)
+                Game.GameData.NurturanceOrder.OpenOrder(order);
+            Game.FSM.SendEvent("LOADING", new LoadingEventArgs { MapId = "S0202", LoadType = LoadType.Default, TimeStage = TimeStage.Free });
+            GameBoot.RunUntil("UINurturanceOpen");
+            GameBoot.Run(60);
+            return Game.UI.Get<UINurturance>();
+        }
+
+        /// <summary>Clicks the hub's order button (0 is Back), then waits for the buttons of the next level.</summary>
+        private static void Click(UINurturance hub, int button)
+        {
+            Assert.True(EventSystem.Click(hub.transform.Find("Orders/" + button).gameObject));
+            GameBoot.Run(60);
+        }
+
+        /// <summary>Runs an order: its category, the order, then its cinematic until the hub is back.</summary>
+        private static void RunOrder(UINurturance hub)
+        {
+            Click(hub, 1);
+            Click(hub, 1);
+            GameBoot.RunUntil("InNurturance");
+            GameBoot.RunUntil("UINurturanceOpen");
+        }
+
+        private static UpgradeableProperty After(CharacterInfoData player, CharacterUpgradableProperty prop, int exp)
+        {
+            var property = new UpgradeableProperty(player.GetUpgradeablePropertyLevel(prop), player.GetUpgradeablePropertyExp(prop), player.GetUpgradeablePropertyMaxLevel(prop));
+            property.AddExp(Mathf.CeilToInt(exp * player.Trait.GetTraitEffect(TraitEffectType.UpgradableProperty, prop)));
+            return property;
+        }
+
+        [Fact]
+        public void ATrainingOrderOfTheHubGivesItsRewardsAndCostsItsEmotion()
+        {
+            UINurturance hub = EnterHub("Nurturance_01_01");
+            CharacterInfoData player = Game.GameData.Character[GameConfig.Player];
+            UpgradeableProperty str = After(player, CharacterUpgradableProperty.Str, 300);
+
+            RunOrder(hub);
+
+            Assert.Equal(90, Game.GameData.Emotion);
+            Assert.Equal((str.Level, str.Exp), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Str), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Str)));
+            Assert.Equal($"{str.Level} /  {str.MaxLevel}", hub.transform.Find("Values/Str/Display").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal((int)TimeType.Night, Game.GameData.Round.CurrentTime);
+        }
+
+        [Fact]
+        public void AnOrderAtNightEndsTheDayAndTheNextRoundStartsFreeOnTheHub()
+        {
+            UINurturance hub = EnterHub("Nurturance_02_01");
+            Game.GameData.Round.CurrentTime = (int)TimeType.Night;
+
+            RunOrder(hub);
+
+            Assert.Equal(2, Game.GameData.Round.CurrentRound);
+            Assert.Equal((int)TimeType.Day, Game.GameData.Round.CurrentTime);
+            Assert.Equal(TimeStage.Free, Game.GameData.Round.CurrentStage);
+            Assert.Equal("S0202", Game.GameData.MapId);
+            Assert.Equal(50, Game.GameData.Money);
+            Assert.Equal("Round 2", Game.UI.Get<UIDate>().transform.Find("Round").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
+        public void ATiredPlayerGainsLessFromAnOrder()
+        {
+            UINurturance hub = EnterHub("Nurturance_02_01");
+            Game.GameData.Emotion = 30;
+
+            RunOrder(hub);
+
+            Assert.Equal(20, Game.GameData.Emotion);
+            Assert.Equal(35, Game.GameData.Money);
+        }
+
+        [Fact]
+        public void WithNoEmotionLeftAnOrderThatCostsEmotionEndsTheGame()
+        {
+            UINurturance hub = EnterHub("Nurturance_01_01");
+            Game.GameData.Emotion = 0;
+
+            Click(hub, 1);
+            Click(hub, 1);
+            GameBoot.RunUntil("EndGame");
+
+            Assert.NotNull(Game.UI.Get<UIEnding>().transform.Find("ending0004_m(Clone)"));
+            Assert.Equal(0, Game.GameData.Emotion);
+        }
+
+        [Fact]
+        public void AFriendOrderOpensThatFriendsRelationshipAndClosingItReturnsToTheHub()
+        {
+            UINurturance hub = EnterHub("Nurturance_05_in0102");
+
+            Click(hub, 1);
+            Click(hub, 1);
+
+            UIRelationship relationship = Game.UI.Get<UIRelationship>();
+            Assert.True(relationship.gameObject.activeSelf);
+            Assert.Equal("ZhaoLin", relationship.transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("UIOpen", GameBoot.State);
+
+            relationship.OnKeyDown(Key.Cancel);
+            GameBoot.Run(5);
+            Assert.Equal("UINurturanceOpen", GameBoot.State);
+            Assert.True(hub.gameObject.activeSelf);
+            Assert.Equal(100, Game.GameData.Emotion);
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using Fenratro.Data;
+using Fenratro.Features;
+using Fenratro.Flow;
+using Fenratro.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Fenratro.Tests
+{
+    /// <summary>
+    /// The school's evaluation and party preparation, reached as the school's event cubes reach them
+    /// (their click runs OpenUIEvaluationAction / OpenUIAdjustmentAction), driven through the forms' buttons.
+    /// </summary>
+    public class SchoolTests
+    {
+        /// <summary>Boots to the main menu and starts a new game, until free roam at the school gate with its event cubes.</summary>
+        private static GameData StartGame()
+        {
+            GameBoot.BootToMainMenu();
+            Assert.True(EventSystem.Click(Object.FindObjectOfType<UIMain>().transform.Find("Buttons/BtnNewGame").gameObject));
+            Object.FindObjectOfType<UIRegistration>().EnterGame();
+            GameBoot.RunUntil("InGame");
+            return Game.GameData;
+        }
+
+        private static void ClickCube(string id)
+        {
+            Game.EntityManager.GetEntity(id).GetComponent<InteractiveComponent>().OnClick();
+            GameBoot.Run(2);
+        }
+
+        private static string Text(Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+        private static void Click(Component form, string path) => Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
+
+        private static UIMessageWindow Message => Game.UI.Get<UIMessageWindow>();
+
+        [Fact]
+        public void TheTeachersReportSetsItsPointsAndGivesTheRewardOfTheLevelReached()
+        {
+            GameData data = StartGame();
+
+            ClickCube("ec_school_evaluation");
+            var form = Game.UI.Get<UIEvaluation>();
+            Assert.Equal("First month at school", Text(form, "Title"));
+            Assert.Equal(new[] { true, true, false }, data.Evaluation["school_eval"].Results);
+            // two of three points: the Top level, two Healing Pills; no money
+            Assert.Equal(2, data.Inventory.PropsCount("p_fm2_pill"));
+            Assert.Equal(0, data.Money);
+
+            Click(form, "Confirm");
+            Assert.False(form.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheReportsLevelIsMediumBelowHalfThePointsAndSpecialWithAll()
+        {
+            GameData data = StartGame();
+
+            data.Evaluation.OpenUIEvaluation("school_eval", "");
+            Assert.Equal(50, data.Money);
+
+            foreach (EvaluationPoint point in new[] { EvaluationPoint.A, EvaluationPoint.B, EvaluationPoint.C })
+                new SetEvaluationAction { id = "school_eval", evaluationPoint = point }.GetValue();
+            data.Evaluation.OpenUIEvaluation("school_eval", "");
+            Assert.Equal(350, data.Money);
+            Assert.Equal(0, data.Inventory.PropsCount("p_fm2_pill"));
+        }
+
+        [Fact]
+        public void SettingOutFromThePartyPreparationMakesThePartyFromItsSlots()
+        {
+            GameData data = StartGame();
+            Assert.Equal(new[] { GameConfig.Player }, data.Party);
+
+            ClickCube("ec_school_party");
+            var form = Game.UI.Get<UIAdjustment>();
+            Assert.Equal("Party: 2 to 3 members", Text(form, "MemberLimit"));
+            Assert.Equal("WangShou", Text(form, "Protraits/1/Name"));
+            Click(form, "Submit");
+            Assert.Equal("Set out with this party?", Text(Message, "Message"));
+            Click(Message, "Confirm");
+
+            Assert.Equal(new[] { GameConfig.Player, "npc_gate" }, data.Party);
+            Assert.False(form.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void SettingOutShortOfTheLeastMembersIsRefusedAndARequiredMemberKeepsHisSlot()
+        {
+            GameData data = StartGame();
+            Game.Data.Get<Adjustment>()["school_duo"] = new Adjustment { Id = "school_duo", MinPartyCount = 2, MaxPartyCount = 2, MustMember = new List<string>(), ProhibitMember = new List<string>() };
+
+            new OpenUIAdjustmentAction { AdjustmentId = "school_duo" }.GetValue();
+            var form = Game.UI.Get<UIAdjustment>();
+            Click(form, "Submit");
+            Assert.Equal("Choose 1 more member(s).", Text(Message, "Message"));
+            Click(Message, "Confirm");
+            Assert.True(form.gameObject.activeSelf);
+            Assert.Equal(new[] { GameConfig.Player }, data.Party);
+
+            // the required gatekeeper's slot takes no click; an open slot turns the form to the community list
+            new OpenUIAdjustmentAction { AdjustmentId = "school_adj" }.GetValue();
+            Click(form, "Protraits/1");
+            Assert.True(form.Selectable.enabled);
+            Click(form, "Protraits/2");
+            Assert.False(form.Selectable.enabled);
+        }
+    }
+}
