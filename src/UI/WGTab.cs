@@ -56,7 +56,7 @@ namespace Fenratro.UI
         /// <summary>
         /// 讓按鈕歸這個頁籤管: 點選或選到就開啟。
         /// </summary>
-        protected void AddTabBtn(WGTabBtn btn)
+        protected virtual void AddTabBtn(WGTabBtn btn)
         {
             btn.Tab = this;
             btn.PointerClick ??= new WGBtn.TriggerEvent();

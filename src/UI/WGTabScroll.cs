@@ -1,8 +1,9 @@
 /*
  * Scrolling list of tab buttons: UpdateWidget(dataCount) keeps one cell per data row (the cells
  * already under the content, then copies of the template cell), gives each its row as Index,
- * raises OnItemUpdated for every row so the form fills it, and hides the cells past the data.
- * Rows are turned on as in WGTab; ExecuteTabIsOn raises the events of the row that is on again.
+ * raises OnItemUpdated for every row so the form fills it, hides the cells past the data and shows
+ * the list. Rows are turned on as in WGTab; a click on a row, or Submit, raises OnItemClicked with its
+ * index; ExecuteTabIsOn raises the events of the row that is on again.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,10 @@ namespace Fenratro.UI
 
         public WGInfiniteScroll.ItemUpdateEvent OnItemUpdated = new WGInfiniteScroll.ItemUpdateEvent();
 
+        [System.Serializable]
+        public class ItemClickEvent : UnityEngine.Events.UnityEvent<int> { }
+        public ItemClickEvent OnItemClicked = new ItemClickEvent();
+
         private int dataCount;
 
         private RectTransform Content => content != null ? content : transform as RectTransform;
@@ -31,6 +36,14 @@ namespace Fenratro.UI
 
         protected override IEnumerable<WGTabBtn> FindTabBtns()
             => Content.GetComponentsInChildren<WGTabBtn>(true).Where(btn => itemPrefab == null || btn.transform != itemPrefab);
+
+        protected override void AddTabBtn(WGTabBtn btn)
+        {
+            base.AddTabBtn(btn);
+            btn.PointerClick.AddListener(eventData => OnItemClicked.Invoke(btn.Index));
+            btn.Submit ??= new Component.WGBtn.TriggerEvent();
+            btn.Submit.AddListener(eventData => OnItemClicked.Invoke(btn.Index));
+        }
 
         protected override WGTabBtn GetTabBtn(int index) => index < dataCount ? base.GetTabBtn(index) : null;
 
@@ -65,6 +78,7 @@ namespace Fenratro.UI
                 if (i < dataCount && tabBtns[i] is IScrollItme item)
                     OnItemUpdated.Invoke(item);
             }
+            Show();
         }
 
         /// <summary>

@@ -79,11 +79,16 @@ namespace Fenratro.Tests
             var form = Game.UI.Get<UIAdjustment>();
             Assert.Equal("Party: 2 to 3 members", Text(form, "MemberLimit"));
             Assert.Equal("WangShou", Text(form, "Protraits/1/Name"));
+            // the open slot: the community list, where the cube made the schoolmate a social target
+            Click(form, "Protraits/2");
+            Click(form, "Community/Content/0");
+            Assert.False(form.transform.Find("Community").gameObject.activeSelf);
+            Assert.Equal("ZhaoLin", Text(form, "Protraits/2/Name"));
             Click(form, "Submit");
             Assert.Equal("Set out with this party?", Text(Message, "Message"));
             Click(Message, "Confirm");
 
-            Assert.Equal(new[] { GameConfig.Player, "npc_gate" }, data.Party);
+            Assert.Equal(new[] { GameConfig.Player, "npc_gate", "in0102" }, data.Party);
             Assert.False(form.gameObject.activeSelf);
         }
 
