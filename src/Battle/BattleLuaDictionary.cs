@@ -1,8 +1,8 @@
 /*
  * Keeps battle Lua scripts by ID and mirrors each script's handlers into a shared table, grouped
  * first by the script's Order and then by handler key. Add hooks the non-null handlers, Remove
- * unhooks them and disposes the script, and GetBattleProperty sums one stat over the valid
- * scripts.
+ * unhooks them and disposes the script (a script whose count runs out removes itself), and
+ * GetBattleProperty sums one stat over the valid scripts.
  */
 using System.Collections.Generic;
 using FileHelpers;
@@ -53,6 +53,7 @@ namespace Fenratro.Battle
                 eventDic[value.Order][handler.Key].Add(value[handler.Key]);
             }
 
+            value.Finished += OnRemove;
             base.Add(key, value);
         }
 

@@ -150,6 +150,21 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void AScriptWhoseCountRunsOutIsRemovedAndRunsNoMore()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"];
+            int allyMax = ally.MaxHP;
+            ally.AddLua("btl_rally_once");                  // count = 1, spent at its first BeginTurn
+            EndPlayerTurn(fsm);
+            Assert.False(ally.BattleLuas.ContainsKey("btl_rally_once"));
+            EndPlayerTurn(fsm);
+
+            Assert.Equal(3, fsm.Turn);
+            Assert.Equal(allyMax + 10, ally.MaxHP);
+        }
+
+        [Fact]
         public void StrikingDownTheLastEnemyWinsGivesTheDropsAndEndsTheBattle()
         {
             BattleStateMachine fsm = StartBattle("bta_0001");
