@@ -44,7 +44,7 @@ namespace Fenratro.Tests
             GameBoot.RunUntil("InGame");
             GameBoot.Run(60);
             // ec_battle_bandits' click: { "BattleAction" : "bta_0001"}
-            Game.EntityManager.GetEntity("ec_battle_bandits").GetComponent<Fenratro.Features.InteractiveComponent>().OnClick();
+            GameBoot.ClickEntity("ec_battle_bandits");
             for (int i = 0; i < 600 && Game.BattleStateMachine == null; i++) GameBoot.Run(1);
 
             Assert.Equal("InBattle", GameBoot.State);

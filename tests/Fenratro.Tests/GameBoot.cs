@@ -2,7 +2,11 @@ using System;
 using System.IO;
 using System.Threading;
 using Fenratro;
+using Fenratro.Features;
+using Fenratro.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
 
 namespace Fenratro.Tests
 {
@@ -43,6 +47,21 @@ namespace Fenratro.Tests
         {
             for (int i = 0; i < maxFrames && State != state; i++)
                 EngineLoop.Frame();
+        }
+
+        /// <summary>From the main menu, New game and the registration entered, until free roam at the school gate.</summary>
+        public static void NewGame()
+        {
+            Assert.True(EventSystem.Click(UnityEngine.Object.FindObjectOfType<UIMain>().transform.Find("Buttons/BtnNewGame").gameObject));
+            UnityEngine.Object.FindObjectOfType<UIRegistration>().EnterGame();
+            RunUntil("InGame");
+        }
+
+        /// <summary>Clicks an NPC or event cube of the world, as the player's Submit near it does.</summary>
+        public static void ClickEntity(string id)
+        {
+            Game.EntityManager.GetEntity(id).GetComponent<InteractiveComponent>().OnClick();
+            Run(2);
         }
 
         /// <summary>Boots, passes the title with a key and waits for the main menu, as a player does.</summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Fenratro.Data;
-using Fenratro.Features;
 using Fenratro.Flow;
 using Fenratro.UI;
 using UnityEngine;
@@ -15,22 +14,6 @@ namespace Fenratro.Tests
     /// </summary>
     public class SchoolTests
     {
-        /// <summary>Boots to the main menu and starts a new game, until free roam at the school gate with its event cubes.</summary>
-        private static GameData StartGame()
-        {
-            GameBoot.BootToMainMenu();
-            Assert.True(EventSystem.Click(Object.FindObjectOfType<UIMain>().transform.Find("Buttons/BtnNewGame").gameObject));
-            Object.FindObjectOfType<UIRegistration>().EnterGame();
-            GameBoot.RunUntil("InGame");
-            return Game.GameData;
-        }
-
-        private static void ClickCube(string id)
-        {
-            Game.EntityManager.GetEntity(id).GetComponent<InteractiveComponent>().OnClick();
-            GameBoot.Run(2);
-        }
-
         private static string Text(Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
         private static void Click(Component form, string path) => Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
@@ -40,9 +23,11 @@ namespace Fenratro.Tests
         [Fact]
         public void TheTeachersReportSetsItsPointsAndGivesTheRewardOfTheLevelReached()
         {
-            GameData data = StartGame();
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            GameData data = Game.GameData;
 
-            ClickCube("ec_school_evaluation");
+            GameBoot.ClickEntity("ec_school_evaluation");
             var form = Game.UI.Get<UIEvaluation>();
             Assert.Equal("First month at school", Text(form, "Title"));
             Assert.Equal(new[] { true, true, false }, data.Evaluation["school_eval"].Results);
@@ -57,7 +42,9 @@ namespace Fenratro.Tests
         [Fact]
         public void TheReportsLevelIsMediumBelowHalfThePointsAndSpecialWithAll()
         {
-            GameData data = StartGame();
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            GameData data = Game.GameData;
 
             data.Evaluation.OpenUIEvaluation("school_eval", "");
             Assert.Equal(50, data.Money);
@@ -72,10 +59,12 @@ namespace Fenratro.Tests
         [Fact]
         public void SettingOutFromThePartyPreparationMakesThePartyFromItsSlots()
         {
-            GameData data = StartGame();
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            GameData data = Game.GameData;
             Assert.Equal(new[] { GameConfig.Player }, data.Party);
 
-            ClickCube("ec_school_party");
+            GameBoot.ClickEntity("ec_school_party");
             var form = Game.UI.Get<UIAdjustment>();
             Assert.Equal("Party: 2 to 3 members", Text(form, "MemberLimit"));
             Assert.Equal("WangShou", Text(form, "Protraits/1/Name"));
@@ -95,7 +84,9 @@ namespace Fenratro.Tests
         [Fact]
         public void SettingOutShortOfTheLeastMembersIsRefusedAndARequiredMemberKeepsHisSlot()
         {
-            GameData data = StartGame();
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            GameData data = Game.GameData;
             Game.Data.Get<Adjustment>()["school_duo"] = new Adjustment { Id = "school_duo", MinPartyCount = 2, MaxPartyCount = 2, MustMember = new List<string>(), ProhibitMember = new List<string>() };
 
             new OpenUIAdjustmentAction { AdjustmentId = "school_duo" }.GetValue();

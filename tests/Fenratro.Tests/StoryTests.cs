@@ -1,4 +1,3 @@
-using Fenratro.Features;
 using Fenratro.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,21 +12,6 @@ namespace Fenratro.Tests
     /// </summary>
     public class StoryTests
     {
-        /// <summary>Boots to the main menu and starts a new game, as a player does, until free roam in the school gate.</summary>
-        private static void StartGame()
-        {
-            GameBoot.BootToMainMenu();
-            Assert.True(EventSystem.Click(Object.FindObjectOfType<UIMain>().transform.Find("Buttons/BtnNewGame").gameObject));
-            Object.FindObjectOfType<UIRegistration>().EnterGame();
-            GameBoot.RunUntil("InGame");
-        }
-
-        private static void ClickCube(string id)
-        {
-            Game.EntityManager.GetEntity(id).GetComponent<InteractiveComponent>().OnClick();
-            GameBoot.Run(2);
-        }
-
         private static void Click(Component form, string path)
         {
             Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
@@ -37,8 +21,9 @@ namespace Fenratro.Tests
         /// <summary>The quest cube starts its quest and shows its letter; back in the world the quest form shows the quest.</summary>
         private static UIQuest StartQuest()
         {
-            StartGame();
-            ClickCube("ec_story_quest");
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            GameBoot.ClickEntity("ec_story_quest");
             Click(Object.FindObjectOfType<UITalk>(), "Message");
             Assert.Equal("InGame", GameBoot.State);
             return Game.UI.Get<UIQuest>();
@@ -78,10 +63,11 @@ namespace Fenratro.Tests
         [Fact]
         public void AnEndingEventCubeShowsItsEndingThenReturnsToTheMainMenuWithANewGame()
         {
-            StartGame();
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
             Game.GameData.Money = 50;
 
-            ClickCube("ec_story_end");
+            GameBoot.ClickEntity("ec_story_end");
             Assert.Equal("EndGame", GameBoot.State);
             UIEnding form = Game.UI.Get<UIEnding>();
             Assert.Equal("The End", form.transform.Find("story_end(Clone)/Title").GetComponent<UnityEngine.UI.Text>().text);

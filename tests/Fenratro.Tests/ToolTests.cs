@@ -4,10 +4,8 @@ using System.Linq;
 using Fenratro.Battle;
 using Fenratro.Data;
 using Fenratro.FSM.Battle;
-using Fenratro.UI;
 using Fenratro.Unit.Test;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -78,9 +76,7 @@ namespace Fenratro.Tests
         public void BattleTestStartsTheBattleItNamesFromTheWorld()
         {
             GameBoot.BootToMainMenu();
-            Assert.True(EventSystem.Click(UnityEngine.Object.FindObjectOfType<UIMain>().transform.Find("Buttons/BtnNewGame").gameObject));
-            UnityEngine.Object.FindObjectOfType<UIRegistration>().EnterGame();
-            GameBoot.RunUntil("InGame");
+            GameBoot.NewGame();
             var tool = new GameObject("BattleTest").AddComponent<BattleTest>();
             tool.battle = "bta_0001";
             GameBoot.Run(1);

@@ -17,14 +17,6 @@ namespace Fenratro.Tests
 
         static void BootToMainMenu() => GameBoot.BootToMainMenu();
 
-        static void NewGame()
-        {
-            GameObject newGame = Object.FindObjectOfType<UIMain>().transform.Find("Buttons/BtnNewGame").gameObject;
-            Assert.True(EventSystem.Click(newGame));
-            Object.FindObjectOfType<UIRegistration>().EnterGame();
-            RunUntil("InGame");
-        }
-
         [Fact]
         public void Boot_passes_the_title_and_its_movie_to_the_main_menu()
         {
@@ -36,7 +28,7 @@ namespace Fenratro.Tests
         public void New_game_loads_the_map_plays_the_opening_and_puts_the_player_in_the_world()
         {
             BootToMainMenu();
-            NewGame();
+            GameBoot.NewGame();
             Assert.Equal("InGame", State);
             Assert.Equal(GameConfig.DefaultMapId, Game.GameData.MapId);
             Assert.NotNull(Game.EntityManager.GetPlayerEntity());
@@ -58,9 +50,8 @@ namespace Fenratro.Tests
         public void Clicking_the_NPC_runs_its_talk_chain_message_by_message_then_returns_to_the_world()
         {
             BootToMainMenu();
-            NewGame();
-            Game.EntityManager.GetEntity("npc_gate").GetComponent<InteractiveComponent>().OnClick();
-            GameBoot.Run(2);
+            GameBoot.NewGame();
+            GameBoot.ClickEntity("npc_gate");
             Assert.Equal("UIOpen", State);
             Assert.Equal("Welcome to the school, new student.", TalkText());
             NextMessage();
@@ -74,9 +65,8 @@ namespace Fenratro.Tests
         public void Clicking_the_event_cube_runs_its_click_event()
         {
             BootToMainMenu();
-            NewGame();
-            Game.EntityManager.GetEntity("ec_notice").GetComponent<InteractiveComponent>().OnClick();
-            GameBoot.Run(2);
+            GameBoot.NewGame();
+            GameBoot.ClickEntity("ec_notice");
             Assert.Equal("Notice: new students gather in the hall at noon.", TalkText());
             NextMessage();
             Assert.Equal("InGame", State);
@@ -88,7 +78,7 @@ namespace Fenratro.Tests
             BootToMainMenu();
             Assert.False(Game.FSM.SendEvent("UI"));
             Assert.Equal("MainMenu", State);
-            NewGame();
+            GameBoot.NewGame();
             Assert.True(Game.FSM.SendEvent("UI"));
             Assert.Equal("UIOpen", State);
             Assert.True(Game.FSM.SendEvent("UI_END"));
