@@ -52,6 +52,10 @@ namespace Fenratro.Tests
             Assert.Equal("bta_0001", fsm.BattleManager.BattleArea.Id);
             Assert.Equal(1, fsm.Turn);
             Assert.IsType<UnitMenu>(fsm.CurrentState);
+            // the UI event that opens the world's menus is not a battle's
+            Game.FSM.SendEvent("UI");
+            GameBoot.Run(1);
+            Assert.Equal("InBattle", GameBoot.State);
         }
 
         static void RunWhile(System.Func<bool> busy)
