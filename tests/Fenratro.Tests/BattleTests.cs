@@ -5,6 +5,7 @@ using System.Linq;
 using Xunit;
 using UnityEngine.EventSystems;
 using Fenratro.Battle;
+using Fenratro.UI;
 
 namespace Fenratro.Tests
 {
@@ -282,6 +283,67 @@ namespace Fenratro.Tests
             Assert.True(computer.IsCounterAttack(damage));
             enemy[BattleProperty.Counter_Range] = -2;
             Assert.False(computer.IsCounterAttack(damage));
+        }
+
+        /// <summary>Back from the first unit's menu to the ally's, as a player picks it.</summary>
+        static WuxiaUnit OpenAllysMenu(BattleStateMachine fsm)
+        {
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"];
+            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
+            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            return ally;
+        }
+
+        static bool ClickMenu(BattleStateMachine fsm, string button) => EventSystem.Click(fsm.UI.transform.Find("UnitMenu/" + button).gameObject);
+
+        [Fact]
+        public void AMedicineUsedFromTheUnitMenuHealsTheUnitSpendsItAndEndsItsAction()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = OpenAllysMenu(fsm);
+            ally[BattleProperty.HP] = 20;
+            Game.GameData.Inventory.Add("p_fm2_pill");                      // Healing Pill: (Hp, 50, Add)
+
+            Assert.True(ClickMenu(fsm, "Potion"));
+            var window = Game.UI.Get<UIBattleInventoryWindow>();
+            window.OnPropsBtnPressed();
+            RunWhile(() => !(fsm.CurrentState is UnitMenu));
+
+            Assert.Equal(70, ally.HP);
+            Assert.Equal(0, Game.GameData.Inventory.PropsCount("p_fm2_pill"));
+            Assert.False(window.isActiveAndEnabled);
+            Assert.True(ally.IsEndUnit);
+        }
+
+        [Fact]
+        public void AWeaponChangedFromTheUnitMenuIsEquippedAndTheUnitMayStillAct()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = OpenAllysMenu(fsm);
+            Game.GameData.Inventory.Add("p_fm2_sword");
+
+            Assert.True(ClickMenu(fsm, "Equip"));
+            Game.UI.Get<UIBattleInventoryWindow>().OnPropsBtnPressed();
+            GameBoot.Run(2);
+
+            Assert.Equal("p_fm2_sword", ally.info.Equip.GetEquip(EquipType.Weapon).Id);
+            Assert.Equal(0, Game.GameData.Inventory.PropsCount("p_fm2_sword"));
+            Assert.False(ally.IsEndUnit);
+            Assert.IsType<UnitMenu>(fsm.CurrentState);
+        }
+
+        [Fact]
+        public void WithNoMedicineHeldThePotionButtonShowsTheEmptyMessageAndNoWindow()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            Game.GameData.Inventory.Add("p_fm2_sword");                     // a weapon is no medicine
+
+            Assert.True(ClickMenu(fsm, "Potion"));
+
+            Assert.Null(Game.UI.Get<UIBattleInventoryWindow>());
+            var message = Game.UI.Get<UIMessageWindow>();
+            Assert.Equal("You have nothing of that kind.", message.transform.Find("Message").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.IsType<UnitMenu>(fsm.CurrentState);
         }
     }
 }

@@ -134,7 +134,7 @@ namespace Fenratro.Tests
 
             home.OpenForm(2);
             Game.UI.Get<UIEquip>().OnWeaponBtnPressed();
-            Assert.Equal("You have nothing to equip there.", Message());
+            Assert.Equal("You have nothing of that kind.", Message());
             Assert.Null(Game.UI.Get<UIInventoryWindow>());
         }
     }
