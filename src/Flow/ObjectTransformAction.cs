@@ -38,6 +38,21 @@ namespace Fenratro.Flow
 
         protected abstract GameObject GetObject();
 
+        public override bool GetValue()
+        {
+            GameObject obj = GetObject();
+            if (obj == null)
+                return false;
+
+            sequence = DOTween.Sequence();
+            sequence.SetAutoKill(true).OnComplete(OnComplete);
+            if (isMove)
+                sequence.Insert(0, obj.transform.DOLocalMove(position, moveDuration));
+            if (isRotate)
+                sequence.Insert(0, obj.transform.DOLocalRotate(rotation, rotateDuration));
+            return true;
+        }
+
 
         public override void Start()
         {

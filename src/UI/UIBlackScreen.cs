@@ -22,16 +22,16 @@ namespace Fenratro.UI
         }
 
         /// <summary>
-        /// Fades the black screen in (to black) or out (to clear, then hidden), then calls onComplete.
+        /// Fades the picture in (black to clear, then hidden) or out (clear to black), then calls onComplete.
         /// </summary>
         public void DoFade(bool isFadeIn, float duration = .3f, System.Action onComplete = null)
         {
             Show();
             this.blackScreen.DOKill();
-            this.blackScreen.color = new Color(0, 0, 0, isFadeIn ? 0f : 1f);
-            this.blackScreen.DOFade(isFadeIn ? 1f : 0f, duration).OnComplete(() =>
+            this.blackScreen.color = new Color(0, 0, 0, isFadeIn ? 1f : 0f);
+            this.blackScreen.DOFade(isFadeIn ? 0f : 1f, duration).OnComplete(() =>
             {
-                if (!isFadeIn)
+                if (isFadeIn)
                     Hide();
                 onComplete?.Invoke();
             });

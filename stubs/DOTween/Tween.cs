@@ -132,6 +132,16 @@ namespace DG.Tweening
 			return this;
 		}
 
+		/// <summary>Adds the tween to play from the given time of the sequence, alongside the others.</summary>
+		public Sequence Insert(float atPosition, Tween t)
+		{
+			DOTween.Remove(t);
+			t.owner = this;
+			children.Add((atPosition, t));
+			duration = Math.Max(duration, atPosition + t.FullDuration);
+			return this;
+		}
+
 		protected override void Startup()
 		{
 		}

@@ -133,6 +133,13 @@ namespace DG.Tweening
 				t => target.intensity = start + (endValue - start) * t);
 		}
 
+		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+		{
+			Vector3 start = default(Vector3);
+			return new Tweener(target, duration, () => start = target.localPosition,
+				t => target.localPosition = start + (endValue - start) * t);
+		}
+
 		public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
 		{
 			Quaternion start = default(Quaternion);
