@@ -59,6 +59,15 @@ namespace Fenratro.Tests
             Assert.Equal("InBattle", GameBoot.State);
         }
 
+        /// <summary>Back from the first unit's menu to the cursor, then the ally picked: its unit menu opens.</summary>
+        static WuxiaUnit OpenAllysMenu(BattleStateMachine fsm)
+        {
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"];
+            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
+            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            return ally;
+        }
+
         static void RunWhile(System.Func<bool> busy)
         {
             for (int i = 0; i < 3000 && busy(); i++) GameBoot.Run(1);
@@ -69,8 +78,7 @@ namespace Fenratro.Tests
         {
             BattleStateMachine fsm = StartBattle("bta_0001");
             WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"], enemy = fsm.UnitGenerator["btl_enemy01"];
-            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);     // back from the first unit's menu
-            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left); // pick the ally
+            OpenAllysMenu(fsm);                                                           // back from the first unit's menu, pick the ally
             fsm.UI.unit_menu.OnSkillClick(0);                                             // Strike
             Assert.IsType<UnitAbilityRange>(fsm.CurrentState);
             UnityEngine.Random.InitState(7);
@@ -124,8 +132,7 @@ namespace Fenratro.Tests
             BattleStateMachine fsm = StartBattle("bta_0001");
             WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"];
             int defense = ally[BattleProperty.Defense];
-            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
-            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            OpenAllysMenu(fsm);
             fsm.UI.unit_menu.OnSkillClick(1);                                             // Mend
             fsm.CurrentState.OnCellSelected(ally.Cell);
             fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
@@ -177,8 +184,7 @@ namespace Fenratro.Tests
             fsm.UnitGenerator.OnUnitDestory(fsm.UnitGenerator["btl_enemy02"], true);   // one enemy already fallen
             enemy[BattleProperty.HP] = 1;
             int money = Game.GameData.Money;
-            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
-            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            OpenAllysMenu(fsm);
             fsm.UI.unit_menu.OnSkillClick(0);
             fsm.CurrentState.OnCellSelected(enemy.Cell);
             fsm.CurrentState.OnCellClicked(enemy.Cell, PointerEventData.InputButton.Left);
@@ -248,8 +254,7 @@ namespace Fenratro.Tests
             WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"], enemy = fsm.UnitGenerator["btl_enemy01"];
             enemy[BattleProperty.Parry_Rate] = 100;
             enemy[BattleRestrictedState.No_Counter] = 1;
-            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
-            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
+            OpenAllysMenu(fsm);
             fsm.UI.unit_menu.OnSkillClick(0);
             UnityEngine.Random.InitState(7);
             float random = UnityEngine.Random.Range(0.95f, 1.05f);
@@ -286,14 +291,6 @@ namespace Fenratro.Tests
         }
 
         /// <summary>Back from the first unit's menu to the ally's, as a player picks it.</summary>
-        static WuxiaUnit OpenAllysMenu(BattleStateMachine fsm)
-        {
-            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"];
-            fsm.CurrentState.OnCellClicked(null, PointerEventData.InputButton.Right);
-            fsm.CurrentState.OnCellClicked(ally.Cell, PointerEventData.InputButton.Left);
-            return ally;
-        }
-
         static bool ClickMenu(BattleStateMachine fsm, string button) => EventSystem.Click(fsm.UI.transform.Find("UnitMenu/" + button).gameObject);
 
         [Fact]
