@@ -36,7 +36,9 @@ namespace Fenratro.Tests
         public void EventCubeScenePlaysThroughInCinematicBackToInGame()
         {
             FreeRoam();
-            File.Delete("SaveData/PathOfWuxia_00.autosave");
+            string autoSave = "SaveData/" + SaveTests.Slot(0, true);
+            Directory.CreateDirectory("SaveData");
+            File.Delete(autoSave);
 
             GameBoot.ClickEntity("ec_scene_01");
             Assert.Equal("InCinematic", GameBoot.State);
@@ -53,7 +55,7 @@ namespace Fenratro.Tests
             Assert.False(blackScreen.gameObject.activeSelf);
             for (int i = 0; i < 300 && !AutoSaved(); i++) { Thread.Sleep(5); GameBoot.Run(1); }
             Assert.True(AutoSaved());
-            File.Delete("SaveData/PathOfWuxia_00.autosave");
+            File.Delete(autoSave);
         }
 
         [Fact]

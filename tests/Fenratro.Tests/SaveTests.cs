@@ -12,7 +12,7 @@ namespace Fenratro.Tests
     public class SaveTests
     {
         /// <summary>The file name of a save slot, as the platform lists them (SaveData/ left off).</summary>
-        static string Slot(int index, bool auto = false)
+        internal static string Slot(int index, bool auto = false)
         {
             var pattern = (string)typeof(PlatformBase).GetField(auto ? "AutoSavePath" : "SavePath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             return Path.GetFileName(string.Format(pattern, index));
