@@ -103,6 +103,19 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void SellOnAnEmptyTabIsLoggedAndTheGameGoesOn()
+        {
+            GameData data = Boot(0);
+            UIPawnshop pawnshop = Game.UI.Open<UIPawnshop>();
+            Click(pawnshop, "Sell"); // CtrlPawnshop.ExecutePawning throws on no row: the event system logs it
+            GameBoot.Run(2);
+
+            Assert.Equal(0, data.Money);
+            Assert.False(WindowOpen);
+            Assert.True(pawnshop.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void Forging_takes_the_price_gives_the_equipment_and_uses_up_a_counted_drawing()
         {
             GameData data = Boot(1000);

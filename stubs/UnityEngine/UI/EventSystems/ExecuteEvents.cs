@@ -33,10 +33,15 @@ namespace UnityEngine.EventSystems
         }
 
         // Calls functor on every enabled component of target that implements T; true when there was one.
+        // What a handler throws is logged, and the others still run, as in Unity.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             var handlers = GetHandlers<T>(target);
-            foreach (var h in handlers) functor(h, eventData);
+            foreach (var h in handlers)
+            {
+                try { functor(h, eventData); }
+                catch (System.Exception e) { Debug.LogException(e); }
+            }
             return handlers.Count > 0;
         }
 
