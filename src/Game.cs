@@ -67,17 +67,14 @@ namespace Fenratro
         }
 
         /// <summary>
-        /// Writes the game to SaveData/{filename} through the platform, then calls onFinish. Nothing
-        /// renders here, so the header's screenshot is a blank placeholder image.
+        /// Writes the game to SaveData/{filename} through the platform, with a picture of the screen in
+        /// its header, then calls onFinish.
         /// </summary>
         public static async Task SaveAsync(string filename, Action onFinish = null)
         {
-            if (GameData.ScreenShot == null)
-            {
-                GameData.ScreenShotSize = new Vector2(Screen.width / 8, Screen.height / 8);
-                var shot = new Texture2D((int)GameData.ScreenShotSize.x, (int)GameData.ScreenShotSize.y);
-                GameData.ScreenShot = Convert.ToBase64String(shot.EncodeToPNG());
-            }
+            Texture2D shot = ScreenCapture.CaptureScreenshotAsTexture();
+            GameData.ScreenShotSize = new Vector2(shot.width, shot.height);
+            GameData.ScreenShot = Convert.ToBase64String(shot.EncodeToPNG());
             await Platform.SaveFileAsync(GameData, string.Format(GameConfig.SaveFilePath, filename));
             onFinish?.Invoke();
         }

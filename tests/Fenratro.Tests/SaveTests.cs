@@ -90,6 +90,29 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void EachSaveTakesAPictureOfTheScreenAsItIsThen()
+        {
+            GameBoot.Start();
+            var before = new Vector2(Screen.width, Screen.height);
+            try
+            {
+                GameBoot.RunUntil(Game.SaveAsync(Slot(6)));
+                Screen.SetResolution(1280, 720, false);
+                GameBoot.RunUntil(Game.SaveAsync(Slot(8)));
+
+                var headers = Game.Platform.ListSaveHeaderFile(GameSaveType.Manual);
+                Assert.Equal(before, headers[6].ScreenShotSize);
+                Assert.Equal(new Vector2(1280, 720), headers[8].ScreenShotSize);
+                Assert.NotNull(headers[8].ScreenShotData);
+            }
+            finally
+            {
+                Delete(Slot(6), Slot(8));
+                Game.OnGameSet();
+            }
+        }
+
+        [Fact]
         public void OptionsWrittenToConfigJsonAreTheGameConfigAtTheNextBoot()
         {
             string before = JsonConvert.SerializeObject(new GameConfig());

@@ -121,6 +121,12 @@ namespace UnityEngine
 		}
 	}
 
+	// Nothing renders, so the screen read is a blank picture of the screen's size.
+	public static class ScreenCapture
+	{
+		public static Texture2D CaptureScreenshotAsTexture() => new Texture2D(Screen.width, Screen.height);
+	}
+
 	public static class ImageConversion
 	{
 		public static bool LoadImage(Texture2D tex, byte[] data) => tex.LoadImage(data);
