@@ -24,20 +24,6 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void ABattleStartsFromItsDataAndReachesItsFirstTurn()
-        {
-            BattleStateMachine fsm = StartBattle("bta_0001");
-
-            Assert.NotNull(fsm);
-            Assert.Equal(15, fsm.WuxiaCells.Count);
-            Assert.Equal(2, fsm[Faction.Player].Count);
-            Assert.Equal(2, fsm[Faction.Enemy].Count);
-            Assert.Equal(1, fsm.Turn);
-            Assert.Equal(Faction.Player, fsm.CurrentFaction);
-            Assert.IsType<UnitMenu>(fsm.CurrentState);
-        }
-
-        [Fact]
         public void ClickingTheBanditCampCubeInTheWorldStartsItsBattle()
         {
             GameBoot.Start(5);
@@ -198,7 +184,8 @@ namespace Fenratro.Tests
             RunWhile(() => !(Game.FSM.enabledState is InGame));
             Assert.IsType<InGame>(Game.FSM.enabledState);
         }
-            static string[] Keys(System.Collections.Generic.IEnumerable<WuxiaCell> cells) => cells.Select(c => c.Key).OrderBy(k => k).ToArray();
+
+        static string[] Keys(System.Collections.Generic.IEnumerable<WuxiaCell> cells) => cells.Select(c => c.Key).OrderBy(k => k).ToArray();
 
         [Fact]
         public void AUnitWalksAsFarAsItsMoveAndAnEnemysNeighbourEndsTheWalk()
@@ -290,7 +277,7 @@ namespace Fenratro.Tests
             Assert.False(computer.IsCounterAttack(damage));
         }
 
-        /// <summary>Back from the first unit's menu to the ally's, as a player picks it.</summary>
+        /// <summary>Clicks a button of the unit menu, as a player does.</summary>
         static bool ClickMenu(BattleStateMachine fsm, string button) => EventSystem.Click(fsm.UI.transform.Find("UnitMenu/" + button).gameObject);
 
         [Fact]

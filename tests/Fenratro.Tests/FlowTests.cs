@@ -68,7 +68,7 @@ namespace Fenratro.Tests
         {
             var converter = new BaseFlowGraphConverter();
 
-            Assert.ThrowsAny<Exception>(() => converter.StringToField("{ \"NoSuchNode\" : 1} "));
+            Assert.Throws<ArgumentNullException>(() => converter.StringToField("{ \"NoSuchNode\" : 1} ")); // no type of that name to make
             Assert.Throws<NotSupportedException>(() => converter.StringToField("{ \"RewardMoney\" : 1, 5} { \"RewardMoney\" : 1, 5} "));
         }
     }

@@ -59,25 +59,19 @@ namespace Fenratro.Tests
             GameBoot.RunUntil("UINurturanceOpen");
         }
 
-        private static UpgradeableProperty After(CharacterInfoData player, CharacterUpgradableProperty prop, int exp)
-        {
-            var property = new UpgradeableProperty(player.GetUpgradeablePropertyLevel(prop), player.GetUpgradeablePropertyExp(prop), player.GetUpgradeablePropertyMaxLevel(prop));
-            property.AddExp(Mathf.CeilToInt(exp * player.Trait.GetTraitEffect(TraitEffectType.UpgradableProperty, prop)));
-            return property;
-        }
-
         [Fact]
         public void ATrainingOrderOfTheHubGivesItsRewardsAndCostsItsEmotion()
         {
             UINurturance hub = EnterHub("Nurturance_01_01");
             CharacterInfoData player = Game.GameData.Character[GameConfig.Player];
-            UpgradeableProperty str = After(player, CharacterUpgradableProperty.Str, 300);
+            Assert.Equal((10, 0), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Str), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Str)));
 
             RunOrder(hub);
 
+            // 300 exp, 330 with the trait's 1.1: three levels of 100 and 30 over
             Assert.Equal(90, Game.GameData.Emotion);
-            Assert.Equal((str.Level, str.Exp), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Str), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Str)));
-            Assert.Equal($"{str.Level} /  {str.MaxLevel}", hub.transform.Find("Values/Str/Display").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal((13, 30), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Str), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Str)));
+            Assert.Equal("13 /  10000", hub.transform.Find("Values/Str/Display").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal((int)TimeType.Night, Game.GameData.Round.CurrentTime);
         }
 

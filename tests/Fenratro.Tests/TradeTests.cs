@@ -35,7 +35,7 @@ namespace Fenratro.Tests
         static int Held(string id) => Game.GameData.Inventory[id]?.Count ?? 0;
 
         [Fact]
-        public void Buying_takes_the_price_gives_the_item_and_sells_it_out_for_the_period()
+        public void BuyingTakesThePriceGivesTheItemAndSellsItOutForThePeriod()
         {
             GameData data = Boot(1000);
             UIShop shop = data.Shop.OpenUIShop();
@@ -55,7 +55,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void The_shop_refuses_without_the_money_and_offers_only_the_goods_of_the_round()
+        public void TheShopRefusesWithoutTheMoneyAndOffersOnlyTheGoodsOfTheRound()
         {
             GameData data = Boot(30);
             UIShop shop = data.Shop.OpenUIShop();
@@ -69,7 +69,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void Pawning_sells_the_chosen_count_for_half_the_price()
+        public void PawningSellsTheChosenCountForHalfThePrice()
         {
             GameData data = Boot(0);
             data.Inventory.Add("p_tr0101", 3);
@@ -83,7 +83,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void The_pawnshop_lists_no_unsellable_item_and_sells_no_more_than_is_held()
+        public void ThePawnshopListsNoUnsellableItemAndSellsNoMoreThanIsHeld()
         {
             GameData data = Boot(0);
             data.Inventory.Add("p_tr0107", 1);
@@ -116,7 +116,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void Forging_takes_the_price_gives_the_equipment_and_uses_up_a_counted_drawing()
+        public void ForgingTakesThePriceGivesTheEquipmentAndUsesUpACountedDrawing()
         {
             GameData data = Boot(1000);
             data.Forge.Open("fg_tr01");
@@ -135,7 +135,7 @@ namespace Fenratro.Tests
         [InlineData(1, 1000, false)]
         [InlineData(4, 100, false)]
         [InlineData(4, 1000, true)]
-        public void The_blacksmith_forges_only_at_his_favorability_level_for_the_money(int favorability, int money, bool forged)
+        public void TheBlacksmithForgesOnlyAtHisFavorabilityLevelForTheMoney(int favorability, int money, bool forged)
         {
             GameData data = Boot(money);
             data.Community["in0703"].Favorability.Level = favorability;
@@ -153,17 +153,24 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void A_drawing_is_not_offered_before_its_open_round()
+        public void ADrawingIsOfferedFromItsOpenRoundOn()
         {
             GameData data = Boot(1000);
             data.Forge.Open("fg_tr03");
             UIForge forge = data.Forge.OpenUIForge();
             forge.OnTabBtnIsOn(4, true);
             Assert.False(forge.transform.Find("Equip/Content/0")?.gameObject.activeSelf ?? false);
+            Click(forge, "Back");
+
+            data.Round.SetRound(900);
+            forge = data.Forge.OpenUIForge();
+            forge.OnTabBtnIsOn(4, true);
+            Assert.True(forge.transform.Find("Equip/Content/0").gameObject.activeSelf);
+            Assert.Equal("Hidden Sleeve Darts", forge.transform.Find("Equip/Content/0/Name").GetComponent<UnityEngine.UI.Text>().text);
         }
 
         [Fact]
-        public void Brewing_makes_the_chosen_count_of_a_learned_recipe_for_its_price()
+        public void BrewingMakesTheChosenCountOfALearnedRecipeForItsPrice()
         {
             GameData data = Boot(1000);
             data.Alchemy.Learn("al_tr01");
@@ -178,7 +185,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void Brewing_more_than_the_money_pays_for_is_refused()
+        public void BrewingMoreThanTheMoneyPaysForIsRefused()
         {
             GameData data = Boot(50);
             data.Alchemy.Learn("al_tr01");
@@ -193,7 +200,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void Reading_a_book_to_its_end_teaches_its_skill()
+        public void ReadingABookToItsEndTeachesItsSkill()
         {
             GameData data = Boot(0);
             data.ReadBookManager.GetBook("bk_tr01");
@@ -210,7 +217,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void A_book_whose_condition_is_unmet_is_not_read()
+        public void ABookWhoseConditionIsUnmetIsNotRead()
         {
             GameData data = Boot(0);
             data.ReadBookManager.GetBook("bk_tr02");

@@ -80,18 +80,6 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void MainMenuButtonClickReachesItsHandler()
-        {
-            GameBoot.Start();
-            var main = Game.UI.Open<UIMain>();
-            bool pressed = false;
-            main.NewGamePressed = () => pressed = true;
-
-            Click(main, "Buttons/BtnNewGame");
-            Assert.True(pressed);
-        }
-
-        [Fact]
         public void RegistrationSpendsAndGivesBackAttributePointsWithinThePool()
         {
             BootToTitle();

@@ -18,14 +18,14 @@ namespace Fenratro.Tests
         static void BootToMainMenu() => GameBoot.BootToMainMenu();
 
         [Fact]
-        public void Boot_passes_the_title_and_its_movie_to_the_main_menu()
+        public void BootPassesTheTitleAndItsMovieToTheMainMenu()
         {
             BootToMainMenu();
             Assert.Equal("MainMenu", State);
         }
 
         [Fact]
-        public void New_game_loads_the_map_plays_the_opening_and_puts_the_player_in_the_world()
+        public void NewGameLoadsTheMapPlaysTheOpeningAndPutsThePlayerInTheWorld()
         {
             BootToMainMenu();
             GameBoot.NewGame();
@@ -47,7 +47,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void Clicking_the_NPC_runs_its_talk_chain_message_by_message_then_returns_to_the_world()
+        public void ClickingTheNPCRunsItsTalkChainMessageByMessageThenReturnsToTheWorld()
         {
             BootToMainMenu();
             GameBoot.NewGame();
@@ -62,7 +62,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void Clicking_the_event_cube_runs_its_click_event()
+        public void ClickingTheEventCubeRunsItsClickEvent()
         {
             BootToMainMenu();
             GameBoot.NewGame();
@@ -73,7 +73,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void Only_free_roam_opens_a_UI_state_on_the_UI_event()
+        public void OnlyFreeRoamOpensAUIStateOnTheUIEvent()
         {
             BootToMainMenu();
             Assert.False(Game.FSM.SendEvent("UI"));
