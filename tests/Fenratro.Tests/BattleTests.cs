@@ -45,6 +45,31 @@ namespace Fenratro.Tests
             Assert.Equal("InBattle", GameBoot.State);
         }
 
+        static void Key(UnityEngine.KeyCode key)
+        {
+            UnityEngine.Input.SetKeyDown(key);
+            GameBoot.Run(2);
+        }
+
+        [Fact]
+        public void TheCursorKeysMoveOverTheGridAndCancelOnAUnitShowsItsStatus()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit ally = fsm.UnitGenerator["btl_ally01"], enemy = fsm.UnitGenerator["btl_enemy01"];
+            Key(UnityEngine.KeyCode.W);                     // up, from the player's unit onto the ally
+            Assert.Same(ally.Cell, fsm.SelectedCell);
+            Key(UnityEngine.KeyCode.Escape);                // back from the menu to choosing a unit
+            Assert.IsType<WaitInput>(fsm.CurrentState);
+            Key(UnityEngine.KeyCode.D);                     // right, onto the bandit
+            Assert.Same(enemy.Cell, fsm.SelectedCell);
+            Key(UnityEngine.KeyCode.Escape);
+            GameBoot.Run(10);
+
+            var status = Game.UI.Get<UIBattleStatus>();
+            Assert.True(status.gameObject.activeSelf);
+            Assert.Equal(enemy.FullName, status.transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
         /// <summary>Back from the first unit's menu to the cursor, then the ally picked: its unit menu opens.</summary>
         static WuxiaUnit OpenAllysMenu(BattleStateMachine fsm)
         {

@@ -5,6 +5,7 @@ using Fenratro.Platform;
 using Fenratro.UI;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -61,6 +62,52 @@ namespace Fenratro.Tests
             Assert.Equal(7, loaded.Round.CurrentRound);
             Assert.Equal(7, loaded.Character[GameConfig.Player].Round);
             Assert.Equal("Loading", Game.FSM.enabledState.stateName);
+        }
+
+        static void Click(UIForm form, string path) => Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
+
+        [Fact]
+        public void TheSystemMenusSaveFillsItsSlotAndTitleReturnsToAMainMenuThatContinues()
+        {
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            Directory.CreateDirectory("SaveData");
+            Delete(Slot(0));
+            try
+            {
+                Input.SetKeyDown(KeyCode.Escape);           // Cancel in free roam: the system menu
+                GameBoot.Run(60);
+                Click(Game.UI.Get<UISetting>(), "Buttons/BtnSave");
+                GameBoot.Run(60);
+                UISaveLoad list = Game.UI.Get<UISaveLoad>();
+                Click(list, "List/Content/0");
+                Click(list, "List/Content/0/Notice");   // an empty slot saves at once
+                string name = Game.GameData.Exterior[GameConfig.Player].FullName();
+                var shown = list.transform.Find("List/Content/0/year").GetComponent<UnityEngine.UI.Text>();
+                for (int i = 0; i < 600 && shown.text != "Year 1,"; i++)
+                {
+                    System.Threading.Thread.Sleep(2);
+                    GameBoot.Run(1);
+                }
+                Assert.Equal("Year 1,", shown.text);
+                Assert.Equal(name, Game.Platform.ListSaveHeaderFile(GameSaveType.Manual)[0].Name);
+                Click(list, "Back");
+                GameBoot.Run(30);
+
+                Input.SetKeyDown(KeyCode.Escape);
+                GameBoot.Run(60);
+                Click(Game.UI.Get<UISetting>(), "Buttons/BtnTitle");
+                GameBoot.Run(30);
+                Click(Game.UI.Get<UIMessageWindow>(), "Confirm");
+                GameBoot.RunUntil("MenuEndGame", 10);
+                GameBoot.RunUntil("MainMenu");
+                Assert.Equal("MainMenu", Game.FSM.enabledState.stateName);
+                Assert.True(Game.UI.Get<UIMain>().btnContinue.activeSelf);
+            }
+            finally
+            {
+                Delete(Slot(0));
+            }
         }
 
         [Fact]

@@ -61,6 +61,29 @@ namespace Fenratro.Tests
             Assert.Null(Object.FindObjectOfType<UITalk>());
         }
 
+        static string Target(string text) => Object.FindObjectOfType<UITarget>().transform.Find(text).GetComponent<UnityEngine.UI.Text>().text;
+
+        [Fact]
+        public void WKeyWalksThePlayerToTheGatekeeperAndSubmitTalksToHimThroughThePrompt()
+        {
+            BootToMainMenu();
+            GameBoot.NewGame();
+            Vector3 start = Game.EntityManager.GetPlayerEntity().GetBaseComponent<ObjectComponent>().Model.transform.position;
+            for (int i = 0; i < 20; i++)
+            {
+                Input.SetKeyDown(KeyCode.W);                // the keyboard's LeftAxisUp
+                GameBoot.Run(1);
+            }
+            GameBoot.Run(30);
+
+            Assert.True(Game.EntityManager.GetPlayerEntity().GetBaseComponent<ObjectComponent>().Model.transform.position.z > start.z + 1);
+            Assert.Equal(("Talk", "Talk"), (Target("Action"), Target("Remark")));
+            Input.SetKeyDown(KeyCode.E);                    // Submit
+            GameBoot.Run(30);
+            Assert.Equal("UIOpen", State);
+            Assert.Equal("Welcome to the school, new student.", TalkText());
+        }
+
         [Fact]
         public void ClickingTheEventCubeRunsItsClickEvent()
         {
