@@ -41,5 +41,24 @@ namespace Fenratro.Tests
             GameBoot.RunUntil("InGame", 600);
             Assert.Equal("InGame", GameBoot.State);
         }
+
+        [Fact]
+        public void TheHallDoorMovesTheQuestOnToTheNextThenFinishesIt()
+        {
+            NewGame();
+            GameBoot.ClickEntity("ec_story_quest");
+            Click(Object.FindObjectOfType<UITalk>(), "Message");
+            UIQuest form = Game.UI.Get<UIQuest>();
+
+            GameBoot.ClickEntity("ec_story_next");
+            Assert.Equal("q_story_02", Game.GameData.Quest.InProgress[0]);
+            Assert.Equal("Enter the hall", Text(form, "Name"));
+
+            GameBoot.ClickEntity("ec_story_next");
+            Assert.Contains("q_story_02", Game.GameData.Quest.Passed);
+            Assert.Equal(Fenratro.Manager.QuestManager.QuestKind.None, Game.GameData.Quest.TrackedKind);
+            Assert.False(form.isActiveAndEnabled);
+            Assert.Contains(Object.FindObjectOfType<UIPromptMessage>().GetComponentsInChildren<UnityEngine.UI.Text>(), x => x.text == "Quest complete: Enter the hall");
+        }
     }
 }

@@ -56,6 +56,7 @@ namespace Fenratro.Tests
             Assert.False(Shown(form));
 
             Game.GameData.Quest.NextOrEnd();
+            Game.GameData.Quest.NextOrEnd();
             Assert.False(form.isActiveAndEnabled);
             Assert.Contains("q_story_01", Game.GameData.Quest.Passed);
         }
