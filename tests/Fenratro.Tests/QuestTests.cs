@@ -60,5 +60,22 @@ namespace Fenratro.Tests
             Assert.False(form.isActiveAndEnabled);
             Assert.Contains(Object.FindObjectOfType<UIPromptMessage>().GetComponentsInChildren<UnityEngine.UI.Text>(), x => x.text == "Quest complete: Enter the hall");
         }
+
+        [Fact]
+        public void WalkingIntoAndOutOfTheWindChimesBandRunsItsEnterAndLeaveFlows()
+        {
+            NewGame();
+            Transform player = Game.EntityManager.GetComponent<ObjectComponent>(GameConfig.Player).Model.transform;
+
+            player.localPosition = new Vector3(-8, 0, 15);
+            GameBoot.Run(10);
+            UITalk talk = Object.FindObjectOfType<UITalk>();
+            Assert.Equal("A wind chime rings on the north wall as you come near.", Text(talk, "Message/Text"));
+            Click(talk, "Message");
+
+            player.localPosition = new Vector3(-8, 0, 9);
+            GameBoot.Run(10);
+            Assert.Equal("Behind you the wind chime falls silent.", Text(talk, "Message/Text"));
+        }
     }
 }
