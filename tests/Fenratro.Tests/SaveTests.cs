@@ -125,8 +125,11 @@ namespace Fenratro.Tests
                     UIMain main = Game.UI.Open<UIMain>();
                     Assert.True(main.btnContinue.activeSelf);
                     main.OnBtnContinuePressed();
-                    for (int i = 0; i < 200 && Game.GameData.Money == 0; i++)
+                    for (int i = 0; i < 2000 && Game.GameData.Money == 0; i++)
+                    {
+                        System.Threading.Thread.Sleep(1);   // the save is read on a worker thread
                         GameBoot.Run(1);
+                    }
                     Assert.Equal(money, Game.GameData.Money);
                 }
             }
