@@ -342,5 +342,38 @@ namespace Fenratro.Tests
             Assert.Equal("You have nothing of that kind.", message.transform.Find("Message").GetComponent<UnityEngine.UI.Text>().text);
             Assert.IsType<UnitMenu>(fsm.CurrentState);
         }
+
+        [Fact]
+        public void TheQuestFormsBattleButtonStartsTheMapsRandomBattleWhichEndsBackInTheWorld()
+        {
+            GameBoot.Start(5);
+            Game.FSM.SendEvent("LOADING", new LoadingEventArgs { MapId = "S0605", LoadType = LoadType.Default });
+            GameBoot.RunUntil("InGame");
+            GameBoot.Run(60);
+            GameBoot.ClickEntity("ec_story_quest");                         // a tracked quest shows the quest form
+            EventSystem.Click(UnityEngine.Object.FindObjectOfType<UITalk>().transform.Find("Message").gameObject);
+            UnityEngine.Random.InitState(4);
+            Assert.True(EventSystem.Click(Game.UI.Get<UIQuest>().transform.Find("RandomBattle").gameObject));
+            for (int i = 0; i < 600 && Game.BattleStateMachine == null; i++) GameBoot.Run(1);
+
+            BattleStateMachine fsm = Game.BattleStateMachine;
+            Assert.Equal("modRandomBattle_bt_S0605", fsm.BattleManager.BattleArea.Id);
+            Assert.Equal(217, fsm.WuxiaCells.Count);                        // the hexagon of radius 8 its placement needs
+            Assert.Equal(2, fsm[Faction.Player].Count);
+            Assert.Equal(2, fsm[Faction.Enemy].Count);                      // one at random for each unit the schedule adds (difficulty 1)
+            Assert.Equal("Bandits leap out of hiding!", Game.UI.Get<UITalk>().transform.Find("Message/Text").GetComponent<UnityEngine.UI.Text>().text);
+
+            int money = Game.GameData.Money;
+            foreach (WuxiaUnit enemy in fsm[Faction.Enemy].ToArray())
+                fsm.UnitGenerator.OnUnitDestory(enemy, true);
+            fsm.UI.unit_menu.OnRestClick();                                 // the unit's end checks the win
+            RunWhile(() => !(fsm.CurrentState is EndBattle));
+            Assert.Equal(WinLoseType.Win, fsm.WinLose.Type);
+            Assert.Equal(money + 40, Game.GameData.Money);                  // (Money,20) counts twice
+            fsm.UI.settlement.OnAnimationFinish();
+            fsm.UI.settlement.OnBattleSettlementClick();
+            RunWhile(() => !(Game.FSM.enabledState is InGame));
+            Assert.IsType<InGame>(Game.FSM.enabledState);
+        }
     }
 }
