@@ -375,5 +375,23 @@ namespace Fenratro.Tests
             RunWhile(() => !(Game.FSM.enabledState is InGame));
             Assert.IsType<InGame>(Game.FSM.enabledState);
         }
+
+        [Fact]
+        public void TheForecastShowsTheStrikesDamageBeforeTheDifficultyWhichTheStrikeAloneApplies()
+        {
+            BattleStateMachine fsm = StartBattle("bta_0001");
+            WuxiaUnit enemy = fsm.UnitGenerator["btl_enemy01"];
+            OpenAllysMenu(fsm);
+            fsm.UI.unit_menu.OnSkillClick(0);
+            fsm.CurrentState.OnCellSelected(enemy.Cell);
+            int forecast = int.Parse(fsm.UI.transform.Find("AttackInfo/Damage").GetComponent<UnityEngine.UI.Text>().text);
+            UnityEngine.Random.InitState(2);                                // its dice roll 35 * 1.03: 35
+            fsm.CurrentState.OnCellClicked(enemy.Cell, PointerEventData.InputButton.Left);
+            RunWhile(() => fsm.CurrentState is UnitPlayAbility);
+
+            // (20 * 2 - 5) * Strike's 1.5, no dice; the strike then divides the player's side by 0.75 * difficulty 1 (in0101_1)
+            Assert.Equal(52, forecast);
+            Assert.Equal((int)(forecast / 0.75f), 100 - enemy.HP);
+        }
     }
 }
