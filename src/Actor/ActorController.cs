@@ -443,7 +443,8 @@ namespace Fenratro.Actor
                 return;
             if (!isPlay | isPause)
                 return;
-            track.Update(animator.gameObject, normalizedTime);
+            // The nodes hold seconds on the clip that the editor state plays.
+            track.Update(animator.gameObject, normalizedTime * (this["editor"]?.length ?? 0f));
         }
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Fenratro.Animation;
@@ -14,6 +17,7 @@ namespace Fenratro.UI
         public const float MaxTimeBar = 1000;
         public ModelAnimEffectEditor Model;
         private AnimEffectEditorInfo info;
+        private string effectID;
 
         public UIAnimEffectEditor View { get { return base.View as UIAnimEffectEditor; } set { base.View = value; } }
 
@@ -34,6 +38,13 @@ namespace Fenratro.UI
 
         public void OnEffectIDInput(string text)
         {
+            effectID = text;
+        }
+
+        /// <summary>The file of a track in the Resources folder the game reads tracks from (GameConfig.EffectPathFormat).</summary>
+        static string EffectFile(string id)
+        {
+            return Application.dataPath + "/Resources/" + string.Format(GameConfig.EffectPathFormat, id);
         }
 
         public void OnNewBtnClick()
@@ -44,12 +55,27 @@ namespace Fenratro.UI
 
         public void OnSaveBtnClick()
         {
-           
+            if (string.IsNullOrEmpty(effectID))
+                return;
+            File.WriteAllText(EffectFile(effectID), JsonConvert.SerializeObject(Model.AnimEventTrack, AnimatorEventTrack.SerializeSetting));
+            // ActorController.Initial loads the tracks that EffectList.txt names.
+            string list = Application.dataPath + "/Resources/" + GameConfig.EffectPath + "EffectList.txt";
+            var names = File.ReadAllLines(list).ToList();
+            if (!names.Contains(effectID))
+                File.WriteAllLines(list, names.Append(effectID));
+            if (!Model.EffectDesList.Contains(effectID))
+                Model.EffectDesList.Add(effectID);
+            Model.Refresh("EffectDesList");
         }
 
         public void OnLoadClick(string name, int idx)
         {
-           
+            if (!File.Exists(EffectFile(name)))
+                return;
+            Model.AnimEventTrack = AnimatorEventTrack.Load(File.ReadAllText(EffectFile(name)));
+            if (!string.IsNullOrEmpty(Model.AnimEventTrack.ClipName))
+                ChangeAnimation(info.AttackerController, Model.AnimEventTrack.ClipName);
+            Model.Refresh("NewEvent");
         }
 
         public void OnAttackerSelect(string name, int idx)
@@ -75,7 +101,21 @@ namespace Fenratro.UI
 
         public void OnAddEvent(string name, int idx)
         {
- 
+            AnimatorEventNode node;
+            switch ((ModelAnimEffectEditor.EventNodeType)idx)
+            {
+                case ModelAnimEffectEditor.EventNodeType.Effect: node = new EffectEventNode(); break;
+                case ModelAnimEffectEditor.EventNodeType.Audio: node = new AudioEventNode(); break;
+                case ModelAnimEffectEditor.EventNodeType.Hit: node = new BattleAttackEventNode(); break;
+                case ModelAnimEffectEditor.EventNodeType.Shake: node = new ShakeCameraEventNode(); break;
+                case ModelAnimEffectEditor.EventNodeType.Move: node = new BattleMoveEventNode(); break;
+                default: node = new DebugEventNode(); break;
+            }
+            node.time = Model.nowTime;
+            Model.AnimEventTrack.EventList.Add(node);
+            Model.AnimEventTrack.EventList.Sort((a, b) => a.time.CompareTo(b.time));
+            Model.Refresh("NewEvent");
+            OnEventNodeClick(node);
         }
 
         public void OnEventNodeClick(AnimatorEventNode node)
@@ -92,7 +132,9 @@ namespace Fenratro.UI
 
         public void OnEventNodePanelChange(string type, string value)
         {
-  
+            // The panel's sound list holds the names under Audio/Sound/Battle.
+            if (type == "AudioEventNode")
+                ((AudioEventNode)Model.CurrentEventNode).clipPath = "Audio/Sound/Battle/" + value + ".wav";
         }
 
         public void OnNodeColorChange(int color)
@@ -107,7 +149,13 @@ namespace Fenratro.UI
 
         public void ChangeAnimation(ActorController actor,string name)
         {
-            
+            AnimationClip clip = actor.GetAnimationClip(name);
+            if (clip == null)
+                return;
+            actor["editor"] = clip;
+            Model.AnimEventTrack.ClipName = name;
+            Model.maxTime = clip.length;
+            Model.Refresh("PlayBar");
         }
 
         public void PlayAnimation(float normalizedTime,bool userCtrl = false)
@@ -119,7 +167,14 @@ namespace Fenratro.UI
 
         public void OnPlayBarClick(GameObject go)
         {
-           
+            if (go == View.PlayBar.BtnPlay.gameObject)
+                Model.isPlay = !Model.isPlay;
+            else if (go == View.PlayBar.BtnPause.gameObject)
+                Model.isPause = !Model.isPause;
+            else if (go == View.PlayBar.BtnLoop.gameObject)
+                Model.isLoop = !Model.isLoop;
+            // Poses the attacker at the current time; a track that plays runs the events due by then.
+            PlayAnimation(Model.normalizedTime);
         }
 
         public void Update()

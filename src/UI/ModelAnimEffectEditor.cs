@@ -128,6 +128,7 @@ namespace Fenratro.UI
         }
         public float normalizedTime
         {
+            get { return maxTime > 0 ? nowTime / maxTime : 0; }
             set
             {
                 if (_normalizedTime == value) return;
@@ -264,7 +265,7 @@ namespace Fenratro.UI
 
             ModelList = Game.Data.Get<CharacterExterior>()?.Keys?.ToList();
             _loadList(AnimationList, "/Character/All_action/Animation/", "Animation", ".anim");
-            _loadList(EffectDesList, "/Config/AnimationEffectDes", "AnimationEffectDes", ".txt");
+            _loadList(EffectDesList, "/Resources/" + GameConfig.EffectPath, "Config/Effect", ".json");
             _createDistanceList();
             _createEventList();
         }
@@ -273,6 +274,8 @@ namespace Fenratro.UI
             DirectoryInfo dir = new DirectoryInfo(UnityEngine.Application.dataPath + path);
             FileInfo[] file = dir.GetFiles("*" + extension, SearchOption.AllDirectories);
             _Infos(list, file, cut, extension);
+            // By name: not every file system lists a folder's files in that order.
+            list.Sort(StringComparer.Ordinal);
         }
         private void _createEventList()
         {

@@ -107,7 +107,35 @@ namespace Fenratro.UI
 
         public void UpdateView(object sender, string name)
         {
-
+            var model = sender as ModelAnimEffectEditor;
+            switch (name)
+            {
+                case "AnimList":
+                    UpdateList(AnimList, model.AnimationList);
+                    break;
+                case "EventList":
+                    UpdateList(EventList, model.EventList);
+                    break;
+                case "EffectDesList":
+                    UpdateList(EffectDesList, model.EffectDesList);
+                    break;
+                case "NewEvent":
+                    _clearEventNode();
+                    foreach (AnimatorEventNode node in model.AnimEventTrack.EventList)
+                        _addEventNode(node);
+                    break;
+                case "EventNodePanel":
+                    EventNodePanel.SetEventNodePanel(model.CurrentEventNode);
+                    EventNodePanel.SetEventNodeTime(model.CurrentEventNode);
+                    break;
+                case "PlayBar":
+                    PlayBar.UpdatePlayBar(model);
+                    TimeBar.value = model.normalizedTime;
+                    break;
+                case "PlayBarNoTime":
+                    PlayBar.UpdatePlayBar(model);
+                    break;
+            }
         }
 
         void UpdateList(WGInputDropDown drop, List<string> list)
@@ -117,8 +145,10 @@ namespace Fenratro.UI
 
         void _addEventNode(AnimatorEventNode node)
         {
-
-
+            WGEventNode wgnode = _createWGEventNode();
+            wgnode.OnNodeClick += Controller.OnEventNodeClick;
+            float maxTime = Controller.Model.maxTime;
+            wgnode.SetEventNode(node, new Vector3(maxTime > 0 ? node.time / maxTime * CtrlAnimEffectEditor.MaxTimeBar : 0, 0, 0));
         }
 
         void _clearEventNode()

@@ -51,6 +51,10 @@ namespace Fenratro.UI
 
         public void SetEventNode(AnimatorEventNode node, Vector3 pos)
         {
+            this.node = node;
+            transform.localPosition = pos;
+            Text.text = node.GetType().Name;
+            gameObject.SetActive(true);
         }
 
         public void OnPointerDown(PointerEventData eventData)

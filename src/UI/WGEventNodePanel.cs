@@ -349,8 +349,8 @@ namespace Fenratro.UI
         void CreateFaceToList()
         {
             FaceToList.Add("不轉向");
-            FaceToList.Add("面對目標");
             FaceToList.Add("面對終點");
+            FaceToList.Add("面對目標");
             FaceTo.UpdateDropList(FaceToList);
         }
         #endregion
@@ -380,7 +380,7 @@ namespace Fenratro.UI
             }
 
             gameObject.SetActive(true);
-            type = node.GetType().ToString();
+            type = node.GetType().Name;
             currentNode = node;
 
             switch (type)
@@ -393,7 +393,7 @@ namespace Fenratro.UI
                 case "AudioEventNode":
                     UpdateAudioNode(node as AudioEventNode);
                     break;
-                case "CameraShakeEventNode":
+                case "ShakeCameraEventNode":
                     UpdateShakeCameraEventNode(node as ShakeCameraEventNode);
                     break;
                 case "BattleMoveEventNode":
