@@ -1,10 +1,13 @@
 // The start: does the Unity player's part and no more. It opens the first scene the way Unity
 // would (a "Game" object with the game's own launcher component) and runs frames until the game
-// quits or the frame count given as the first argument is reached. It stands in for keyboard,
+// quits or the frame count given as the first argument is reached. A second argument names an
+// editor scene of the author's tools (EditorScenes), staged once the game has loaded its first
+// scene (the title's) and kept beside the scenes the game loads later. It stands in for keyboard,
 // mouse and screen too: each line on redirected standard input is one command applied between
 // frames (wait N, key KeyCode, hold KeyCode N, click path, type path text, look, seed N: the
-// random source's seed, so a battle plays the same each run); when the input ends, frames just
-// run. Each state the main state machine enters is printed.
+// random source's seed, so a battle plays the same each run; menu path item: the [ContextMenu]
+// item of a component on the object at that path, run as the editor's context menu runs it); when
+// the input ends, frames just run. Each state the main state machine enters is printed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +32,7 @@ namespace Player
             var game = new GameObject(Fenratro.GameConfig.MainGameObjectName);
             game.AddComponent<Fenratro.GameLauncher>();
             PrintState();
+            string scene = args.Length > 1 ? args[1] : null;
 
             int wait = 0;
             while (EngineLoop.FrameCount < frames && !EngineLoop.QuitRequested)
@@ -53,6 +57,12 @@ namespace Player
                 // (saving, loading) moves on between frames as it does on a device.
                 System.Threading.Thread.Sleep(1);
                 PrintState();
+                if (scene != null && state == "Title")
+                {
+                    EditorScenes.Stage(scene);
+                    Console.WriteLine($"[scene] {scene}");
+                    scene = null;
+                }
                 if (wait > 0)
                     wait--;
             }
@@ -85,6 +95,11 @@ namespace Player
                     return 0;
                 case "seed":
                     UnityEngine.Random.InitState(int.Parse(parts[1]));
+                    return 0;
+                case "menu":
+                    GameObject holder = parts.Length > 2 ? Find(parts[1]) : null;
+                    string run = holder != null ? EditorScenes.RunMenuItem(holder, parts[2]) : null;
+                    Console.WriteLine(run == null ? $"> menu: no item {(parts.Length > 2 ? parts[2] : "")} at {(parts.Length > 1 ? parts[1] : "")}" : $"> menu {parts[1]}: {run}");
                     return 0;
                 case "look":
                     Console.WriteLine("> look");

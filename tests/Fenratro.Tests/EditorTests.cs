@@ -1,11 +1,13 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using Fenratro.Actor;
 using Fenratro.Animation;
 using Fenratro.Battle;
 using Fenratro.Data;
 using Fenratro.UI;
 using FileHelpers;
+using Player;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -15,73 +17,95 @@ namespace Fenratro.Tests
 {
     public class EditorTests
     {
-        // The editors list the project's asset folders under Application.dataPath (Unity's Assets/); a test
-        // writes the folders it needs there and removes them afterwards.
+        // The editors read and write the project's asset folders under Application.dataPath (Unity's Assets/);
+        // player/Assets ships the ones they list beside the program, as blank placeholders.
         static string Assets(string path) => Application.dataPath + "/" + path;
 
         static void Click(Component form, string path) =>
             Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
 
-        [Fact]
-        public void AnimEffectEditorStagesTheTwoModelsOpensItsFormAndPlaysTheTrackEventsOnThem()
+        /// <summary>Opens a dropdown of the form and clicks one of its items ("Item 1: text").</summary>
+        static void Pick(Component form, string drop, string item)
         {
-            string[] folders = { "Character/All_action/Animation", "Config/AnimationEffectDes", "Audio/Sound/Battle", "Effects" };
-            string[] made = folders.Select(f => f.Split('/')[0]).Distinct().Where(f => !Directory.Exists(Assets(f))).ToArray();
-            foreach (string f in folders) Directory.CreateDirectory(Assets(f));
+            Click(form, drop);
+            Click(form, drop + "/Dropdown List/" + item);
+        }
+
+        [Fact]
+        public void AnimEffectEditorAddsEventsAtTheCurrentTimeAndPlaysThemOnTheTwoModels()
+        {
+            GameBoot.Start();
+            AnimEffectEditorInfo info = EditorScenes.AnimEffectEditor();
+            GameBoot.Run(1);
+
+            // Start put the two models on their cells, facing each other, and opened the form.
+            var form = Object.FindObjectOfType<UIAnimEffectEditor>();
+            Assert.True(form.gameObject.activeInHierarchy);
+            WuxiaCell attackerCell = info.Grid.HexInfoList["2,0,-2"], defenderCell = info.Grid.HexInfoList["0,0,0"];
+            Assert.Equal(attackerCell, info.AttackerUnit.Cell);
+            Assert.Equal(defenderCell.transform.position, info.DefenderModel.transform.position);
+            Vector3 toDefender = (defenderCell.transform.position - attackerCell.transform.position).normalized;
+            Assert.True(Vector3.Dot(info.AttackerModel.transform.forward, toDefender) > 0.99f);
+
+            // Clips are blank placeholders with no length: this one is given 2 s. Picked, it is the track's
+            // length; the time bar at its middle poses the attacker in the editor's state 1 s in.
+            info.AttackerController.GetAnimationClip("btl_strike").length = 2;
+            Pick(form, "Info/Start/AnimList/Drop", "Item 1: btl_strike");
+            form.TimeBar.value = 0.5f;
+            Assert.True(info.AttackerController.Animator.GetCurrentAnimatorStateInfo(0).IsName("editor"));
+
+            // A hit and a move added at the current time; the move, in the node panel, goes in front of the target, facing him.
+            Pick(form, "Info/Start/EventList/Drop", "Item 3: 打擊節點");
+            Click(form, "Info/Start/EventList/Use");
+            Pick(form, "Info/Start/EventList/Drop", "Item 5: 位移節點");
+            Click(form, "Info/Start/EventList/Use");
+            Pick(form, "EventNodePanel/Move/MoveTo/Drop", "Item 1: 目標前");
+            Pick(form, "EventNodePanel/Move/FaceTo/Drop", "Item 2: 面對目標");
+            Assert.True(form.transform.Find("EventNodePanel/Move/moveDuration/Input").GetComponent<InputField>().SimulateType("0.1"));
+            Assert.Equal(new[] { (typeof(BattleAttackEventNode), 1f), (typeof(BattleMoveEventNode), 1f) },
+                form.EventNodeList.Select(n => (n.node.GetType(), n.node.time)));
+
+            // Play runs the events due by 1 s: the defender is hurt, the attacker moves to the cell in front of him.
+            WuxiaCell front = info.Grid.FindTargetFrontCell(attackerCell, defenderCell);
+            Click(form, "PlayBar/Play");
+            Assert.True(info.DefenderController.Animator.GetBool("Hurt"));
+            GameBoot.Run(60);
+            Assert.NotEqual(attackerCell, front);
+            Assert.Equal(front, info.AttackerUnit.Cell);
+            Assert.Equal(front.transform.position.x, info.AttackerModel.transform.position.x, 2);
+            Assert.Equal(front.transform.position.z, info.AttackerModel.transform.position.z, 2);
+        }
+
+        [Fact]
+        public void AnimEffectEditorSavesTheTrackWhereTheGameReadsTracksAndLoadsItBack()
+        {
+            string folder = Application.dataPath + "/Resources/" + GameConfig.EffectPath;
+            string listed = File.ReadAllText(folder + "EffectList.txt");
             try
             {
                 GameBoot.Start();
-                // The editor scene: a battle grid and the AnimEffectEditorInfo object that names the two models.
-                var gridGo = new GameObject("Grid");
-                var cells = new GameObject("Cells");
-                cells.transform.SetParent(gridGo.transform);
-                var grid = gridGo.AddComponent<WuxiaBattleGrid>();
-                grid.Parent = gridGo.transform;
-                grid.Grid = cells.transform;
-                grid.HexagonPrefab = Game.Resource.Load<GameObject>("Battle/WuxiaCell.prefab");
-                grid.HexSize = 1;
-                grid.GridRange = 2;
-                grid.GenerateGrid();
-                WuxiaCell attackerCell = grid.HexInfoList["2,0,-2"], defenderCell = grid.HexInfoList["0,0,0"];
-
-                var go = new GameObject("AnimEffectEditor");
-                go.SetActive(false);
-                var info = go.AddComponent<AnimEffectEditorInfo>();
-                info.Grid = grid;
-                info.DefenderModelName = "in0115";
-                info.AttackerPos = attackerCell.CellNumber;
-                info.DefenderPos = defenderCell.CellNumber;
-                info.EffectPoint = new GameObject("EffectPoint");
-                info.HitPoint = new GameObject("HitPoint");
-                go.SetActive(true);
+                EditorScenes.AnimEffectEditor();
                 GameBoot.Run(1);
-
                 var form = Object.FindObjectOfType<UIAnimEffectEditor>();
-                Assert.True(form.gameObject.activeInHierarchy);
-                Assert.Equal(attackerCell, info.AttackerUnit.Cell);
-                Assert.Equal(defenderCell.transform.position, info.DefenderModel.transform.position);
-                Vector3 toDefender = (defenderCell.transform.position - attackerCell.transform.position).normalized;
-                Assert.True(Vector3.Dot(info.AttackerModel.transform.forward, toDefender) > 0.99f);
+                Pick(form, "Info/Start/EventList/Drop", "Item 3: 打擊節點");
+                Click(form, "Info/Start/EventList/Use");
 
-                // The time bar poses the attacker in the editor's animation state at that time.
-                form.TimeBar.value = 0.5f;
-                Assert.True(info.AttackerController.Animator.GetCurrentAnimatorStateInfo(0).IsName("editor"));
+                // Saved under the typed id; New empties the track; the load list's Use loads the saved one back.
+                Assert.True(form.transform.Find("Info/Start/EffectID/Input").GetComponent<InputField>().SimulateType("test_track"));
+                Click(form, "Info/Start/ButtonBar/Btn1");
+                Click(form, "Info/Start/ButtonBar/Btn0");
+                Assert.Empty(form.EventNodeList);
+                Click(form, "Info/Start/EffectDesList/Use");
+                Assert.Equal(new[] { typeof(BattleAttackEventNode) }, form.EventNodeList.Select(n => n.node.GetType()));
 
-                // A track's hit point hurts the defender; its move node takes the attacker to the cell in front of the defender.
-                new BattleAttackEventNode().Execute(info.AttackerModel);
-                Assert.True(info.DefenderController.Animator.GetBool("Hurt"));
-                WuxiaCell front = grid.FindTargetFrontCell(attackerCell, defenderCell);
-                Assert.NotEqual(attackerCell, front);
-                new BattleMoveEventNode { Move = BattleMoveEventNode.MoveTo.TargetFront, Face = BattleMoveEventNode.FaceTo.Target, MoveTime = 0.1f }
-                    .Execute(info.AttackerModel);
-                GameBoot.Run(60);
-                Assert.Equal(front, info.AttackerUnit.Cell);
-                Assert.Equal(front.transform.position.x, info.AttackerModel.transform.position.x, 2);
-                Assert.Equal(front.transform.position.z, info.AttackerModel.transform.position.z, 2);
+                // The game, booted again, loads it from Config/Effect/ as EffectList.txt names it.
+                GameBoot.Start();
+                Assert.IsType<BattleAttackEventNode>(ActorController.GetEventTrackByName("test_track").EventList.Single());
             }
             finally
             {
-                foreach (string f in made) Directory.Delete(Assets(f), true);
+                File.Delete(folder + "test_track.json");
+                File.WriteAllText(folder + "EffectList.txt", listed);
             }
         }
 
@@ -93,7 +117,7 @@ namespace Fenratro.Tests
             try
             {
                 GameBoot.Start();
-                var form = Game.UI.Open<UIAppearanceEditor>();
+                var form = EditorScenes.AppearanceEditor();
                 GameBoot.Run(1);
 
                 Click(form, "Toolbar/toolbar/Btn0");     // New

@@ -5,6 +5,7 @@ using Fenratro.Battle;
 using Fenratro.Data;
 using Fenratro.FSM.Battle;
 using Fenratro.Unit.Test;
+using Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -18,17 +19,19 @@ namespace Fenratro.Tests
         {
             GameBoot.Start();
             Game.GameData.Quest.Passed.Add("qc003");
-            var tool = new GameObject("CommissionManagerTest").AddComponent<CommissionManagerTest>();
+            EditorScenes.TestTools();
             GameBoot.Run(1);
+            GameObject tool = UnityEngine.Object.FindObjectOfType<CommissionManagerTest>().gameObject;
 
             var log = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(log);
             try
             {
-                tool.GetPressCommission();
+                // Its context-menu items, as the editor's context menu runs them.
+                Assert.NotNull(EditorScenes.RunMenuItem(tool, "取得已完成傳書任務"));
                 log.WriteLine("--");
-                tool.GetCommission();
+                Assert.NotNull(EditorScenes.RunMenuItem(tool, "取得目前傳書任務"));
             }
             finally
             {
@@ -51,12 +54,10 @@ namespace Fenratro.Tests
         public void OctTreeTestShowsOnlyTheSpheresInItsRangeEachFrame()
         {
             GameBoot.Start();
-            var go = new GameObject("OctTreeTest");
-            go.SetActive(false);
-            var tool = go.AddComponent<OctTreeTest>();
-            tool.range = 10;
-            go.SetActive(true);
+            EditorScenes.TestTools();
             GameBoot.Run(1);
+            var tool = UnityEngine.Object.FindObjectOfType<OctTreeTest>();
+            GameObject go = tool.gameObject;
             GameObject[] spheres = SceneManager.GetActiveScene().GetRootGameObjects()
                 .Where(g => g.name.StartsWith("Sphere (")).ToArray();
             Assert.Equal(tool.count, spheres.Length);
@@ -77,11 +78,10 @@ namespace Fenratro.Tests
         {
             GameBoot.BootToMainMenu();
             GameBoot.NewGame();
-            var tool = new GameObject("BattleTest").AddComponent<BattleTest>();
-            tool.battle = "bta_0001";
+            EditorScenes.TestTools();
             GameBoot.Run(1);
 
-            tool.StartBattle();
+            Assert.NotNull(EditorScenes.RunMenuItem(UnityEngine.Object.FindObjectOfType<BattleTest>().gameObject, "開始戰鬥"));
             for (int i = 0; i < 600 && !(Game.BattleStateMachine?.CurrentState is UnitMenu); i++) GameBoot.Run(1);
             Assert.Equal("InBattle", GameBoot.State);
             BattleStateMachine fsm = Game.BattleStateMachine;
