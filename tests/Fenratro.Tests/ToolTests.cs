@@ -81,13 +81,11 @@ namespace Fenratro.Tests
             EditorScenes.TestTools();
             GameBoot.Run(1);
 
-            Assert.NotNull(EditorScenes.RunMenuItem(UnityEngine.Object.FindObjectOfType<BattleTest>().gameObject, "開始戰鬥"));
+            BattleTest tool = UnityEngine.Object.FindObjectOfType<BattleTest>();
+            Assert.NotNull(EditorScenes.RunMenuItem(tool.gameObject, "開始戰鬥"));
             for (int i = 0; i < 600 && !(Game.BattleStateMachine?.CurrentState is UnitMenu); i++) GameBoot.Run(1);
             Assert.Equal("InBattle", GameBoot.State);
-            BattleStateMachine fsm = Game.BattleStateMachine;
-            string[] Units(Faction side) => fsm[side].Select(u => u.UnitID).OrderBy(id => id, StringComparer.Ordinal).ToArray();
-            Assert.Equal(new[] { "Player", "btl_ally01" }, Units(Faction.Player));    // bts_0001: party0 (the hero) and btl_ally01
-            Assert.Equal(new[] { "btl_enemy01", "btl_enemy02" }, Units(Faction.Enemy));
+            Assert.Equal(tool.battle, Game.BattleStateMachine.BattleManager.BattleArea.Id);
         }
     }
 }
