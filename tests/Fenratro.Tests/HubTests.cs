@@ -142,5 +142,45 @@ namespace Fenratro.Tests
             Assert.True(hub.gameObject.activeSelf);
             Assert.Equal(100, Game.GameData.Emotion);
         }
+
+        [Fact]
+        public void AGiftFromTheHubShopRaisesZhaoLinsFavorabilityAndHisReplyShows()
+        {
+            UINurturance hub = EnterHub("Nurturance_05_in0102");
+            Game.GameData.Money = 30;
+            Game.GameData.Shop.Execute("sh_hub_qin", Game.GameData.Round.CurrentRound);
+            Click(hub, 1);
+            Click(hub, 1);
+            UIRelationship relationship = Game.UI.Get<UIRelationship>();
+
+            Assert.True(EventSystem.Click(relationship.transform.Find("Buttons/Gift").gameObject));
+            GameBoot.Run(10);
+            Assert.True(EventSystem.Click(Game.UI.Get<UIGiftInvertoryWindow>().transform.Find("Give").gameObject));
+            GameBoot.Run(10);
+            Assert.True(EventSystem.Click(Game.UI.Get<UIMessageWindow>().transform.Find("Confirm").gameObject));
+            GameBoot.Run(30);
+
+            Assert.Equal(5, Game.GameData.Community["in0102"].Favorability.Exp);
+            Assert.Equal(0, Game.GameData.Inventory.PropsCount("p_hub_qin"));
+            Assert.Equal(Game.Data.Get<Talk>("t605in0102_902").Message, UnityEngine.Object.FindObjectOfType<UITalk>().transform.Find("Message/Text").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
+        public void TravelWithAFriendPlaysTheOutingAndGivesItsRewards()
+        {
+            UINurturance hub = EnterHub("Nurturance_05_in0102");
+            CharacterInfoData player = Game.GameData.Character[GameConfig.Player];
+            UpgradeableProperty spi = After(player, CharacterUpgradableProperty.Spi, 150);
+            Click(hub, 1);
+            Click(hub, 1);
+
+            Assert.True(EventSystem.Click(Game.UI.Get<UIRelationship>().transform.Find("Buttons/Travel").gameObject));
+            GameBoot.RunUntil("InNurturance");
+            GameBoot.RunUntil("UINurturanceOpen");
+
+            Assert.Equal(90, Game.GameData.Emotion);
+            Assert.Equal((spi.Level, spi.Exp), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Spi), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Spi)));
+            Assert.Equal((int)TimeType.Night, Game.GameData.Round.CurrentTime);
+        }
     }
 }

@@ -138,7 +138,8 @@ namespace UnityEngine
 		internal void Step(float deltaTime)
 		{
 			if (!Wake()) return;
-			var enter = states.Find(s => s != current && Holds(s.condition)) ?? states.Find(s => Holds(s.condition) && s.trigger);
+			bool Leaves(AnimatorStateData s) => s.from.Count == 0 || s.from.Contains(current.name);
+			var enter = states.Find(s => s != current && Leaves(s) && Holds(s.condition)) ?? states.Find(s => Holds(s.condition) && s.trigger && Leaves(s));
 			if (enter != null)
 			{
 				if (enter.trigger) ResetTrigger(enter.condition);
@@ -174,6 +175,7 @@ namespace UnityEngine
 
 	// One state of the controller: entered from any state when its condition holds (a trigger or bool parameter's name, or "Param=3"
 	// for an integer; `trigger` consumes it and may re-enter the state), lasting `length` seconds, then going on to `next` if set.
+	// `from` names the states whose transitions lead to it: when given, only those leave for it (else Any State does).
 	// `active` are its clip's curves on m_IsActive: objects (by path from the Animator's, "" = its own) switched on or off as it is entered.
 	[System.Serializable]
 	public class AnimatorStateData
@@ -183,6 +185,7 @@ namespace UnityEngine
 		public bool trigger = true;
 		public float length;
 		public string next;
+		public List<string> from = new List<string>();
 		public List<AnimationEventData> events = new List<AnimationEventData>();
 		public List<AnimatorActiveData> active = new List<AnimatorActiveData>();
 	}
