@@ -21,6 +21,9 @@ namespace Fenratro.Flow
         {
             if (!Application.isPlaying)
                 return false;
+            uiNurturance = Game.UI.Open<UINurturance>();
+            uiNurturance.ResetNurturanceOrder(true);
+            uiNurturance.OnUIHide = OnComplete;
             return true;
         }
 

@@ -145,6 +145,8 @@ namespace Fenratro.UI
             Game.Input.Pop(this);
             Game.FSM.SendEvent("UINURTURANCE_END");
             base.Hide();
+            OnUIHide?.Invoke();
+            OnUIHide = null;
         }
 
         public override void OnKeyDown(Key key)

@@ -182,5 +182,27 @@ namespace Fenratro.Tests
             Assert.Equal((spi.Level, spi.Exp), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Spi), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Spi)));
             Assert.Equal((int)TimeType.Night, Game.GameData.Round.CurrentTime);
         }
+
+        [Fact]
+        public void OpenUINurturanceActionOpensTheHubWithItsOrdersAndCompletesWhenTheHubCloses()
+        {
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            Game.GameData.NurturanceOrder.OpenOrder("Nurturance_01_01");
+            var action = new Flow.OpenUINurturanceAction();
+            bool completed = false;
+            action.onCompleted = () => completed = true;
+
+            action.Start();
+            GameBoot.Run(60);
+            UINurturance hub = Game.UI.Get<UINurturance>();
+            Assert.Equal("Training", hub.transform.Find("Orders/1/Name").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.False(completed);
+
+            hub.OnKeyDown(Key.Cancel);
+            Assert.True(completed);
+            Assert.False(hub.gameObject.activeSelf);
+            Assert.True(Game.UI.Get<UISetting>().gameObject.activeSelf);
+        }
     }
 }
