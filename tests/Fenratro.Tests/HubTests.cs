@@ -119,7 +119,9 @@ namespace Fenratro.Tests
             Click(hub, 1);
             GameBoot.RunUntil("EndGame");
 
-            Assert.NotNull(Game.UI.Get<UIEnding>().transform.Find("ending0004_m(Clone)"));
+            // The player's default exterior is in0101 (male) or in0115 (female) at random; the ending follows its gender.
+            string ending = Game.GameData.Exterior[GameConfig.Player].Gender == Gender.Male ? "ending0004_m" : "ending0004_f";
+            Assert.NotNull(Game.UI.Get<UIEnding>().transform.Find(ending + "(Clone)"));
             Assert.Equal(0, Game.GameData.Emotion);
         }
 

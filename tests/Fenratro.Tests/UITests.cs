@@ -151,7 +151,7 @@ namespace Fenratro.Tests
             Click(window, "Confirm");
             GameBoot.Run(40);
 
-            Assert.Equal("", reg.InputLastName.text);
+            reg.InputLastName.text = "";
             Click(reg, "Name/Confirm");
             Assert.Equal(Game.Data.Get<StringTable>("SecondaryInterface2623").Text, Text(window, "Message"));
             Assert.False(entered);
@@ -163,6 +163,27 @@ namespace Fenratro.Tests
             Click(reg, "Name/Confirm");
             Assert.True(entered);
             Assert.False(reg.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheFemaleRegistrationEntersTheWorldAsTheFemaleExteriorWithItsName()
+        {
+            GameBoot.BootToMainMenu();
+            Assert.True(EventSystem.Click(Object.FindObjectOfType<UIMain>().transform.Find("Buttons/BtnNewGame").gameObject));
+            GameBoot.Run(60);
+            var reg = Game.UI.Get<UIRegistration>();
+
+            Click(reg, "Property/Genders/Gender_Female");
+            Click(reg, "Property/Confirm");
+            Click(Game.UI.Get<UIMessageWindow>(), "Confirm");
+            GameBoot.Run(40);
+            Assert.Equal(("李", "鳳"), (reg.InputLastName.text, reg.InputFirstName.text));
+            Click(reg, "Name/Confirm");
+            GameBoot.RunUntil("InGame");
+
+            var exterior = Game.GameData.Exterior[GameConfig.Player];
+            Assert.Equal(("in0115", Gender.Female, "李鳳"), (exterior.Id, exterior.Gender, exterior.SurName + exterior.Name));
+            Assert.StartsWith("in0115", Game.EntityManager.GetPlayerEntity().GetComponent<Features.ObjectComponent>().Model.name);
         }
     }
 }
