@@ -113,7 +113,9 @@ namespace Fenratro.Tests
             Click(hub, 1);
             GameBoot.RunUntil("EndGame");
 
-            Assert.NotNull(Game.UI.Get<UIEnding>().transform.Find("ending0004_m(Clone)"));
+            // The player's default exterior is in0101 (male) or in0115 (female) at random; the ending follows its gender.
+            string ending = Game.GameData.Exterior[GameConfig.Player].Gender == Gender.Male ? "ending0004_m" : "ending0004_f";
+            Assert.NotNull(Game.UI.Get<UIEnding>().transform.Find(ending + "(Clone)"));
             Assert.Equal(0, Game.GameData.Emotion);
         }
 
@@ -135,6 +137,68 @@ namespace Fenratro.Tests
             Assert.Equal("UINurturanceOpen", GameBoot.State);
             Assert.True(hub.gameObject.activeSelf);
             Assert.Equal(100, Game.GameData.Emotion);
+        }
+
+        [Fact]
+        public void AGiftFromTheHubShopRaisesZhaoLinsFavorabilityAndHisReplyShows()
+        {
+            UINurturance hub = EnterHub("Nurturance_05_in0102");
+            Game.GameData.Money = 30;
+            Game.GameData.Shop.Execute("sh_hub_qin", Game.GameData.Round.CurrentRound);
+            Click(hub, 1);
+            Click(hub, 1);
+            UIRelationship relationship = Game.UI.Get<UIRelationship>();
+
+            Assert.True(EventSystem.Click(relationship.transform.Find("Buttons/Gift").gameObject));
+            GameBoot.Run(10);
+            Assert.True(EventSystem.Click(Game.UI.Get<UIGiftInvertoryWindow>().transform.Find("Give").gameObject));
+            GameBoot.Run(10);
+            Assert.True(EventSystem.Click(Game.UI.Get<UIMessageWindow>().transform.Find("Confirm").gameObject));
+            GameBoot.Run(30);
+
+            Assert.Equal(5, Game.GameData.Community["in0102"].Favorability.Exp);
+            Assert.Equal(0, Game.GameData.Inventory.PropsCount("p_hub_qin"));
+            Assert.Equal(Game.Data.Get<Talk>("t605in0102_902").Message, UnityEngine.Object.FindObjectOfType<UITalk>().transform.Find("Message/Text").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
+        public void TravelWithAFriendPlaysTheOutingAndGivesItsRewards()
+        {
+            UINurturance hub = EnterHub("Nurturance_05_in0102");
+            CharacterInfoData player = Game.GameData.Character[GameConfig.Player];
+            UpgradeableProperty spi = After(player, CharacterUpgradableProperty.Spi, 150);
+            Click(hub, 1);
+            Click(hub, 1);
+
+            Assert.True(EventSystem.Click(Game.UI.Get<UIRelationship>().transform.Find("Buttons/Travel").gameObject));
+            GameBoot.RunUntil("InNurturance");
+            GameBoot.RunUntil("UINurturanceOpen");
+
+            Assert.Equal(90, Game.GameData.Emotion);
+            Assert.Equal((spi.Level, spi.Exp), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Spi), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Spi)));
+            Assert.Equal((int)TimeType.Night, Game.GameData.Round.CurrentTime);
+        }
+
+        [Fact]
+        public void OpenUINurturanceActionOpensTheHubWithItsOrdersAndCompletesWhenTheHubCloses()
+        {
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            Game.GameData.NurturanceOrder.OpenOrder("Nurturance_01_01");
+            var action = new Flow.OpenUINurturanceAction();
+            bool completed = false;
+            action.onCompleted = () => completed = true;
+
+            action.Start();
+            GameBoot.Run(60);
+            UINurturance hub = Game.UI.Get<UINurturance>();
+            Assert.Equal("Training", hub.transform.Find("Orders/1/Name").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.False(completed);
+
+            hub.OnKeyDown(Key.Cancel);
+            Assert.True(completed);
+            Assert.False(hub.gameObject.activeSelf);
+            Assert.True(Game.UI.Get<UISetting>().gameObject.activeSelf);
         }
     }
 }
