@@ -166,7 +166,7 @@ namespace Fenratro.Tests
         {
             UINurturance hub = EnterHub("Nurturance_05_in0102");
             CharacterInfoData player = Game.GameData.Character[GameConfig.Player];
-            UpgradeableProperty spi = After(player, CharacterUpgradableProperty.Spi, 150);
+            Assert.Equal((10, 0), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Spi), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Spi)));
             Click(hub, 1);
             Click(hub, 1);
 
@@ -174,8 +174,9 @@ namespace Fenratro.Tests
             GameBoot.RunUntil("InNurturance");
             GameBoot.RunUntil("UINurturanceOpen");
 
+            // 150 exp (no trait on Spi): one level of 100 and 50 over
             Assert.Equal(90, Game.GameData.Emotion);
-            Assert.Equal((spi.Level, spi.Exp), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Spi), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Spi)));
+            Assert.Equal((11, 50), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Spi), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Spi)));
             Assert.Equal((int)TimeType.Night, Game.GameData.Round.CurrentTime);
         }
 
