@@ -12,13 +12,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
-		public static bool isFocused => true;
-		public static bool isMobilePlatform => false;
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
 		public static string version => "1.0";
-		public static string unityVersion => "2019.4";
 
 		public static RuntimePlatform platform =>
 			OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
@@ -53,6 +47,5 @@ namespace UnityEngine
 
 		public static void Quit() => EngineLoop.QuitRequested = true;
 		public static void Quit(int exitCode) => Quit();
-		public static void OpenURL(string url) { }
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public bool isDone { get; private set; }
 		public float progress { get; private set; }
 		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 
 		public event Action<AsyncOperation> completed
 		{
@@ -34,11 +33,6 @@ namespace UnityEngine
 
 		internal bool TryComplete()
 		{
-			if (!allowSceneActivation)
-			{
-				progress = 0.9f;
-				return false;
-			}
 			try
 			{
 				OnComplete();
@@ -79,7 +73,6 @@ namespace UnityEngine
 	public class AssetBundleRequest : ResourceRequest
 	{
 		internal AssetBundleRequest(Func<Object> load) : base(load) { }
-		public Object[] allAssets => asset == null ? new Object[0] : new[] { asset };
 	}
 
 	public class AssetBundleCreateRequest : AsyncOperation

@@ -45,7 +45,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<(Component, Component)> pairs)
 		{
-			var g = new GameObject(src.name, true) { layer = src.layer, tag = src.tag, isStatic = src.isStatic };
+			var g = new GameObject(src.name, true) { layer = src.layer, tag = src.tag };
 			g.activeFlag = src.activeFlag;
 			if (src.transform.GetType() != typeof(Transform))
 				g.ReplaceTransform(src.transform.GetType());

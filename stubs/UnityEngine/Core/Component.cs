@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Transform transform => attachedGo?.transform;
 		public string tag { get => attachedGo.tag; set => attachedGo.tag = value; }
 
-		public bool CompareTag(string tag) => attachedGo.CompareTag(tag);
 		public T GetComponent<T>() => attachedGo.GetComponent<T>();
 		public Component GetComponent(Type type) => attachedGo.GetComponent(type);
 		public T[] GetComponents<T>() => attachedGo.GetComponents<T>();

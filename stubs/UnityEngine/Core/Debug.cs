@@ -5,12 +5,9 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild => false;
 
 		public static void Log(object message) => Console.Out.WriteLine(message);
 		public static void Log(object message, Object context) => Log(message);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogFormat(Object context, string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
@@ -32,9 +29,5 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
 	}
 }

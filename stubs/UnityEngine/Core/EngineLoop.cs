@@ -34,7 +34,7 @@ namespace UnityEngine
 
 		static readonly FrameSynchronizationContext mainThread = new FrameSynchronizationContext();
 
-		sealed class InvokeEntry { public MonoBehaviour mb; public string method; public float time, repeat; }
+		sealed class InvokeEntry { public MonoBehaviour mb; public string method; public float time; }
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -412,14 +412,11 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) =>
-			invokes.Add(new InvokeEntry { mb = mb, method = method, time = Time.time + time, repeat = repeat });
+		internal static void AddInvoke(MonoBehaviour mb, string method, float time) =>
+			invokes.Add(new InvokeEntry { mb = mb, method = method, time = Time.time + time });
 
 		internal static void CancelInvokes(MonoBehaviour mb, string method) =>
 			invokes.RemoveAll(e => ReferenceEquals(e.mb, mb) && (method == null || e.method == method));
-
-		internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-			invokes.Exists(e => ReferenceEquals(e.mb, mb) && e.method == method);
 
 		static void RunInvokes()
 		{
@@ -431,8 +428,7 @@ namespace UnityEngine
 					continue;
 				}
 				if (Time.time + 1e-5f < e.time || !invokes.Contains(e)) continue;
-				if (e.repeat < 0f) invokes.Remove(e);
-				else e.time += Math.Max(e.repeat, 1e-4f);
+				invokes.Remove(e);
 				CallMessage(e.mb, e.method);
 			}
 		}

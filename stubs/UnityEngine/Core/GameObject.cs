@@ -40,7 +40,6 @@ namespace UnityEngine
 		public string tag { get => _tag; set => _tag = value ?? "Untagged"; }
 		public bool activeSelf => activeFlag;
 		public bool activeInHierarchy => activeFlag && (transform.parentTr == null || transform.parentTr.attachedGo.activeInHierarchy);
-		public bool isStatic { get; set; }
 
 		public bool CompareTag(string tag) => _tag == tag;
 
@@ -196,21 +195,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-		public static GameObject FindGameObjectWithTag(string tag)
+		public static GameObject FindWithTag(string tag)
 		{
 			foreach (var g in EngineLoop.LiveObjects())
 				if (g.activeInHierarchy && g._tag == tag) return g;
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var list = new List<GameObject>();
-			foreach (var g in EngineLoop.LiveObjects())
-				if (g.activeInHierarchy && g._tag == tag) list.Add(g);
-			return list.ToArray();
 		}
 
 		public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());

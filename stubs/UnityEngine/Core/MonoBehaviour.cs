@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, onEnabledCalled, started;
 
-		public bool useGUILayout { get; set; } = true;
-
 		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -32,15 +30,9 @@ namespace UnityEngine
 			return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
 		}
 
-		public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(this, c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, c => c.Root == routine);
-		public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
-
-		public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1f);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
+		public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time);
 		public void CancelInvoke() => EngineLoop.CancelInvokes(this, null);
 		public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
-		public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
 	}
 
 	public class ScriptableObject : Object

@@ -22,8 +22,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() => id;
-
 		public override string ToString() => $"{name} ({GetType().FullName})";
 
 		public override int GetHashCode() => id;

@@ -144,7 +144,9 @@ namespace UnityEngine
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(path);
 
 		public bool Contains(string name) => assets.Contains(name);
-		public T LoadAsset<T>(string name) where T : Object => null;
+		// An asset the bundle holds is read as Resources reads one, from its path under Assets/ (a scene is no asset).
+		public T LoadAsset<T>(string name) where T : Object =>
+			assets.Contains(name) ? Resources.Load<T>(Path.ChangeExtension(name.Substring(name.IndexOf('/') + 1), null)) : null;
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => new AssetBundleRequest(() => LoadAsset<T>(name));
 		public void Unload(bool unloadAllLoadedObjects) => destroyed = true;
 	}

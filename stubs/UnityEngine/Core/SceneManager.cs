@@ -14,10 +14,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name => sceneName;
 		public string path => scenePath;
-		public int buildIndex => -1;
-		public bool isLoaded => handle != 0;
-		public bool IsValid() => handle != 0;
-		public int rootCount => GetRootGameObjects().Length;
 
 		public GameObject[] GetRootGameObjects()
 		{
@@ -43,17 +39,12 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-		public static int sceneCount => 1;
-
 		public static Scene GetActiveScene() => active;
 
 		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) =>
 			new AsyncOperation(() => Loaded(sceneName, mode));
-
-		public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
 
 		static void Loaded(string sceneName, LoadSceneMode mode)
 		{

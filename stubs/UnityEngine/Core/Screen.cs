@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Screen and Resolution: a fixed 1920x1080 screen.
+// Stands in for UnityEngine.Screen and Resolution: a 1920x1080 screen until the game sets another resolution.
 namespace UnityEngine
 {
 	public struct Resolution
@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
-		public static float dpi => 96f;
 		public static bool fullScreen { get; set; } = true;
 
 		public static Resolution[] resolutions => new[]
@@ -22,8 +21,6 @@ namespace UnityEngine
 			new Resolution { width = 1600, height = 900, refreshRate = 60 },
 			new Resolution { width = 1920, height = 1080, refreshRate = 60 },
 		};
-
-		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{

@@ -5,12 +5,10 @@ namespace UnityEngine
 	{
 		internal static double timeD, unscaledD, nextFixed;
 		internal static bool inFixed;
-		static float dt, udt;
+		static float dt;
 
 		public static float time => (float)timeD;
 		public static float deltaTime => inFixed ? fixedDeltaTime : dt;
-		public static float unscaledTime => (float)unscaledD;
-		public static float unscaledDeltaTime => udt;
 		public static float realtimeSinceStartup => (float)unscaledD;
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -18,7 +16,6 @@ namespace UnityEngine
 
 		internal static void Advance(float step)
 		{
-			udt = step;
 			dt = step * timeScale;
 			timeD += dt;
 			unscaledD += step;
@@ -27,7 +24,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			timeD = unscaledD = nextFixed = 0;
-			dt = udt = 0f;
+			dt = 0f;
 			inFixed = false;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;

@@ -110,8 +110,6 @@ namespace UnityEngine
 			return parentTr == null ? local : parentTr.TransformPoint(local);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (parentTr != null) p = parentTr.InverseTransformPoint(p);
@@ -121,9 +119,6 @@ namespace UnityEngine
 
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public Vector3 TransformDirection(float x, float y, float z) => rotation * new Vector3(x, y, z);
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
-		public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
 
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
@@ -135,13 +130,6 @@ namespace UnityEngine
 			if (dir != Vector3.zero)
 				rotation = Quaternion.LookRotation(dir, worldUp);
 		}
-
-		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-		public void Translate(Vector3 translation, Space relativeTo) =>
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 
 		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
@@ -163,19 +151,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
-
 		public Transform Find(string n)
 		{
 			var t = this;
@@ -188,17 +163,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string n) => Find(n);
-
-		public bool IsChildOf(Transform p)
-		{
-			for (var t = this; t != null; t = t.parentTr)
-				if (t == p) return true;
-			return false;
-		}
-
-		public int GetSiblingIndex() => parentTr == null ? 0 : parentTr.children.FindIndex(c => ReferenceEquals(c, this));
-
 		public void SetSiblingIndex(int index)
 		{
 			if (parentTr == null) return;
@@ -210,10 +174,5 @@ namespace UnityEngine
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-		public void DetachChildren()
-		{
-			foreach (var c in children.ToArray())
-				c.SetParent(null, true);
-		}
 	}
 }

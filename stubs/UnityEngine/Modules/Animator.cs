@@ -236,7 +236,6 @@ namespace UnityEngine
 		internal AnimatorStateInfo(int nameHash, float normalizedTime, float length) { this.nameHash = nameHash; this.normalizedTime = normalizedTime; this.length = length; }
 		public float normalizedTime { get; }
 		public float length { get; }
-		public int shortNameHash => nameHash;
 		public bool IsName(string name) => nameHash != 0 && Animator.StringToHash(name) == nameHash;
 	}
 

@@ -45,7 +45,6 @@ namespace UnityEngine
 		public void SetDistanceReferencePoint(Transform transform) => referenceTransform = transform;
 		public void SetDistanceReferencePoint(Vector3 point) { referenceTransform = null; referencePoint = point; }
 		public int GetDistance(int index) => index < bands.Length ? bands[index] : 0;
-		public bool IsVisible(int index) => index < visible.Length && visible[index];
 		public void Dispose() => live.Remove(this);
 
 		// Called once a frame by the frame loop.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input, KeyCode and Cursor (Unity engine): no devices; the player program presses keys and moves the mouse through SetKeyDown/SetMousePosition.
+// Stand-in for Unity's Input, KeyCode and Cursor (Unity engine): no devices; the player program presses keys through SetKeyDown, and the mouse pointer stays at the screen's corner.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,28 +6,21 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static HashSet<KeyCode> up = new HashSet<KeyCode>();
 
-		public static Vector3 mousePosition { get; private set; }
+		public static Vector3 mousePosition => Vector3.zero;
 		public static bool anyKeyDown => down.Count > 0;
 
 		public static bool GetKey(KeyCode key) => down.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 		// No joystick or virtual axis is attached.
 		public static float GetAxis(string axisName) => 0f;
 		public static string[] GetJoystickNames() => new string[0];
 
-		// Driver: the key is down in the next frame only (GetKeyDown/GetKey), then up in the frame after (GetKeyUp).
+		// Driver: the key is down in the next frame only.
 		public static void SetKeyDown(KeyCode key) => down.Add(key);
-
-		// Driver: the mouse pointer's position in pixels.
-		public static void SetMousePosition(Vector3 position) => mousePosition = position;
 
 		// Called by the frame loop at the end of each frame.
 		internal static void NextFrame()
 		{
-			up = down;
 			down = new HashSet<KeyCode>();
 		}
 	}

@@ -51,15 +51,15 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public bool isGrounded => true;
 
+		// There are no colliders to meet: the move is made whole and touches nothing.
 		public CollisionFlags Move(Vector3 motion)
 		{
 			transform.position += motion;
-			return CollisionFlags.Below;
+			return CollisionFlags.None;
 		}
 
-		// Speed in units per second along the ground; gravity is left out (always grounded).
+		// Speed in units per second along the ground; gravity is left out (there is no ground to fall to).
 		public bool SimpleMove(Vector3 speed)
 		{
 			transform.position += new Vector3(speed.x, 0f, speed.z) * Time.deltaTime;

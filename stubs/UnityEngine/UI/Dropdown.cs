@@ -44,7 +44,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void RefreshShownValue()
+        void RefreshShownValue()
         {
             if (m_CaptionText != null)
                 m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text : "";

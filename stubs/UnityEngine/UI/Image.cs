@@ -4,16 +4,13 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         public Sprite m_Sprite;
         public Type m_Type = Type.Simple;
-        public FillMethod m_FillMethod = FillMethod.Radial360;
         public float m_FillAmount = 1f;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Type type { get => m_Type; set => m_Type = value; }
-        public FillMethod fillMethod { get => m_FillMethod; set => m_FillMethod = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public float alphaHitTestMinimumThreshold { get; set; }
     }

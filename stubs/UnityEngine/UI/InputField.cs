@@ -10,22 +10,14 @@ namespace UnityEngine.UI
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
         [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
-        [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
         public string m_Text = "";
         public Text m_TextComponent;
         public OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        public SubmitEvent m_OnEndEdit = new SubmitEvent();
-
-        [NonSerialized] bool focused;
 
         public OnValidateInput onValidateInput { get; set; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged ??= new OnChangeEvent(); set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit ??= new SubmitEvent(); set => m_OnEndEdit = value; }
-        public bool isFocused => focused;
 
         public string text
         {
@@ -51,27 +43,18 @@ namespace UnityEngine.UI
             if (m_TextComponent != null) m_TextComponent.text = m_Text;
         }
 
+        // There is no keyboard focus to give: the player's typing comes through SimulateType.
         public void ActivateInputField()
         {
-            if (IsActive() && IsInteractable()) focused = true;
         }
 
-        public void DeactivateInputField()
-        {
-            if (!focused) return;
-            focused = false;
-            onEndEdit.Invoke(m_Text);
-        }
-
-        // Types the characters as a user would, then presses Enter: the field is selected and focused (which
-        // selects all its text, so the first accepted character replaces it), each character goes through
-        // onValidateInput ('\0' drops it) and each accepted one raises onValueChanged; Enter raises onEndEdit.
-        // False when the field is inactive or not interactable.
+        // Types the characters as a user would: the field is selected (which selects all its text, so the first
+        // accepted character replaces it), each character goes through onValidateInput ('\0' drops it) and each
+        // accepted one raises onValueChanged. False when the field is inactive or not interactable.
         public bool SimulateType(string typed)
         {
             if (!IsActive() || !IsInteractable()) return false;
             Select();
-            focused = true;
             bool replaceAll = true;
             foreach (var added in typed ?? "")
             {
@@ -80,7 +63,6 @@ namespace UnityEngine.UI
                 text = (replaceAll ? "" : m_Text) + c;
                 replaceAll = false;
             }
-            DeactivateInputField();
             return true;
         }
     }

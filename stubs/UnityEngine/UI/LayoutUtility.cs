@@ -9,10 +9,5 @@ namespace UnityEngine.UI
             return text != null ? text.preferredWidth : rect.rect.width;
         }
 
-        public static float GetPreferredHeight(RectTransform rect)
-        {
-            var text = rect.GetComponent<Text>();
-            return text != null ? text.preferredHeight : rect.rect.height;
-        }
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public RectTransform() { }
 
-        public Vector2 anchorMin { get => m_AnchorMin; set { var p = anchoredPosition; m_AnchorMin = value; anchoredPosition = p; } }
-        public Vector2 anchorMax { get => m_AnchorMax; set { var p = anchoredPosition; m_AnchorMax = value; anchoredPosition = p; } }
         public Vector2 pivot { get => m_Pivot; set { var p = anchoredPosition; m_Pivot = value; anchoredPosition = p; } }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 

@@ -28,7 +28,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
         public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
 
         protected SelectionState currentSelectionState =>

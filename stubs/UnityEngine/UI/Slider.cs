@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 
         public float m_MinValue;
         public float m_MaxValue = 1f;
-        public bool m_WholeNumbers;
         public float m_Value;
         public SliderEvent m_OnValueChanged = new SliderEvent();
 
@@ -19,16 +18,14 @@ namespace UnityEngine.UI
 
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
 
-        public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
+        public float value { get => m_Value; set => Set(value, true); }
 
         public void SetValueWithoutNotify(float input) => Set(input, false);
 
         void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
             if (sendCallback) onValueChanged.Invoke(v);

@@ -39,14 +39,12 @@ namespace UnityEngine.UI
 
         public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
 
-        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
-
         // One toggle on: the first one if none is (unless switching off is allowed), the first of several.
         public void EnsureValidState()
         {
             if (!m_AllowSwitchOff && !AnyTogglesOn() && toggles.Count != 0)
                 toggles[0].isOn = true;
-            var on = ActiveToggles().ToList();
+            var on = toggles.Where(t => t.isOn).ToList();
             if (on.Count > 1) NotifyToggleOn(on[0]);
         }
     }
