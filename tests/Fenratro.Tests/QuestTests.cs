@@ -1,7 +1,6 @@
 using Fenratro.Features;
 using Fenratro.UI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -12,12 +11,6 @@ namespace Fenratro.Tests
     /// </summary>
     public class QuestTests
     {
-        private static void Click(Component form, string path)
-        {
-            Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
-            GameBoot.Run(30);
-        }
-
         private static string Text(Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
         private static void NewGame()
@@ -34,7 +27,7 @@ namespace Fenratro.Tests
             UICommission form = Game.UI.Get<UICommission>();
             form.OnCommissionBtnIsOn(2, true);
             form.OnCommissionBtnPressed();
-            Click(Game.UI.Get<UIMessageWindow>(), "Confirm");
+            GameBoot.Click(Game.UI.Get<UIMessageWindow>(), "Confirm");
 
             Assert.Contains("qc001", Game.GameData.Quest.InProgress);
             Assert.Equal("InCinematic", GameBoot.State);
@@ -45,10 +38,7 @@ namespace Fenratro.Tests
         [Fact]
         public void TheHallDoorMovesTheQuestOnToTheNextThenFinishesIt()
         {
-            NewGame();
-            GameBoot.ClickEntity("ec_story_quest");
-            Click(Object.FindObjectOfType<UITalk>(), "Message");
-            UIQuest form = Game.UI.Get<UIQuest>();
+            UIQuest form = StoryTests.StartQuest();
 
             GameBoot.ClickEntity("ec_story_next");
             Assert.Equal("q_story_02", Game.GameData.Quest.InProgress[0]);
@@ -71,7 +61,7 @@ namespace Fenratro.Tests
             GameBoot.Run(10);
             UITalk talk = Object.FindObjectOfType<UITalk>();
             Assert.Equal("A wind chime rings on the north wall as you come near.", Text(talk, "Message/Text"));
-            Click(talk, "Message");
+            GameBoot.Click(talk, "Message");
 
             player.localPosition = new Vector3(-8, 0, 9);
             GameBoot.Run(10);

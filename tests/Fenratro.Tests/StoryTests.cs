@@ -1,6 +1,5 @@
 using Fenratro.UI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -12,19 +11,13 @@ namespace Fenratro.Tests
     /// </summary>
     public class StoryTests
     {
-        private static void Click(Component form, string path)
-        {
-            Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
-            GameBoot.Run(30);
-        }
-
         /// <summary>The quest cube starts its quest and shows its letter; back in the world the quest form shows the quest.</summary>
-        private static UIQuest StartQuest()
+        internal static UIQuest StartQuest()
         {
             GameBoot.BootToMainMenu();
             GameBoot.NewGame();
             GameBoot.ClickEntity("ec_story_quest");
-            Click(Object.FindObjectOfType<UITalk>(), "Message");
+            GameBoot.Click(Object.FindObjectOfType<UITalk>(), "Message");
             Assert.Equal("InGame", GameBoot.State);
             return Game.UI.Get<UIQuest>();
         }
@@ -47,12 +40,12 @@ namespace Fenratro.Tests
         {
             UIQuest form = StartQuest();
 
-            Click(form, "CloseBtn");
+            GameBoot.Click(form, "CloseBtn");
             Assert.False(Shown(form));
-            Click(form, "OpenBtn");
+            GameBoot.Click(form, "OpenBtn");
             Assert.True(Shown(form));
             Assert.False(form.isLock);
-            Click(form, "CloseBtn");
+            GameBoot.Click(form, "CloseBtn");
             Assert.False(Shown(form));
 
             Game.GameData.Quest.NextOrEnd();
@@ -74,9 +67,9 @@ namespace Fenratro.Tests
             Assert.Equal("The End", form.transform.Find("story_end(Clone)/Title").GetComponent<UnityEngine.UI.Text>().text);
 
             // The first click marks the one ending the last; the next one finishes.
-            Click(form, "story_end(Clone)/Block");
+            GameBoot.Click(form, "story_end(Clone)/Block");
             Assert.Equal("EndGame", GameBoot.State);
-            Click(form, "story_end(Clone)/Block");
+            GameBoot.Click(form, "story_end(Clone)/Block");
             GameBoot.RunUntil("MainMenu", 600);
 
             Assert.Equal("MainMenu", GameBoot.State);
