@@ -9,7 +9,6 @@ using Fenratro.UI;
 using FileHelpers;
 using Player;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -21,14 +20,11 @@ namespace Fenratro.Tests
         // player/Assets ships the ones they list beside the program, as blank placeholders.
         static string Assets(string path) => Application.dataPath + "/" + path;
 
-        static void Click(Component form, string path) =>
-            Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
-
         /// <summary>Opens a dropdown of the form and clicks one of its items ("Item 1: text").</summary>
         static void Pick(Component form, string drop, string item)
         {
-            Click(form, drop);
-            Click(form, drop + "/Dropdown List/" + item);
+            GameBoot.Click(form, drop, 0);
+            GameBoot.Click(form, drop + "/Dropdown List/" + item, 0);
         }
 
         [Fact]
@@ -56,9 +52,9 @@ namespace Fenratro.Tests
 
             // A hit and a move added at the current time; the move, in the node panel, goes in front of the target, facing him.
             Pick(form, "Info/Start/EventList/Drop", "Item 3: 打擊節點");
-            Click(form, "Info/Start/EventList/Use");
+            GameBoot.Click(form, "Info/Start/EventList/Use", 0);
             Pick(form, "Info/Start/EventList/Drop", "Item 5: 位移節點");
-            Click(form, "Info/Start/EventList/Use");
+            GameBoot.Click(form, "Info/Start/EventList/Use", 0);
             Pick(form, "EventNodePanel/Move/MoveTo/Drop", "Item 1: 目標前");
             Pick(form, "EventNodePanel/Move/FaceTo/Drop", "Item 2: 面對目標");
             Assert.True(form.transform.Find("EventNodePanel/Move/moveDuration/Input").GetComponent<InputField>().SimulateType("0.1"));
@@ -67,7 +63,7 @@ namespace Fenratro.Tests
 
             // Play runs the events due by 1 s: the defender is hurt, the attacker moves to the cell in front of him.
             WuxiaCell front = info.Grid.FindTargetFrontCell(attackerCell, defenderCell);
-            Click(form, "PlayBar/Play");
+            GameBoot.Click(form, "PlayBar/Play", 0);
             Assert.True(info.DefenderController.Animator.GetBool("Hurt"));
             GameBoot.Run(60);
             Assert.NotEqual(attackerCell, front);
@@ -88,14 +84,14 @@ namespace Fenratro.Tests
                 GameBoot.Run(1);
                 var form = Object.FindObjectOfType<UIAnimEffectEditor>();
                 Pick(form, "Info/Start/EventList/Drop", "Item 3: 打擊節點");
-                Click(form, "Info/Start/EventList/Use");
+                GameBoot.Click(form, "Info/Start/EventList/Use", 0);
 
                 // Saved under the typed id; New empties the track; the load list's Use loads the saved one back.
                 Assert.True(form.transform.Find("Info/Start/EffectID/Input").GetComponent<InputField>().SimulateType("test_track"));
-                Click(form, "Info/Start/ButtonBar/Btn1");
-                Click(form, "Info/Start/ButtonBar/Btn0");
+                GameBoot.Click(form, "Info/Start/ButtonBar/Btn1", 0);
+                GameBoot.Click(form, "Info/Start/ButtonBar/Btn0", 0);
                 Assert.Empty(form.EventNodeList);
-                Click(form, "Info/Start/EffectDesList/Use");
+                GameBoot.Click(form, "Info/Start/EffectDesList/Use", 0);
                 Assert.Equal(new[] { typeof(BattleAttackEventNode) }, form.EventNodeList.Select(n => n.node.GetType()));
 
                 // The game, booted again, loads it from Config/Effect/ as EffectList.txt names it.
@@ -120,19 +116,19 @@ namespace Fenratro.Tests
                 var form = EditorScenes.AppearanceEditor();
                 GameBoot.Run(1);
 
-                Click(form, "Toolbar/toolbar/Btn0");     // New
+                GameBoot.Click(form, "Toolbar/toolbar/Btn0", 0);     // New
                 Assert.True(form.transform.Find("Property/id/Input").GetComponent<InputField>().SimulateType("app_test"));
                 Assert.True(form.transform.Find("Property/description/Input").GetComponent<InputField>().SimulateType("Test look"));
-                Click(form, "Toolbar/toolbar/Btn2");     // Save
+                GameBoot.Click(form, "Toolbar/toolbar/Btn2", 0);     // Save
 
                 var rows = new FileHelperEngine<Appearance>(Encoding.UTF8).ReadFile(Assets("Tables/Appearance/app_test.txt"));
                 Assert.Equal(("app_test", "Test look"), (rows.Single().Id, rows.Single().Description));
 
                 // Remove drops the appearance being edited: the next save leaves it out.
-                Click(form, "Toolbar/toolbar/Btn0");
+                GameBoot.Click(form, "Toolbar/toolbar/Btn0", 0);
                 Assert.True(form.transform.Find("Property/id/Input").GetComponent<InputField>().SimulateType("app_gone"));
-                Click(form, "Toolbar/toolbar/Btn1");     // Remove
-                Click(form, "Toolbar/toolbar/Btn2");
+                GameBoot.Click(form, "Toolbar/toolbar/Btn1", 0);     // Remove
+                GameBoot.Click(form, "Toolbar/toolbar/Btn2", 0);
                 rows = new FileHelperEngine<Appearance>(Encoding.UTF8).ReadFile(Assets("Tables/Appearance/app_test.txt"));
                 Assert.Equal(new[] { "app_test" }, rows.Select(r => r.Id));
             }

@@ -57,11 +57,11 @@ namespace Fenratro.Tests
             RunUntil("InGame");
         }
 
-        /// <summary>Clicks a widget of a form through the event system, as the player's click does, and runs 30 frames.</summary>
-        public static void Click(Component form, string path)
+        /// <summary>Clicks a widget of a form through the event system, as the player's click does, then runs frames.</summary>
+        public static void Click(Component form, string path, int frames = 30)
         {
             Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
-            Run(30);
+            Run(frames);
         }
 
         /// <summary>Clicks an NPC or event cube of the world, as the player's Submit near it does.</summary>

@@ -149,12 +149,9 @@ namespace Fenratro.Tests
             Click(hub, 1);
             UIRelationship relationship = Game.UI.Get<UIRelationship>();
 
-            Assert.True(EventSystem.Click(relationship.transform.Find("Buttons/Gift").gameObject));
-            GameBoot.Run(10);
-            Assert.True(EventSystem.Click(Game.UI.Get<UIGiftInvertoryWindow>().transform.Find("Give").gameObject));
-            GameBoot.Run(10);
-            Assert.True(EventSystem.Click(Game.UI.Get<UIMessageWindow>().transform.Find("Confirm").gameObject));
-            GameBoot.Run(30);
+            GameBoot.Click(relationship, "Buttons/Gift", 10);
+            GameBoot.Click(Game.UI.Get<UIGiftInvertoryWindow>(), "Give", 10);
+            GameBoot.Click(Game.UI.Get<UIMessageWindow>(), "Confirm");
 
             Assert.Equal(5, Game.GameData.Community["in0102"].Favorability.Exp);
             Assert.Equal(0, Game.GameData.Inventory.PropsCount("p_hub_qin"));

@@ -5,7 +5,6 @@ using Fenratro.Platform;
 using Fenratro.UI;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -64,8 +63,6 @@ namespace Fenratro.Tests
             Assert.Equal("Loading", Game.FSM.enabledState.stateName);
         }
 
-        static void Click(UIForm form, string path) => Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
-
         [Fact]
         public void TheSystemMenusSaveFillsItsSlotAndTitleReturnsToAMainMenuThatContinues()
         {
@@ -77,11 +74,11 @@ namespace Fenratro.Tests
             {
                 Input.SetKeyDown(KeyCode.Escape);           // Cancel in free roam: the system menu
                 GameBoot.Run(60);
-                Click(Game.UI.Get<UISetting>(), "Buttons/BtnSave");
+                GameBoot.Click(Game.UI.Get<UISetting>(), "Buttons/BtnSave", 0);
                 GameBoot.Run(60);
                 UISaveLoad list = Game.UI.Get<UISaveLoad>();
-                Click(list, "List/Content/0");
-                Click(list, "List/Content/0/Notice");   // an empty slot saves at once
+                GameBoot.Click(list, "List/Content/0", 0);
+                GameBoot.Click(list, "List/Content/0/Notice", 0);   // an empty slot saves at once
                 string name = Game.GameData.Exterior[GameConfig.Player].FullName();
                 var shown = list.transform.Find("List/Content/0/year").GetComponent<UnityEngine.UI.Text>();
                 for (int i = 0; i < 600 && shown.text != "Year 1,"; i++)
@@ -91,14 +88,14 @@ namespace Fenratro.Tests
                 }
                 Assert.Equal("Year 1,", shown.text);
                 Assert.Equal(name, Game.Platform.ListSaveHeaderFile(GameSaveType.Manual)[0].Name);
-                Click(list, "Back");
+                GameBoot.Click(list, "Back", 0);
                 GameBoot.Run(30);
 
                 Input.SetKeyDown(KeyCode.Escape);
                 GameBoot.Run(60);
-                Click(Game.UI.Get<UISetting>(), "Buttons/BtnTitle");
+                GameBoot.Click(Game.UI.Get<UISetting>(), "Buttons/BtnTitle", 0);
                 GameBoot.Run(30);
-                Click(Game.UI.Get<UIMessageWindow>(), "Confirm");
+                GameBoot.Click(Game.UI.Get<UIMessageWindow>(), "Confirm", 0);
                 GameBoot.RunUntil("MenuEndGame", 10);
                 GameBoot.RunUntil("MainMenu");
                 Assert.Equal("MainMenu", Game.FSM.enabledState.stateName);

@@ -3,7 +3,6 @@ using Fenratro.Data;
 using Fenratro.Flow;
 using Fenratro.UI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -15,8 +14,6 @@ namespace Fenratro.Tests
     public class SchoolTests
     {
         private static string Text(Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
-
-        private static void Click(Component form, string path) => Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
 
         private static UIMessageWindow Message => Game.UI.Get<UIMessageWindow>();
 
@@ -35,7 +32,7 @@ namespace Fenratro.Tests
             Assert.Equal(2, data.Inventory.PropsCount("p_fm2_pill"));
             Assert.Equal(0, data.Money);
 
-            Click(form, "Confirm");
+            GameBoot.Click(form, "Confirm", 0);
             Assert.False(form.gameObject.activeSelf);
         }
 
@@ -69,13 +66,13 @@ namespace Fenratro.Tests
             Assert.Equal("Party: 2 to 3 members", Text(form, "MemberLimit"));
             Assert.Equal("WangShou", Text(form, "Protraits/1/Name"));
             // the open slot: the community list, where the cube made the schoolmate a social target
-            Click(form, "Protraits/2");
-            Click(form, "Community/Content/0");
+            GameBoot.Click(form, "Protraits/2", 0);
+            GameBoot.Click(form, "Community/Content/0", 0);
             Assert.False(form.transform.Find("Community").gameObject.activeSelf);
             Assert.Equal("ZhaoLin", Text(form, "Protraits/2/Name"));
-            Click(form, "Submit");
+            GameBoot.Click(form, "Submit", 0);
             Assert.Equal("Set out with this party?", Text(Message, "Message"));
-            Click(Message, "Confirm");
+            GameBoot.Click(Message, "Confirm", 0);
 
             Assert.Equal(new[] { GameConfig.Player, "npc_gate", "in0102" }, data.Party);
             Assert.False(form.gameObject.activeSelf);
@@ -91,17 +88,17 @@ namespace Fenratro.Tests
 
             new OpenUIAdjustmentAction { AdjustmentId = "school_duo" }.GetValue();
             var form = Game.UI.Get<UIAdjustment>();
-            Click(form, "Submit");
+            GameBoot.Click(form, "Submit", 0);
             Assert.Equal("Choose 1 more member(s).", Text(Message, "Message"));
-            Click(Message, "Confirm");
+            GameBoot.Click(Message, "Confirm", 0);
             Assert.True(form.gameObject.activeSelf);
             Assert.Equal(new[] { GameConfig.Player }, data.Party);
 
             // the required gatekeeper's slot takes no click; an open slot turns the form to the community list
             new OpenUIAdjustmentAction { AdjustmentId = "school_adj" }.GetValue();
-            Click(form, "Protraits/1");
+            GameBoot.Click(form, "Protraits/1", 0);
             Assert.True(form.Selectable.enabled);
-            Click(form, "Protraits/2");
+            GameBoot.Click(form, "Protraits/2", 0);
             Assert.False(form.Selectable.enabled);
         }
     }

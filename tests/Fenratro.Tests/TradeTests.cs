@@ -1,7 +1,6 @@
 using Fenratro.Data;
 using Fenratro.UI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -22,15 +21,13 @@ namespace Fenratro.Tests
             return Game.GameData;
         }
 
-        static void Click(UIForm form, string path) => Assert.True(EventSystem.Click(form.transform.Find(path).gameObject));
-
         static UIMessageWindow Window => Game.UI.Get<UIMessageWindow>();
 
         static bool WindowOpen => Window != null && Window.gameObject.activeSelf;
 
         static string Message => Window.transform.Find("Message").GetComponent<UnityEngine.UI.Text>().text;
 
-        static void Confirm() => Click(Window, "Confirm");
+        static void Confirm() => GameBoot.Click(Window, "Confirm", 0);
 
         static int Held(string id) => Game.GameData.Inventory[id]?.Count ?? 0;
 
@@ -40,14 +37,14 @@ namespace Fenratro.Tests
             GameData data = Boot(1000);
             UIShop shop = data.Shop.OpenUIShop();
             shop.OnCommodityBtnIsOn(0, true);
-            Click(shop, "Buy");
+            GameBoot.Click(shop, "Buy", 0);
             Confirm();
 
             Assert.Equal(800, data.Money);
             Assert.Equal(1, Held("p_tr0101"));
 
             shop.OnCommodityBtnIsOn(0, true);
-            Click(shop, "Buy");
+            GameBoot.Click(shop, "Buy", 0);
             Assert.Equal("Sold out.", Message);
             Confirm();
             Assert.Equal(800, data.Money);
@@ -61,7 +58,7 @@ namespace Fenratro.Tests
             UIShop shop = data.Shop.OpenUIShop();
             Assert.Equal(2, shop.transform.Find("Shop/Content").childCount - 1);
             shop.OnCommodityBtnIsOn(1, true);
-            Click(shop, "Buy");
+            GameBoot.Click(shop, "Buy", 0);
             Assert.Equal("You do not have enough money.", Message);
             Confirm();
             Assert.Equal(30, data.Money);
@@ -74,8 +71,8 @@ namespace Fenratro.Tests
             GameData data = Boot(0);
             data.Inventory.Add("p_tr0101", 3);
             UIPawnshop pawnshop = Game.UI.Open<UIPawnshop>();
-            Click(pawnshop, "Add");
-            Click(pawnshop, "Sell");
+            GameBoot.Click(pawnshop, "Add", 0);
+            GameBoot.Click(pawnshop, "Sell", 0);
             Confirm();
 
             Assert.Equal(200, data.Money);
@@ -91,10 +88,10 @@ namespace Fenratro.Tests
             UIPawnshop pawnshop = Game.UI.Open<UIPawnshop>();
             Assert.Equal("Iron Sword", pawnshop.transform.Find("Introduction/Name").GetComponent<UnityEngine.UI.Text>().text);
             Assert.False(pawnshop.transform.Find("Props/Content/1")?.gameObject.activeSelf ?? false);
-            Click(pawnshop, "Add");
-            Click(pawnshop, "Add");
+            GameBoot.Click(pawnshop, "Add", 0);
+            GameBoot.Click(pawnshop, "Add", 0);
             Assert.Equal("1", pawnshop.transform.Find("Deal/Count").GetComponent<UnityEngine.UI.Text>().text);
-            Click(pawnshop, "Sell");
+            GameBoot.Click(pawnshop, "Sell", 0);
             Confirm();
 
             Assert.Equal(100, data.Money);
@@ -107,7 +104,7 @@ namespace Fenratro.Tests
         {
             GameData data = Boot(0);
             UIPawnshop pawnshop = Game.UI.Open<UIPawnshop>();
-            Click(pawnshop, "Sell"); // CtrlPawnshop.ExecutePawning throws on no row: the event system logs it
+            GameBoot.Click(pawnshop, "Sell", 0); // CtrlPawnshop.ExecutePawning throws on no row: the event system logs it
             GameBoot.Run(2);
 
             Assert.Equal(0, data.Money);
@@ -123,7 +120,7 @@ namespace Fenratro.Tests
             UIForge forge = data.Forge.OpenUIForge();
             forge.OnTabBtnIsOn(1, true);
             forge.OnEquipBtnIsOn(0, true);
-            Click(forge, "Forge");
+            GameBoot.Click(forge, "Forge", 0);
             Confirm();
 
             Assert.Equal(800, data.Money);
@@ -143,7 +140,7 @@ namespace Fenratro.Tests
             UIForge forge = data.Forge.OpenUIForge();
             forge.OnTabBtnIsOn(1, true);
             forge.OnEquipBtnIsOn(0, true);
-            Click(forge, "Forge");
+            GameBoot.Click(forge, "Forge", 0);
             if (!forged)
                 Assert.Equal("The blacksmith cannot forge this now.", Message);
             Confirm();
@@ -160,7 +157,7 @@ namespace Fenratro.Tests
             UIForge forge = data.Forge.OpenUIForge();
             forge.OnTabBtnIsOn(4, true);
             Assert.False(forge.transform.Find("Equip/Content/0")?.gameObject.activeSelf ?? false);
-            Click(forge, "Back");
+            GameBoot.Click(forge, "Back", 0);
 
             data.Round.SetRound(900);
             forge = data.Forge.OpenUIForge();
@@ -175,9 +172,9 @@ namespace Fenratro.Tests
             GameData data = Boot(1000);
             data.Alchemy.Learn("al_tr01");
             UIAlchemy alchemy = data.Alchemy.OpenUIAlchemy();
-            Click(alchemy, "Add");
-            Click(alchemy, "Add");
-            Click(alchemy, "Brew");
+            GameBoot.Click(alchemy, "Add", 0);
+            GameBoot.Click(alchemy, "Add", 0);
+            GameBoot.Click(alchemy, "Brew", 0);
             Confirm();
 
             Assert.Equal(880, data.Money);
@@ -190,9 +187,9 @@ namespace Fenratro.Tests
             GameData data = Boot(50);
             data.Alchemy.Learn("al_tr01");
             UIAlchemy alchemy = data.Alchemy.OpenUIAlchemy();
-            Click(alchemy, "Add");
+            GameBoot.Click(alchemy, "Add", 0);
             Assert.Equal("You do not have enough money.", alchemy.transform.Find("Deal/Tip").GetComponent<UnityEngine.UI.Text>().text);
-            Click(alchemy, "Brew");
+            GameBoot.Click(alchemy, "Brew", 0);
 
             Assert.False(WindowOpen);
             Assert.Equal(50, data.Money);
@@ -207,7 +204,7 @@ namespace Fenratro.Tests
             for (int time = 0; time < 2; time++)
             {
                 UIReading reading = data.ReadBookManager.OpenUIReading();
-                Click(reading, "Read");
+                GameBoot.Click(reading, "Read", 0);
                 Confirm();
             }
 
@@ -222,7 +219,7 @@ namespace Fenratro.Tests
             GameData data = Boot(0);
             data.ReadBookManager.GetBook("bk_tr02");
             UIReading reading = data.ReadBookManager.OpenUIReading();
-            Click(reading, "Read");
+            GameBoot.Click(reading, "Read", 0);
 
             Assert.False(WindowOpen);
             Assert.Equal("You are not ready for this book.", reading.transform.Find("NpcTalk/Text").GetComponent<UnityEngine.UI.Text>().text);
