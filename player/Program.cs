@@ -113,7 +113,8 @@ namespace Player
             }
         }
 
-        /// <summary>The active object at a hierarchy path whose first name is a root object's.</summary>
+        /// <summary>The active object at a hierarchy path whose first name is a root object's. An opened dropdown's
+        /// item may be named by its index alone ("Dropdown List/Item 1"), as an item's text can hold '/'.</summary>
         static GameObject Find(string path)
         {
             string[] names = path.Split('/', 2);
@@ -121,10 +122,21 @@ namespace Player
             {
                 if (root.parent != null || root.name != names[0])
                     continue;
-                Transform found = names.Length > 1 ? root.Find(names[1]) : root;
+                Transform found = names.Length > 1 ? root.Find(names[1]) ?? Item(root, names[1]) : root;
                 if (found != null && found.gameObject.activeInHierarchy)
                     return found.gameObject;
             }
+            return null;
+        }
+
+        static Transform Item(Transform root, string path)
+        {
+            int cut = path.LastIndexOf('/');
+            Transform list = cut < 0 ? root : root.Find(path.Substring(0, cut));
+            if (list != null)
+                foreach (Transform item in list)
+                    if (item.name.StartsWith(path.Substring(cut + 1) + ":"))
+                        return item;
             return null;
         }
 

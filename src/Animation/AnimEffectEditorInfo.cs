@@ -55,6 +55,12 @@ namespace Fenratro.Animation
 
         public void EffectPointPosition(EffectEventNode node)
         {
+            // Where EffectEventHandler puts the effect: on the attacker that plays the track, or on the target.
+            Transform attach = (node.isOnTarget ? DefenderModel : AttackerModel).transform;
+            EffectPoint.SetActive(true);
+            EffectPoint.transform.position = attach.position + attach.rotation * node.position;
+            EffectPoint.transform.rotation = attach.rotation * Quaternion.Euler(node.rotation);
+            EffectPoint.transform.localScale = node.scale;
         }
 
         public void HideEffectPoint()

@@ -25,10 +25,10 @@ namespace Fenratro.Animation
         {
             [DisplayName("不轉向")]
             Not,
-            [DisplayName("終點")]
-            End,
             [DisplayName("目標")]
             Target,
+            [DisplayName("終點")]
+            End,
         }
 
         [InputField("移動時間")]

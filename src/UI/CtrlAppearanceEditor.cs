@@ -388,9 +388,10 @@ namespace Fenratro.UI
 
     private void DestroyGameObject()
     {
+      // The emotion is cleared on the head before the model goes.
+      View.UpdateView(string.Empty, emotion);
       go.DestoryImmediate();
       go = null;
-      View.UpdateView(string.Empty, emotion);
     }
 
     public void ChangeHair(string name, int index) => model.Hair = name;

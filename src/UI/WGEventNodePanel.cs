@@ -212,6 +212,8 @@ namespace Fenratro.UI
         #region 回調方法
         void _onEffectInputDropDownChanged(string val, int idx)
         {
+            EffectEventNode node = currentNode as EffectEventNode;
+            node.prefabName = val;
         }
         void _onEffectLinkPointChanged(string text, int idx)
         {
@@ -288,6 +290,8 @@ namespace Fenratro.UI
                 fn = fn.Replace(".wav", "");
                 AudioList.Add(fn);
             }
+            // By name: not every file system lists a folder's files in that order.
+            AudioList.Sort(StringComparer.Ordinal);
         }
         void CreateEffectList()
         {
@@ -302,6 +306,7 @@ namespace Fenratro.UI
                 fn = fn.Replace(".prefab", "");
                 EffectList.Add(fn);
             }
+            EffectList.Sort(StringComparer.Ordinal);
         }
 
         void CreateColorList()
@@ -349,8 +354,8 @@ namespace Fenratro.UI
         void CreateFaceToList()
         {
             FaceToList.Add("不轉向");
-            FaceToList.Add("面對終點");
             FaceToList.Add("面對目標");
+            FaceToList.Add("面對終點");
             FaceTo.UpdateDropList(FaceToList);
         }
         #endregion
@@ -386,6 +391,8 @@ namespace Fenratro.UI
             switch (type)
             {
                 case "DebugEventNode":
+                default:
+                    CloseAll();
                     break;
                 case "EffectEventNode":
                     UpdateEffectView(node as EffectEventNode);
@@ -469,20 +476,50 @@ namespace Fenratro.UI
 
         void UpdateEffectView(EffectEventNode node,bool updateList = true)
         {
+            CloseAll();
+            EffectNode.gameObject.SetActive(true);
+            if (updateList)
+                effectInputDropDown.UpdateDropList(EffectList);
+            effectInputDropDown.SetCurrent(node.prefabName);
+            timeOut.SetText(node.timeout.ToString());
+            effectPosition.SetValue(node.position);
+            effectRotation.SetValue(node.rotation);
+            effectScale.SetValue(node.scale);
+            ignoreParent.isOn = node.ignoreParent;
+            ignoreParentRotation.isOn = node.ignoreParentRotation;
+            isOnTarget.isOn = node.isOnTarget;
+            isEmitter.isOn = node.isEmitter;
+            emitReverse.isOn = node.isEmitReverse;
+            info.EffectPointPosition(node);
         }
 
         void UpdateAudioNode(AudioEventNode node, bool updateList = true)
         {
+            CloseAll();
+            AudioNode.gameObject.SetActive(true);
+            if (updateList)
+                audioInputDropDown.UpdateDropList(AudioList);
+            // The list holds the names under Audio/Sound/Battle, as CreateAudioList cuts them.
+            audioInputDropDown.SetCurrent(node.clipPath.Replace("Audio/Sound/Battle/", "").Replace(".wav", ""));
+            audioPath.text = node.clipPath;
         }
 
         void UpdateShakeCameraEventNode(ShakeCameraEventNode node)
         {
-
+            CloseAll();
+            ShakeNode.gameObject.SetActive(true);
+            shakeDuration.SetText(node.duration.ToString());
+            shakeLevel.SetText(node.level.ToString());
+            shakeVibrato.SetText(node.vibrato.ToString());
         }
 
         void UpdateBattleMoveEventNode(BattleMoveEventNode node)
         {
-            
+            CloseAll();
+            MoveNode.gameObject.SetActive(true);
+            moveDuration.SetText(node.MoveTime.ToString());
+            MoveTo.SetCurrent((int)node.Move);
+            FaceTo.SetCurrent((int)node.Face);
         }
 
         void CloseAll()

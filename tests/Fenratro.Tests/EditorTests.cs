@@ -9,6 +9,7 @@ using Fenratro.UI;
 using FileHelpers;
 using Player;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -56,10 +57,11 @@ namespace Fenratro.Tests
             Pick(form, "Info/Start/EventList/Drop", "Item 5: 位移節點");
             GameBoot.Click(form, "Info/Start/EventList/Use", 0);
             Pick(form, "EventNodePanel/Move/MoveTo/Drop", "Item 1: 目標前");
-            Pick(form, "EventNodePanel/Move/FaceTo/Drop", "Item 2: 面對目標");
+            Pick(form, "EventNodePanel/Move/FaceTo/Drop", "Item 1: 面對目標");
             Assert.True(form.transform.Find("EventNodePanel/Move/moveDuration/Input").GetComponent<InputField>().SimulateType("0.1"));
             Assert.Equal(new[] { (typeof(BattleAttackEventNode), 1f), (typeof(BattleMoveEventNode), 1f) },
                 form.EventNodeList.Select(n => (n.node.GetType(), n.node.time)));
+            Assert.Equal(BattleMoveEventNode.FaceTo.Target, ((BattleMoveEventNode)form.EventNodeList[1].node).Face);
 
             // Play runs the events due by 1 s: the defender is hurt, the attacker moves to the cell in front of him.
             WuxiaCell front = info.Grid.FindTargetFrontCell(attackerCell, defenderCell);
@@ -82,9 +84,25 @@ namespace Fenratro.Tests
                 GameBoot.Start();
                 EditorScenes.AnimEffectEditor();
                 GameBoot.Run(1);
+                AnimEffectEditorInfo info = Object.FindObjectOfType<AnimEffectEditorInfo>();
                 var form = Object.FindObjectOfType<UIAnimEffectEditor>();
                 Pick(form, "Info/Start/EventList/Drop", "Item 3: 打擊節點");
                 GameBoot.Click(form, "Info/Start/EventList/Use", 0);
+
+                // A sound node with its clip picked; an effect node with its prefab (its name holds '/': picked by index)
+                // 1.5 above the attacker, where the effect point marks it and try-play spawns it.
+                Pick(form, "Info/Start/EventList/Drop", "Item 2: 音效節點");
+                GameBoot.Click(form, "Info/Start/EventList/Use", 0);
+                Pick(form, "EventNodePanel/Audio/audioInputDropDown/Drop", "Item 1: BTSE_Turnswitch");
+                Pick(form, "Info/Start/EventList/Drop", "Item 1: 特效節點");
+                GameBoot.Click(form, "Info/Start/EventList/Use", 0);
+                GameBoot.Click(form, "EventNodePanel/Effect/effectInputDropDown/Drop", 0);
+                Assert.True(EventSystem.Click(form.transform.Find("EventNodePanel/Effect/effectInputDropDown/Drop/Dropdown List").GetChild(1).gameObject));
+                Assert.True(form.transform.Find("EventNodePanel/Effect/effectPosition/Y/Input").GetComponent<InputField>().SimulateType("1.5"));
+                Vector3 above = info.AttackerModel.transform.position + Vector3.up * 1.5f;
+                Assert.Equal(above, info.EffectPoint.transform.position);
+                GameBoot.Click(form, "EventNodePanel/Public/tryPlay", 1);
+                Assert.Equal(above, GameObject.Find("effect_buff(Clone)").transform.position);
 
                 // Saved under the typed id; New empties the track; the load list's Use loads the saved one back.
                 Assert.True(form.transform.Find("Info/Start/EffectID/Input").GetComponent<InputField>().SimulateType("test_track"));
@@ -92,11 +110,17 @@ namespace Fenratro.Tests
                 GameBoot.Click(form, "Info/Start/ButtonBar/Btn0", 0);
                 Assert.Empty(form.EventNodeList);
                 GameBoot.Click(form, "Info/Start/EffectDesList/Use", 0);
-                Assert.Equal(new[] { typeof(BattleAttackEventNode) }, form.EventNodeList.Select(n => n.node.GetType()));
+                Assert.Equal(new[] { typeof(BattleAttackEventNode), typeof(AudioEventNode), typeof(EffectEventNode) }, form.EventNodeList.Select(n => n.node.GetType()));
+
+                // The loaded sound node, picked, shows its own panel alone, with the clip it was saved with.
+                Assert.True(EventSystem.Click(form.EventNodeList[1].gameObject));
+                Assert.Equal(new[] { false, true, false, false }, new[] { "Effect", "Audio", "Shake", "Move" }.Select(n => form.transform.Find("EventNodePanel/" + n).gameObject.activeSelf));
+                Assert.Equal("Audio/Sound/Battle/BTSE_Turnswitch.wav", form.transform.Find("EventNodePanel/Audio/audioPath").GetComponent<Text>().text);
+                Assert.Equal("Effect_Prefab/0_atk_effect_cn/effect_buff", ((EffectEventNode)form.EventNodeList[2].node).prefabName);
 
                 // The game, booted again, loads it from Config/Effect/ as EffectList.txt names it.
                 GameBoot.Start();
-                Assert.IsType<BattleAttackEventNode>(ActorController.GetEventTrackByName("test_track").EventList.Single());
+                Assert.Equal("Audio/Sound/Battle/BTSE_Turnswitch.wav", ActorController.GetEventTrackByName("test_track").EventList.OfType<AudioEventNode>().Single().clipPath);
             }
             finally
             {
@@ -119,10 +143,16 @@ namespace Fenratro.Tests
                 GameBoot.Click(form, "Toolbar/toolbar/Btn0", 0);     // New
                 Assert.True(form.transform.Find("Property/id/Input").GetComponent<InputField>().SimulateType("app_test"));
                 Assert.True(form.transform.Find("Property/description/Input").GetComponent<InputField>().SimulateType("Test look"));
+                // The element model under Character/Male_M fills the part lists; its head and hair are picked.
+                Pick(form, "Property/elementModel/Drop", "Item 1: m0000");
+                Pick(form, "Property/head/Drop", "Item 1: m0000");
+                Pick(form, "Property/hair/Drop", "Item 1: m0000");
                 GameBoot.Click(form, "Toolbar/toolbar/Btn2", 0);     // Save
 
                 var rows = new FileHelperEngine<Appearance>(Encoding.UTF8).ReadFile(Assets("Tables/Appearance/app_test.txt"));
-                Assert.Equal(("app_test", "Test look"), (rows.Single().Id, rows.Single().Description));
+                Appearance row = rows.Single();
+                Assert.Equal(("app_test", "Test look", Gender.Male, Size.M, "m0000", "m0000", "m0000", ""),
+                    (row.Id, row.Description, row.Gender, row.Size, row.ElementModel, row.Head, row.Hair, row.Body));
 
                 // Remove drops the appearance being edited: the next save leaves it out.
                 GameBoot.Click(form, "Toolbar/toolbar/Btn0", 0);
