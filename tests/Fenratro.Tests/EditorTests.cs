@@ -28,6 +28,13 @@ namespace Fenratro.Tests
             GameBoot.Click(form, drop + "/Dropdown List/" + item, 0);
         }
 
+        /// <summary>Picks a node type in the event list and adds it at the current time with the list's button.</summary>
+        static void AddEvent(Component form, string item)
+        {
+            Pick(form, "Info/Start/EventList/Drop", item);
+            GameBoot.Click(form, "Info/Start/EventList/Use", 0);
+        }
+
         [Fact]
         public void AnimEffectEditorAddsEventsAtTheCurrentTimeAndPlaysThemOnTheTwoModels()
         {
@@ -52,10 +59,8 @@ namespace Fenratro.Tests
             Assert.True(info.AttackerController.Animator.GetCurrentAnimatorStateInfo(0).IsName("editor"));
 
             // A hit and a move added at the current time; the move, in the node panel, goes in front of the target, facing him.
-            Pick(form, "Info/Start/EventList/Drop", "Item 3: 打擊節點");
-            GameBoot.Click(form, "Info/Start/EventList/Use", 0);
-            Pick(form, "Info/Start/EventList/Drop", "Item 5: 位移節點");
-            GameBoot.Click(form, "Info/Start/EventList/Use", 0);
+            AddEvent(form, "Item 3: 打擊節點");
+            AddEvent(form, "Item 5: 位移節點");
             Pick(form, "EventNodePanel/Move/MoveTo/Drop", "Item 1: 目標前");
             Pick(form, "EventNodePanel/Move/FaceTo/Drop", "Item 1: 面對目標");
             Assert.True(form.transform.Find("EventNodePanel/Move/moveDuration/Input").GetComponent<InputField>().SimulateType("0.1"));
@@ -82,20 +87,16 @@ namespace Fenratro.Tests
             try
             {
                 GameBoot.Start();
-                EditorScenes.AnimEffectEditor();
+                AnimEffectEditorInfo info = EditorScenes.AnimEffectEditor();
                 GameBoot.Run(1);
-                AnimEffectEditorInfo info = Object.FindObjectOfType<AnimEffectEditorInfo>();
                 var form = Object.FindObjectOfType<UIAnimEffectEditor>();
-                Pick(form, "Info/Start/EventList/Drop", "Item 3: 打擊節點");
-                GameBoot.Click(form, "Info/Start/EventList/Use", 0);
+                AddEvent(form, "Item 3: 打擊節點");
 
                 // A sound node with its clip picked; an effect node with its prefab (its name holds '/': picked by index)
                 // 1.5 above the attacker, where the effect point marks it and try-play spawns it.
-                Pick(form, "Info/Start/EventList/Drop", "Item 2: 音效節點");
-                GameBoot.Click(form, "Info/Start/EventList/Use", 0);
+                AddEvent(form, "Item 2: 音效節點");
                 Pick(form, "EventNodePanel/Audio/audioInputDropDown/Drop", "Item 1: BTSE_Turnswitch");
-                Pick(form, "Info/Start/EventList/Drop", "Item 1: 特效節點");
-                GameBoot.Click(form, "Info/Start/EventList/Use", 0);
+                AddEvent(form, "Item 1: 特效節點");
                 GameBoot.Click(form, "EventNodePanel/Effect/effectInputDropDown/Drop", 0);
                 Assert.True(EventSystem.Click(form.transform.Find("EventNodePanel/Effect/effectInputDropDown/Drop/Dropdown List").GetChild(1).gameObject));
                 Assert.True(form.transform.Find("EventNodePanel/Effect/effectPosition/Y/Input").GetComponent<InputField>().SimulateType("1.5"));
