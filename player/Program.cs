@@ -133,9 +133,10 @@ namespace Player
         {
             int cut = path.LastIndexOf('/');
             Transform list = cut < 0 ? root : root.Find(path.Substring(0, cut));
+            string index = path.Substring(cut + 1) + ":";
             if (list != null)
                 foreach (Transform item in list)
-                    if (item.name.StartsWith(path.Substring(cut + 1) + ":"))
+                    if (item.name.StartsWith(index))
                         return item;
             return null;
         }
