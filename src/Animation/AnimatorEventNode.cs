@@ -13,6 +13,11 @@ namespace Fenratro.Animation
         /// </summary>
         public float time;
 
+        /// <summary>
+        /// 編輯器時間軸上的節點顏色 (WGEventNode.ColorList 的索引)
+        /// </summary>
+        public int color;
+
         public virtual void Execute()
         {
         }

@@ -127,7 +127,10 @@ namespace Fenratro.UI
 
         public void OnEventNodeDrag(float val)
         {
-            
+            // The dragged widget's x on the track, as _addEventNode places a node by its time.
+            Model.CurrentEventNode.time = val / MaxTimeBar * Model.maxTime;
+            Model.AnimEventTrack.EventList.Sort((a, b) => a.time.CompareTo(b.time));
+            Model.Refresh("EventNodeTime");
         }
 
         public void OnEventNodePanelChange(string type, string value)
@@ -139,7 +142,8 @@ namespace Fenratro.UI
 
         public void OnNodeColorChange(int color)
         {
-          
+            Model.CurrentEventNode.color = color;
+            Model.Refresh("NodeColor");
         }
 
         public void OnTryPlayClick()

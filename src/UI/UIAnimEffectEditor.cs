@@ -128,6 +128,12 @@ namespace Fenratro.UI
                     EventNodePanel.SetEventNodePanel(model.CurrentEventNode);
                     EventNodePanel.SetEventNodeTime(model.CurrentEventNode);
                     break;
+                case "EventNodeTime":
+                    EventNodePanel.SetEventNodeTime(model.CurrentEventNode);
+                    break;
+                case "NodeColor":
+                    _setNodeColor(model.CurrentEventNode);
+                    break;
                 case "PlayBar":
                     PlayBar.UpdatePlayBar(model);
                     TimeBar.value = model.normalizedTime;
@@ -147,8 +153,10 @@ namespace Fenratro.UI
         {
             WGEventNode wgnode = _createWGEventNode();
             wgnode.OnNodeClick += Controller.OnEventNodeClick;
+            wgnode.OnNodeDrag += Controller.OnEventNodeDrag;
             float maxTime = Controller.Model.maxTime;
             wgnode.SetEventNode(node, new Vector3(maxTime > 0 ? node.time / maxTime * CtrlAnimEffectEditor.MaxTimeBar : 0, 0, 0));
+            _setNodeColor(node);
         }
 
         void _clearEventNode()
@@ -179,7 +187,9 @@ namespace Fenratro.UI
 
         void _setNodeColor(AnimatorEventNode node)
         {
-
+            foreach (WGEventNode wgnode in EventNodeList)
+                if (wgnode.node == node)
+                    wgnode.SetColor(node.color);
         }
 
         void Update()

@@ -64,10 +64,16 @@ namespace Fenratro.UI
 
         public void SetColor(int idx)
         {
+            initColorLisr();
+            Image.color = ColorList[idx];
         }
 
         public void OnDrag(PointerEventData eventData)
         {
+            Vector3 pos = transform.localPosition;
+            pos.x = Mathf.Clamp(pos.x + eventData.delta.x, minX, maxX);
+            transform.localPosition = pos;
+            OnNodeDrag?.Invoke(pos.x);
         }
 
         public override void Hide()

@@ -387,6 +387,7 @@ namespace Fenratro.UI
             gameObject.SetActive(true);
             type = node.GetType().Name;
             currentNode = node;
+            nodeColor.SetCurrent(node.color);
 
             switch (type)
             {

@@ -77,6 +77,13 @@ namespace Fenratro.Tests
             Assert.Equal(front, info.AttackerUnit.Cell);
             Assert.Equal(front.transform.position.x, info.AttackerModel.transform.position.x, 2);
             Assert.Equal(front.transform.position.z, info.AttackerModel.transform.position.z, 2);
+
+            // The picked move node dragged back a quarter of the track: its time is the 0.5 s that its x stands for, in the panel.
+            WGEventNode move = form.EventNodeList[1];
+            move.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(-250, 0) });
+            Assert.Equal(250f, move.transform.localPosition.x);
+            Assert.Equal(0.5f, move.node.time);
+            Assert.Equal("Time: 0.5", form.transform.Find("EventNodePanel/Public/toggleTime").GetComponent<Text>().text);
         }
 
         [Fact]
@@ -90,7 +97,12 @@ namespace Fenratro.Tests
                 AnimEffectEditorInfo info = EditorScenes.AnimEffectEditor();
                 GameBoot.Run(1);
                 var form = Object.FindObjectOfType<UIAnimEffectEditor>();
+                info.AttackerController.GetAnimationClip("btl_strike").length = 2;
+                Pick(form, "Info/Start/AnimList/Drop", "Item 1: btl_strike");
                 AddEvent(form, "Item 3: 打擊節點");
+                // The hit coloured red, the colour list's third, on its widget.
+                Pick(form, "EventNodePanel/Public/nodeColor/Drop", "Item 2: 紅色");
+                Assert.Equal(Color.red, form.EventNodeList[0].Image.color);
 
                 // A sound node with its clip picked; an effect node with its prefab (its name holds '/': picked by index)
                 // 1.5 above the attacker, where the effect point marks it and try-play spawns it.
@@ -105,19 +117,35 @@ namespace Fenratro.Tests
                 GameBoot.Click(form, "EventNodePanel/Public/tryPlay", 1);
                 Assert.Equal(above, GameObject.Find("effect_buff(Clone)").transform.position);
 
+                // The track rebuilt for each node keeps the hit red; picked and dragged past the track's end, it stops
+                // there, at the clip's 2 s, after the other two.
+                WGEventNode hit = form.EventNodeList[0];
+                Assert.Equal(Color.red, hit.Image.color);
+                Assert.True(EventSystem.Click(hit.gameObject));
+                hit.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(2000, 0) });
+                Assert.Equal(CtrlAnimEffectEditor.MaxTimeBar, hit.transform.localPosition.x);
+
                 // Saved under the typed id; New empties the track; the load list's Use loads the saved one back.
                 Assert.True(form.transform.Find("Info/Start/EffectID/Input").GetComponent<InputField>().SimulateType("test_track"));
                 GameBoot.Click(form, "Info/Start/ButtonBar/Btn1", 0);
                 GameBoot.Click(form, "Info/Start/ButtonBar/Btn0", 0);
                 Assert.Empty(form.EventNodeList);
                 GameBoot.Click(form, "Info/Start/EffectDesList/Use", 0);
-                Assert.Equal(new[] { typeof(BattleAttackEventNode), typeof(AudioEventNode), typeof(EffectEventNode) }, form.EventNodeList.Select(n => n.node.GetType()));
+                Assert.Equal(new[] { (typeof(AudioEventNode), 0f), (typeof(EffectEventNode), 0f), (typeof(BattleAttackEventNode), 2f) },
+                    form.EventNodeList.Select(n => (n.node.GetType(), n.node.time)));
+
+                // The loaded hit, picked, is red on the track and in the panel's colour list; the sound node is white there.
+                var colours = form.transform.Find("EventNodePanel/Public/nodeColor/Drop").GetComponent<Dropdown>();
+                Assert.True(EventSystem.Click(form.EventNodeList[2].gameObject));
+                Assert.Equal(Color.red, form.EventNodeList[2].Image.color);
+                Assert.Equal(2, colours.value);
 
                 // The loaded sound node, picked, shows its own panel alone, with the clip it was saved with.
-                Assert.True(EventSystem.Click(form.EventNodeList[1].gameObject));
+                Assert.True(EventSystem.Click(form.EventNodeList[0].gameObject));
+                Assert.Equal(0, colours.value);
                 Assert.Equal(new[] { false, true, false, false }, new[] { "Effect", "Audio", "Shake", "Move" }.Select(n => form.transform.Find("EventNodePanel/" + n).gameObject.activeSelf));
                 Assert.Equal("Audio/Sound/Battle/BTSE_Turnswitch.wav", form.transform.Find("EventNodePanel/Audio/audioPath").GetComponent<Text>().text);
-                Assert.Equal("Effect_Prefab/0_atk_effect_cn/effect_buff", ((EffectEventNode)form.EventNodeList[2].node).prefabName);
+                Assert.Equal("Effect_Prefab/0_atk_effect_cn/effect_buff", ((EffectEventNode)form.EventNodeList[1].node).prefabName);
 
                 // The game, booted again, loads it from Config/Effect/ as EffectList.txt names it.
                 GameBoot.Start();
