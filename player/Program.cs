@@ -114,7 +114,8 @@ namespace Player
         }
 
         /// <summary>The active object at a hierarchy path whose first name is a root object's. An opened dropdown's
-        /// item may be named by its index alone ("Dropdown List/Item 1"), as an item's text can hold '/'.</summary>
+        /// item may be named by its index alone ("Dropdown List/Item 1"), as an item's text can hold '/', and a child
+        /// by its place alone ("Track/2"), where children share one name.</summary>
         static GameObject Find(string path)
         {
             string[] names = path.Split('/', 2);
@@ -138,6 +139,8 @@ namespace Player
                 foreach (Transform item in list)
                     if (item.name.StartsWith(index))
                         return item;
+            if (list != null && int.TryParse(path.Substring(cut + 1), out int place) && place < list.childCount)
+                return list.GetChild(place);
             return null;
         }
 

@@ -55,8 +55,10 @@ namespace Fenratro.Animation
 
         public void EffectPointPosition(EffectEventNode node)
         {
-            // Where EffectEventHandler puts the effect: on the attacker that plays the track, or on the target.
-            Transform attach = (node.isOnTarget ? DefenderModel : AttackerModel).transform;
+            // Where EffectEventHandler puts the effect: on the attacker that plays the track, or on the target,
+            // at the link point under that model (the model itself where it holds no such child).
+            Transform model = (node.isOnTarget ? DefenderModel : AttackerModel).transform;
+            Transform attach = model.Find(node.relativePath) ?? model;
             EffectPoint.SetActive(true);
             EffectPoint.transform.position = attach.position + attach.rotation * node.position;
             EffectPoint.transform.rotation = attach.rotation * Quaternion.Euler(node.rotation);

@@ -14,7 +14,7 @@ namespace Fenratro.Animation
     [EventNode("播放特效")]
     public class EffectEventNode : AnimatorEventNode
     {
-        private const string PrefixLinkName = "Link{0:000}";
+        public const string PrefixLinkName = "Link{0:000}";
 
         public AnimalAttachPoint parentAttachPoint;
 

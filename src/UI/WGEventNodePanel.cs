@@ -217,6 +217,9 @@ namespace Fenratro.UI
         }
         void _onEffectLinkPointChanged(string text, int idx)
         {
+            EffectEventNode node = currentNode as EffectEventNode;
+            node.relativePath = _linkName(idx);
+            info.EffectPointPosition(node);
         }
         void _onTimeOutChanged(string text)
         {
@@ -275,6 +278,24 @@ namespace Fenratro.UI
         }
         void _onAttachPartChanged(string text, int idx)
         {
+            EffectEventNode node = currentNode as EffectEventNode;
+            node.attachPointPath = _linkName(idx);
+        }
+
+        string _linkName(int idx)
+        {
+            return string.Format(EffectEventNode.PrefixLinkName, idx);
+        }
+
+        /// <summary>
+        /// 名稱為該路徑的連結點,路徑為空時為第一項
+        /// </summary>
+        int _linkIndex(string path)
+        {
+            for (int i = 0; i < LinkPointList.Count; i++)
+                if (_linkName(i) == path)
+                    return i;
+            return 0;
         }
 
         void CreateAudioList()
@@ -482,6 +503,11 @@ namespace Fenratro.UI
             if (updateList)
                 effectInputDropDown.UpdateDropList(EffectList);
             effectInputDropDown.SetCurrent(node.prefabName);
+            // 重新填入連結點清單(如特效清單),未設定連結點的節點只顯示第一項,不會被寫入
+            LinkPoint.UpdateDropList(LinkPointList);
+            TargetPoint.UpdateDropList(LinkPointList);
+            LinkPoint.SetCurrent(_linkIndex(node.relativePath));
+            TargetPoint.SetCurrent(_linkIndex(node.attachPointPath));
             timeOut.SetText(node.timeout.ToString());
             effectPosition.SetValue(node.position);
             effectRotation.SetValue(node.rotation);

@@ -105,17 +105,25 @@ namespace Fenratro.Tests
                 Assert.Equal(Color.red, form.EventNodeList[0].Image.color);
 
                 // A sound node with its clip picked; an effect node with its prefab (its name holds '/': picked by index)
-                // 1.5 above the attacker, where the effect point marks it and try-play spawns it.
+                // at the link point 頭, a child Link001 put 2 up the attacker's model, and 1.5 above it, where the effect
+                // point marks it and try-play spawns it under that child; then on the target, at its point 腹部.
                 AddEvent(form, "Item 2: 音效節點");
                 Pick(form, "EventNodePanel/Audio/audioInputDropDown/Drop", "Item 1: BTSE_Turnswitch");
                 AddEvent(form, "Item 1: 特效節點");
                 GameBoot.Click(form, "EventNodePanel/Effect/effectInputDropDown/Drop", 0);
                 Assert.True(EventSystem.Click(form.transform.Find("EventNodePanel/Effect/effectInputDropDown/Drop/Dropdown List").GetChild(1).gameObject));
+                Transform head = new GameObject("Link001").transform;
+                head.SetParent(info.AttackerModel.transform, false);
+                head.localPosition = Vector3.up * 2;
                 Assert.True(form.transform.Find("EventNodePanel/Effect/effectPosition/Y/Input").GetComponent<InputField>().SimulateType("1.5"));
-                Vector3 above = info.AttackerModel.transform.position + Vector3.up * 1.5f;
+                Pick(form, "EventNodePanel/Effect/LinkPoint/Drop", "Item 1: 頭");
+                Vector3 above = head.position + Vector3.up * 1.5f;
                 Assert.Equal(above, info.EffectPoint.transform.position);
                 GameBoot.Click(form, "EventNodePanel/Public/tryPlay", 1);
                 Assert.Equal(above, GameObject.Find("effect_buff(Clone)").transform.position);
+                Assert.Equal(head, GameObject.Find("effect_buff(Clone)").transform.parent);
+                GameBoot.Click(form, "EventNodePanel/Effect/isOnTarget", 0);
+                Pick(form, "EventNodePanel/Effect/TargetPoint/Drop", "Item 3: 腹部");
 
                 // The track rebuilt for each node keeps the hit red; picked and dragged past the track's end, it stops
                 // there, at the clip's 2 s, after the other two.
@@ -128,6 +136,10 @@ namespace Fenratro.Tests
                 // Saved under the typed id; New empties the track; the load list's Use loads the saved one back.
                 Assert.True(form.transform.Find("Info/Start/EffectID/Input").GetComponent<InputField>().SimulateType("test_track"));
                 GameBoot.Click(form, "Info/Start/ButtonBar/Btn1", 0);
+                // The effect node's points changed after the save, in the lists too, are not what loads back.
+                Assert.True(EventSystem.Click(form.EventNodeList[2].gameObject));
+                Pick(form, "EventNodePanel/Effect/LinkPoint/Drop", "Item 5: 右上臂");
+                Pick(form, "EventNodePanel/Effect/TargetPoint/Drop", "Item 0: 腳下");
                 GameBoot.Click(form, "Info/Start/ButtonBar/Btn0", 0);
                 Assert.Empty(form.EventNodeList);
                 GameBoot.Click(form, "Info/Start/EffectDesList/Use", 0);
@@ -146,6 +158,17 @@ namespace Fenratro.Tests
                 Assert.Equal(new[] { false, true, false, false }, new[] { "Effect", "Audio", "Shake", "Move" }.Select(n => form.transform.Find("EventNodePanel/" + n).gameObject.activeSelf));
                 Assert.Equal("Audio/Sound/Battle/BTSE_Turnswitch.wav", form.transform.Find("EventNodePanel/Audio/audioPath").GetComponent<Text>().text);
                 Assert.Equal("Effect_Prefab/0_atk_effect_cn/effect_buff", ((EffectEventNode)form.EventNodeList[1].node).prefabName);
+
+                // The loaded effect node, picked, shows the link point and target point it was saved with.
+                Assert.True(EventSystem.Click(form.EventNodeList[1].gameObject));
+                var link = form.transform.Find("EventNodePanel/Effect/LinkPoint/Drop").GetComponent<Dropdown>();
+                var target = form.transform.Find("EventNodePanel/Effect/TargetPoint/Drop").GetComponent<Dropdown>();
+                Assert.Equal((1, 3), (link.value, target.value));
+                Assert.Equal(("Link001", "Link003"), (((EffectEventNode)form.EventNodeList[1].node).relativePath, ((EffectEventNode)form.EventNodeList[1].node).attachPointPath));
+                // A new effect node, with no point, shows the first item of each list and is given none.
+                AddEvent(form, "Item 1: 特效節點");
+                Assert.Equal((0, 0), (link.value, target.value));
+                Assert.Equal(new[] { "", "Link001" }, form.EventNodeList.Select(n => n.node).OfType<EffectEventNode>().Select(n => n.relativePath).OrderBy(p => p));
 
                 // The game, booted again, loads it from Config/Effect/ as EffectList.txt names it.
                 GameBoot.Start();
