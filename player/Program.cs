@@ -134,14 +134,13 @@ namespace Player
         {
             int cut = path.LastIndexOf('/');
             Transform list = cut < 0 ? root : root.Find(path.Substring(0, cut));
-            string index = path.Substring(cut + 1) + ":";
-            if (list != null)
-                foreach (Transform item in list)
-                    if (item.name.StartsWith(index))
-                        return item;
-            if (list != null && int.TryParse(path.Substring(cut + 1), out int place) && place < list.childCount)
-                return list.GetChild(place);
-            return null;
+            string last = path.Substring(cut + 1);
+            if (list == null)
+                return null;
+            foreach (Transform item in list)
+                if (item.name.StartsWith(last + ":"))
+                    return item;
+            return int.TryParse(last, out int place) && place < list.childCount ? list.GetChild(place) : null;
         }
 
         static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;

@@ -164,7 +164,8 @@ namespace Fenratro.Tests
                 var link = form.transform.Find("EventNodePanel/Effect/LinkPoint/Drop").GetComponent<Dropdown>();
                 var target = form.transform.Find("EventNodePanel/Effect/TargetPoint/Drop").GetComponent<Dropdown>();
                 Assert.Equal((1, 3), (link.value, target.value));
-                Assert.Equal(("Link001", "Link003"), (((EffectEventNode)form.EventNodeList[1].node).relativePath, ((EffectEventNode)form.EventNodeList[1].node).attachPointPath));
+                var effect = (EffectEventNode)form.EventNodeList[1].node;
+                Assert.Equal(("Link001", "Link003"), (effect.relativePath, effect.attachPointPath));
                 // A new effect node, with no point, shows the first item of each list and is given none.
                 AddEvent(form, "Item 1: 特效節點");
                 Assert.Equal((0, 0), (link.value, target.value));
