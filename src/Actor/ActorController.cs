@@ -72,7 +72,10 @@ namespace Fenratro.Actor
                         track.EventList.Sort((a, b) => a.time.CompareTo(b.time));
                         EventTrack.Add(effectName, track);
                     }
-                    catch { }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                 }
             }
         }
@@ -130,7 +133,8 @@ namespace Fenratro.Actor
             get
             {
                 forwarder = Animator.GetBehaviour<AnimatorEventForwarder>();
-                forwarder.name = gameObject.name;
+                if (forwarder != null)
+                    forwarder.name = gameObject.name;
                 return forwarder;
             }
         }
@@ -213,11 +217,9 @@ namespace Fenratro.Actor
 
             while (overrideController != null)
             {
+                overrideController.GetOverrides(originalClips);
                 controller = overrideController.runtimeAnimatorController;
                 overrideController = controller as AnimatorOverrideController;
-
-                if (overrideController != null)
-                    overrideController.GetOverrides(originalClips);
             }
             return controller;
         }
@@ -301,12 +303,13 @@ namespace Fenratro.Actor
             controller[State.Custom.ToString().ToLower()] = clip;
             Animator.SetTrigger(Params.Custom);
             call_back = callback;
+            if (timer != null)
+            {
+                timer.Stop();
+                timer = null;
+            }
             if (callback != null)
             {
-                if (timer != null)
-                {
-                    timer.Stop();
-                }
                 if (callStop)
                     timer = new Timer(clip.length, StopCustomCallBack);
                 else
