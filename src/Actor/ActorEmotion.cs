@@ -21,7 +21,9 @@ namespace Fenratro.Actor
             {
                 var length = Renderer.materials.Length;
 
-                var tex = emotions.Find(x => x.type == type).tex;
+                var pack = emotions.Find(x => x.type == type);
+                if (pack == null) return;
+                var tex = pack.tex;
                 Renderer.materials[length-1].SetTexture("_emotion",tex);
             }
         }
