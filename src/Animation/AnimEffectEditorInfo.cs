@@ -47,6 +47,13 @@ namespace Fenratro.Animation
             Game.UI.Open<UIAnimEffectEditor>();
         }
 
+        private void OnDestroy()
+        {
+            Game.Event.EffectHandler.EffectPostProcess -= OnEffectPostProcess;
+            Game.Event.BattleHitEventHander.BattleHitPostProcess -= OnHitPostProcess;
+            Game.Event.BattleMoveEventHander.BattleMovePostProcess -= OnMovePostProcess;
+        }
+
         void OnEffectPostProcess(EffectEventArgs e)
         {
             e.Target = new System.Collections.Generic.List<GameObject>();
@@ -153,6 +160,8 @@ namespace Fenratro.Animation
 
         void _lookAt()
         {
+            if (AttackerUnit == null || DefenderUnit == null)
+                return;
             AttackerUnit.transform.LookAt(DefenderUnit.transform);
             DefenderUnit.transform.LookAt(AttackerUnit.transform);
         }
