@@ -51,8 +51,9 @@ namespace Fenratro.Animation
                 var group = JsonConvert.DeserializeObject<AnimatorEventTrack>(json, SerializeSetting);
                 return group;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                UnityEngine.Debug.LogError(string.Format("Failed to load animator event track '{0}': {1}", filename, e));
                 return null;
             }
         }
