@@ -233,7 +233,19 @@ namespace Fenratro.Battle
 
                 if (damageInfo.Attacker.IsDead)
                 {
-                    await AsyncTools.GetAwaiter(damageInfo.Attacker.Die());
+                    BattleGlobalVariable.CurrentDamageInfo = damageInfo;
+
+                    manager.OnBattleEvent(BattleEventToggleTime.BeforeDead);
+                    manager.OnBufferEvent(BufferTiming.BeforeDead);
+
+                    float attackerDieTime = damageInfo.Attacker.Die();
+
+                    manager.UnitGenerator.OnUnitDestory(damageInfo.Attacker, true);
+
+                    manager.OnBattleEvent(BattleEventToggleTime.AfterDead);
+                    manager.OnBufferEvent(BufferTiming.AfterDead);
+
+                    await AsyncTools.GetAwaiter(attackerDieTime);
                 }
             }
 

@@ -118,6 +118,8 @@ namespace Fenratro.Battle
                 if(damageInfo.Attacker.IsDead)
                 {
                     float time = damageInfo.Attacker.Die();
+                    manager.UnitGenerator.OnUnitDestory(damageInfo.Attacker, true);
+                    manager.OnBattleEvent(BattleEventToggleTime.AfterDead);
                     await AsyncTools.Delay(time);
                 }
             }
