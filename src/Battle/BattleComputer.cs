@@ -254,7 +254,7 @@ namespace Fenratro.Battle
                 Logger.Log(string.Format("面向 : Back 角度 : {0}", dirAngle), Logger.LogLevel.MESSAGE, Color.red);
                 return DamageDirection.Back;
             }
-            else if (dirAngle > 45f && dirAngle < max_rate)
+            else if (dirAngle > 45f && dirAngle < 135f)
             {
                 //side角度
                 float add = ChangeValueToCoefficient(attacker[BattleProperty.Side_Attack_Damage_Add]);
@@ -723,7 +723,7 @@ namespace Fenratro.Battle
         /// </summary>
         protected bool ProbabilityRandom(float value, ref int probability)
         {
-            probability = UnityEngine.Random.Range(1, 100);
+            probability = UnityEngine.Random.Range(1, 101);
             if (probability <= value)
             {
                 return true;

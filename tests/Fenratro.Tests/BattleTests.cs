@@ -99,8 +99,8 @@ namespace Fenratro.Tests
             fsm.CurrentState.OnCellClicked(enemy.Cell, PointerEventData.InputButton.Left);
             RunWhile(() => fsm.CurrentState is UnitPlayAbility);
 
-            // (attack 20 * 2 - defense 5) * random, * Strike's 1 + 0.5 * level 1, / 0.75 for the player's side at level 1
-            int damage = (int)((int)((int)(35 * random) * 1.5f) / 0.75f);
+            // (attack 20 * 2 - defense 5) * random, * 1.25 from the side (120 degrees), * Strike's 1 + 0.5 * level 1, / 0.75 for the player's side at level 1
+            int damage = (int)((int)((int)(35 * random) * 1.25f * 1.5f) / 0.75f);
             Assert.Equal(100 - damage, enemy.HP);
             Assert.True(ally.IsEndUnit);
         }
@@ -275,7 +275,7 @@ namespace Fenratro.Tests
             fsm.CurrentState.OnCellClicked(enemy.Cell, PointerEventData.InputButton.Left);
             RunWhile(() => fsm.CurrentState is UnitPlayAbility);
 
-            Assert.Equal(100 - (int)((int)((int)(35 * random) / 3f * 1.5f) / 0.75f), enemy.HP);
+            Assert.Equal(100 - (int)((int)((int)(35 * random) / 3f * 1.25f * 1.5f) / 0.75f), enemy.HP);
             Assert.Equal(ally.MaxHP, ally.HP);                              // No_Counter: nothing came back
 
             // a sure dodge takes all the damage away, unless the attacker is sure to hit
@@ -401,8 +401,8 @@ namespace Fenratro.Tests
             fsm.CurrentState.OnCellClicked(enemy.Cell, PointerEventData.InputButton.Left);
             RunWhile(() => fsm.CurrentState is UnitPlayAbility);
 
-            // (20 * 2 - 5) * Strike's 1.5, no dice; the strike then divides the player's side by 0.75 * difficulty 1 (in0101_1)
-            Assert.Equal(52, forecast);
+            // (20 * 2 - 5) * 1.25 from the side (120 degrees) * Strike's 1.5, no dice; the strike then divides the player's side by 0.75 * difficulty 1 (in0101_1)
+            Assert.Equal(65, forecast);
             Assert.Equal((int)(forecast / 0.75f), 100 - enemy.HP);
         }
     }
