@@ -64,7 +64,7 @@ namespace Fenratro.Battle
                 {
                     return Vector3ToLuaTable(script, vector);
                 });
-            Script.GlobalOptions.CustomConverters.SetScriptToClrCustomConversion(DataType.Tuple, typeof(Vector3),
+            Script.GlobalOptions.CustomConverters.SetScriptToClrCustomConversion(DataType.Table, typeof(Vector3),
                 delegate (DynValue value)
                 {
                     return LuaTableToVector3(value);
