@@ -70,6 +70,8 @@ namespace Fenratro.Battle
             // dropping it from the dictionary.
             foreach (var handler in this[key])
             {
+                if (value[handler.Key] == null)
+                    continue;
                 eventDic[value.Order][handler.Key].Remove(value[handler.Key]);
             }
             this[key].Dispose();
