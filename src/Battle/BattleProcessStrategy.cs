@@ -59,7 +59,7 @@ namespace Fenratro.Battle
 
                 //技能最大消耗AP
                 var hasAP = (e.Skill.Item.RequestAP) +
-                    Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
+                    Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 //玩家生命大於吃的血量
                 if (e.Attacker.HP > eatHp && e.Attacker.MP > hasAP)
@@ -89,7 +89,7 @@ namespace Fenratro.Battle
 
                 //技能最大消耗AP
                 var hasAP = (e.Skill.Item.RequestAP) +
-                    Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
+                    Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 //玩家生命大於吃的血量
                 if (e.Attacker.HP > eatHp && e.Attacker.MP > hasAP)
@@ -119,7 +119,7 @@ namespace Fenratro.Battle
 
                 //技能最大消耗AP
                 var hasAP = (e.Skill.Item.RequestAP) +
-                    Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
+                    Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 //玩家生命大於吃的血量
                 if (e.Attacker.HP > eatHp && e.Attacker.MP > hasAP)
@@ -253,11 +253,11 @@ namespace Fenratro.Battle
             {
                 var level = System.Convert.ToInt32(lv);
 
-                if (attacker.faction == Faction.Enemy)
+                if (attacker.faction == Faction.Enemy && attacker[BattleLiberatedState.One_Shot] < 1)
                 {
                     damage.final_damage = (int)((float)damage.final_damage * (float)level*0.75f);
                 }
-                else if(attacker.faction == Faction.Player)
+                else if(attacker.faction == Faction.Player && attacker[BattleLiberatedState.One_Shot] < 1)
                 {
                     damage.final_damage = (int)(damage.final_damage/ (float)(level * 0.75f));
                 }
