@@ -120,6 +120,7 @@ namespace Fenratro.Battle
             if (HexagonPrefab.GetComponent<WuxiaCell>() == null)
             {
                 Debug.LogError("Invalid hexagon prefab provided");
+                IsGenerating = false;
                 return;
             }
             for (int i = 0; i < map.AllCells.Count; i++)
@@ -240,6 +241,7 @@ namespace Fenratro.Battle
             }
             cells.ForEach(c => DestroyImmediate(c));
             HexInfoList.Clear();
+            AllCells = null;
         }
 
         /// <summary>
@@ -474,7 +476,7 @@ namespace Fenratro.Battle
                     var sampleResult = HexInfoList[key];
                     if (sampleResult.Unit != null) continue;
                     result = sampleResult;
-                    break;
+                    return result;
                 }
             }
             return result;
@@ -489,6 +491,7 @@ namespace Fenratro.Battle
             WuxiaCell first = cell_;
             Queue<WuxiaCell> SearchingCell = new Queue<WuxiaCell>();
             SearchingCell.Enqueue(first);
+            HashSet<WuxiaCell> visited = new HashSet<WuxiaCell> { first };
             while (SearchingCell.Count != 0)
             {
                 WuxiaCell now = SearchingCell.Dequeue();
@@ -501,7 +504,7 @@ namespace Fenratro.Battle
                     }
                     var sampleResult = HexInfoList[key];
                     if (sampleResult.Unit == null) return sampleResult;
-                    SearchingCell.Enqueue(sampleResult);
+                    if (visited.Add(sampleResult)) SearchingCell.Enqueue(sampleResult);
                 }
             }
             return null;
@@ -682,6 +685,8 @@ namespace Fenratro.Battle
                 cell = streams[cell.Key];
                 path_list.Add(cell);
             }
+            if (cell != center)
+                return false;
             if (path_list.Count() > (maxRange + 1))
                 return false;
             return true;
