@@ -28,6 +28,7 @@ namespace Fenratro.Battle
             {
                 DestroyImmediate(Players[i], false);
             }
+            Players.Clear();
             for (int i = 0; i < list.Count; i++)
             {
                 var unit = list[i];
