@@ -32,6 +32,7 @@ namespace Fenratro.Battle
                 }
                 catch
                 {
+                    BattleSchedule = null;
                     UnityEngine.Debug.Log("無法讀取 : " + GameConfig.ButtleSchedulePath + ScheduleID + ".json");
                 }
             }
