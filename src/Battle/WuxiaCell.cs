@@ -227,7 +227,7 @@ namespace Fenratro.Battle
         public void c1()
         {
             BuildAndSetDirty();
-            Decal.ChangeMaterial(Highlighted);
+            if (Decal != null) Decal.ChangeMaterial(Highlighted);
         }
     }
 }
