@@ -541,7 +541,7 @@ namespace Fenratro.Battle
             Avatar.IsHandheld = true;
             Avatar.ChangeWeapon(newWeapon, exterior);
 
-            if (newWeapon.BuffList != null)
+            if (newWeapon != null && newWeapon.BuffList != null)
             {
                 for (int i = 0; i < newWeapon.BuffList.Count; i++)
                 {
@@ -1066,7 +1066,7 @@ namespace Fenratro.Battle
             get { return this[BattleProperty.MP]; }
             set
             {
-                int mp = this[BattleProperty.MP] - value;
+                int mp = value - this[BattleProperty.MP];
 
                 if (mp == 0)
                 {
