@@ -259,6 +259,7 @@ namespace Fenratro.Controller
 			else
 			{
 				oncomplete?.Invoke();
+				return;
 			}
 			base.transform.DOShakePosition(duration, level, vibrato, random, snapping, fadeOut).OnComplete(OnShakeComplete).SetLoops(loop, LoopType.Yoyo).SetAutoKill(true);
 		}
@@ -283,7 +284,7 @@ namespace Fenratro.Controller
 
 		public void ResumeShake()
 		{
-			base.transform.DORestart(true);
+			base.transform.DOPlay();
 		}
 
 		public IEnumerator Pixlate(bool isIn, float duration, int amount, Action OnComplete)
