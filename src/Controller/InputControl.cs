@@ -49,12 +49,12 @@ namespace Fenratro.Controller {
                 if (mapping[i].KeyCode == null)
                     continue;
                 bool isDown = false;
-                bool isExit = true;
+                bool isExit = false;
                 for (int j = 0; j < mapping[i].KeyCode.Length; j++) {
                     if (mapping[i].KeyCode[j] == KeyCode.None) {
-                        isExit = false;
-                        break;
+                        continue;
                     }
+                    isExit = true;
                     isDown = Input.GetKey(mapping[i].KeyCode[j]);
                     
                     if (isDown) {
