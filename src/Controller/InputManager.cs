@@ -89,7 +89,7 @@ namespace Fenratro.Controller {
                     inputType = i;
                 }
 
-                float tempFloat = inputControls[i].ThirdAxis;
+                float tempFloat = inputControls[i].ThirdAxis * inputControls[i].ThirdAxis;
                 if(tempFloat > thirdAxisSqrMagnitude) {
                     thirdAxisSqrMagnitude = tempFloat;
                     inputType = i;
@@ -189,7 +189,7 @@ namespace Fenratro.Controller {
             IControllable current = controllables.Find(x => x.GetType() == controllable.GetType());
             if(current == null)
                 return;
-            controllables.Remove(controllable);
+            controllables.Remove(current);
             Logger.Log($"Pop Controllable : {controllable.GetType()}");
         }
         public IControllable Peek() {
@@ -223,14 +223,15 @@ namespace Fenratro.Controller {
         }
 
         public void SetJoystickSensitivity(float value) {
-            (inputControls[1] as JoystickInputControl).Sensitivity = value;
+            if(inputControls[1] is JoystickInputControl joystick)
+                joystick.Sensitivity = value;
         }
 
         public void Save<T>() where T : InputControl, new() {
             T inputControl = default;
             for(int i = 0; i < inputControls.Length; i++) {
                 InputControl control = inputControls[i];
-                if(control.GetType() == typeof(T)) {
+                if(control != null && control.GetType() == typeof(T)) {
                     inputControl = control as T;
                     break;
                 }
