@@ -91,7 +91,7 @@ namespace Fenratro.Controller {
         public virtual void OnKeyDown(Key key) {
             if (CurrentSelected == null) {
                 for (int i = 0; i < inputNavigations.Count; i++) {
-                    if (!inputNavigations[i].gameObject.activeInHierarchy) {
+                    if (inputNavigations[i] == null || !inputNavigations[i].gameObject.activeInHierarchy) {
                         continue;
                     } else {
                         currentSelected = inputNavigations[i];
@@ -208,7 +208,7 @@ namespace Fenratro.Controller {
             lockCount = 0;
 
             var eventData = GetBaseEventData();
-            ExecuteEvents.Execute(EventSystem.current.currentSelectedGameObject, eventData, ExecuteEvents.cancelHandler);
+            ExecuteEvents.Execute(CurrentSelected.gameObject, eventData, ExecuteEvents.cancelHandler);
         }
 
         public InputNavigation FindNavigation(Direction dir) {
@@ -465,6 +465,12 @@ namespace Fenratro.Controller {
         public void SetAllChildToInputNavigations(bool isEnable = true) {
             var list = GetComponentsInChildren<InputNavigation>(isEnable);
             inputNavigations = list.ToList();
+            for (int i = 0; i < inputNavigations.Count; i++) {
+                inputNavigations[i].OnMouseClick -= OnMouseClick;
+                inputNavigations[i].OnMouseSelect -= OnMouseSelect;
+                inputNavigations[i].OnMouseClick += OnMouseClick;
+                inputNavigations[i].OnMouseSelect += OnMouseSelect;
+            }
         }
 
         [ContextMenu("抓取所有子物件Navigation")]
