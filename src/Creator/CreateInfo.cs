@@ -58,6 +58,7 @@ namespace Fenratro.Creator
 			if (prefab == null)
 			{
 				Logger.Log("生成玩家: 好慘, 連defaultModel的prefab都找不到, 請檢察defaultModel路徑", Logger.LogLevel.ERROR);
+				isDone = true;
 			}
 			else
 			{
@@ -69,6 +70,7 @@ namespace Fenratro.Creator
 					if (statemachinePrefab == null)
 					{
 						Logger.Log(string.Format("找不到PlayerStateMachine, 路徑: {0}", path), Logger.LogLevel.ERROR);
+						isDone = true;
 						return;
 					}
 					fsm = statemachinePrefab.Instantiate().GetComponent<PlayerStateMachine>();
@@ -146,6 +148,7 @@ namespace Fenratro.Creator
 			if (prefab == null)
 			{
 				Logger.Log(string.Format("生成NPC: {0}, 好慘, 連defaultModel的prefab都找不到, 請檢察defaultModel路徑", npc.Id), Logger.LogLevel.ERROR);
+				isDone = true;
 			}
 			else
 			{
@@ -155,6 +158,7 @@ namespace Fenratro.Creator
 				if (statemachinePrefab == null)
 				{
 					Logger.Log(string.Format("找不到NPCStateMachine, 路徑: {0}", path), Logger.LogLevel.ERROR);
+					isDone = true;
 					return;
 				}
 
