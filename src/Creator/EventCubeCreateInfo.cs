@@ -39,6 +39,7 @@ namespace Fenratro.Creator
             if (prefab == null)
             {
                 Logger.LogError(string.Format("生成EventCube: {0}, 好慘, 連prefab都找不到, 請檢察路徑", eventCube.Id));
+                isDone = true;
                 return;
             }
             //檢測有無快取資料
