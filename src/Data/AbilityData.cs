@@ -491,7 +491,7 @@ namespace Fenratro.Data
                 {
                     if (dict.ContainsKey((SkillColumn)i))
                     {
-                        if (dict[(SkillColumn)i] != null && dict[(SkillColumn)i].Contains(oldid))
+                        if (dict[(SkillColumn)i] != null && dict[(SkillColumn)i] == oldid)
                         {
                             dict[(SkillColumn)i] = newid;
                         }
@@ -547,6 +547,7 @@ namespace Fenratro.Data
             public string GetRunEffectDescription()
             {
                 string des = "";
+                Mantra item = Item;
 
                 for (int i = 0; i < item.MantraRunEffectDescription.Count; i++)
                 {
@@ -563,6 +564,7 @@ namespace Fenratro.Data
             public string GetPracticeEffectDescription()
             {
                 string des = "";
+                Mantra item = Item;
 
                 if (item.MantraPracticeEffectDescription == null)
                     return des;
