@@ -31,7 +31,7 @@ namespace Fenratro.Data
                 TraitData traitData = new TraitData(id);
                 Add(traitData.Id, traitData);
 
-                if (traitData.Item.CheckChainTraitList != null && traitData.Item.AddChainTraitList != null)
+                if (traitData.Item != null && traitData.Item.CheckChainTraitList != null && traitData.Item.AddChainTraitList != null)
                     check_add_chain_trait(traitData.Item.CheckChainTraitList, traitData.Item.AddChainTraitList);
             }
         }
@@ -43,7 +43,7 @@ namespace Fenratro.Data
                 TraitData traitData = this[id];
                 Remove(id);
 
-                if (traitData.Item.CheckChainTraitList != null && traitData.Item.AddChainTraitList != null)
+                if (traitData.Item != null && traitData.Item.CheckChainTraitList != null && traitData.Item.AddChainTraitList != null)
                     check_remove_chain_trait(traitData.Item.CheckChainTraitList, traitData.Item.AddChainTraitList);
             }
         }
@@ -126,6 +126,7 @@ namespace Fenratro.Data
             string skill = skilltype.ToString();
             foreach (var pair in this)
             {
+                if (pair.Value.Item == null) continue;
                 TraitEffect fx;
                 for (int i = 0; i < pair.Value.Item.TraitEffects.Count; i++)
                 {
