@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using Fenratro.Flow;
 using System;
+using System.Globalization;
 using Fenratro.Utility;
 using UnityEngine;
 namespace Fenratro.Data.Converter
@@ -178,7 +179,7 @@ namespace Fenratro.Data.Converter
                 Accessor accessor = current[current.CurrentIndex];
                 if (context.NUMBER() != null)
                 {
-                    float v = float.Parse(text);
+                    float v = float.Parse(text, CultureInfo.InvariantCulture);
                     if (accessor.Type == typeof(int))
                     {
                         value = (int)v;
