@@ -15,8 +15,9 @@ namespace Fenratro.Data.Converter
         {
             Entity entity = existingValue as Entity;
             var jarray = JArray.Load(reader);
-            serializer.Populate(reader, existingValue);
-            return existingValue;
+            if (entity != null)
+                serializer.Populate(jarray.CreateReader(), entity);
+            return entity;
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
