@@ -183,6 +183,42 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void AnimEffectEditorSavesAnEffectPositionThatLoadsBackTheSameUnderACommaDecimalCulture()
+        {
+            string folder = Application.dataPath + "/Resources/" + GameConfig.EffectPath;
+            string listed = File.ReadAllText(folder + "EffectList.txt");
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                // A system whose numbers read "1,5": the editor takes 1,5 as typed there.
+                var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+                comma.NumberFormat.NumberDecimalSeparator = ",";
+                comma.NumberFormat.NumberGroupSeparator = ".";
+                System.Globalization.CultureInfo.CurrentCulture = comma;
+                GameBoot.Start();
+                EditorScenes.AnimEffectEditor();
+                GameBoot.Run(1);
+                var form = Object.FindObjectOfType<UIAnimEffectEditor>();
+                Pick(form, "Info/Start/AnimList/Drop", "Item 1: btl_strike");
+                AddEvent(form, "Item 1: 特效節點");
+                Assert.True(form.transform.Find("EventNodePanel/Effect/effectPosition/Y/Input").GetComponent<InputField>().SimulateType("1,5"));
+                Assert.Equal(new Vector3(0, 1.5f, 0), ((EffectEventNode)form.EventNodeList[0].node).position);
+
+                Assert.True(form.transform.Find("Info/Start/EffectID/Input").GetComponent<InputField>().SimulateType("test_track"));
+                GameBoot.Click(form, "Info/Start/ButtonBar/Btn1", 0);
+                GameBoot.Click(form, "Info/Start/ButtonBar/Btn0", 0);
+                GameBoot.Click(form, "Info/Start/EffectDesList/Use", 0);
+                Assert.Equal(new Vector3(0, 1.5f, 0), ((EffectEventNode)form.EventNodeList.Single().node).position);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                File.Delete(folder + "test_track.json");
+                File.WriteAllText(folder + "EffectList.txt", listed);
+            }
+        }
+
+        [Fact]
         public void AppearanceEditorSavesItsAppearancesAsTableRowsLeavingOutARemovedOne()
         {
             string folder = Assets("Tables");

@@ -23,7 +23,7 @@ namespace Fenratro.Data.Converter
         {
             var array = existingValue as TArray ?? new TArray();
             var minValue = EnumCacheFor<TEnum>.MinValue;
-            while (reader.Read())
+            while (reader.TokenType != JsonToken.Null && reader.Read())
             {
                 if (reader.TokenType == JsonToken.EndObject)
                 {
@@ -106,8 +106,8 @@ namespace Fenratro.Data.Converter
         {
             UnityEngine.Vector2 v2 = (UnityEngine.Vector2)value;
             writer.WriteStartArray();
-            string x = string.Format("{0:0.000}", v2.x);
-            string y = string.Format("{0:0.000}", v2.y);
+            string x = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", v2.x);
+            string y = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", v2.y);
 
             writer.WriteValue(x);
             writer.WriteValue(y);
@@ -138,9 +138,9 @@ namespace Fenratro.Data.Converter
         {
             UnityEngine.Vector3 v3 = (UnityEngine.Vector3)value;
             writer.WriteStartArray();
-            string x = string.Format("{0:0.000}", v3.x);
-            string y = string.Format("{0:0.000}", v3.y);
-            string z = string.Format("{0:0.000}", v3.z);
+            string x = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", v3.x);
+            string y = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", v3.y);
+            string z = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000}", v3.z);
 
             writer.WriteValue(x);
             writer.WriteValue(y);
@@ -211,7 +211,7 @@ namespace Fenratro.Data.Converter
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
             JsonSerializer serializer)
         {
-            UnityEngine.Vector2 result = (UnityEngine.Vector2)existingValue;
+            UnityEngine.Vector2 result = existingValue != null ? (UnityEngine.Vector2)existingValue : UnityEngine.Vector2.zero;
             reader.Read();
             result.x = (float)reader.ReadAsDecimal();
             reader.Read();
@@ -246,7 +246,7 @@ namespace Fenratro.Data.Converter
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
             JsonSerializer serializer)
         {
-            UnityEngine.Vector3 result = (UnityEngine.Vector3)existingValue;
+            UnityEngine.Vector3 result = existingValue != null ? (UnityEngine.Vector3)existingValue : UnityEngine.Vector3.zero;
             reader.Read();
             result.x = (float)reader.ReadAsDecimal();
             reader.Read();
