@@ -122,7 +122,7 @@ namespace Fenratro.Data.Converter
             //找元素型別
             if (typeof(IList).IsAssignableFrom(type))
             {
-                var elementType = type.GetGenericArguments()?[0];
+                var elementType = type.IsArray ? type.GetElementType() : type.GetGenericArguments().FirstOrDefault();
                 if (typeof(OutputNode).IsAssignableFrom(elementType) && elementType != null)
                 {
                     return true;
