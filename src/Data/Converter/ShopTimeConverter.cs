@@ -35,6 +35,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             List<ShopPeriod> result = new List<ShopPeriod>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return result;
 
             string t = from.Substring(1, from.Length - 2).Replace(")(", "*");
             string[] ss = t.Split('*');

@@ -52,6 +52,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             List<TClass> list = new List<TClass>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
             string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
             string[] slist = s1.Split('*');
             foreach (string s2 in slist)
@@ -166,6 +167,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             List<Vector3> list = new List<Vector3>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
             string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
             string[] slist = s1.Split('*');
             foreach (string s2 in slist)
@@ -262,6 +264,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             List<CharacterSkill> list = new List<CharacterSkill>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
             string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
             string[] slist = s1.Split('*');
             foreach (string s2 in slist)
@@ -329,6 +332,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             List<CharacterMantra> list = new List<CharacterMantra>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
             string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
             string[] slist = s1.Split('*');
             foreach (string s2 in slist)
@@ -361,6 +365,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             List<NurturanceReward> result = new List<NurturanceReward>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return result;
             string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
             string[] slist = s1.Split('*');
             foreach (string s2 in slist)
@@ -508,6 +513,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             var dict = new Dictionary<T1, T2>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return dict;
             string cellData = from.Substring(1, from.Length - 2);
             cellData = cellData.Replace(")(", "*");
             string[] stringPair = cellData.Split('*');
