@@ -16,7 +16,7 @@ namespace Fenratro.Data.Converter
         /// <returns>返回 MantraEffectDescription</returns>
         public override object StringToField(string from)
         {
-            if (string.IsNullOrEmpty(from) || from.Trim() == "0") return string.Empty;
+            if (string.IsNullOrEmpty(from) || from.Trim() == "0") return null;
 
             string[] values = from.Split(',');
             return CreateMantraEffectDescription(values);
@@ -58,6 +58,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             List<MantraEffectDescription> list = new List<MantraEffectDescription>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
             string tempString = from.Substring(1, from.Length - 2).Replace(")(", "*");
             string[] tempStrings = tempString.Split('*');
             foreach (string item in tempStrings)
