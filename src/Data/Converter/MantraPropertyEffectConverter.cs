@@ -17,7 +17,7 @@ namespace Fenratro.Data.Converter
         /// <returns>返回 MantraPropertyEffect</returns>
         public override object StringToField(string from)
         {
-            if (string.IsNullOrEmpty(from) || from.Trim() == "0") return string.Empty;
+            if (string.IsNullOrEmpty(from) || from.Trim() == "0") return null;
 
             string[] values = from.Split(',');
             return CreateMantraPropertyEffect(values);
@@ -60,6 +60,7 @@ namespace Fenratro.Data.Converter
         public override object StringToField(string from)
         {
             List<MantraPropertyEffect> list = new List<MantraPropertyEffect>();
+            if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
             string tempString = from.Substring(1, from.Length - 2).Replace(")(", "*");
             string[] tempStrings = tempString.Split('*');
             foreach (string item in tempStrings)
