@@ -52,7 +52,7 @@ namespace Fenratro.Data.Converter
                 if (typeToken.Type == JTokenType.String)
                 {
                     string typeName = typeToken.Value<string>();
-                    objType = assembly.GetType(assemblyType.Namespace + "." + typeName);
+                    objType = assembly.GetType(UseFullName ? typeName : assemblyType.Namespace + "." + typeName);
                 }
                 else if (typeToken.Type == JTokenType.Integer)
                 {
