@@ -78,7 +78,7 @@ namespace Fenratro.Data.Converter
                 if (type == typeof(float))
                 {
                     float v = (float)obj;
-                    result += v.ToString("0.00000");
+                    result += v.ToString("0.00000", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
