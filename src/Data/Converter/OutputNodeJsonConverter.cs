@@ -14,6 +14,8 @@ namespace Fenratro.Data.Converter
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             string text = reader.Value.ToString();
             return OutputNodeConvert.Deserialize(text);
         }
