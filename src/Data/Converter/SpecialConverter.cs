@@ -29,7 +29,7 @@ namespace Fenratro.Data.Converter
         }
         public override string FieldToString(object from)
         {
-            return ((TClass)from).ToText();
+            return from == null ? string.Empty : ((TClass)from).ToText();
         }
 
         public object CreateCustomEffect(string[] from)
@@ -138,9 +138,9 @@ namespace Fenratro.Data.Converter
         public override string FieldToString(object from)
         {
             var vector3 = (Vector3)from;
-            var x = string.Format("{0:0.000}", vector3.x);
-            var y = string.Format("{0:0.000}", vector3.y);
-            var z = string.Format("{0:0.000}", vector3.z);
+            var x = string.Format(CultureInfo.InvariantCulture, "{0:0.000}", vector3.x);
+            var y = string.Format(CultureInfo.InvariantCulture, "{0:0.000}", vector3.y);
+            var z = string.Format(CultureInfo.InvariantCulture, "{0:0.000}", vector3.z);
             return x + ", " + y + ", " + z;
         }
 
@@ -154,8 +154,9 @@ namespace Fenratro.Data.Converter
                 float z = float.Parse(from[index + 2].Trim(), CultureInfo.InvariantCulture);
                 return new Vector3(x, y, z);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogWarning(string.Join(",", from) + " : " + e.Message);
                 return Vector3.zero;
             }
         }
@@ -183,6 +184,7 @@ namespace Fenratro.Data.Converter
         {
             List<Vector3> list = from as List<Vector3>;
             string target = string.Empty;
+            if (list == null) return target;
             foreach (Vector3 v in list)
             {
                 target += "(" + converter.FieldToString(v) + ")";
@@ -494,18 +496,15 @@ namespace Fenratro.Data.Converter
 
             foreach (var pair in dict)
             {
-                target = "(" + pair.Key;
+                target += "(" + pair.Key;
 
                 var properties = pair.Value.GetType().GetProperties();
                 for(int i =0;i<properties.Length;i++)
                 {
                     var property = properties[i];
-                    target = target + "," + property.ToString();
-                    if (i != properties.Length - 1)
-                    {
-                        target += ")";
-                    }
+                    target = target + "," + property.GetValue(pair.Value, null);
                 }
+                target += ")";
             }
 
             return target;
