@@ -62,7 +62,15 @@ namespace Fenratro.Data
                 return;
             dict[type] = new CsvDataSource<T>(buffer);
 
-            CreateRelationship<T>();
+            CreateRelationship();
+            foreach (object obj in dict[type].Values)
+            {
+                IAfterItemParse afterItemParse;
+                if ((afterItemParse = (obj as IAfterItemParse)) != null)
+                {
+                    afterItemParse.OnAfterItemParse(this.resource, this);
+                }
+            }
         }
         protected void Inital()
         {
