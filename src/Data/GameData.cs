@@ -215,6 +215,13 @@ namespace Fenratro.Data
         [Flow.Filter]
         public int BaseValue => Base + Four_Attribute_Attach;
 
+        public override void OnPropertyChanged(string propertyName)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == nameof(Base))
+                base.OnPropertyChanged(nameof(BaseValue));
+        }
+
         public PropertyValue() { Base = 0; Equip_Attach = 0; }
         /// <summary>
         /// base(value) already sets Base, so the second assignment changes nothing. Both
