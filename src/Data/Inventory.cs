@@ -44,7 +44,7 @@ namespace Fenratro.Data
 						this[id].Count = 99999;
 				}
 				else
-					base.Add(id, new InventoryData(count, newItem));
+					base.Add(id, new InventoryData(Math.Min(count, 99999), newItem));
 				OnInventoryChanged?.Invoke();
 			}
 		}
@@ -63,7 +63,7 @@ namespace Fenratro.Data
 				}
 				else
 				{
-					base.Add(id, new InventoryData(count));
+					base.Add(id, new InventoryData(Math.Min(count, MaxCount)));
 				}
 
 				OnInventoryChanged?.Invoke();
@@ -89,7 +89,11 @@ namespace Fenratro.Data
 
 		public void RemoveAll(string id)
 		{
-			base.Remove(id);
+			lock (this)
+			{
+				base.Remove(id);
+				OnInventoryChanged?.Invoke();
+			}
 		}
 
 		public int PropsCount(string id)
