@@ -72,7 +72,7 @@ namespace Fenratro.Data
 
         public string GetPartyByIndex(int index)
         {
-            if (index < 0 || index >= MaxCount)
+            if (index < 0 || index >= Count)
             { return string.Empty; }
             var str = this[index];
             return str;
