@@ -64,7 +64,14 @@ namespace Fenratro.Data
             {
                 val = (int)Execute(user.HP, 0);
             }
-            user.HP += val;
+            if (Method == Method.Assign)
+            {
+                user.HP = val;
+            }
+            else
+            {
+                user.HP += val;
+            }
             return true;
         }
 
@@ -78,6 +85,10 @@ namespace Fenratro.Data
             else
             {
                 val = (int)Execute(user.HP, 0);
+            }
+            if (Method == Method.Assign)
+            {
+                val -= user.HP;
             }
             Battle.MessageType msgtype = val > 0 ? Battle.MessageType.Heal : Battle.MessageType.Normal;
             user.Damage(val, msgtype);
