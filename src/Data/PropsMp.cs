@@ -58,7 +58,10 @@ namespace Fenratro.Data
             {
                 val = (int)Execute(user.MP, 0);
             }
-            user.MP += val;
+            if (Method == Method.Assign)
+                user.MP = val;
+            else
+                user.MP += val;
             return true;
         }
 
@@ -73,7 +76,10 @@ namespace Fenratro.Data
             {
                 val = (int)Execute(user.MP, 0);
             }
-            user.MP += val;
+            if (Method == Method.Assign)
+                user.MP = val;
+            else
+                user.MP += val;
             return true;
         }
 
