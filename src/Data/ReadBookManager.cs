@@ -109,7 +109,7 @@ namespace Fenratro.Data
                     }
                     try
                     {
-                        var item = new BookData();
+                        var item = new BookData() { Id = id };
                         Add(id, item);
                     }
                     catch (Exception e)
