@@ -162,7 +162,7 @@ namespace Fenratro.Data
 				// Example with the defaults: at level 1 with Exp 50, adding 10 gives 60, which is
 				// at least 56. The loop subtracts 56, leaving 4 at level 2, whose threshold is 64,
 				// so Exp ends at 4.
-				while ( currentExp >= MaxExp ) {
+				while ( currentExp >= MaxExp && MaxExp > 0 && ( MaxLevel <= 0 || _level < MaxLevel ) ) {
 					currentExp -= MaxExp;
 					Level += 1;
 					OnLevelUp(_level);
