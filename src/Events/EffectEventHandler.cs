@@ -99,7 +99,7 @@ namespace Fenratro.Events
 			float duration = Mathf.Clamp(e.Duration, 0, MaxDuration);
 			var attach = GetTransform(parent, e.ParentPath, e.ParentAttachPoint);
 			var rotation = Quaternion.Euler(e.Rotation);
-			prefab.transform.position = (attach.position + attach.rotation * e.Position) * attach.localScale.x;
+			prefab.transform.position = attach.position + attach.rotation * (e.Position * attach.localScale.x);
 			prefab.transform.rotation = attach.rotation * rotation;
 			prefab.transform.localScale = e.Scale;
 			var go = prefab.Instantiate();
@@ -110,7 +110,7 @@ namespace Fenratro.Events
 				if (e.IgnoreParentRotation)
 				{
 					var ignoreParent = go.AddComponent<IgnoreParentRotation>();
-					ignoreParent.rotation = rotation * attach.rotation;
+					ignoreParent.rotation = attach.rotation * rotation;
 				}
 			}
 
@@ -147,7 +147,7 @@ namespace Fenratro.Events
 				float lerp = time / duration;
 				if(isEmitForward)
 				{
-					transform.forward = (transform.position - to.position).normalized;
+					transform.forward = (to.position - transform.position).normalized;
 				}
 				transform.position = Vector3.Lerp(from.position, to.position, lerp);
 				time += Time.deltaTime;
