@@ -72,7 +72,7 @@ namespace Fenratro.Events
 					{
 						TrunEventArgs npcArgs = new TrunEventArgs();
 						npcArgs.Direction = -direction;
-						npcArgs.OnCompleted = () => ui.SetFirstTalk(talk, args.OnViewHide, true);
+						npcArgs.OnCompleted = () => ui.SetFirstTalk(talk, args.OnViewHide, args.OnUIEnd);
 						npc.SendEvent("TURN", npcArgs);
 						return;
 					}
