@@ -316,7 +316,7 @@ namespace Fenratro.FSM.Battle
                         break;
                     case TargetArea.Ring:
                         if (skill.Item.AOE > 0)
-                            attackArea = fsm.BattleManager.GridGenerator.GetRingRange(attacker, skill.Item.MinRange, skill.Item.MaxRange);
+                            attackArea = fsm.BattleManager.GridGenerator.GetRingRange(defender, 0, skill.Item.AOE);
                         else
                             attackArea = new List<WuxiaCell>() { defender };
                         break;
