@@ -111,6 +111,7 @@ namespace Fenratro.FSM.Battle
 		{
 			if (skill.Item.DamageType == DamageType.ChangeElement)
 			{
+				attackInRange = null;
 				Game.MusicPlayer.Current_Volume = 0.5f;
 				fsm.UI.OpenAttributeList(SelectedUnit.Element, OnElementSelect, () =>
 				{
