@@ -61,13 +61,16 @@ namespace Fenratro.FSM
                     GetNodes(args.PathId)
                     : new Vector3[] { go.transform.localPosition, args.Position };
 
-                float total_dis = iTween.PathLength(nodes);
-                percentsPerSecond = 1 / args.Duration;
-                duration = args.Duration;
-                speed = total_dis * percentsPerSecond;
+                if (nodes != null)
+                {
+                    float total_dis = iTween.PathLength(nodes);
+                    percentsPerSecond = 1 / args.Duration;
+                    duration = args.Duration;
+                    speed = total_dis * percentsPerSecond;
 
-                TurnToPath();
-                time = 0;
+                    TurnToPath();
+                    time = 0;
+                }
             }
             else {
                 if (isTurnToPath)
@@ -139,7 +142,7 @@ namespace Fenratro.FSM
             Vector3 nextPos = iTween.PointOnPath(nodes, Mathf.Clamp(percent + 0.01f, 0, 1));
 
             Vector3 dir = nextPos - go.transform.localPosition;
-            if (nextPos != dir)
+            if (dir != Vector3.zero)
             {
                 isTurnToPath = true;
                 trunEventargs.Direction = dir;
