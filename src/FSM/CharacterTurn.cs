@@ -75,7 +75,8 @@ namespace Fenratro.FSM
                 }
                 else
                 {
-                    OnComplete();
+                    fsm.SendEvent(GameStateMachine.FINISHED);
+                    return;
                 }
             }
 
