@@ -36,7 +36,7 @@ namespace Fenratro.FSM.Main
 				{
 					ExitBattle();
 				}
-				else
+				else if (battleFSM == null)
 				{
 					StartBattle();
 				}
