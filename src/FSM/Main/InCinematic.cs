@@ -139,11 +139,12 @@ namespace Fenratro.FSM.Main
 
         protected override void OnDisable()
         {
-            if (cinematic == null) return;
-            // Dropping a finished cinematic means a later entry without args exits instead of
-            // resuming.
-            if (cinematic.IsComplete()) cinematic = null;
-            else cinematic.Pause();
+            if (cinematic != null) {
+                // Dropping a finished cinematic means a later entry without args exits instead of
+                // resuming.
+                if (cinematic.IsComplete()) cinematic = null;
+                else cinematic.Pause();
+            }
             WriteCameraInfo();
             OpenAllChangeCameraValue();
         }
