@@ -27,12 +27,14 @@ namespace Fenratro.FSM.Main
 			yield return new WaitForEndOfFrame();
 			GameCamera[] cameras = Object.FindObjectsOfType<GameCamera>();
 
-			// Polls once per frame, logging each time, until some GameCamera exists, with no limit
-			// on tries.
-			while (cameras.Length == 0) {
+			// Polls once per frame, logging each time, until some GameCamera exists or the delay
+			// runs out.
+			delayCount = 0f;
+			while (cameras.Length == 0 && delayCount < delay) {
 				Logger.Log("攝影機沒找到", Logger.LogLevel.ERROR);
 				cameras = Object.FindObjectsOfType<GameCamera>();
 				yield return new WaitForEndOfFrame();
+				delayCount += Time.deltaTime;
 			}
 
 			GameCamera gameCamera = null;
