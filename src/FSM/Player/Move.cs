@@ -153,14 +153,14 @@ namespace Fenratro.FSM.Player
             RaycastHit hit = new RaycastHit();
             // The two lines end one radius to either side, covering the body's left and right
             // edges.
-            bool hasForward = Physics.Linecast(leftPoint, leftPoint + forwardVector + upVector - playerRadius * model.transform.right, out hit, forwardMask);
+            bool hasForward = Physics.Linecast(leftPoint, leftPoint + forwardVector + upVector - playerRadius * model.transform.right, out hit, forwardMask, QueryTriggerInteraction.Ignore);
             if (hasForward)
             {
                 // Trigger colliders on forwardMask don't count as walls.
                 hasForward = !hit.collider.isTrigger;
             }
 
-            bool hasForward2 = Physics.Linecast(leftPoint, leftPoint + forwardVector + upVector + playerRadius * model.transform.right, out hit, forwardMask); 
+            bool hasForward2 = Physics.Linecast(leftPoint, leftPoint + forwardVector + upVector + playerRadius * model.transform.right, out hit, forwardMask, QueryTriggerInteraction.Ignore); 
             if (hasForward2)
             {
                 hasForward2 = !hit.collider.isTrigger;

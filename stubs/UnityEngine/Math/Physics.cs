@@ -17,10 +17,17 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
 		{
 			hitInfo = default;
 			return false;
 		}
+	}
+
+	public enum QueryTriggerInteraction
+	{
+		UseGlobal,
+		Ignore,
+		Collide
 	}
 }
