@@ -239,8 +239,12 @@ namespace Fenratro.FSM.Player
         /// </summary>
         public void OnDisabled(Entity e)
         {
-            // Assigning the field directly skips OnPaused, so disabling neither pops the input
-            // stack nor sends BUSY.
+            // Assigning the field directly skips OnPaused, so disabling does not send BUSY; the
+            // input stack is popped here when the machine was unpaused.
+            if (!isPause)
+            {
+                Input.Pop(this);
+            }
             isPause = true;
             uiTarget = null;
             ObjectComponent = null;
@@ -373,7 +377,7 @@ namespace Fenratro.FSM.Player
 
                     InteractiveComponent interactiveComponent = entity.GetComponent<InteractiveComponent>();
 
-                    if(transform == null || interactiveComponent?.IsClickEventNull() == true)      //物件沒有位置，或者沒有互動事件
+                    if(transform == null || interactiveComponent == null || interactiveComponent.IsClickEventNull())      //物件沒有位置，或者沒有互動事件
                     {
                         continue;
                     }
