@@ -58,13 +58,21 @@ namespace Fenratro.Features
 
         private void OnTimer()
         {
+            if (owner == null)
+            {
+                return;
+            }
             ComponentType componentType = ComponentTypeManager.GetTypeFor(this.GetType());
             owner.RemoveComponent(componentType);
         }
 
         public void OnEnabled(Entity e) => owner = e;
 
-        public void OnDisabled(Entity e) => Object.Destroy();
+        public void OnDisabled(Entity e)
+        {
+            owner = null;
+            Object.Destroy();
+        }
     }
 
     public class DialogBillBoardComponent : BillboardComponent
