@@ -125,7 +125,6 @@ namespace Fenratro.Features
 
         public IEnumerable<Entity> GetActiveEntities<T>() where T : EntitySystem
         {
-            world.Update();
             return world.SystemManager.GetSystem<T>().ActiveEntities;
         }
 
