@@ -175,7 +175,7 @@ namespace Fenratro.Features.Wearing
         }
         public void OnDisabled(Entity e)
         {
-            var data = Game.GameData.Character[infoId].Equip;
+            var data = string.IsNullOrEmpty(infoId) ? null : Game.GameData.Character[infoId]?.Equip;
             if (data != null)
                 data.ValueChanged -= OnEquipChanged;
         }
@@ -204,6 +204,11 @@ namespace Fenratro.Features.Wearing
         {
             if (string.IsNullOrEmpty(exteriorId))
                 return;
+
+            // 取消前一個角色的裝備改變通知
+            var oldEquip = string.IsNullOrEmpty(this.infoId) ? null : Game.GameData.Character[this.infoId]?.Equip;
+            if (oldEquip != null)
+                oldEquip.ValueChanged -= OnEquipChanged;
 
             this.exteriorId = exteriorId;
             this.infoId = infoId;
@@ -563,7 +568,7 @@ namespace Fenratro.Features.Wearing
                     return null;
                 }
                 // 相同的配件不卸下
-                else if (item.name.Contains(prefabName))
+                else if (item.name == prefabName || item.name == prefabName + "(Clone)")
                 {
                     return item.gameObject;
                 }
@@ -708,7 +713,7 @@ namespace Fenratro.Features.Wearing
         public void ResetWeapon()
         {
             RemoveAllAccessory();
-            var equipData = Game.GameData.Character[infoId].Equip;
+            var equipData = Game.GameData.Character[infoId]?.Equip;
             if (equipData == null)
             {
                 Logger.Log($"CharacterInfo : {infoId} 的資料是否沒建立 or 如果有建立在回報");
@@ -738,7 +743,10 @@ namespace Fenratro.Features.Wearing
                     var direction = (HaneheldDirection)i;
                     var info = GetWeaponInfo(direction, weaponCategory);
                     if (info == null)
+                    {
+                        RemoveWeapon(i);
                         continue;
+                    }
 
                     // 卸下前一個武器
                     if (IsHandheld && weaponInfos[i]?.HandheldObject != null)
@@ -760,11 +768,31 @@ namespace Fenratro.Features.Wearing
 
                 category = weapon.PropsCategory.ToString();
             }
+            else
+            {
+                for (int i = 0; i < weaponInfos.Length; i++)
+                    RemoveWeapon(i);
+            }
 
             if (exterior == null && !exteriorId.IsNullOrEmpty())
                 exterior = Game.GameData.Exterior[exteriorId];
             if (exterior != null)
                 actorController.OverrideDefault(exterior, category);
+        }
+        /// <summary>
+        /// 卸下指定方向的武器
+        /// </summary>
+        private void RemoveWeapon(int index)
+        {
+            var info = weaponInfos[index];
+            if (info == null)
+                return;
+
+            if (info.HandheldObject != null)
+                GameObject.DestroyImmediate(info.HandheldObject);
+            if (info.WearingObject != null)
+                GameObject.DestroyImmediate(info.WearingObject);
+            weaponInfos[index] = null;
         }
         /// <summary>
         /// 取得武器資訊
