@@ -176,6 +176,12 @@ namespace Fenratro.Flow
             this.dict = dict;
             this.Index = index;
         }
+
+        public override void SetParent(object obj)
+        {
+            dict = obj as IDictionary;
+            base.SetParent(obj);
+        }
     }
 
     public class VirtualAccessor : Accessor
@@ -193,7 +199,7 @@ namespace Fenratro.Flow
             }
             else if (IsNumberic(type))
             {
-                temp = 0;
+                temp = Convert.ChangeType(0, type);
             }
             else if(type == typeof(Vector3))
             {
