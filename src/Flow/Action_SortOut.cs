@@ -63,7 +63,7 @@ namespace Fenratro.Flow
             {
                 // Each id is looked up as an entity key and passed on; the outcome of each
                 // sort-out is not collected.
-                Entity npcEntity = Game.EntityManager.GetEntity(nonNpcIds[i]);
+                Entity npcEntity = Game.EntityManager.GetEntity(nonNpcIds[i].Trim());
                 SortOutNpc(npcEntity);
             }
 
@@ -95,7 +95,7 @@ namespace Fenratro.Flow
 
             for (int i = 0; i < eventCubeIds.Length; i++)
             {
-                Entity entity = Game.EntityManager.GetEntity(eventCubeIds[i]);
+                Entity entity = Game.EntityManager.GetEntity(eventCubeIds[i].Trim());
                 SortOutEventCube(entity);
             }
 

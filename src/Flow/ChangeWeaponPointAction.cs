@@ -30,7 +30,7 @@ namespace Fenratro.Flow
                 return false;
             for (int i = 0; i < ids.Length; i++)
             {
-                Entity owner = GetEntity(ids[i]);
+                Entity owner = GetEntity(ids[i].Trim());
                 if (owner == null)
                 {
                     Logger.Log(string.Format("沒有ID: {0}的角色, 沒辦法[改變武器放置位置]", ids[i]), Logger.LogLevel.ERROR);

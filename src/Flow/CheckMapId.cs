@@ -20,12 +20,11 @@ namespace Fenratro.Flow
 			{
 				return false;
 			}
-			// Only the outer ends are trimmed: "A, B" yields " B", which won't match "B"; empty
-			// entries from ",," are skipped.
+			// Each entry is trimmed, so "A, B" matches "B"; empty entries from ",," are skipped.
 			string[] mapIdArray = mapId.Trim().Split(',');
 			for (int i = 0; i < mapIdArray.Length; i++)
 			{
-				if (!mapIdArray[i].IsNullOrEmpty() && Game.GameData.MapId == mapIdArray[i])
+				if (!mapIdArray[i].IsNullOrEmpty() && Game.GameData.MapId == mapIdArray[i].Trim())
 					return true;
 			}
 			return false;

@@ -23,7 +23,7 @@ namespace Fenratro.Flow
             string[] ids = GetId().Trim().Split(',');
             for (int i = 0; i < ids.Length; i++)
             {
-                Entity owner = GetEntity(ids[i]);
+                Entity owner = GetEntity(ids[i].Trim());
                 if (owner == null)
                 {
                     Debug.LogError(string.Format("沒有ID: {0}的角色, 沒辦法[重置武器外觀]", ids[i]));

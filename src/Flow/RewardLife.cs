@@ -22,9 +22,8 @@ namespace Fenratro.Flow
             if (!Application.isPlaying)
                 return false;
 
-            // Trim strips only the ends of the whole string, so "a, b" yields "a" and " b" with
-            // the inner space kept. An empty string yields a single empty id.
-            string[] ids = id.Trim().Split(',');
+            // Each id is trimmed, so "a, b" yields "a" and "b". An empty string yields a single empty id.
+            string[] ids = Array.ConvertAll(id.Split(','), x => x.Trim());
             Game.GameData.Alchemy.Learn(ids);
 
             if (Graph != null)
@@ -44,7 +43,7 @@ namespace Fenratro.Flow
         /// </summary>
         protected void ShowMessage()
         {
-            string[] ids = id.Trim().Split(',');
+            string[] ids = Array.ConvertAll(id.Split(','), x => x.Trim());
             for (int i = 0; i < ids.Length; i++)
             {
                 string messageText = "{0}";
@@ -68,7 +67,7 @@ namespace Fenratro.Flow
             if (!Application.isPlaying)
                 return false;
 
-            string[] ids = id.Trim().Split(',');
+            string[] ids = Array.ConvertAll(id.Split(','), x => x.Trim());
             Game.GameData.Forge.Open(ids);
             
             if (Graph != null)
@@ -89,7 +88,7 @@ namespace Fenratro.Flow
         /// </summary>
         protected void ShowMessage()
         {
-            string[] ids = id.Trim().Split(',');
+            string[] ids = Array.ConvertAll(id.Split(','), x => x.Trim());
             for (int i = 0; i < ids.Length; i++)
             {
                 string messageText = "{0}";
@@ -114,9 +113,8 @@ namespace Fenratro.Flow
             if (!Application.isPlaying)
                 return false;
 
-            string[] ids = id.Trim().Split(',');
-            // GetBook receives the full array, including any empty or space-padded entries the
-            // split produced.
+            string[] ids = Array.ConvertAll(id.Split(','), x => x.Trim());
+            // GetBook receives the full array, including any empty entries the split produced.
             Game.GameData.ReadBookManager.GetBook(ids);
 
             if (Graph != null)
@@ -135,7 +133,7 @@ namespace Fenratro.Flow
         /// </summary>
         protected void ShowMessage()
         {
-            string[] ids = id.Trim().Split(',');
+            string[] ids = Array.ConvertAll(id.Split(','), x => x.Trim());
 
             for (int i = 0; i < ids.Length; i++)
             {

@@ -29,7 +29,7 @@ namespace Fenratro.Flow
 
             for (int i = 0; i < ids.Length; i++)
             {
-                var ntt = GetEntity(ids[i]);
+                var ntt = GetEntity(ids[i].Trim());
 
                 if (ntt == null)
                 {
