@@ -21,6 +21,8 @@ namespace Fenratro.Flow
         protected override void WriteToExterior(Entity owner)
         {
             var npc = owner?.GetComponent<NpcComponent>();
+            if (npc == null)
+                return;
             CharacterExteriorData data = Game.GameData.Exterior[npc.Npc.ExteriorId];
             if (data != null)
                 data.IsWeaponActive = isActive;

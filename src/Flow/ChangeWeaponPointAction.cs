@@ -65,6 +65,8 @@ namespace Fenratro.Flow
         protected override void WriteToExterior(Entity owner)
         {
             NpcComponent npcComponent = owner?.GetComponent<NpcComponent>();
+            if (npcComponent == null)
+                return;
             CharacterExteriorData exterior = Game.GameData.Exterior[npcComponent.Npc.ExteriorId];
             if (exterior != null)
                 exterior.IsWeaponHandheld = isHandheld;
