@@ -17,6 +17,8 @@ namespace Fenratro.Flow.Battle
         public override Status GetValue()
         {
             var dmg = BattleGlobalVariable.CurrentDamage;
+            if (dmg == null)
+                return Status.Failure;
             var unit = dmg.Attacker;
 
             // A missing attacker fails even when IsExist is false, so having no unit never counts

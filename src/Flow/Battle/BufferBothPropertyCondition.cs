@@ -28,6 +28,8 @@ namespace Fenratro.Flow.Battle
         /// </summary>
         public override Status GetValue()
         {
+            var dmg = BattleGlobalVariable.CurrentDamage;
+            if (dmg == null || dmg.Attacker == null || dmg.Defender == null) return Status.Failure;
             int atk = GetAttackerProperty();
             int def = GetDefenderProperty();
             switch (op)

@@ -19,6 +19,7 @@ namespace Fenratro.Flow.Battle
             var info = Graph?.GetVariable<BufferInfo>("BufferInfo");
             var dmg = BattleGlobalVariable.CurrentDamage;
 
+            if (dmg == null) return Status.Failure;
             if (info.Unit == dmg.Defender) return Status.Success;
 
             return Status.Failure;
