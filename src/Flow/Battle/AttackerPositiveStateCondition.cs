@@ -19,7 +19,7 @@ namespace Fenratro.Flow.Battle
         protected override int GetProperty()
         {
             var dmg = BattleGlobalVariable.CurrentDamage;
-            var unit = dmg.Attacker;
+            var unit = dmg == null ? null : dmg.Attacker;
 
             if (unit == null)
                 return 0;
