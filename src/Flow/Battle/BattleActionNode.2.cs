@@ -433,6 +433,9 @@ namespace Fenratro.Flow.Battle
 
 		public override Status GetValue()
 		{
+			if (WuxiaBattleManager == null)
+				return Status.Error;
+
 			if (WuxiaBattleManager.BattleArea.Id.Contains("modRandomBattle_bt_")) //野外戰鬥
 			{
 				//選擇隨機一個怪物ID
@@ -647,6 +650,7 @@ namespace Fenratro.Flow.Battle
 			for (int i = 0; i < UnitIDArray.Length; i++)
 			{
 				string unitID = UnitIDArray[i];
+				IsFriend = false;
 				int cell = 0;
 				if (i < CellNumberArray.Length)
 				{
