@@ -223,6 +223,10 @@ namespace Fenratro.Flow.Battle
             if (WuxiaBattleManager == null) return Status.Error;
 
             WuxiaUnit unit = WuxiaBattleManager.UnitGenerator[unitID];
+            if (unit == null)
+            {
+                return Status.Error;
+            }
             if (IsEndAction)
             {
                 unit.OnUnitEnd();
@@ -316,6 +320,11 @@ namespace Fenratro.Flow.Battle
 
             target_unit = WuxiaBattleManager.UnitGenerator[targetId];
 
+            if (mover_unit == null || target_unit == null)
+            {
+                return Status.Failure;
+            }
+
             WuxiaCell toCell = WuxiaBattleManager.GridGenerator.FindUnitNearCell(target_unit.Cell, 1);
 
             if (toCell == null)
@@ -387,6 +396,7 @@ namespace Fenratro.Flow.Battle
             Cns = CellNumber.Split(',');
             MoveIndex = 0;
             currentUnit = null;
+            Status = Status.Running;
             move_unit();
             return Status;
         }
@@ -454,6 +464,13 @@ namespace Fenratro.Flow.Battle
                 }
 
                 WuxiaCell toCell = WuxiaBattleManager.GridGenerator[cellnumber];
+
+                if (toCell == null)
+                {
+                    MoveIndex++;
+                    move_unit();
+                    return;
+                }
 
                 int range = HexCoord.Distance(toCell.Coord, unit.Cell.Coord);
 
@@ -541,6 +558,7 @@ namespace Fenratro.Flow.Battle
         {
             if (WuxiaBattleManager == null) return Status.Error;
 
+            string targetUnitId = unitID;
             if (unitID.Contains("party"))
             {
                 string partyNumber = unitID.Substring("party".Length, unitID.Length - "party".Length);
@@ -551,7 +569,7 @@ namespace Fenratro.Flow.Battle
                 {
                     if (number < party.Count)
                     {
-                        unitID = party.GetPartyByIndex(number);
+                        targetUnitId = party.GetPartyByIndex(number);
                     }
                     else
                     {
@@ -566,7 +584,7 @@ namespace Fenratro.Flow.Battle
                 }
             }
 
-            List<WuxiaUnit> wuxiaUnit = WuxiaBattleManager.GetUnitsById(unitID);
+            List<WuxiaUnit> wuxiaUnit = WuxiaBattleManager.GetUnitsById(targetUnitId);
             if (wuxiaUnit == null) return Status.Error;
             for(int i = 0;i < wuxiaUnit.Count; i++)
             {
