@@ -34,9 +34,8 @@ namespace Fenratro.Flow.Battle
                 {
                     var strtile = tiles[j];
                     int tile;
-                    // When an entry is not a number, TryParse leaves tile at 0, so that entry
-                    // matches a unit reported at tile 0.
-                    int.TryParse(strtile, out tile);
+                    // When an entry is not a number, it is skipped and matches no unit.
+                    if (!int.TryParse(strtile, out tile)) continue;
                     if (WuxiaBattleManager.GetUnitAtTile(ids[i]) == tile)
                     {
                         at = true;
