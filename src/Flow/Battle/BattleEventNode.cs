@@ -59,7 +59,11 @@ namespace Fenratro.Flow.Battle
         public override object Clone()
         {
             var ret = base.Clone() as BattleEventNode;
-            ret.child = new List<BattleNode>(child);
+            ret.child = new List<BattleNode>();
+            foreach (var node in child)
+            {
+                ret.child.Add(node?.Clone() as BattleNode);
+            }
             return ret;
         }
 

@@ -123,7 +123,7 @@ namespace Fenratro.Flow.Battle
 			{
 				output += child.ToString() + "\n";
 			}
-			return base.ToString();
+			return output;
 		}
 	}
 
@@ -184,7 +184,11 @@ namespace Fenratro.Flow.Battle
 		public override object Clone()
 		{
 			BufferEventNode clone = base.Clone() as BufferEventNode;
-			clone.child = new List<BufferNode>(child);
+			clone.child = new List<BufferNode>();
+			foreach (var node in child)
+			{
+				clone.child.Add(node?.Clone() as BufferNode);
+			}
 			return clone;
 		}
 
