@@ -120,6 +120,8 @@ namespace Fenratro.Flow.Battle
 
                     else
                     {                        
+                        step = 0;
+                        WuxiaBattleManager.EndEvent();
                         return;
                     }
 
