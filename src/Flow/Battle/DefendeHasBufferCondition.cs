@@ -17,7 +17,7 @@ namespace Fenratro.Flow.Battle
         public override Status GetValue()
         {
             var dmg = BattleGlobalVariable.CurrentDamage;
-            var unit = dmg.Defender;
+            var unit = dmg != null ? dmg.Defender : null;
 
             // A missing defender fails even when IsExist is false, so having no unit never counts
             // as the buff being absent.
