@@ -23,7 +23,7 @@ namespace Fenratro.Flow.Battle
             var info = Graph?.GetVariable<BufferInfo>("BufferInfo");
 
             // Without a current damage the check fails for either setting of IsSameFaction.
-            if (dmg == null) return Status.Failure;
+            if (dmg == null || dmg.Defender == null || info == null) return Status.Failure;
 
             if (IsSameFaction == true && dmg.Defender.faction == info.Unit.faction)
                 return Status.Success;
