@@ -19,6 +19,7 @@ namespace Fenratro.Flow.Battle
         protected override int GetProperty()
         {
             var dmg = BattleGlobalVariable.CurrentDamage;
+            if (dmg?.Defender == null) return 0;
 
             // HP and MP become truncated percentages, so 0.32 gives 32; other properties come
             // straight from the defender's indexer.
