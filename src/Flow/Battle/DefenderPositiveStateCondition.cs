@@ -19,7 +19,7 @@ namespace Fenratro.Flow.Battle
         protected override int GetProperty()
         {
             var dmg = BattleGlobalVariable.CurrentDamage;
-            var unit = dmg.Defender;
+            var unit = dmg?.Defender;
 
             if (unit == null)
                 return 0;
