@@ -22,7 +22,7 @@ namespace Fenratro.Flow
 
         public override bool GetValue()
         {
-            if (info != null)
+            if (info != null && callNode != null)
             {
                 info.Invoke(callNode, null);
             }
