@@ -36,13 +36,18 @@ namespace Fenratro.Flow
             
             AvatarComponent avatar = null;
             avatar = npc.GetComponent<AvatarComponent>();
+            if (avatar == null)
+            {
+                Logger.Log(string.Format("ID: {0}的角色沒有AvatarComponent, 沒辦法[改變配件]", id), Logger.LogLevel.ERROR);
+                return false;
+            }
 
             avatar.RemoveAllAccessory();
 
             string[] accessories = accessory.Trim().Split(',');
             for (int i = 0; i < accessories.Length; i++)
             {
-                string ac = accessories[i];
+                string ac = accessories[i].Trim();
                 if (!ac.StartsWith("ac"))
                 {
                     Logger.Log(string.Format("{0}不是屬於配件, 不能裝在{1}身上", ac, id), Logger.LogLevel.ERROR);
