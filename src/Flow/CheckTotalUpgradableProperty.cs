@@ -21,7 +21,7 @@ namespace Fenratro.Flow
             return result;
         }
 
-        public override string ToString() => "";
+        public override string ToString() => base.ToString();
     }
 
     [Description("條件/檢查 Player /檢查 Player 四維總和"), MenuOrder(0x437)]
