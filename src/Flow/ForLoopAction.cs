@@ -17,7 +17,7 @@ namespace Fenratro.Flow
             if (countNode == null || actionNode == null) return false;
             for (int i = 0; i < countNode.GetValue(); i++)
             {
-                counterNode.value = i;
+                if (counterNode != null) counterNode.value = i;
                 actionNode.GetValue();
             }
             return true;
