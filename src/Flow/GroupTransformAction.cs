@@ -44,6 +44,8 @@ namespace Fenratro.Flow
                 var info = infos[i];
 
                 var ntt = GetEntity(info.id);
+                if (ntt == null)
+                    continue;
 
                 GameObject obj = ntt.GetBaseComponent<TargetComponent>()?.Model;
                 if (obj != null)
