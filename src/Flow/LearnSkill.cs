@@ -24,6 +24,10 @@ namespace Fenratro.Flow
             // This is null when there is no graph or the graph has no CharacterId variable;
             // otherwise the variable's node is evaluated.
             string characterId = (string)Graph?.GetVariable("CharacterId");
+            if (characterId == null)
+            {
+                return false;
+            }
             Game.GameData.Character[characterId].LearnSkill(SkillId, false, true);
             return true;
         }
