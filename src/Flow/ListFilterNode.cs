@@ -33,7 +33,10 @@ namespace Fenratro.Flow
 			// The same list instance is cleared and refilled on every call, so a list returned
 			// earlier changes too.
 			list.Clear();
-			foreach (object item in inputListNode.GetValue())
+			IList input = inputListNode.GetValue();
+			if (input == null)
+				return null;
+			foreach (object item in input)
 			{
 				var cast = (T)item;
 				outputNode.value = cast;
