@@ -77,7 +77,7 @@ namespace Fenratro.Flow
 			base.OnAfterDeserialize(graph);
 			foreach (var node in inputListNode)
 			{
-				node.OnAfterDeserialize(graph);
+				node?.OnAfterDeserialize(graph);
 			}
 		}
 	}
