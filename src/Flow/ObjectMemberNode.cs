@@ -39,8 +39,10 @@ public abstract class ObjectMemberNode<T> : OutputNode<T> {
 	}
 
 	internal override void OnBeforeSerialize(INodeGraph graph) {
-		typeName = memberInfo.DeclaringType.FullName;
-		memberName = memberInfo.Name;
+		if (memberInfo != null) {
+			typeName = memberInfo.DeclaringType.FullName;
+			memberName = memberInfo.Name;
+		}
 		base.OnBeforeSerialize(graph);
 	}
 
