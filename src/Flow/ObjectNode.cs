@@ -33,9 +33,9 @@ namespace Fenratro.Flow
 			else
 			{
 				Debug.LogError("Lost object reference " + guid);
-				// When the lookup fails, the guid is cleared, so value stays null and ToString
+				// When the lookup fails, the guid is kept, but value stays null and ToString
 				// reports NULL.
-				guid = Guid.Empty;
+				value = null;
 			}          
 		}
 			
