@@ -53,7 +53,7 @@ namespace Fenratro.Flow
             string[] ids = GetId().Split(',');
             for (int i = 0; i < ids.Length; i++)
             {
-                Artemis.Entity entity = GetEntity(ids[i]);
+                Artemis.Entity entity = GetEntity(ids[i].Trim());
                 // A missing entity or controller returns false, and Start then calls OnComplete.
                 if (entity == null)
                 {
@@ -150,7 +150,7 @@ namespace Fenratro.Flow
                 OnComplete();
                 return;
             }
-            index = 0;
+            index = -1;
             PlayCustom();
         }
 
