@@ -45,6 +45,9 @@ namespace Fenratro.Flow
                 infoData.LearnTrait(NewID);
             }
 
+            if (infoData == null)
+                return false;
+
             TraitData traitData = infoData.Trait[NewID];
 
             // The trait swap has already happened at this point, so a false IsShowMessage graph
