@@ -27,7 +27,8 @@ namespace Fenratro.Flow
             // The achievement record supplies MaxValue, so the platform call receives the id, the
             // given Value and that maximum together.
             Fenratro.Data.Achievement achievement = Game.Data.Get<Fenratro.Data.Achievement>(Achievementid);
-            Game.Platform.SetAchievement(Achievementid, Value, achievement.MaxValue);
+            if (achievement != null)
+                Game.Platform.SetAchievement(Achievementid, Value, achievement.MaxValue);
             
             return true;
         }
