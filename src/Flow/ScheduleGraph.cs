@@ -146,7 +146,7 @@ namespace Fenratro.Flow
                 Debug.LogWarning($"It's over {MaxIterationCount} point !!");
                 return false;
             }
-            else if (nextIndex < 0 || nextIndex > list.Count)
+            else if (nextIndex < 0 || nextIndex >= list.Count)
             {
                 Current = null;
                 return false;
@@ -169,7 +169,7 @@ namespace Fenratro.Flow
                 if (current.conditionNode.GetValue())
                 {
                     if (current.trueNodeIndex < 0 ||
-                        current.trueNodeIndex > list.Count)
+                        current.trueNodeIndex >= list.Count)
                     {
                         Current = null;
                         return false;
@@ -179,7 +179,7 @@ namespace Fenratro.Flow
                 else
                 {
                     if (current.falseNodeIndex < 0 ||
-                        current.falseNodeIndex > list.Count)
+                        current.falseNodeIndex >= list.Count)
                     {
                         Current = null;
                         return false;
@@ -197,6 +197,7 @@ namespace Fenratro.Flow
         public void Reset()
         {
             nextIndex = startIndex;
+            count = 0;
         }
 
         public int GetCurrentIndex() => list.FindIndex(item => item.Node == Current);

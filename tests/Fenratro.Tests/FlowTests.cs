@@ -64,6 +64,20 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void ScheduleWhoseStepPointsJustPastItsEndStopsThere()
+        {
+            GameBoot.Start();
+            var schedule = new NpcSchedulerComponent(Game.Updater.Frame);
+            schedule.graph = new ScheduleGraph("{ \"Nodes\": [ { \"Node\": \"{ \\\"SetFlagAction\\\" : 1, 1, \\\"steps\\\"} \", \"Next\": 1, \"Prallel\": -1 } ] }");
+            schedule.Execute();
+
+            GameBoot.Run(2);
+
+            Assert.True(schedule.IsComplete());
+            Assert.Equal(1, Game.GameData.Flag["steps"]);
+        }
+
+        [Fact]
         public void CellWithAnUnknownNodeOrTwoTopNodesIsRefused()
         {
             var converter = new BaseFlowGraphConverter();
