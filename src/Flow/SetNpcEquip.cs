@@ -38,6 +38,8 @@ public class SetNpcEquip : GameAction {
         }else
         {
             var npc = Game.Data.Get<Npc>(NpcId);
+            if (npc == null)
+                return false;
             // Other NPCs use the character info their Npc record points to, so
             // SetNpcChatacterInfoAction changes which character the item is used on.
             var info = Game.GameData.Character[npc.CharacterInfoId];
