@@ -93,7 +93,7 @@ namespace Fenratro.Manager
                 if (child == null)
                 {
                     Nurturance order = null;
-                    order = Game.Data.Get<Nurturance>(fullId);
+                    order = CreateSkillOrder(fullId);
                     child = new NurturanceOrderTree(Root, parent, door, order);
                 }
                 parent = child;
@@ -276,6 +276,8 @@ namespace Fenratro.Manager
             {
                 Root.Remove(id);
             }
+
+            OrderIds?.Remove(id);
         }
 
         public void OpenCommunityOrder(string communityId)
