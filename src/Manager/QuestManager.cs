@@ -88,11 +88,12 @@ namespace Fenratro.Manager
                     return;
                 }
 
+                QuestKind kind = TrackedKind;
                 switch (quest.Type)
                 {
                     case QuestType.Main:
                     {
-                        TrackedKind = QuestKind.Main;
+                        kind = QuestKind.Main;
                     }
                         break;
                     case QuestType.Community:
@@ -102,22 +103,23 @@ namespace Fenratro.Manager
                     case QuestType.Working:
                     case QuestType.Invitation:
                     {
-                        TrackedKind = QuestKind.Side;
+                        kind = QuestKind.Side;
                     }
                         break;
                 }
-                int index = Mathf.Clamp((int) TrackedKind, 0, (int) QuestKind.Side);
+                int index = Mathf.Clamp((int) kind, 0, (int) QuestKind.Side);
 
-                if (!InProgress[(int) TrackedKind].IsNullOrEmpty())
+                if (!InProgress[(int) kind].IsNullOrEmpty())
                 {
-                    Logger.Log($"前一個{EnumDisplayName.GetEnumDisplayName(typeof(QuestKind), TrackedKind.ToString())}任務沒有完成, 不會進行下一個任務");
+                    Logger.Log($"前一個{EnumDisplayName.GetEnumDisplayName(typeof(QuestKind), kind.ToString())}任務沒有完成, 不會進行下一個任務");
                     return;
                 }
 
-                InProgress[index] = item.Id;
+                TrackedKind = kind;
+                InProgress[index] = quest.Id;
 
                 string stringValue = Game.Data.Get<StringTable>("Mission001_MissionStart").Text;
-                stringValue = string.Format(stringValue, $"{item.Name}");
+                stringValue = string.Format(stringValue, $"{quest.Name}");
                 Game.UI.AddMessage(stringValue, UIPromptMessage.PromptType.Normal);
                 NotifyPropertyChanged("Start");
 
@@ -163,6 +165,7 @@ namespace Fenratro.Manager
                    
                     string stringValue = Game.Data.Get<StringTable>("Mission002_MissionUpdate").Text;
                     stringValue = string.Format(stringValue, $"{passedQuest.Name}");
+                    Game.UI.AddMessage(stringValue, UIPromptMessage.PromptType.Normal);
                     NotifyPropertyChanged("NextOrEnd");
                 }
             }

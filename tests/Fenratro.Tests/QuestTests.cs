@@ -52,6 +52,15 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void MovingTheQuestOnPromptsItsUpdate()
+        {
+            StoryTests.StartQuest();
+
+            GameBoot.ClickEntity("ec_story_next");
+            Assert.Contains(Object.FindObjectOfType<UIPromptMessage>().GetComponentsInChildren<UnityEngine.UI.Text>(), x => x.text == "Quest updated: Meet the teacher");
+        }
+
+        [Fact]
         public void WalkingIntoAndOutOfTheWindChimesBandRunsItsEnterAndLeaveFlows()
         {
             NewGame();
