@@ -158,16 +158,16 @@ namespace Fenratro.Manager
 
         public void NextReoud(TimeType timeType = TimeType.Day)
         {
-            SetRound(CurrentRound + 1, TimeType.Day);
+            SetRound(CurrentRound + 1, timeType);
         }
 
         public void SetRound(int round, TimeType timeType = TimeType.Day)
         {
             CurrentRound = round;
-            WeatherType weatherType = Item != null ? (WeatherType)Item.WeatherType : WeatherType.Sunny;
-            SetWeather(weatherType);
             CurrentTime = (int)timeType;
             OnRoundChanged();
+            WeatherType weatherType = Item != null ? (WeatherType)Item.WeatherType : WeatherType.Sunny;
+            SetWeather(weatherType);
         }
 
         void OnRoundChanged()
