@@ -84,7 +84,7 @@ namespace Fenratro
         /// </summary>
         private AudioMixerSnapshot current_snapshot = null;
         /// <summary>
-        /// Fraction of MusicVolume used for the current track; only the fading path assigns it, and
+        /// Fraction of MusicVolume used for the current track; both change paths assign it, and
         /// SetVolume and SetPreviewVolume reuse it.
         /// </summary>
         private float current_volume_percent = 1f;
@@ -174,15 +174,16 @@ namespace Fenratro
                 AudioClip clip = resource.Load<AudioClip>(path);
                 if (clip != null)
                 {
-                    // Immediate switch; this path does not store _volumePercent in
-                    // current_volume_percent, so a later SetVolume uses the percent from the last
-                    // faded change.
+                    // Immediate switch; this path also stores _volumePercent in
+                    // current_volume_percent, so a later SetVolume uses the percent of this
+                    // change.
                     if (_fadeout <= 0f)
                     {
                         // 无淡入淡出
                         AudioSource source = get_free_source();
                         source.clip = clip;
                         source.volume = GameConfig.MusicVolume * _volumePercent;
+                        current_volume_percent = _volumePercent;
                         source.loop = _isloop;
                         // With _continuous the new clip starts at the old track's position, read
                         // while current_source still points at the old source.
@@ -212,7 +213,8 @@ namespace Fenratro
         /// </summary>
         public void SetPreviewVolume(float volume)
         {
-            current_source.volume = volume * current_volume_percent;
+            if (current_source != null)
+                current_source.volume = volume * current_volume_percent;
         }
 
         /// <summary>
@@ -220,7 +222,8 @@ namespace Fenratro
         /// </summary>
         public void SetVolume()
         {
-            current_source.volume = GameConfig.MusicVolume * current_volume_percent;
+            if (current_source != null)
+                current_source.volume = GameConfig.MusicVolume * current_volume_percent;
         }
 
         /// <summary>
@@ -233,8 +236,8 @@ namespace Fenratro
 
             ischanging = true;
             float _count = 0f;
-            // The old track fades from MusicVolume itself, not from its actual volume or percent.
-            float _currentMusicVolume = GameConfig.MusicVolume;
+            // The old track fades from its actual volume.
+            float _currentMusicVolume = Current_Volume;
             current_volume_percent = _volume_percent;
             float _nextMusicVolume = GameConfig.MusicVolume * current_volume_percent;
             AudioSource source = get_free_source();
@@ -251,7 +254,7 @@ namespace Fenratro
             }
             source.Play();
             // Linear cross-fade paced by frame time: with _fadeout 2 and 0.5 s elapsed, the old
-            // track sits at 75% of MusicVolume and the new one at 25% of its target.
+            // track sits at 75% of its own volume and the new one at 25% of its target.
             while (_count < _fadeout)
             {
                 _count += Time.deltaTime;
