@@ -65,15 +65,17 @@ namespace Fenratro.Platform
                 Directory.CreateDirectory(folderPath);
             }
 
+            byte[] buffer = GameDataHepler.SaveFile(data);
+            string tempFilename = filename + ".tmp";
+            using (FileStream sw = File.Create(tempFilename))
+            {
+                sw.Write(buffer, 0, buffer.Length);
+            }
             if (File.Exists(filename))
             {
                 File.Delete(filename);
             }
-            using (FileStream sw = File.Create(filename))
-            {
-                byte[] buffer = GameDataHepler.SaveFile(data);
-                sw.Write(buffer, 0, buffer.Length);
-            }
+            File.Move(tempFilename, filename);
             return true;
         }
 
@@ -85,15 +87,17 @@ namespace Fenratro.Platform
                 Directory.CreateDirectory(folderPath);
             }
 
+            byte[] buffer = await GameDataHepler.SaveFileAsync(data);
+            string tempFilename = filename + ".tmp";
+            using (FileStream sw = File.Create(tempFilename))
+            {
+                await sw.WriteAsync(buffer, 0, buffer.Length);
+            }
             if (File.Exists(filename))
             {
                 File.Delete(filename);
             }
-            using (FileStream sw = File.Create(filename))
-            {
-                byte[] buffer = await GameDataHepler.SaveFileAsync(data);
-                await sw.WriteAsync(buffer, 0, buffer.Length);
-            }
+            File.Move(tempFilename, filename);
             return true;
         }
 
