@@ -22,6 +22,10 @@ namespace Fenratro.Platform
 
         private static bool initialized = false;
 
+        private bool ownsSteam = false;
+
+        private static SteamAPIWarningMessageHook_t m_steamAPIWarningMessageHook;
+
         private string[] shieldedWords;
 
         public string PlayerName { get => SteamFriends.GetPersonaName(); }
@@ -93,10 +97,10 @@ namespace Fenratro.Platform
 
             // Set up our callback to receive warning messages from Steam.
             // You must launch with "-debug_steamworks" in the launch command of the game when launching via Steam in order to be able to see these messages.
-            SteamAPIWarningMessageHook_t m_steamAPIWarningMessageHook = (severity, message) => Debug.LogWarning(message);
+            m_steamAPIWarningMessageHook = (severity, message) => Debug.LogWarning(message);
             SteamClient.SetWarningMessageHook(m_steamAPIWarningMessageHook);
 
-            return initialized = true;
+            return initialized = ownsSteam = true;
         }
 
         override public bool SetAchievement(string id, int current_value, int max_value)
@@ -312,7 +316,7 @@ namespace Fenratro.Platform
         /// </summary>
         void OnDestroy()
         {
-            if (!initialized) return;
+            if (!initialized || !ownsSteam) return;
             SteamAPI.Shutdown();
         }
     }
