@@ -88,7 +88,7 @@ namespace Fenratro.Resource
                 return null;
             }
             string assetPath = string.Empty;
-            if (!path.StartsWith("Assets/"))
+            if (!path.StartsWith("Assets/") && !path.StartsWith("assets/"))
             {
                 assetPath = "Assets/" + path;
             }
@@ -104,6 +104,16 @@ namespace Fenratro.Resource
             await loadT;
             if (loadT.Result == null) return null;
             if (loadT.Result.Contains(assetPath) == false) return null;
+
+            //prefab 讀取時 若是繼承自 MonoBehaviour 先讀出 GameObj 再讀出 特定component
+            if (assetPath.EndsWith(".prefab") && typeof(MonoBehaviour).IsAssignableFrom(typeof(T)))
+            {
+                var goRequest = loadT.Result.LoadAssetAsync<GameObject>(assetPath);
+                if (goRequest == null) return null;
+                await goRequest;
+                var go = goRequest.asset as GameObject;
+                return go == null ? null : go.GetComponent<T>();
+            }
 
             var request = loadT.Result.LoadAssetAsync<T>(assetPath);
             if (request == null) return null;
@@ -157,7 +167,7 @@ namespace Fenratro.Resource
 
         public override void Unload(string assetPath)
         {
-            if (!assetPath.Contains("Assets/"))
+            if (!assetPath.Contains("Assets/") && !assetPath.StartsWith("assets/"))
             {
                 assetPath = "Assets/" + assetPath;
             }
