@@ -47,7 +47,8 @@ namespace Fenratro.Resource
 				return asset as T;
 			}
 
-			ResourceRequest request = Resources.LoadAsync< T >(path);
+			int dotIndex = path.LastIndexOf('.');
+			ResourceRequest request = Resources.LoadAsync< T >(dotIndex != -1 ? path.Substring(0, dotIndex) : path);
 			if (request == null)
 			{
 				Loaded.Add(path, null);
