@@ -149,7 +149,8 @@ namespace Fenratro.Resource
 					}
 				}
 			}
-			return loaded[bundleName].Bundle;
+			LoadedBundleReference loadedReference;
+			return loaded.TryGetValue(bundleName, out loadedReference) ? loadedReference.Bundle : null;
 		}
 
 		public async Task<AssetBundle> LoadBundleAsync(string bundleName)
@@ -163,7 +164,21 @@ namespace Fenratro.Resource
 			int count = dependency.Length;
 			for (int i = 0; i < count; i++)
 			{
-				await LoadAsync(dependency[i]);
+				string dependencyName = dependency[i];
+				// 設定資源語言，目前暫時只有系統字會用到。 //
+				if (!dependencyName.IsNullOrEmpty() && (dependencyName.Contains("config") || dependencyName.Contains("image_ui_")))
+				{
+					switch (GameConfig.Language)
+					{
+						case "chs":
+							dependencyName += "_chs";
+							break;
+						case "cht":
+							dependencyName += "_cht";
+							break;
+					}
+				}
+				await LoadAsync(dependencyName);
 			}
 			return await LoadAsync(bundleName);
 		}
