@@ -30,7 +30,7 @@ namespace Fenratro.Resource
 				tex.LoadImage(data);
 				if (type == typeof(Sprite))
 				{
-					Sprite result = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2((float)(tex.width / 2), (float)(tex.height / 2)));
+					Sprite result = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2(0.5f, 0.5f));
 					return result as T;
 				}
 				else
