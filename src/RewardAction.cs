@@ -260,7 +260,8 @@ namespace Fenratro
                 if (!Application.isPlaying)
                     return false;
 
-                base.GetValue();
+                if (!base.GetValue())
+                    return false;
 
                 string characterId = GetId();
 
@@ -606,7 +607,8 @@ namespace Fenratro
             {
                 if (!Application.isPlaying)
                     return false;
-                base.GetValue();
+                if (!base.GetValue())
+                    return false;
 
                 string characterId = GetId();
 
@@ -831,8 +833,8 @@ namespace Fenratro
                 var nurturance_order_manager = Game.GameData.NurturanceOrder;
                 if (nurturance_order_manager != null)
                 {
-                    nurturance_order_manager.OpenSkillOrder(OldID);
-                    nurturance_order_manager.CloseSkillOrder(NewID);
+                    nurturance_order_manager.OpenMantraOrder(OldID);
+                    nurturance_order_manager.CloseMantraOrder(NewID);
                 }
 
                 return true;
