@@ -147,7 +147,7 @@ namespace Fenratro.UI
 
         public void ExecuteRefining()
         {
-            if (elixirCount <= max_buy_count)
+            if (elixirCount > 0 && elixirCount <= max_buy_count)
             {
                 string msgFormat = Data.Get<Fenratro.Data.StringTable>(confirmHintId)?.Text;
                 string msg = string.Format(msgFormat, learned[elixirIndex].Elixir.Name, elixirCount);
