@@ -110,7 +110,7 @@ namespace Fenratro.UI
           {
             foreach (AttachPointType point in Enum.GetValues(typeof(AttachPointType)))
             {
-              if (name.StartsWith(dictionary[point]))
+              if (dictionary.TryGetValue(point, out string prefix) && name.StartsWith(prefix))
               {
                 AddDictionary(point.ToString(), name);
               }
@@ -392,6 +392,8 @@ namespace Fenratro.UI
       View.UpdateView(string.Empty, emotion);
       go.DestoryImmediate();
       go = null;
+      avatar = null;
+      actorController = null;
     }
 
     public void ChangeHair(string name, int index) => model.Hair = name;
@@ -461,7 +463,7 @@ namespace Fenratro.UI
 
         using (StreamWriter streamWriter = new StreamWriter(fileName))
         {
-          engine.WriteStream(streamWriter, appearances);
+          engine.WriteStream(streamWriter, new List<Appearance>() { appearanceData.Appearance });
         }
       }
     }
@@ -542,6 +544,7 @@ namespace Fenratro.UI
     {
       if (string.IsNullOrEmpty(name))
       {
+        if (avatar == null) return;
         int length = avatar[RendererType.head].materials.Length;
         avatar[RendererType.head].materials[length - 1].SetTexture("_emotion", null);
       }
