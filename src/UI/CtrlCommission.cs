@@ -190,7 +190,7 @@ namespace Fenratro.UI
                 Debug.LogError($"Commission 的 Scroll 給出的Index出現問題, Index: {commissionIndex}");
                 return;
             }
-            if (commissionIndex >= allCommissionInfo.Count)
+            if (commissionIndex < 0 || commissionIndex >= allCommissionInfo.Count)
             {
                 Debug.LogError($"Commission 的 Scroll 給出的Index出現問題, Index: {commissionIndex}");
                 return;
@@ -321,6 +321,8 @@ namespace Fenratro.UI
             // 不能接取舊紀錄
             if (categoryIndex == 1)
                 return;
+            if (commissionIndex < 0 || commissionIndex >= sort[categoryIndex].Count)
+                return;
 
 
             if (!sort[categoryIndex][commissionIndex].IsConditionPass)
@@ -338,6 +340,8 @@ namespace Fenratro.UI
 
         public void ConfirmCommission()
         {
+            if (commissionIndex < 0 || commissionIndex >= sort[categoryIndex].Count)
+                return;
             var data = sort[categoryIndex][commissionIndex];
             var info = data.Item;
             view.Hide();
