@@ -55,7 +55,8 @@ namespace Fenratro.UI
                         Description += person_name + "、";
                     }
                 }
-                Description = Description.Substring(0, Description.Length - 1);
+                if (Description.EndsWith("、"))
+                    Description = Description.Substring(0, Description.Length - 1);
             }
             if (!prop.ConditionDescription.IsNullOrEmpty())
             {
