@@ -211,10 +211,10 @@ namespace Fenratro.UI
 
         private void ShowPlayerOverview()
         {
-            if (characterMapping.Count >= communityIndex)
+            if (communityIndex >= characterMapping.Count)
                 communityIndex = characterMapping.Count - 1;
 
-            if (characterMapping[communityIndex].Id != GameConfig.Player)
+            if (communityIndex < 0 || characterMapping[communityIndex].Id != GameConfig.Player)
                 view.UpdateOverview(GameConfig.Player);
         }
 
