@@ -108,10 +108,9 @@ namespace Fenratro.UI
             if (weapon == null)
             {
                 Logger.Log($"CharacterInfo編號 : {data.Id} 的角色沒有裝備武器");
-                return;
             }
             var sort = new System.Collections.Generic.List<SkillData>();
-            PropsCategory category = weapon.PropsCategory;
+            PropsCategory category = weapon != null ? weapon.PropsCategory : default(PropsCategory);
             foreach (var key in skills.Keys)
             {
                 SkillData skill = skills[key];
@@ -121,7 +120,7 @@ namespace Fenratro.UI
                     continue;
                 }
                 // 查找匹配的武術, 加入到列表中
-                if (skill.Item.Type == category)
+                if (weapon != null && skill.Item.Type == category)
                 {
                     sort.Add(skill);
                 }

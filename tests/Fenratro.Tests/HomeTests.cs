@@ -71,6 +71,22 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void AHealingSkillIsChosenFromTheHomeMenuWithoutAWeapon()
+        {
+            GameData data = StartGame();
+            CharacterInfoData player = data.Character[GameConfig.Player];
+            Assert.Null(player.Equip.GetEquip(EquipType.Weapon));
+            player.LearnSkill("btl_mend");
+
+            Game.UI.Open<UIHome>().OpenForm(1);
+            Game.UI.Get<UIMartialArts>().OnSkillsBtnPressed();
+            Assert.NotNull(Game.UI.Get<UIMartialArtsWindow>());
+            Game.UI.Get<UIMartialArtsWindow>().OnMartialArtsBtnPressed();
+
+            Assert.Equal("btl_mend", player.GetSkill(SkillColumn.Skill01)?.Id);
+        }
+
+        [Fact]
         public void UsingAMedicineFromTheHomeMenuHealsAndSpendsIt()
         {
             GameData data = StartGame();
