@@ -469,12 +469,14 @@ namespace Fenratro.UI
 
         public void Enter(NurturanceOrderTree tree)
         {
+            Page = 0;
             currentTree = tree;
             UpdateVeiw();
         }
 
         public void Back()
         {
+            Page = 0;
             currentTree = currentTree.Parent as NurturanceOrderTree;
             UpdateVeiw();
         }
