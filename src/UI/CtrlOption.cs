@@ -134,7 +134,9 @@ namespace Fenratro.UI
                     subResolusions.Add(tmpString);
                 }
             }
-            data.Resolution = subResolusions[optiondata.CurrentResolution];
+            data.Resolution = (optiondata.CurrentResolution >= 0 && optiondata.CurrentResolution < subResolusions.Count)
+                ? subResolusions[optiondata.CurrentResolution]
+                : GameConfig.Resolution;
 
             data.FullScreen = screenModes[optiondata.CurrentMode] == Data.Get<Data.StringTable>(fullscreenId)?.Text;
             data.MusicVolume = optiondata.MusicVolume;
