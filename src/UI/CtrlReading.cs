@@ -141,6 +141,7 @@ namespace Fenratro.UI
                 npcTalk.NpcTalk = book.TipsCanNotRead.Random().Replace(true);
             }
             GameData.ReadBookManager.Watch(book.Id);
+            UpdateTabIsNew();
             view.UpdateBookIntroduction(info);
             view.UpdataNPCTalk(npcTalk);
         }
@@ -248,7 +249,7 @@ namespace Fenratro.UI
             }
             else
             {
-                view.UpdateMantraIntroduction(null);
+                view.UpdateMixedStudyIntroduction(null);
             }
         }
 
