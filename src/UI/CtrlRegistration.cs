@@ -401,7 +401,7 @@ namespace Fenratro.UI
                     // A trait is refused when the learned count already equals the portrait number
                     // (portrait "X_2" allows two) or when its cost is more than traitPoint.
                     int protraint_num = Convert.ToInt32(player_extreior.Protrait.Split('_')[1]);
-                    if (player_info_data.Trait.Count == protraint_num)
+                    if (player_info_data.Trait.Count >= protraint_num)
                         return;
                     if (traitPoint < Data.Get<Trait>(notlernedList[index]).Point)
                         return;
@@ -413,10 +413,10 @@ namespace Fenratro.UI
                     // learnedList was built before AbolishTrait, so the index still names the
                     // trait that was removed.
                     player_info_data.AbolishTrait(learnedList[index]);
-                    // A trait that costs 0 gets Point 1 in the shared Trait data before the
-                    // refund, so removing it gives back one point, and it costs 1 from then on.
+                    // A trait that costs 0 gives nothing back, and the shared Trait data is left
+                    // as it is.
                     if (Data.Get<Trait>(learnedList[index]).Point == 0)
-                        Data.Get<Trait>(learnedList[index]).Point = 1;
+                        break;
                     traitPoint += Data.Get<Trait>(learnedList[index]).Point;
                     break;
             }
