@@ -52,6 +52,8 @@ namespace Fenratro.UI
         List<PathOfWuxiaSaveHeader> saves = null;
         List<PathOfWuxiaSaveHeader> autosaves = null;
 
+        Dictionary<IScrollItme, Sprite> screenshots = new Dictionary<IScrollItme, Sprite>();
+
         public bool isSave { get; private set; } = true;
 
         int categoryIndex = -1;
@@ -86,6 +88,17 @@ namespace Fenratro.UI
         {
             categoryIndex = -1;
             saveIndex = -1;
+            foreach (var shot in screenshots.Values)
+                DestroyScreenshot(shot);
+            screenshots.Clear();
+        }
+
+        private void DestroyScreenshot(Sprite shot)
+        {
+            if (shot == null)
+                return;
+            UnityEngine.Object.Destroy(shot.texture);
+            UnityEngine.Object.Destroy(shot);
         }
 
         public void UpdateSaveLoad(int index)
@@ -119,12 +132,19 @@ namespace Fenratro.UI
                 number = item.Index.ToString(),
                 name = header.Name,
             };
+            Sprite oldShot;
+            if (screenshots.TryGetValue(item, out oldShot))
+            {
+                screenshots.Remove(item);
+                DestroyScreenshot(oldShot);
+            }
             if (header.ScreenShotData != null)
             {
                 Texture2D texture = new Texture2D((int)header.ScreenShotSize.x, (int)header.ScreenShotSize.y, TextureFormat.RGB24, false);
                 ImageConversion.LoadImage(texture, header.ScreenShotData);
                 Rect rec = new Rect(0, 0, header.ScreenShotSize.x, header.ScreenShotSize.y);
                 info.screenshot = Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f));
+                screenshots[item] = info.screenshot;
             }
             info.title = header.QuestName;
             var unit_firsthit = Data.Get<StringTable>(unit_first);
