@@ -136,7 +136,8 @@ namespace Fenratro.UI
             }
 
             //Talker的對話
-            info.Message = ReplaceMessage(talk.Message);
+            if (talk.MessageType != MessageType.Dialog || talk.Talker != null)
+                info.Message = ReplaceMessage(talk.Message);
 
             view.UpdateMessage(info);
 
@@ -286,6 +287,7 @@ namespace Fenratro.UI
             action.npcId = current.TalkerId;
             action.animationClipInfos = new List<AnimationCilpInfo>(){ aci };
             action.onCompleted += () => isFinish = true;
+            isFinish = false;
             action.Start();
 
         }
