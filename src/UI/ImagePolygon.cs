@@ -74,7 +74,12 @@ namespace Fenratro.UI
         public void SetLengthPercent(int index, float percent)
         {
             if (this.percent == null || this.percent.Length < vertexCount)
+            {
+                float[] old = this.percent;
                 this.percent = new float[vertexCount];
+                for (int i = 0; i < vertexCount; i++)
+                    this.percent[i] = (old != null && i < old.Length) ? old[i] : 1;
+            }
             this.percent[index] = percent;
         }
 
