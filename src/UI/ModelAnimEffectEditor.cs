@@ -135,7 +135,7 @@ namespace Fenratro.UI
 
                 if (value > 1 || value < 0)
                 {
-                    _normalizedTime = 0;
+                    value = 0;
                     OnPropertyChanged("normalizedTime");
                 }
                 _normalizedTime = value;
