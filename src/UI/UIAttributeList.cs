@@ -79,6 +79,8 @@ namespace Fenratro.UI
         /// <param name="_callback"></param>
         public void SetOriginElement(int _element, Action<int> _callback,Action _oncancel)
         {
+            if (origin_element > 0)
+                InputSelectable.InputNavigations[origin_element - 1].enabled = true;
             origin_element = _element;
 
             foreach(var anim in disableList)
