@@ -162,6 +162,7 @@ namespace Fenratro.UI
             // formatting has none, while a negative rate already carries "-". For example, 12
             // becomes prefix + "+12%" and -8 becomes prefix + "-8%". The same pattern repeats for
             // dodge, parry, critical and counter.
+            FinalHit.gameObject.SetActive( true );
             if( _hitRate == 0 )
                 FinalHit.gameObject.SetActive( false );
             else
@@ -169,6 +170,7 @@ namespace Fenratro.UI
 
             Dodge.Text    = ( _unit[BattleProperty.Dodge] < 0 ? 0 : _unit[BattleProperty.Dodge] ).ToString();
             int _dodgeRate = _unit[BattleProperty.Dodge_Rate];
+            FinalDodge.gameObject.SetActive( true );
             if( _dodgeRate == 0 )
                 FinalDodge.gameObject.SetActive( false );
             else
@@ -176,6 +178,7 @@ namespace Fenratro.UI
 
             Parry.Text    = ( _unit[BattleProperty.Parry] < 0 ? 0 : _unit[BattleProperty.Parry] ).ToString();
             int _parryRate = _unit[BattleProperty.Parry_Rate];
+            FinalParry.gameObject.SetActive( true );
             if( _parryRate == 0 )
                 FinalParry.gameObject.SetActive( false );
             else
@@ -183,6 +186,7 @@ namespace Fenratro.UI
 
             Crit.Text     = ( _unit[BattleProperty.Critical] < 0 ? 0 : _unit[BattleProperty.Critical] ).ToString();
             int _critRate  = _unit[BattleProperty.Critical_Rate];
+            FinalCrit.gameObject.SetActive( true );
             if( _critRate == 0 )
                 FinalCrit.gameObject.SetActive( false );
             else
@@ -190,6 +194,7 @@ namespace Fenratro.UI
 
             CounterAttack.Text      = ( _unit[BattleProperty.Counter] < 0 ? 0 : _unit[BattleProperty.Counter] ).ToString();
             int _counterRate = _unit[BattleProperty.Counter_Rate];
+            FinalCounterAttack.gameObject.SetActive( true );
             if( _counterRate == 0 )
                 FinalCounterAttack.gameObject.SetActive( false );
             else
