@@ -32,6 +32,7 @@ namespace Fenratro.UI
         public override void Hide()
         {
             base.Hide();
+            Input.Pop(this);
             GameConfig.SoundVolume = soundVolume;
         }
 
