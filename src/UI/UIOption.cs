@@ -133,8 +133,10 @@ namespace Fenratro.UI
         {
             if (isOn)
             {
-                if (optionData.Language != index)
+                if (oldLanguage == -1 && optionData.Language != index)
                     oldLanguage = optionData.Language;
+                else if (oldLanguage == index)
+                    oldLanguage = -1;
                 optionData.Language = index;
                 IsChanged = true;
             }
