@@ -210,7 +210,7 @@ namespace Fenratro.UI
         }
 
         /// <summary>
-        /// Releasing left or right ends a hold only in deal mode; key-ups in list mode are ignored.
+        /// Releasing left or right ends a hold; key-ups in list mode are ignored unless a hold is active.
         /// </summary>
         public override void OnKeyUp(Key key)
         {
@@ -219,7 +219,7 @@ namespace Fenratro.UI
                 case Key.LeftAxisLeft:
                 case Key.DPadLeft:
                     {
-                        if (controller.status == CtrlPawnshop.Status.PawnshopDeal)
+                        if (controller.status == CtrlPawnshop.Status.PawnshopDeal || IsSubBtnDown)
                         {
                             OnSubBtnUp();
                         }
@@ -228,7 +228,7 @@ namespace Fenratro.UI
                 case Key.LeftAxisRight:
                 case Key.DPadRight:
                     {
-                        if (controller.status == CtrlPawnshop.Status.PawnshopDeal)
+                        if (controller.status == CtrlPawnshop.Status.PawnshopDeal || IsAddBtnDown)
                         {
                             OnAddBtnUp();
                         }
