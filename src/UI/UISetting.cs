@@ -73,7 +73,7 @@ namespace Fenratro.UI
 
 
 			base.Show();
-			blurFinished += UI_end;
+			blurFinished = UI_end;
 			Game.FSM.SendEvent("UI");
 
 			WaitShowAni();
