@@ -17,6 +17,7 @@ namespace Fenratro.UI
 
         private float musicVolume = 0;
         private float soundVolume = 0;
+        private bool volumeMuted = false;
 
         public override void Show()
         {
@@ -27,6 +28,12 @@ namespace Fenratro.UI
         public override void Hide()
         {
             base.Hide();
+            if (volumeMuted)
+            {
+                GameConfig.MusicVolume = musicVolume;
+                GameConfig.SoundVolume = soundVolume;
+                volumeMuted = false;
+            }
         }
 
         public void Initialization()
@@ -42,6 +49,7 @@ namespace Fenratro.UI
 
             GameConfig.MusicVolume = 0f;
             GameConfig.SoundVolume = 0f;
+            volumeMuted = true;
         }
 
         public void OnFinish()
@@ -51,6 +59,7 @@ namespace Fenratro.UI
             VedioScreen.gameObject.SetActive(false);
             GameConfig.MusicVolume = musicVolume;
             GameConfig.SoundVolume = soundVolume;
+            volumeMuted = false;
             onFinish?.Invoke();
         }
 
