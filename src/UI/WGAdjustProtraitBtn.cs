@@ -137,6 +137,7 @@ namespace Fenratro.UI
 
                 BackGround.gameObject.SetActive(true);
                 BackGround.Color = Normal_Color;
+                OuterFrame.Color = Normal_Color;
 
                 if (info.IsMust)
                 {
@@ -180,9 +181,9 @@ namespace Fenratro.UI
         public void test_player()
         {
             AdjustProtraitBtnInfo info = new AdjustProtraitBtnInfo();
+            info.IsPlayer = true;
             info.Id = "Player";
             info.IsMust = true;
-            info.IsPlayer = true;
             UpdateAdjustProtraitBtnInfo(info);
         }
         [ContextMenu("test_team_must")]
