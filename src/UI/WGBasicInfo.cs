@@ -15,6 +15,7 @@ namespace Fenratro.UI
             {
                 fullName.Text = info.FullName;
                 element.Sprite = info.Element;
+                protrait.Sprite = info.Protrait;
                 Show();
             }
             else
