@@ -61,7 +61,7 @@ namespace Fenratro.UI
         Queue<BillborardArg> billborardArgs = new Queue<BillborardArg>();
 
         bool isProcessing = false;
-        bool showFloatingHpBar = false;
+        bool showFloatingHpBar = true;
 
 
 
@@ -198,7 +198,7 @@ namespace Fenratro.UI
             var bar = GameObject.Instantiate(barPrefab);
             bar.transform.SetParent(this.Blood, false);
             bar.transform.localScale = Vector3.one * 0.75f;
-            bar.gameObject.SetActive(true);
+            bar.gameObject.SetActive(showFloatingHpBar);
             bar.Unit = unit;
             this.units.Add(unit, bar);
         }
