@@ -29,6 +29,12 @@ namespace Fenratro.UI
         {
             if (_unit == null)
             {
+                if (unit != null)
+                {
+                    // 移除監聽
+                    unit.PropertyChange -= OnUnitPropertyChange;
+                    unit = null;
+                }
                 this.Hide();
                 return;
             }
