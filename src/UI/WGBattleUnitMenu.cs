@@ -66,7 +66,13 @@ namespace Fenratro.UI
 
             if (_unit != null)
             {                
+                if (unit != null)
+                {
+                    unit.PropertyChange -= OnPropertyChanged;
+                    unit.OnBlockAction -= SetBlockActive;
+                }
                 _unit.PropertyChange -= OnPropertyChanged;
+                _unit.OnBlockAction -= SetBlockActive;
                 set_all_button(null);
                 ability_info.SetUnit(_unit);
                 unit = _unit;
