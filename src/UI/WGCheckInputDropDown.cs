@@ -19,7 +19,10 @@ namespace Fenratro.UI
             dropList = new List<string>();
             filterList = new List<string>();
 
-            input.onValidateInput += OnDataInput;
+            input.onValueChanged.AddListener((string value) =>
+            {
+                OnDataInput(value, value.Length, '\0');
+            });
 
             drop.onValueChanged.AddListener((int i) =>
             {
