@@ -88,7 +88,7 @@ namespace Fenratro.UI {
         public virtual void UpdateDropList(List<string> res) {
             dropList.Clear();
             dropList.AddRange(res.ToArray());
-            selectText = dropList[0];
+            selectText = dropList.Count > 0 ? dropList[0] : "";
             UpdateDrop(dropList);
         }
     }
