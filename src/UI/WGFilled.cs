@@ -52,7 +52,7 @@ namespace Fenratro.UI
                 var width = this.value * ratio * originalSize;
                 filled.SetSizeWithCurrentAnchors(axis, width);
             }
-            display.Text = string.Format("{0} /  {1}", value, max);
+            display.Text = string.Format("{0} /  {1}", this.value, max);
         }
 
         protected Image ImageFilled = null;
