@@ -22,8 +22,8 @@ namespace Fenratro.UI
         public virtual void SetValue(float value)
         {
             this.value = Mathf.Clamp(value, 0, max);
-            bar.value = value / max;
-            display.Text = $"{value} /  {max}";
+            bar.value = this.value / max;
+            display.Text = $"{this.value} /  {max}";
         }
     }
 }
