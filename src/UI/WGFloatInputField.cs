@@ -13,8 +13,8 @@ namespace Fenratro.UI {
 
         protected override void onValueChanged(string text) {
             var result = Value;
-            float.TryParse(text, out result);
-            Value = result;
+            if (float.TryParse(text, out result))
+                Value = result;
             OnValueChanged?.Invoke(text);
         }
 
@@ -27,8 +27,8 @@ namespace Fenratro.UI {
         public override void SetText(string text) {
             Input.text = text;
             var result = Value;
-            float.TryParse(text, out result);
-            Value = result;
+            if (float.TryParse(text, out result))
+                Value = result;
         }
     }
 }
