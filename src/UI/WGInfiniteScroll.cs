@@ -154,7 +154,7 @@ namespace Fenratro.UI
                     new Vector2(0, -newAnchor) :
                     new Vector2(newAnchor, 0);
 
-                item.Index = currentItmeIndex + instantiateCount;
+                item.Index = currentItmeIndex + ItemList.Count;
                 UpdateItem(item);
                 currentItmeIndex++;
             }
