@@ -17,7 +17,7 @@ namespace Fenratro.UI
             drop.ClearOptions();
             dropList = new List<string>();
             filterList = new List<string>();
-            input.onValidateInput += OnDataInput;
+            input.onValueChanged.AddListener((string value) => { OnDataInput(value, value.Length, '\0'); });
             drop.onValueChanged.AddListener((int a) => { OnDropValueChange(drop); });
         }
 
@@ -78,6 +78,7 @@ namespace Fenratro.UI
         public override void UpdateDropList(List<string> res)
         {
             dropList.Clear();
+            filterList.Clear();
             if (res.Count == 0) dropList.Add("");
             else
             {

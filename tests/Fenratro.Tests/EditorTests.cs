@@ -87,6 +87,19 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void AnimEffectEditorsAnimListNarrowsToTheNamesHoldingAllTheTypedText()
+        {
+            GameBoot.Start();
+            EditorScenes.AnimEffectEditor();
+            GameBoot.Run(1);
+            var form = Object.FindObjectOfType<UIAnimEffectEditor>();
+
+            // btl_mend and btl_strike both hold "btl_"; only btl_strike holds the last letter typed as well.
+            Assert.True(form.transform.Find("Info/Start/AnimList/Input").GetComponent<InputField>().SimulateType("btl_s"));
+            Assert.Equal(new[] { "btl_strike" }, form.transform.Find("Info/Start/AnimList/Drop").GetComponent<Dropdown>().options.Select(o => o.text));
+        }
+
+        [Fact]
         public void AnimEffectEditorSavesTheTrackWhereTheGameReadsTracksAndLoadsItBack()
         {
             string folder = Application.dataPath + "/Resources/" + GameConfig.EffectPath;
