@@ -40,7 +40,7 @@ namespace Fenratro.UI
                 {
                     rectTransform.anchoredPosition = Vector2.zero;
                 }
-                else if (rectTransform.anchoredPosition.y > top)
+                else if (rectTransform.anchoredPosition.y < top)
                 {
                     rectTransform.anchoredPosition = new Vector2(0, bottom);
                 }
