@@ -199,6 +199,7 @@ namespace Fenratro.UI
             CheckNotice();
 
             var player = Game.GameData.Character[GameConfig.Player];
+            bool max_level = false;
 
             switch (tree.Value.Fuction)
             {
@@ -219,7 +220,7 @@ namespace Fenratro.UI
                             Notice.ShowNotice(false);
                     }
 
-                    friend.SetFriend(tree.Value.Icon, exp_rate, level);
+                    if (friend != null) friend.SetFriend(tree.Value.Icon, exp_rate, level);
 
                     break;
                 case NurturanceFunction.Skill:
@@ -240,6 +241,7 @@ namespace Fenratro.UI
                             SkillLevelText.text = level_table.Text;
                         if (skill.Level == skill.MaxLevel)
                         {
+                            max_level = true;
                             _enable = true;
                             dynamic.isEnable = true;
                             dynamic.OnNormal();
@@ -265,6 +267,7 @@ namespace Fenratro.UI
                             SkillLevelText.text = level_table.Text;
                         if (mantra.Level == mantra.MaxLevel)
                         {
+                            max_level = true;
                             _enable = true;
                             dynamic.isEnable = true;
                             dynamic.OnNormal();
@@ -288,7 +291,8 @@ namespace Fenratro.UI
             {
                 _enable = true;
                 dynamic.isEnable = true;
-                dynamic.OnNormal();
+                if (!max_level)
+                    dynamic.OnNormal();
             }
             else
             {
