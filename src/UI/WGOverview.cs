@@ -39,8 +39,8 @@ namespace Fenratro.UI
 
         protected override void OnDisable()
         {
-            if (Show3DModel != null)
-                Show3DModel.gameObject.SetActive(false);
+            if (show3DModel != null)
+                show3DModel.gameObject.SetActive(false);
         }
 
         public void UpdateWidget(string id)
