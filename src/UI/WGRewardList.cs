@@ -42,6 +42,10 @@ namespace Fenratro.UI
                         string Name = props.Name;
                         wGProps.SetProps(GetReward_0, Amount, Name);
                     }
+                    else
+                    {
+                        wGProps.gameObject.SetActive(false);
+                    }
                 }
             }
         }
