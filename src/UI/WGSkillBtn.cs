@@ -32,6 +32,7 @@ namespace Fenratro.UI
             {
                 if (_skill.Item == null)
                 {
+                    OnCooldownChange(0, 1);
                     Hide();
                 }
                 else
