@@ -94,7 +94,7 @@ namespace Fenratro.UI
 			base.OnEnable();
 
 			// A button that is already on tells its tab again when it is re-enabled.
-			if (IsOn && IsActive())
+			if (IsOn && Tab != null && IsActive())
 				Tab.NotifyToggleOn(this);
 		}
 
