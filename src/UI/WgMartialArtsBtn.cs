@@ -16,6 +16,9 @@ namespace Fenratro.UI
                 name.Text = martialArtsInfo.Name;
                 icon.Sprite = martialArtsInfo.Icon;
                 level.Text = martialArtsInfo.Level;
+                name.Show();
+                icon.Show();
+                level.Show();
                 Show();
             }
             else
