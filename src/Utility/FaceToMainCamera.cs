@@ -19,7 +19,9 @@ namespace Fenratro.Utility
         {
             if (Camera == null)
             {
-                Camera = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
+                GameObject cameraObject = GameObject.FindWithTag("MainCamera");
+                if (cameraObject != null)
+                    Camera = cameraObject.GetComponent<Camera>();
             }
             else
                 transform.LookAt(transform.position + Camera.transform.rotation * Vector3.forward,
