@@ -562,7 +562,7 @@ namespace Fenratro.Utility
         {
             int index;
 
-            if (rotateClips)
+            if (rotateClips && clipList.Length > 1)
             {
                 // With int arguments, Random.Range excludes its maximum, so this draws from 1 to
                 // Length - 1 and never slot 0, which holds the last clip played.
