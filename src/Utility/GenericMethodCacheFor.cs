@@ -1,7 +1,7 @@
 /*
  * Reflects over T's public methods once per T, on first use. Methods holds every Apply overload
- * taking one argument, and NamedMethods maps each method name to its MethodInfo, so the names must
- * not repeat because ToDictionary throws on a duplicate key.
+ * taking one argument, and NamedMethods maps each method name to the first MethodInfo found with
+ * that name, so overloads share one entry.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,6 @@ namespace Fenratro.Utility
         /// 提供 動態 Method 呼叫
         /// </summary>
         internal static readonly Dictionary<string, MethodInfo> NamedMethods =
-            typeof(T).GetMethods().ToDictionary(method => method.Name);
+            typeof(T).GetMethods().GroupBy(method => method.Name).ToDictionary(group => group.Key, group => group.First());
     }
 }
