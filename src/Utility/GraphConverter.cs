@@ -20,12 +20,11 @@ namespace Fenratro.Utility
 	{
 		public override bool CanConvert(Type objectType)
 		{
-			// Accepts any type implementing IMutableVertexAndEdgeSet<,> with any type arguments,
-			// not only TGraph.
+			// Accepts TGraph and types derived from it that implement IMutableVertexAndEdgeSet<,>.
 			var types = objectType.FindInterfaces((t, obj) =>
 			  t.IsGenericType && t.GetGenericTypeDefinition() == typeof(IMutableVertexAndEdgeSet<,>), null);
 
-			return types.Length > 0;
+			return types.Length > 0 && typeof(TGraph).IsAssignableFrom(objectType);
 		}
 
 		private class GraphBundle
