@@ -93,23 +93,7 @@ namespace Fenratro.Resource
 
 			foreach (var _bundle in bundles)
 			{
-				string bundle = _bundle;
-				if (!bundle.IsNullOrEmpty())
-				{
-					// 設定資源語言，目前暫時只有系統字會用到。 //
-					if (bundle.Contains("config") || bundle.Contains("image_ui_"))
-					{
-						switch (GameConfig.Language)
-						{
-							case "chs":
-								bundle += "_chs";
-								break;
-							case "cht":
-								bundle += "_cht";
-								break;
-						}
-					}
-				}
+				string bundle = LanguageDependencyName(_bundle);
 
 				if (loaded.ContainsKey(bundle))
 				{
@@ -126,6 +110,27 @@ namespace Fenratro.Resource
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// 設定資源語言，目前暫時只有系統字會用到。
+		/// </summary>
+		/// <param name="bundle">相依的 Asset Bundle 名稱</param>
+		string LanguageDependencyName(string bundle)
+		{
+			if (!bundle.IsNullOrEmpty() && (bundle.Contains("config") || bundle.Contains("image_ui_")))
+			{
+				switch (GameConfig.Language)
+				{
+					case "chs":
+						bundle += "_chs";
+						break;
+					case "cht":
+						bundle += "_cht";
+						break;
+				}
+			}
+			return bundle;
 		}
 
 		public AssetBundle LoadBundle(string bundleName)
@@ -164,21 +169,7 @@ namespace Fenratro.Resource
 			int count = dependency.Length;
 			for (int i = 0; i < count; i++)
 			{
-				string dependencyName = dependency[i];
-				// 設定資源語言，目前暫時只有系統字會用到。 //
-				if (!dependencyName.IsNullOrEmpty() && (dependencyName.Contains("config") || dependencyName.Contains("image_ui_")))
-				{
-					switch (GameConfig.Language)
-					{
-						case "chs":
-							dependencyName += "_chs";
-							break;
-						case "cht":
-							dependencyName += "_cht";
-							break;
-					}
-				}
-				await LoadAsync(dependencyName);
+				await LoadAsync(LanguageDependencyName(dependency[i]));
 			}
 			return await LoadAsync(bundleName);
 		}
