@@ -63,14 +63,7 @@ namespace Fenratro.Data
             dict[type] = new CsvDataSource<T>(buffer);
 
             CreateRelationship();
-            foreach (object obj in dict[type].Values)
-            {
-                IAfterItemParse afterItemParse;
-                if ((afterItemParse = (obj as IAfterItemParse)) != null)
-                {
-                    afterItemParse.OnAfterItemParse(this.resource, this);
-                }
-            }
+            AfterItemParse(dict[type]);
         }
         protected void Inital()
         {
@@ -81,13 +74,18 @@ namespace Fenratro.Data
                 {
                     continue;
                 }
-                foreach (object obj in item.Value.Values)
+                AfterItemParse(item.Value);
+            }
+        }
+
+        private void AfterItemParse(IDictionary items)
+        {
+            foreach (object obj in items.Values)
+            {
+                IAfterItemParse afterItemParse;
+                if ((afterItemParse = (obj as IAfterItemParse)) != null)
                 {
-                    IAfterItemParse afterItemParse;
-                    if ((afterItemParse = (obj as IAfterItemParse)) != null)
-                    {
-                        afterItemParse.OnAfterItemParse(this.resource, this);
-                    }
+                    afterItemParse.OnAfterItemParse(this.resource, this);
                 }
             }
         }
