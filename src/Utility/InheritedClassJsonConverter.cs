@@ -30,13 +30,23 @@ namespace Fenratro.Utility
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if(reader.TokenType == JsonToken.Null)
+            {
+                return null;
+            }
+
             JObject jObject = JObject.Load(reader);
 
-            int selectedIndex = jObject.Value<int>(TypeIdentifierKeyword);
+            int? selectedIndex = jObject.Value<int?>(TypeIdentifierKeyword);
+
+            if(selectedIndex == null)
+            {
+                throw new JsonSerializationException("Missing \"" + TypeIdentifierKeyword + "\" entry for " + objectType);
+            }
 
             Type[] classTypes = GetClassTypes();
 
-            return jObject.ToObject(classTypes[selectedIndex]);
+            return jObject.ToObject(classTypes[selectedIndex.Value]);
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)

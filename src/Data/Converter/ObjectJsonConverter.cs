@@ -45,6 +45,8 @@ namespace Fenratro.Data.Converter
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             JObject jObject = JObject.Load(reader);
             if (jObject.TryGetValue(TypeIdentifierKeyword, out JToken typeToken))
             {
