@@ -15,7 +15,7 @@ namespace Fenratro.Utility
 
 		public override object ReadJson(JsonReader reader, System.Type objectType, object existingValue, JsonSerializer serializer)
 		{
-			var base64 = reader.ReadAsString();
+			var base64 = (string)reader.Value;
 			var bytes = System.Convert.FromBase64String(base64);
 			// The 64 by 64 size is only a starting point; LoadImage resizes the texture to the
 			// decoded image.
