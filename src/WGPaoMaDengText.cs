@@ -71,12 +71,12 @@ public class WGPaoMaDengText : MonoBehaviour {
             if (curtime <= duration) {
                 switch (direction) {
                     case Direction.Horizontal:
-                        // The offset is measured from zero rather than from origin. Horizontal
+                        // The offset is measured from origin. Horizontal
                         // text moves left and vertical text moves up.
-                        pmdText.rectTransform.localPosition = new Vector3(-curtime * Speed, pmdText.rectTransform.localPosition.y, pmdText.rectTransform.localPosition.z);
+                        pmdText.rectTransform.localPosition = new Vector3(origin.x - curtime * Speed, pmdText.rectTransform.localPosition.y, pmdText.rectTransform.localPosition.z);
                         break;
                     case Direction.Vertical:
-                        pmdText.rectTransform.localPosition = new Vector3(pmdText.rectTransform.localPosition.x, curtime * Speed, pmdText.rectTransform.localPosition.z);
+                        pmdText.rectTransform.localPosition = new Vector3(pmdText.rectTransform.localPosition.x, origin.y + curtime * Speed, pmdText.rectTransform.localPosition.z);
                         break;
                 }
             }
