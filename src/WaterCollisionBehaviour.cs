@@ -30,9 +30,9 @@ public class WaterCollisionBehaviour : MonoBehaviour
             var go = GameObject.Instantiate(WaterWave);
             var goTransform = go.transform;
             goTransform.parent = this.transform;
-            // With x scale 2 and scaleWave 0.97 the local scale is 1.94, and the parent's own
-            // scale still applies on top of it.
-            float finalScale = this.transform.localScale.x * scaleWave;
+            // With x scale 2 and scaleWave 0.97 the wave ends up 1.94 in world space, since the
+            // parent's own scale applies on top of this local scale.
+            float finalScale = scaleWave;
             goTransform.localScale = new Vector3(finalScale, finalScale, finalScale);
             goTransform.localPosition = new Vector3(0, 0.001f, 0);
 
