@@ -350,8 +350,8 @@ namespace Fenratro.Tests
             Assert.True(ClickMenu(fsm, "Potion"));
 
             Assert.Null(Game.UI.Get<UIBattleInventoryWindow>());
-            var message = Game.UI.Get<UIMessageWindow>();
-            Assert.Equal("You have nothing of that kind.", message.transform.Find("Message").GetComponent<UnityEngine.UI.Text>().text);
+            var window = Game.UI.Get<UIMessageWindow>();
+            Assert.Equal("You have nothing of that kind.", window.transform.Find("Message").GetComponent<UnityEngine.UI.Text>().text);
             Assert.IsType<UnitMenu>(fsm.CurrentState);
         }
 

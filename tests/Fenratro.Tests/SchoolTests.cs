@@ -15,7 +15,7 @@ namespace Fenratro.Tests
     {
         private static string Text(Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
-        private static UIMessageWindow Message => Game.UI.Get<UIMessageWindow>();
+        private static UIMessageWindow Window => Game.UI.Get<UIMessageWindow>();
 
         [Fact]
         public void TheTeachersReportSetsItsPointsAndGivesTheRewardOfTheLevelReached()
@@ -71,8 +71,8 @@ namespace Fenratro.Tests
             Assert.False(form.transform.Find("Community").gameObject.activeSelf);
             Assert.Equal("ZhaoLin", Text(form, "Protraits/2/Name"));
             GameBoot.Click(form, "Submit", 0);
-            Assert.Equal("Set out with this party?", Text(Message, "Message"));
-            GameBoot.Click(Message, "Confirm", 0);
+            Assert.Equal("Set out with this party?", Text(Window, "Message"));
+            GameBoot.Click(Window, "Confirm", 0);
 
             Assert.Equal(new[] { GameConfig.Player, "npc_gate", "in0102" }, data.Party);
             Assert.False(form.gameObject.activeSelf);
@@ -89,8 +89,8 @@ namespace Fenratro.Tests
             new OpenUIAdjustmentAction { AdjustmentId = "school_duo" }.GetValue();
             var form = Game.UI.Get<UIAdjustment>();
             GameBoot.Click(form, "Submit", 0);
-            Assert.Equal("Choose 1 more member(s).", Text(Message, "Message"));
-            GameBoot.Click(Message, "Confirm", 0);
+            Assert.Equal("Choose 1 more member(s).", Text(Window, "Message"));
+            GameBoot.Click(Window, "Confirm", 0);
             Assert.True(form.gameObject.activeSelf);
             Assert.Equal(new[] { GameConfig.Player }, data.Party);
 

@@ -61,7 +61,7 @@ namespace Fenratro.Tests
             Assert.Null(Object.FindObjectOfType<UITalk>());
         }
 
-        static string Target(string text) => Object.FindObjectOfType<UITarget>().transform.Find(text).GetComponent<UnityEngine.UI.Text>().text;
+        static string Target(string path) => Object.FindObjectOfType<UITarget>().transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
         [Fact]
         public void WKeyWalksThePlayerToTheGatekeeperAndSubmitTalksToHimThroughThePrompt()
