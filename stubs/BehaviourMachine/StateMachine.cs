@@ -51,8 +51,7 @@ namespace BehaviourMachine
 		/// <summary>Takes the enabled state's transition for the event; false when it has none.</summary>
 		public override bool SendEvent(string eventName)
 		{
-			InternalStateBehaviour current = enabledState;
-			string destination = current?.DestinationOf(eventName);
+			string destination = enabledState?.DestinationOf(eventName);
 			if (destination == null) return false;
 			foreach (InternalStateBehaviour state in states)
 			{

@@ -198,8 +198,7 @@ namespace UnityEngine
 		/// <summary>Makes a template tree (a fresh clone) part of the scene and wakes it.</summary>
 		internal static void MakeLive(GameObject root)
 		{
-			var all = Subtree(root);
-			foreach (var g in all)
+			foreach (var g in Subtree(root))
 			{
 				g.template = false;
 				objects.Add(g);
