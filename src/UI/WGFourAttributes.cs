@@ -42,21 +42,21 @@ namespace Fenratro.UI
 
         public void UpdatePoint(string point)
         {
-            int num = Convert.ToInt32(Game.GameData.Exterior[GameConfig.Player].Protrait.Split('_')[1]);
-            string tempStr = string.Empty;
-            if (num == 1)
-                tempStr = string.Format("<color=#{0}>{1}</color>", "ffffff", "容易");
-            else if (num == 2)
-                tempStr = string.Format("<color=#{0}>{1}</color>", "00ff00", "普通");
-            else if (num == 3)
-                tempStr = string.Format("<color=#{0}>{1}</color>", "ffff00", "困难");
-            else if (num == 4)
-                tempStr = string.Format("<color=#{0}>{1}</color>", "ff0000", "炼狱");
-            else if (num == 5)
-                tempStr = string.Format("<color=#{0}>{1}</color>", "00ffff", "黑暗");
-            else if (num == 6)
-                tempStr = string.Format("<color=#{0}>{1}</color>", "ff00ff", "光明");
-            this.point.mod_Text = point + "                                     难度：" + tempStr;
+            int difficulty = Convert.ToInt32(Game.GameData.Exterior[GameConfig.Player].Protrait.Split('_')[1]);
+            string difficultyText = string.Empty;
+            if (difficulty == 1)
+                difficultyText = string.Format("<color=#{0}>{1}</color>", "ffffff", "容易");
+            else if (difficulty == 2)
+                difficultyText = string.Format("<color=#{0}>{1}</color>", "00ff00", "普通");
+            else if (difficulty == 3)
+                difficultyText = string.Format("<color=#{0}>{1}</color>", "ffff00", "困难");
+            else if (difficulty == 4)
+                difficultyText = string.Format("<color=#{0}>{1}</color>", "ff0000", "炼狱");
+            else if (difficulty == 5)
+                difficultyText = string.Format("<color=#{0}>{1}</color>", "00ffff", "黑暗");
+            else if (difficulty == 6)
+                difficultyText = string.Format("<color=#{0}>{1}</color>", "ff00ff", "光明");
+            this.point.mod_Text = point + "                                     难度：" + difficultyText;
         }
 
         public void UpdateDescription(string description) => this.description.Text = description;

@@ -26,11 +26,11 @@ namespace Fenratro.UI
 
             //拿每個位數
             int length = number.ToString().Length;
-            string number2 = number.ToString();
-            int[] numbers2 = new int[length];
+            string numberText = number.ToString();
+            int[] digits = new int[length];
             for (int i = 0; i < length; i++)
             {
-                numbers2[i] = number2[i] - '0';
+                digits[i] = numberText[i] - '0';
             }
 
             for (int i = 0; i < length; i++)
@@ -47,7 +47,7 @@ namespace Fenratro.UI
             // number傳入 Sprite
             for (int i = 0; i < length; i++)
             {
-                string path = string.Format(battleNumberPath, type.ToString(), numbers2[i]);
+                string path = string.Format(battleNumberPath, type.ToString(), digits[i]);
                 Sprite s = Game.Resource.Load<Sprite>(path);
                 numbers[i].sprite = s;
                 numbers[i].gameObject.SetActive(true);

@@ -27,20 +27,20 @@ namespace Fenratro.UI
                 var drop = list[i];
                 if(drop.Id == money)
                 {
-                    Sprite GetReward_0 = Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, 0));
+                    Sprite icon = Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, 0));
                     string Amount = (drop.Amount * 2).ToString();
                     string Name = Data.Get<StringTable>("NurturanceProperty_Money").Text;
-                    wGProps.SetProps(GetReward_0, Amount, Name);
+                    wGProps.SetProps(icon, Amount, Name);
                 }
                 else
                 {
                     Props props = Data.Get<Props>(drop.Id);
                     if (props != null)
                     {
-                        Sprite GetReward_0 = Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, (int)props.PropsCategory));
+                        Sprite icon = Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, (int)props.PropsCategory));
                         string Amount = drop.Amount.ToString();
                         string Name = props.Name;
-                        wGProps.SetProps(GetReward_0, Amount, Name);
+                        wGProps.SetProps(icon, Amount, Name);
                     }
                     else
                     {
