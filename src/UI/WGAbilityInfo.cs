@@ -191,13 +191,12 @@ namespace Fenratro.UI
         /// </summary>
         public TipInfo CreateTipInfo(WGTip.TipType type, string title, string value)
         {
-            TipInfo info = new TipInfo()
+            return new TipInfo()
             {
                 type = type,
                 title = title,
                 value = value
             };
-            return info;
         }
 
         /// <summary>
@@ -327,7 +326,7 @@ namespace Fenratro.UI
                 // State values are bytes and are widened to int for the helper.
                 byte value = info.BufferAttributes[prop];
                 if (value == 0) continue;
-                TipInfo tipInfo = CreateBattleAttributesTipinfo(prop, (int)value);
+                TipInfo tipInfo = CreateBattleAttributesTipinfo(prop, value);
                 if (tipInfo != null)
                     infos.Add(tipInfo);
             }
@@ -353,7 +352,7 @@ namespace Fenratro.UI
             {
                 byte value = info.BufferAttributes[prop];
                 if (value == 0) continue;
-                TipInfo tipInfo = CreateBattleAttributesTipinfo(prop, (int)value);
+                TipInfo tipInfo = CreateBattleAttributesTipinfo(prop, value);
                 if (tipInfo != null)
                     infos.Add(tipInfo);
             }
@@ -376,7 +375,7 @@ namespace Fenratro.UI
             {
                 byte value = info.BufferAttributes[prop];
                 if (value == 0) continue;
-                TipInfo tipInfo = CreateBattleAttributesTipinfo(prop, (int)value);
+                TipInfo tipInfo = CreateBattleAttributesTipinfo(prop, value);
                 if (tipInfo != null)
                     infos.Add(tipInfo);
             }
@@ -399,7 +398,7 @@ namespace Fenratro.UI
             {
                 byte value = info.BufferAttributes[prop];
                 if (value == 0) continue;
-                TipInfo tipInfo = CreateBattleAttributesTipinfo(prop, (int)value);
+                TipInfo tipInfo = CreateBattleAttributesTipinfo(prop, value);
                 if (tipInfo != null)
                     infos.Add(tipInfo);
             }

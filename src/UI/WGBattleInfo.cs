@@ -122,8 +122,7 @@ namespace Fenratro.UI
             if (Attribute)
             {
                 var image_path = string.Format(GameConfig.ElementPath, _element);
-                Sprite spr = this.Resource.Load<Sprite>(image_path);
-                Attribute.sprite = spr;
+                Attribute.sprite = this.Resource.Load<Sprite>(image_path);
             }
         }
 

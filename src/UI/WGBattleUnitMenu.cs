@@ -103,8 +103,7 @@ namespace Fenratro.UI
             if (attribute_image)
             {
                 string path = string.Format(GameConfig.ElementPath, element);
-                Sprite sprite = Resource.Load<Sprite>(path);
-                attribute_image.sprite = sprite;
+                attribute_image.sprite = Resource.Load<Sprite>(path);
             }
         }
 

@@ -37,8 +37,7 @@ namespace Fenratro.UI
 
         public void SetBtnName(string name)
         {
-            Text txt = Use.GetComponentInChildren<Text>();
-            txt.text = name;
+            Use.GetComponentInChildren<Text>().text = name;
         }
 
         char OnDataInput(string text, int charIndex, char addedChar)

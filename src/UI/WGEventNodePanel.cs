@@ -391,8 +391,7 @@ namespace Fenratro.UI
             }
             else
             {
-                StringTable sttable = Game.Data.Get<StringTable>("9000006");
-                toggleTime.text = string.Format(sttable.Text, node.time.ToString());
+                toggleTime.text = string.Format(Game.Data.Get<StringTable>("9000006").Text, node.time.ToString());
             }
         }
 

@@ -45,7 +45,7 @@ namespace Fenratro.UI
 
             if (ImageFilled != null && ImageFilled.type == Image.Type.Filled)
             {
-                ImageFilled.fillAmount = (float)(this.value/max);
+                ImageFilled.fillAmount = this.value/max;
             }
             else
             {

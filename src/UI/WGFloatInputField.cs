@@ -19,8 +19,7 @@ namespace Fenratro.UI {
         }
 
         public void OnTitleDrag(PointerEventData eventData) {
-            var value = eventData.delta.x * 0.1f;
-            Value += value;
+            Value += eventData.delta.x * 0.1f;
             Input.text = Value.ToString();
         }
 

@@ -32,8 +32,7 @@ namespace Fenratro.UI
 
             if(Display != null)
             {
-                var display = Data.Get<StringTable>(Rank[rank - 1]).Text;
-                Display.Text = display;
+                Display.Text = Data.Get<StringTable>(Rank[rank - 1]).Text;
             }
         }
     }

@@ -13,8 +13,7 @@ namespace Fenratro.UI
 
         public override void UpdateWidget(int dataCount = -1, bool isRest = false)
         {
-            var t = rectTransform;
-            var size = t.sizeDelta;
+            var size = rectTransform.sizeDelta;
             if (direction == Direction.Vertical)
                 size.y = itemSize * dataCount;
             else

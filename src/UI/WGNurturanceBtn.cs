@@ -286,8 +286,7 @@ namespace Fenratro.UI
                     break;
             }
             gameObject.SetActive(true);
-            var result = tree.Value.OpenCondition == null || tree.Value.OpenCondition.GetValue<bool>();
-            if (result)
+            if (tree.Value.OpenCondition == null || tree.Value.OpenCondition.GetValue<bool>())
             {
                 _enable = true;
                 dynamic.isEnable = true;

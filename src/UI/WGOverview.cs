@@ -20,8 +20,7 @@ namespace Fenratro.UI
             {
                 if (show3DModel == null)
                 {
-                    GameObject go = prefab.Instantiate();
-                    show3DModel = go.GetComponent<Show3DModel>();
+                    show3DModel = prefab.Instantiate().GetComponent<Show3DModel>();
                 }
                 return show3DModel;
             }

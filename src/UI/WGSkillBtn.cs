@@ -58,8 +58,7 @@ namespace Fenratro.UI
             icon.sprite = skill.Item.Icon;
             icon.gameObject.SetActive(true);
 
-            InputNavigation tmpInputNavigation = this.gameObject.GetComponent<InputNavigation>();
-            tmpInputNavigation.enabled = true;
+            this.gameObject.GetComponent<InputNavigation>().enabled = true;
             OnCooldownChange(skill.CurrentCD, skill.MaxCD);
         }
 
@@ -80,8 +79,7 @@ namespace Fenratro.UI
 
         public override void Hide()
         {
-            InputNavigation tmpInputNavigation = this.gameObject.GetComponent<InputNavigation>();
-            tmpInputNavigation.enabled = false;
+            this.gameObject.GetComponent<InputNavigation>().enabled = false;
             icon.gameObject.SetActive(false);
             mask.gameObject.SetActive(false);
         }

@@ -36,8 +36,7 @@ namespace Fenratro.UI
             if (Values == null)
             {
                 Values = new List<WGTitleValue>();
-                var titlevalues = GetComponentsInChildren<WGTitleValue>();
-                Values.AddRange(titlevalues);
+                Values.AddRange(GetComponentsInChildren<WGTitleValue>());
             }
             for (int i = 0; i < Values.Count; i++)
             {

@@ -36,7 +36,6 @@ namespace Fenratro.UI
             Title.alignment = ali;
             Title.fontSize = fontsize;
 
-            var sizeY = Title.rectTransform.sizeDelta.y;
             Title.gameObject.SetActive(isShow);
         }
 
