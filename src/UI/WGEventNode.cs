@@ -21,7 +21,7 @@ namespace Fenratro.UI
         public System.Action<float> OnNodeDrag;
 
         private float levelY = 50f, baseY = 10f;
-        private float minX = 0f, maxX = 1000f;
+        private float minX = 0f, maxX = CtrlAnimEffectEditor.MaxTimeBar;
         private int minLevel = 0, maxLevel = 8, level = 5;
 
 
