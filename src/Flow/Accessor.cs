@@ -186,7 +186,7 @@ namespace Fenratro.Flow
 
     public class VirtualAccessor : Accessor
     {
-        object temp = null;
+        object storedValue = null;
         Type type;
 
         public VirtualAccessor(Type type) : base(null)
@@ -195,15 +195,15 @@ namespace Fenratro.Flow
             if (type.IsEnum)
             {
                 var enums = Enum.GetValues(type);
-                temp = enums.GetValue(0);
+                storedValue = enums.GetValue(0);
             }
             else if (IsNumberic(type))
             {
-                temp = Convert.ChangeType(0, type);
+                storedValue = Convert.ChangeType(0, type);
             }
             else if(type == typeof(Vector3))
             {
-                temp = Vector3.zero;
+                storedValue = Vector3.zero;
             }
             
         }
@@ -230,8 +230,8 @@ namespace Fenratro.Flow
 
         public override object Value
         {
-            get => temp;
-            set => temp = value;
+            get => storedValue;
+            set => storedValue = value;
         }
 
         public override Type Type => type;

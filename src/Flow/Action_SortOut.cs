@@ -57,13 +57,13 @@ namespace Fenratro.Flow
 
             // Trim applies to the whole string before splitting, so " a,b " yields the two ids "a"
             // and "b".
-            var nonNpcIds = npcId.Trim().Split(',');
+            var npcIds = npcId.Trim().Split(',');
 
-            for (int i = 0; i < nonNpcIds.Length; i++)
+            for (int i = 0; i < npcIds.Length; i++)
             {
                 // Each id is looked up as an entity key and passed on; the outcome of each
                 // sort-out is not collected.
-                Entity npcEntity = Game.EntityManager.GetEntity(nonNpcIds[i].Trim());
+                Entity npcEntity = Game.EntityManager.GetEntity(npcIds[i].Trim());
                 SortOutNpc(npcEntity);
             }
 

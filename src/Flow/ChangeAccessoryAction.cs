@@ -27,15 +27,15 @@ namespace Fenratro.Flow
             if (!Application.isPlaying)
                 return false;
             string id = GetId();
-            Entity npc = GetEntity(id);
-            if (npc == null)
+            Entity entity = GetEntity(id);
+            if (entity == null)
             {
                 Logger.Log(string.Format("沒有ID: {0}的角色, 沒辦法[改變配件]", id), Logger.LogLevel.ERROR);
                 return false;
             }
             
             AvatarComponent avatar = null;
-            avatar = npc.GetComponent<AvatarComponent>();
+            avatar = entity.GetComponent<AvatarComponent>();
             if (avatar == null)
             {
                 Logger.Log(string.Format("ID: {0}的角色沒有AvatarComponent, 沒辦法[改變配件]", id), Logger.LogLevel.ERROR);

@@ -30,10 +30,10 @@ namespace Fenratro.Flow
             if (!Application.isPlaying)
                 return false;
 
-            var player = GetEntity(GetId());
-            if (player == null) return false;
+            var entity = GetEntity(GetId());
+            if (entity == null) return false;
 
-            obj = player.GetBaseComponent<ObjectComponent>()?.Model;
+            obj = entity.GetBaseComponent<ObjectComponent>()?.Model;
 
             if (obj != null)
             {

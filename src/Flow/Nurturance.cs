@@ -91,11 +91,11 @@ namespace Fenratro.Flow
 
         public override string ToString()
         {
-            var t1 = EnumDisplayName.GetEnumDisplayName(typeof(LoadType), loadType.ToString());
-            var t2 = isNextTime ? "切換日夜" : "不切換日夜";
-            var t3 = EnumDisplayName.GetEnumDisplayName(typeof(TimeStage), timeStage.ToString());
+            var loadStr = EnumDisplayName.GetEnumDisplayName(typeof(LoadType), loadType.ToString());
+            var isNextTimeStr = isNextTime ? "切換日夜" : "不切換日夜";
+            var timeStageStr = EnumDisplayName.GetEnumDisplayName(typeof(TimeStage), timeStage.ToString());
 
-            var format = string.Format("{0}\n{1}\n{2}", t1, t2, t3);
+            var format = string.Format("{0}\n{1}\n{2}", loadStr, isNextTimeStr, timeStageStr);
 
             return format;
         }
@@ -284,11 +284,11 @@ namespace Fenratro.Flow
         {
             if (!Application.isPlaying)
                 return false;
-            Artemis.Entity npc = GetEntity(GetId());
-            if (npc == null)
+            Artemis.Entity entity = GetEntity(GetId());
+            if (entity == null)
                 return false;
 
-            ObjectComponent objectComponent = npc.GetBaseComponent<ObjectComponent>();
+            ObjectComponent objectComponent = entity.GetBaseComponent<ObjectComponent>();
             GameObject model = objectComponent?.Model;
             if (model != null)
             {

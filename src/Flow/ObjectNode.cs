@@ -20,15 +20,15 @@ namespace Fenratro.Flow
 			return value;
 		}
 
-		internal override void OnAfterDeserialize (INodeGraph cond)
+		internal override void OnAfterDeserialize (INodeGraph graph)
 		{
-			base.OnAfterDeserialize(cond);
+			base.OnAfterDeserialize(graph);
 			if(guid == Guid.Empty)
 				return;
 			
-			if(cond.ObjectReference.ContainsKey(guid.ToString()))
+			if(graph.ObjectReference.ContainsKey(guid.ToString()))
 			{
-				value = cond.ObjectReference[guid.ToString()] as T;
+				value = graph.ObjectReference[guid.ToString()] as T;
 			}
 			else
 			{

@@ -72,20 +72,20 @@ namespace Fenratro.Flow
                 return default;
 
             var filed = memberInfo as FieldInfo;
-            object r;
+            object value;
 
             try
             {
                 // As with the property read, a wrong member kind or a throwing access yields
                 // default(T), for example 0 for int.
-                r = filed.GetValue(obj);
+                value = filed.GetValue(obj);
             }
             catch (Exception e)
             {
-                r = default(T);
+                value = default(T);
             }
 
-            return (T)r;
+            return (T)value;
         }
 
         public void SetValue(object value)

@@ -68,18 +68,18 @@ namespace Fenratro.Flow
         {
             // Assign matches no case, so it keeps this template and prints name and count back to
             // back, e.g. name X with count 3 gives "X3".
-            string tmp = "{0}{1}";
+            string messageText = "{0}{1}";
             switch (method)
             {
                 case Method.Add:
-                    tmp = Game.Data.Get<StringTable>("Reward10101_PropsAdd").Text;
+                    messageText = Game.Data.Get<StringTable>("Reward10101_PropsAdd").Text;
                     break;
                 case Method.Sub:
                 case Method.Clear:
-                    tmp = Game.Data.Get<StringTable>("Reward10102_PropsLose").Text;
+                    messageText = Game.Data.Get<StringTable>("Reward10102_PropsLose").Text;
                     break;
             }
-            string msg = string.Format(tmp, name, count);
+            string msg = string.Format(messageText, name, count);
             Game.UI.AddMessage(msg, UIPromptMessage.PromptType.Normal);
         }
 
@@ -121,18 +121,18 @@ namespace Fenratro.Flow
 
         private void ShowMessage(int count)
         {
-            string tmp = "{0}";
+            string messageText = "{0}";
             switch (method)
             {
                 case Method.Add:
-                    tmp = Game.Data.Get<StringTable>("Reward10201_MoneyAdd").Text;
+                    messageText = Game.Data.Get<StringTable>("Reward10201_MoneyAdd").Text;
                     break;
                 case Method.Sub:
                 case Method.Clear:
-                    tmp = Game.Data.Get<StringTable>("Reward10202_MoneyLose").Text;
+                    messageText = Game.Data.Get<StringTable>("Reward10202_MoneyLose").Text;
                     break;
             }
-            string msg = string.Format(tmp, count);
+            string msg = string.Format(messageText, count);
             Game.UI.AddMessage(msg, UIPromptMessage.PromptType.Normal);
         }
 
@@ -192,19 +192,19 @@ namespace Fenratro.Flow
 
         void ShowMessage(string name)
         {
-            string tmp = "{0}";
+            string messageText = "{0}";
             switch (method)
             {
                 case Method.Add:
                 case Method.Assign:
-                    tmp = Game.Data.Get<StringTable>("Reward10301_TeammateJoin").Text;
+                    messageText = Game.Data.Get<StringTable>("Reward10301_TeammateJoin").Text;
                     break;
                 case Method.Sub:
                 case Method.Clear:
-                    tmp = Game.Data.Get<StringTable>("Reward10302_TeammateLeave").Text;
+                    messageText = Game.Data.Get<StringTable>("Reward10302_TeammateLeave").Text;
                     break;
             }
-            string msg = string.Format(tmp, name);
+            string msg = string.Format(messageText, name);
             Game.UI.AddMessage(msg, UIPromptMessage.PromptType.Normal);
         }
 

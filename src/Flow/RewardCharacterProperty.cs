@@ -90,7 +90,7 @@ namespace Fenratro.Flow
 
         protected override void ShowMessage(string npc_name, string property_name)
         {
-            string tmp = "{0}";
+            string messageText = "{0}";
             switch (method)
             {
                 case Method.Add:
@@ -98,24 +98,24 @@ namespace Fenratro.Flow
                     // Affiliation uses the same template for both directions, and that template is
                     // posted unformatted, without a name or value.
                     if (property == CharacterProperty.HP)
-                        tmp = Game.Data.Get<StringTable>("Reward20103_PlayerHpRecover").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20103_PlayerHpRecover").Text;
                     else if (property == CharacterProperty.MP)
-                        tmp = Game.Data.Get<StringTable>("Reward20105_PlayerMpRecover").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20105_PlayerMpRecover").Text;
                     else if (property == CharacterProperty.Affiliation)
-                        tmp = Game.Data.Get<StringTable>("Reward20107_PlayerXiaConceptionRight").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20107_PlayerXiaConceptionRight").Text;
                     else
-                        tmp = Game.Data.Get<StringTable>("Reward20101_PlayerPropertyUp").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20101_PlayerPropertyUp").Text;
                     break;
                 case Method.Sub:
                 case Method.Clear:
                     if (property == CharacterProperty.HP)
-                        tmp = Game.Data.Get<StringTable>("Reward20104_PlayerHpLose").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20104_PlayerHpLose").Text;
                     else if (property == CharacterProperty.MP)
-                        tmp = Game.Data.Get<StringTable>("Reward20106_PlayerMpLose").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20106_PlayerMpLose").Text;
                     else if (property == CharacterProperty.Affiliation)
-                        tmp = Game.Data.Get<StringTable>("Reward20107_PlayerXiaConceptionRight").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20107_PlayerXiaConceptionRight").Text;
                     else
-                        tmp = Game.Data.Get<StringTable>("Reward20102_PlayerPropertyDown").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20102_PlayerPropertyDown").Text;
                     break;
             }
 
@@ -125,11 +125,11 @@ namespace Fenratro.Flow
             // then the amount. The amount is the configured value, not the clamped change, so
             // healing 50 when only 10 was missing still says 50.
             if (property == CharacterProperty.HP || property == CharacterProperty.MP)
-                msg = string.Format(tmp, value);
+                msg = string.Format(messageText, value);
             else if (property == CharacterProperty.Affiliation)
-                msg = tmp;
+                msg = messageText;
             else
-                msg = string.Format(tmp, property_name, value);
+                msg = string.Format(messageText, property_name, value);
 
             Game.UI.AddMessage(msg, UIPromptMessage.PromptType.Normal);
         }
@@ -153,26 +153,26 @@ namespace Fenratro.Flow
 
         protected override void ShowMessage(string npc_name, string property_name)
         {
-            string tmp = "{0}";
+            string messageText = "{0}";
             switch (method)
             {
                 case Method.Add:
                 case Method.Assign:
                     if (property == CharacterProperty.HP)
-                        tmp = Game.Data.Get<StringTable>("Reward20203_NpcHpRecover").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20203_NpcHpRecover").Text;
                     else if (property == CharacterProperty.MP)
-                        tmp = Game.Data.Get<StringTable>("Reward20205_NpcMpRecover").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20205_NpcMpRecover").Text;
                     else
-                        tmp = Game.Data.Get<StringTable>("Reward20201_NpcPropertyUp").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20201_NpcPropertyUp").Text;
                     break;
                 case Method.Sub:
                 case Method.Clear:
                     if (property == CharacterProperty.HP)
-                        tmp = Game.Data.Get<StringTable>("Reward20204_NpcHpLose").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20204_NpcHpLose").Text;
                     else if (property == CharacterProperty.MP)
-                        tmp = Game.Data.Get<StringTable>("Reward20206_NpcMpLose").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20206_NpcMpLose").Text;
                     else
-                        tmp = Game.Data.Get<StringTable>("Reward20202_NpcPropertyDown").Text;
+                        messageText = Game.Data.Get<StringTable>("Reward20202_NpcPropertyDown").Text;
                     break;
             }
 
@@ -181,9 +181,9 @@ namespace Fenratro.Flow
             // NPC templates put the NPC's name first: HP and MP get name and amount, and any other
             // stat gets name, stat name and amount. Affiliation has no special case here.
             if (property == CharacterProperty.HP || property == CharacterProperty.MP)
-                msg = string.Format(tmp, npc_name, value);
+                msg = string.Format(messageText, npc_name, value);
             else
-                msg = string.Format(tmp, npc_name, property_name, value);
+                msg = string.Format(messageText, npc_name, property_name, value);
 
             Game.UI.AddMessage(msg, UIPromptMessage.PromptType.Normal);
         }
@@ -252,7 +252,7 @@ namespace Fenratro.Flow
 
         protected override void ShowMessage(string npc_name)
         {
-            string tmp = "{0}";
+            string messageText = "{0}";
             // Only Add and Assign pick a stat template; Sub and Clear keep "{0}", so their message
             // is just the number.
             switch (method)
@@ -262,40 +262,40 @@ namespace Fenratro.Flow
                     switch (property)
                     {
                         case CharacterUpgradableProperty.Str:
-                            tmp = Game.Data.Get<StringTable>("Reward20301_PlayerStrUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20301_PlayerStrUp").Text;
                             break;
                         case CharacterUpgradableProperty.Vit:
-                            tmp = Game.Data.Get<StringTable>("Reward20302_PlayerVitUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20302_PlayerVitUp").Text;
                             break;
                         case CharacterUpgradableProperty.Dex:
-                            tmp = Game.Data.Get<StringTable>("Reward20303_PlayerDexUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20303_PlayerDexUp").Text;
                             break;
                         case CharacterUpgradableProperty.Spi:
-                            tmp = Game.Data.Get<StringTable>("Reward20304_PlayerSpiUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20304_PlayerSpiUp").Text;
                             break;
                         case CharacterUpgradableProperty.Vibrant:
-                            tmp = Game.Data.Get<StringTable>("Reward20305_PlayerVibrantUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20305_PlayerVibrantUp").Text;
                             break;
                         case CharacterUpgradableProperty.Cultivated:
-                            tmp = Game.Data.Get<StringTable>("Reward20306_PlayerCultivatedUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20306_PlayerCultivatedUp").Text;
                             break;
                         case CharacterUpgradableProperty.Resolute:
-                            tmp = Game.Data.Get<StringTable>("Reward20307_PlayerResoluteUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20307_PlayerResoluteUp").Text;
                             break;
                         case CharacterUpgradableProperty.Brave:
-                            tmp = Game.Data.Get<StringTable>("Reward20308_PlayerBraveUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20308_PlayerBraveUp").Text;
                             break;
                         case CharacterUpgradableProperty.Zither:
-                            tmp = Game.Data.Get<StringTable>("Reward20309_PlayerZitherUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20309_PlayerZitherUp").Text;
                             break;
                         case CharacterUpgradableProperty.Chess:
-                            tmp = Game.Data.Get<StringTable>("Reward20310_PlayerChessUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20310_PlayerChessUp").Text;
                             break;
                         case CharacterUpgradableProperty.Calligraphy:
-                            tmp = Game.Data.Get<StringTable>("Reward20311_PlayerCalligraphyUp").Text;
+                            messageText = Game.Data.Get<StringTable>("Reward20311_PlayerCalligraphyUp").Text;
                             break;
                         case CharacterUpgradableProperty.Painting:
-							tmp = Game.Data.Get<StringTable>("Reward20312_PlayerPaintingUp").Text;
+							messageText = Game.Data.Get<StringTable>("Reward20312_PlayerPaintingUp").Text;
                             break;
                     }
                     break;
@@ -303,7 +303,7 @@ namespace Fenratro.Flow
 
             string msg = "";
             // Integer division drops the remainder, e.g. value 250 shows 2 and 99 shows 0.
-            msg = string.Format(tmp, value / 100);
+            msg = string.Format(messageText, value / 100);
 
             Game.UI.AddMessage(msg, UIPromptMessage.PromptType.Normal);
         }

@@ -27,19 +27,19 @@ namespace Fenratro.Flow.Battle
 			
 			WuxiaUnit _attacher = info.Unit;
 
-			List<WuxiaUnit> enemys = manager.UnitGenerator.WuxiaUnits;
+			List<WuxiaUnit> units = manager.UnitGenerator.WuxiaUnits;
 
-			for (int i = 0; i < enemys.Count; i++)
+			for (int i = 0; i < units.Count; i++)
 			{
-				WuxiaUnit unit = enemys[i];
+				WuxiaUnit unit = units[i];
 				unit.RemoveBuffer(BuffId);
 			}
 
 
-			enemys = enemys.FindAll(x => HexCoord.Distance(_attacher.Coord, x.Coord) <= Distance);
+			units = units.FindAll(x => HexCoord.Distance(_attacher.Coord, x.Coord) <= Distance);
 			if (!HasSelf)
 			{
-				enemys.Remove(_attacher);			
+				units.Remove(_attacher);			
 			}
 
 			switch (UnitFaction)
@@ -47,10 +47,10 @@ namespace Fenratro.Flow.Battle
 				case UnitFaction.All:
 					break;
 				case UnitFaction.Ally:
-					enemys = enemys.FindAll(x => !_attacher.IsEnemy(x.faction));
+					units = units.FindAll(x => !_attacher.IsEnemy(x.faction));
 					break;
 				case UnitFaction.Enemy:
-					enemys = enemys.FindAll(x => _attacher.IsEnemy(x.faction));
+					units = units.FindAll(x => _attacher.IsEnemy(x.faction));
 					break;
 			}
 
@@ -59,13 +59,13 @@ namespace Fenratro.Flow.Battle
 				case Gender.All:
 					break;
 				default:
-					enemys = enemys.FindAll(x => x.Gender == Gender);
+					units = units.FindAll(x => x.Gender == Gender);
 					break;
 			}
 			
-			for (int i = 0; i < enemys.Count; i++)
+			for (int i = 0; i < units.Count; i++)
 			{
-				WuxiaUnit unit = enemys[i];
+				WuxiaUnit unit = units[i];
 				unit.AddBuffer(BuffId);
 			}
 

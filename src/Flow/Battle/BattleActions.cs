@@ -172,10 +172,10 @@ namespace Fenratro.Flow.Battle
 
 		public void GetTestValue(WuxiaBattleManager manager)
 		{
-			string[] temp = unitid.Split(',');
-			for (int j = 0; j < temp.Length; j++)
+			string[] unitIds = unitid.Split(',');
+			for (int j = 0; j < unitIds.Length; j++)
 			{
-				string UnitID = temp[j];
+				string UnitID = unitIds[j];
 				if (UnitID.Contains("party"))
 				{
 					string Target = UnitID.Substring("party".Length, UnitID.Length - "party".Length);
@@ -215,10 +215,10 @@ namespace Fenratro.Flow.Battle
 			if (WuxiaBattleManager == null)
 				return Status.Error;
 
-			string[] temp = unitid.Split(',');
-			for (int j = 0; j < temp.Length; j++)
+			string[] unitIds = unitid.Split(',');
+			for (int j = 0; j < unitIds.Length; j++)
 			{
-				string UnitID = temp[j];
+				string UnitID = unitIds[j];
 				if (UnitID.Contains("party"))
 				{
 					string Target = UnitID.Substring("party".Length, UnitID.Length - "party".Length);
@@ -265,10 +265,10 @@ namespace Fenratro.Flow.Battle
 			if (WuxiaBattleManager == null)
 				return Status.Error;
 
-			string[] temp = unitid.Split(',');
-			for (int j = 0; j < temp.Length; j++)
+			string[] unitIds = unitid.Split(',');
+			for (int j = 0; j < unitIds.Length; j++)
 			{
-				string UnitID = temp[j];
+				string UnitID = unitIds[j];
 				if (UnitID.Contains("party"))
 				{
 					string Target = UnitID.Substring("party".Length, UnitID.Length - "party".Length);
@@ -571,9 +571,9 @@ namespace Fenratro.Flow.Battle
 				
 				for (int i = 0; i < randomCount; i++)
 				{
-					var value = WuxiaBattleManager.AddUnit(useNPCID.Random(), Faction.Enemy, EnemyPort.Random(), false);
-					value.transform.localScale = new Vector3(Magnification, Magnification, Magnification);
-					WuxiaBattleManager.FacedToNearestEnemy(value);
+					var enemy = WuxiaBattleManager.AddUnit(useNPCID.Random(), Faction.Enemy, EnemyPort.Random(), false);
+					enemy.transform.localScale = new Vector3(Magnification, Magnification, Magnification);
+					WuxiaBattleManager.FacedToNearestEnemy(enemy);
 				}
 
 			}
@@ -606,11 +606,11 @@ namespace Fenratro.Flow.Battle
 				}
 			}
 
-			var value2 = WuxiaBattleManager.AddUnit(id, Faction, cell, IsFriend);
+			var unit = WuxiaBattleManager.AddUnit(id, Faction, cell, IsFriend);
 			
 			
-			value2.transform.localScale = new Vector3(Magnification, Magnification, Magnification);
-			WuxiaBattleManager.FacedToNearestEnemy(value2);
+			unit.transform.localScale = new Vector3(Magnification, Magnification, Magnification);
+			WuxiaBattleManager.FacedToNearestEnemy(unit);
 
 
 			return Status.Success;
@@ -677,8 +677,8 @@ namespace Fenratro.Flow.Battle
 						return Status.Error;
 					}
 				}
-				var value = WuxiaBattleManager.AddUnit(unitID, Faction, cell, IsFriend);
-				WuxiaBattleManager.FacedToNearestEnemy(value);
+				var unit = WuxiaBattleManager.AddUnit(unitID, Faction, cell, IsFriend);
+				WuxiaBattleManager.FacedToNearestEnemy(unit);
 			}
 
 			return Status.Success;

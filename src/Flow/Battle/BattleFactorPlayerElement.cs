@@ -29,9 +29,9 @@ namespace Fenratro.Flow.Battle
 
             // The unit's element is compared as an int, so the enum is cast first; exiat set to
             // true turns a match into Failure and a mismatch into Success.
-            bool at = playerUnit.Element == (int)element;
-            if (exiat) at = !at;
-            return at ? Status.Success : Status.Failure;
+            bool isMatch = playerUnit.Element == (int)element;
+            if (exiat) isMatch = !isMatch;
+            return isMatch ? Status.Success : Status.Failure;
         }
 
         public override string ToString()

@@ -173,25 +173,25 @@ namespace Fenratro.Flow.Battle
         {
             if (WuxiaBattleManager == null) return Status.Error;
 
-            WuxiaCell unit = null;
+            WuxiaCell cell = null;
             int number;
             if (int.TryParse(CellNumber, out number))
             {
 
                 WuxiaBattleManager.AddEventCell(number);
-                unit = WuxiaBattleManager.GridGenerator.GetWuxiaCellByNumber(number);
+                cell = WuxiaBattleManager.GridGenerator.GetWuxiaCellByNumber(number);
             }
             else
             {
                 return Status.Error;
             }
 
-            if (unit == null)
+            if (cell == null)
             {
                 return Status.Error;
             }
 
-            WuxiaBattleManager.CameraMove(unit.transform, X, Distance, OnFinish);
+            WuxiaBattleManager.CameraMove(cell.transform, X, Distance, OnFinish);
 
             return Status.Success;
         }
