@@ -86,8 +86,7 @@ namespace Fenratro.Flow
 
 		public object GetValue()
 		{
-			object output = Output?.GetValue();
-			return output;
+			return Output?.GetValue();
 		}
 
 
@@ -95,8 +94,7 @@ namespace Fenratro.Flow
 		{
 			// A null Output gives null, which the cast turns into null for reference types but
 			// throws on for a non-nullable value type.
-			T output = (T)Output?.GetValue();
-			return output;
+			return (T)Output?.GetValue();
 		}
 		#endregion
 
@@ -205,8 +203,7 @@ namespace Fenratro.Flow
 		{
 			// This is a shallow copy: the clone shares nodes, variables and object references with
 			// this graph.
-			object clone = MemberwiseClone();
-			return clone;
+			return MemberwiseClone();
 		}
 		#endregion
 

@@ -18,8 +18,7 @@ namespace Fenratro.Flow
             if (!Application.isPlaying)
                 return false;
 
-            var result = base.GetValue();
-            return result;
+            return base.GetValue();
         }
 
         protected override GameObject GetObject()

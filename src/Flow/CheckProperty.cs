@@ -18,8 +18,7 @@ namespace Fenratro.Flow
             var id = GetId();
             if (id.IsNullOrEmpty()) return false;
             var character = Game.GameData.Character[id];
-            var result = Execute(character.Property[property].Base);
-            return result;
+            return Execute(character.Property[property].Base);
         }
         public override string ToString()
         {

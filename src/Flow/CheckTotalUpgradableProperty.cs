@@ -17,8 +17,7 @@ namespace Fenratro.Flow
             if (id.IsNullOrEmpty()) return false;
             var character = Game.GameData.Character[id];
             var total = GetTotalProperty(character);
-            var result = Execute(total);
-            return result;
+            return Execute(total);
         }
 
         public override string ToString() => base.ToString();
@@ -31,11 +30,10 @@ namespace Fenratro.Flow
 
         protected override int GetTotalProperty(CharacterInfoData character)
         {
-            var count = character.GetUpgradeableProperty(CharacterUpgradableProperty.Str) +
+            return character.GetUpgradeableProperty(CharacterUpgradableProperty.Str) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Vit) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Dex) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Spi);
-            return count;
         }
 
         public override string ToString() => $"檢查編號 : {GetId()} 的四維總和 {base.ToString()}";
@@ -48,11 +46,10 @@ namespace Fenratro.Flow
 
         protected override int GetTotalProperty(CharacterInfoData character)
         {
-            var count = character.GetUpgradeableProperty(CharacterUpgradableProperty.Zither) +
+            return character.GetUpgradeableProperty(CharacterUpgradableProperty.Zither) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Chess) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Calligraphy) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Painting);
-            return count;
         }
 
         public override string ToString() => $"檢查編號 : {GetId()} 的四藝總和 {base.ToString()}";
@@ -65,11 +62,10 @@ namespace Fenratro.Flow
 
         protected override int GetTotalProperty(CharacterInfoData character)
         {
-            var count = character.GetUpgradeableProperty(CharacterUpgradableProperty.Vibrant) +
+            return character.GetUpgradeableProperty(CharacterUpgradableProperty.Vibrant) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Cultivated) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Resolute) +
                 character.GetUpgradeableProperty(CharacterUpgradableProperty.Brave);
-            return count;
         }
 
         public override string ToString() => $"檢查編號 : {GetId()} 的四軸總和 {base.ToString()}";

@@ -18,8 +18,7 @@ namespace Fenratro.Flow
             var id = GetId();
             if (id.IsNullOrEmpty()) return false;
             var character = Game.GameData.Character[id];
-            var result = Execute(character.GetUpgradeableProperty(property));
-            return result;
+            return Execute(character.GetUpgradeableProperty(property));
         }
 
         public override string ToString()
@@ -50,9 +49,7 @@ namespace Fenratro.Flow
         public override bool GetValue()
         {
             if (!Application.isPlaying) return false;
-            var val = Game.GameData.Money;
-            var result = Execute(val);
-            return result;
+            return Execute(Game.GameData.Money);
         }
     }
 

@@ -27,8 +27,7 @@ namespace Fenratro.Flow
                 {
                     if (trueNode != null)
                     {
-                        bool isNEO = trueNode.GetValue();
-                        return isNEO;
+                        return trueNode.GetValue();
                     }
                     else
                         return false;
@@ -37,8 +36,7 @@ namespace Fenratro.Flow
                 {
                     if (falseNode != null)
                     {
-                        bool isNEO = falseNode.GetValue();
-                        return isNEO;
+                        return falseNode.GetValue();
                     }
                     else
                         return false;

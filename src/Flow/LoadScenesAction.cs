@@ -86,8 +86,7 @@ namespace Fenratro.Flow
             string loadStr = EnumDisplayName.GetEnumDisplayName(typeof(LoadType), loadType.ToString());
             string isNextTimeStr = isNextTime ? "切換日夜" : "不切換日夜";
             string timeStageStr = EnumDisplayName.GetEnumDisplayName(typeof(TimeStage), timeStage.ToString());
-            string result = $"{loadStr}\n{isNextTimeStr}\n{timeStageStr}";
-            return result;
+            return $"{loadStr}\n{isNextTimeStr}\n{timeStageStr}";
         }
     }
 }

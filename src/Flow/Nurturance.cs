@@ -95,9 +95,7 @@ namespace Fenratro.Flow
             var isNextTimeStr = isNextTime ? "切換日夜" : "不切換日夜";
             var timeStageStr = EnumDisplayName.GetEnumDisplayName(typeof(TimeStage), timeStage.ToString());
 
-            var format = string.Format("{0}\n{1}\n{2}", loadStr, isNextTimeStr, timeStageStr);
-
-            return format;
+            return string.Format("{0}\n{1}\n{2}", loadStr, isNextTimeStr, timeStageStr);
         }
     }
     /// <summary>

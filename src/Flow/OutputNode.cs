@@ -35,8 +35,7 @@ public abstract class OutputNode : ICloneable {
 	public virtual object Clone() {
 		// MemberwiseClone makes a shallow copy, so reference fields such as argument nodes are
 		// shared with the original.
-		object clone = base.MemberwiseClone();
-		return clone;
+		return base.MemberwiseClone();
 	}
 }
 

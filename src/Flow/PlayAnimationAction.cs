@@ -170,8 +170,7 @@ namespace Fenratro.Flow
 
         public override string ToString()
         {
-            string a = $"Id : {GetId()} ";
-            return a + "播放動畫";
+            return $"Id : {GetId()} " + "播放動畫";
         }
     }
 }

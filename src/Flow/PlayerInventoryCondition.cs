@@ -12,9 +12,7 @@ namespace Fenratro.Flow
         public override bool GetValue()
         {
             if (!Application.isPlaying || string.IsNullOrEmpty(id)) return false;
-            var val = Game.GameData.Inventory.PropsCount(id);
-            var result = Execute(val);
-            return result;
+            return Execute(Game.GameData.Inventory.PropsCount(id));
         }
 
         public override string ToString() => $"檢查道具{id}的數量{base.ToString()}";

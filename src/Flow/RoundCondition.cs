@@ -77,7 +77,6 @@ namespace Fenratro.Flow
         public override string ToString()
         {
             string str = "檢查當前回合符合 : ";
-            var constraint = round;
             bool roundConstraint = false;
             str += (round == max) ? round.ToString() : "大於 " + round + " 和小於 " + max +
              " 的" + multiple + " 倍數回合";

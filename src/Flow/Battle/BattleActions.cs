@@ -204,7 +204,6 @@ namespace Fenratro.Flow.Battle
 				for (int i = 0; i < units.Count; i++)
 				{
 					var unit = units[i];
-					int hp = Execute(unit.HP, unit.MaxHP);
 					unit.SetHP(Execute(unit.HP, unit.MaxHP));
 				}
 			}

@@ -733,9 +733,7 @@ namespace Fenratro.Flow.Battle
 
         public override string ToString()
         {
-            string toString = "新增事件點編號 " + tileNumbers;
-
-            return toString;
+            return "新增事件點編號 " + tileNumbers;
         }
         #endregion
 
@@ -779,9 +777,7 @@ namespace Fenratro.Flow.Battle
 
         public override string ToString()
         {
-            string toString = "刪除事件點編號 " + tileNumbers;
-
-            return toString;
+            return "刪除事件點編號 " + tileNumbers;
         }
         #endregion
 
@@ -825,9 +821,7 @@ namespace Fenratro.Flow.Battle
 
         public override string ToString()
         {
-            string toString = "新增逃脫編號 " + tileNumbers;
-
-            return toString;
+            return "新增逃脫編號 " + tileNumbers;
         }
         #endregion
     }
@@ -870,9 +864,7 @@ namespace Fenratro.Flow.Battle
 
         public override string ToString()
         {
-            string toString = "刪除逃脫編號 " + tileNumbers;
-
-            return toString;
+            return "刪除逃脫編號 " + tileNumbers;
         }
         #endregion
     }
@@ -906,8 +898,7 @@ namespace Fenratro.Flow.Battle
 
         public override string ToString()
         {
-            string toString = "修改勝利條件說明 : " + WinTip;
-            return toString;
+            return "修改勝利條件說明 : " + WinTip;
         }
         #endregion
 
@@ -938,8 +929,7 @@ namespace Fenratro.Flow.Battle
 
         public override string ToString()
         {
-            string toString = "修改失敗條件說明 : " + LoseTip;
-            return toString;
+            return "修改失敗條件說明 : " + LoseTip;
         }
         #endregion
 

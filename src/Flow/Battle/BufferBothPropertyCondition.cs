@@ -50,14 +50,12 @@ namespace Fenratro.Flow.Battle
         protected int GetAttackerProperty()
         {
             var dmg = BattleGlobalVariable.CurrentDamage;
-            var prop = Property;
             return dmg.Attacker[Property];
         }
 
         protected int GetDefenderProperty()
         {
             var dmg = BattleGlobalVariable.CurrentDamage;
-            var prop = Property;
             return dmg.Defender[Property];
         }
     }

@@ -20,7 +20,6 @@ namespace Fenratro.Flow.Battle
         {
             var info = Graph?.GetVariable<BufferInfo>("BufferInfo");
 
-            var property = Property;
             return info.Unit[Property];
         }
     }
