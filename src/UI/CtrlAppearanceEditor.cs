@@ -522,8 +522,8 @@ namespace Fenratro.UI
       }
       else
       {
-        string p3 = name.Substring(3, 3);
-        PropsCategory category = (PropsCategory)Enum.Parse(typeof(PropsCategory), p3);
+        string categoryCode = name.Substring(3, 3);
+        PropsCategory category = (PropsCategory)Enum.Parse(typeof(PropsCategory), categoryCode);
         props = new Props()
         {
           PropsType = PropsType.Weapon,

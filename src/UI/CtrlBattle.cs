@@ -95,9 +95,9 @@ namespace Fenratro.UI
 
                 if (isCanUse)
                 {
-                    var result2 = GameData.Inventory.CheckCanUse(propsId, mapping.InfoId);
+                    var isConditionPass = GameData.Inventory.CheckCanUse(propsId, mapping.InfoId);
                     var p = new PropsInfo(propsId);
-                    p.ConditionStatus = result2
+                    p.ConditionStatus = isConditionPass
                         ? PropsInfo.PropsConditionStatus.OK_Use
                         : PropsInfo.PropsConditionStatus.UseTimeFail_Unavailable;
                     result.Add(p);
@@ -198,9 +198,9 @@ namespace Fenratro.UI
 
                 if (isCanUse)
                 {
-                    var result2 = GameData.Inventory.CheckCanUse(propsId, mapping.InfoId);
+                    var isConditionPass = GameData.Inventory.CheckCanUse(propsId, mapping.InfoId);
                     var p = new PropsInfo(propsId);
-                    p.ConditionStatus = result2
+                    p.ConditionStatus = isConditionPass
                         ? PropsInfo.PropsConditionStatus.OK_Use
                         : PropsInfo.PropsConditionStatus.UseTimeFail_Unavailable;
                     result.Add(p);

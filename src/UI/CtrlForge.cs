@@ -196,10 +196,10 @@ namespace Fenratro.UI
                 int count = 0;
                 // A tab gets its badge when at least one of its entries has a Forge id not yet in
                 // the watched set.
-                foreach (var forit in sort[i])
+                foreach (var forgeInfo in sort[i])
                 {
                     var watchDt = GameData.Forge.IsWatch;
-                    if (!watchDt.Contains(forit.Item.Id))
+                    if (!watchDt.Contains(forgeInfo.Item.Id))
                         count++;
                 }
                 if (count > 0)
@@ -279,8 +279,8 @@ namespace Fenratro.UI
         public void UpdateIntroduction(int index)
         {
             equipIndex = index;
-            var tmp = sort[categoryIndex];
-            if (tmp.Count <= 0 || equipIndex >= tmp.Count)
+            var forgeInfos = sort[categoryIndex];
+            if (forgeInfos.Count <= 0 || equipIndex >= forgeInfos.Count)
             {
                 Debug.LogError(string.Format("Forge 的 Scroll 給出的Index出現問題, Index: {0}", equipIndex));
                 return;
@@ -288,7 +288,7 @@ namespace Fenratro.UI
 
             // Reads the Dialog keys last built by UpdateEquipBtn, so the row must have been drawn
             // before it is selected.
-            ForgeInfo info = tmp[equipIndex];
+            ForgeInfo info = forgeInfos[equipIndex];
             Forge forge = info.Item;
             Props props = info.Equip;
             EquipIntroductionInfo introduction = new EquipIntroductionInfo()
@@ -313,8 +313,8 @@ namespace Fenratro.UI
             // Uses the result stored by UpdateEquipBtn rather than checking the conditions again.
             if (!sort[categoryIndex][equipIndex].IsConditionPass)
             {
-                string collection = this.Data.Get<StringTable>(conditionFailHintId)?.Text;
-                view.OpenConditionFailWindow(collection);
+                string text = this.Data.Get<StringTable>(conditionFailHintId)?.Text;
+                view.OpenConditionFailWindow(text);
                 return;
             }
             string str = this.Data.Get<StringTable>(confirmHintId)?.Text;

@@ -120,14 +120,14 @@ namespace Fenratro.UI
                     continue;
                 }
 
-                int num = 0;
-                foreach (var item2 in item.Value)
+                int newCount = 0;
+                foreach (var propsInfo in item.Value)
                 {
-                    if (GameData.Inventory[item2.Id].IsNew)
-                        num++;
+                    if (GameData.Inventory[propsInfo.Id].IsNew)
+                        newCount++;
                 }
 
-                if (num > 0)
+                if (newCount > 0)
                     view.UpdateTabNotice(showCount, true);
                 else
                     view.UpdateTabNotice(showCount, false);

@@ -280,8 +280,8 @@ namespace Fenratro.UI
                 string skill_reward = this.Data.Get<Data.StringTable>(SkillRewardTip).Text;
                 string upgradeableProperty = this.Data.Get<Data.StringTable>("NurturanceProperty_" + data.Key).Text;
                 string value = string.Format(skill_reward, upgradeableProperty);
-                int encyclopediaVal = data.Value / 100;
-                UIInfo.AddTipInfo(WGTip.TipType.TitleImportantValue, value, encyclopediaVal.ToString());
+                int rewardValue = data.Value / 100;
+                UIInfo.AddTipInfo(WGTip.TipType.TitleImportantValue, value, rewardValue.ToString());
             }
 
             foreach (KeyValuePair<CharacterProperty, int> data in reward_skill_prop)
@@ -290,8 +290,8 @@ namespace Fenratro.UI
                 string skill_reward = this.Data.Get<Data.StringTable>(SkillRewardTip).Text;
                 string characterProperty = this.Data.Get<Data.StringTable>("Property_" + data.Key).Text;
                 string value = string.Format(skill_reward, characterProperty);
-                int encyclopediaVal = data.Value;
-                UIInfo.AddTipInfo(WGTip.TipType.TitleImportantValue, value, encyclopediaVal.ToString());
+                int rewardValue = data.Value;
+                UIInfo.AddTipInfo(WGTip.TipType.TitleImportantValue, value, rewardValue.ToString());
             }
         }
 
@@ -672,17 +672,17 @@ namespace Fenratro.UI
 
         public void AddNurturanceReward(NurturanceOrderTree tree)
         {
-            var range = tree.Value.Rewards;
+            var rewards = tree.Value.Rewards;
             UIInfo.AddValueInfo(new ValueInfo(EmotionKey, GameData.Emotion, 100, tree.Value.Emotion));
-            if (range != null)
+            if (rewards != null)
             {
                 //获取提升值，并且存放起来
-                for (int i = 0; i < range.Count; i++)
+                for (int i = 0; i < rewards.Count; i++)
                 {
                     bool byEmotion = true;
                     if (tree.Value.Fuction == NurturanceFunction.Recreation)
                         byEmotion = false;
-                    ValueInfo info = GetRewardInfo(tree.Value, range[i], byEmotion);
+                    ValueInfo info = GetRewardInfo(tree.Value, rewards[i], byEmotion);
                     UIInfo.AddValueInfo(info);
                 }
             }

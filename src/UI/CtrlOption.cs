@@ -43,12 +43,12 @@ namespace Fenratro.UI
             Resolution[] screenResolutions = Screen.resolutions;
             foreach (Resolution resolution in screenResolutions)
             {
-                string tmpString = resolution.width.ToString() + "x" + resolution.height.ToString();
+                string resolutionText = resolution.width.ToString() + "x" + resolution.height.ToString();
                 float hwScale = (float)resolution.width / (float)resolution.height;
 
-                if (hwScale > 1.7f && !resolutions.Contains(tmpString))
+                if (hwScale > 1.7f && !resolutions.Contains(resolutionText))
                 {
-                    resolutions.Add(tmpString);
+                    resolutions.Add(resolutionText);
                 }
             }
             optiondata.Resolutions = resolutions;
@@ -126,12 +126,12 @@ namespace Fenratro.UI
             List<string> subResolusions = new List<string>();
             foreach (Resolution resolution in screenResolutions)
             {
-                string tmpString = resolution.width.ToString() + "x" + resolution.height.ToString();
+                string resolutionText = resolution.width.ToString() + "x" + resolution.height.ToString();
                 float hwScale = (float)resolution.width / (float)resolution.height;
 
-                if (hwScale > 1.7f && !subResolusions.Contains(tmpString))
+                if (hwScale > 1.7f && !subResolusions.Contains(resolutionText))
                 {
-                    subResolusions.Add(tmpString);
+                    subResolusions.Add(resolutionText);
                 }
             }
             data.Resolution = (optiondata.CurrentResolution >= 0 && optiondata.CurrentResolution < subResolusions.Count)

@@ -115,14 +115,14 @@ namespace Fenratro.UI
             view.UpdateProps(sort.Count, changePage);
             if (!(sort.Count > 0))
             {
-                var info_1 = new ElixirIntroductionInfo();
-                info_1.HasMoney = GameData.Money.ToString();
-                info_1.HoldCount = "0";
-                view.UpdatePropsIntroduction(info_1);
-                AlchemyDealInfo info2 = new AlchemyDealInfo();
-                info2.BuyCount = "0";
-                info2.NeedMoney = "0";
-                view.UpdateAlchemyDeal(info2);
+                var introduction = new ElixirIntroductionInfo();
+                introduction.HasMoney = GameData.Money.ToString();
+                introduction.HoldCount = "0";
+                view.UpdatePropsIntroduction(introduction);
+                AlchemyDealInfo deal = new AlchemyDealInfo();
+                deal.BuyCount = "0";
+                deal.NeedMoney = "0";
+                view.UpdateAlchemyDeal(deal);
             }
         }
 

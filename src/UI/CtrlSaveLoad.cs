@@ -103,14 +103,14 @@ namespace Fenratro.UI
 
         public void UpdateSaveLoad(int index)
         {
-            var first = saveIndex == 0 ? true : false;
-            var second = categoryIndex == index ? false : true;
+            var reExecute = saveIndex == 0 ? true : false;
+            var isReset = categoryIndex == index ? false : true;
             categoryIndex = index;
 
             if (categoryIndex == 0)
-                view.UpdateSaveLoad(saves.Count, second, first);
+                view.UpdateSaveLoad(saves.Count, isReset, reExecute);
             else
-                view.UpdateSaveLoad(autosaves.Count, second, first);
+                view.UpdateSaveLoad(autosaves.Count, isReset, reExecute);
         }
 
         public void UpdateSaveLoadBtn(IScrollItme item)

@@ -50,12 +50,12 @@ namespace Fenratro.UI
             // 根據回合數製作商店列表
             shopInfos.Clear();
             // Copies the table's values into a list so they can be indexed.
-            var tmp = new List<Fenratro.Data.Shop>(Data.Get<Fenratro.Data.Shop>().Values);
+            var shops = new List<Fenratro.Data.Shop>(Data.Get<Fenratro.Data.Shop>().Values);
             current_round = GameData.Round.CurrentRound;
             view.UpdateHasMoney(GameData.Money);
-            for (int i = 0; i < tmp.Count; i++)
+            for (int i = 0; i < shops.Count; i++)
             {
-                Shop item = tmp[i];
+                Shop item = shops[i];
                 // Items without periods are never offered.
                 if (item.ShopPeriods == null || item.ShopPeriods.Count == 0)
                     continue;

@@ -76,11 +76,11 @@ namespace Fenratro.UI
 
         public void SetFirstTalk(Talk talk)
         {
-            Talk temp = CheckTalkCondition(talk);
-            if (temp == null)
+            Talk satisfied = CheckTalkCondition(talk);
+            if (satisfied == null)
                 HideView();
             else
-                SetMessageView(temp);
+                SetMessageView(satisfied);
         }
 
         private void Next()
@@ -149,12 +149,12 @@ namespace Fenratro.UI
         private void SetOptionView(List<Talk> list)
         {
             OptionInfo info = new OptionInfo();
-            Talk temp;
+            Talk talk;
             for (int i = 0; i < list.Count; i++)
             {
-                temp = list[i];
-                if (temp.MessageType >= MessageType.OptionOne)
-                    info.Options.Add(ReplaceMessage(temp.Message));
+                talk = list[i];
+                if (talk.MessageType >= MessageType.OptionOne)
+                    info.Options.Add(ReplaceMessage(talk.Message));
             }
 
             //Player的半身立繪
@@ -170,12 +170,12 @@ namespace Fenratro.UI
         private void CheckNextTalkCondition()
         {
             satisfies.Clear();
-            Talk temp;
+            Talk satisfied;
             for (int i = 0; i < current.NextTalk.Count; i++)
             {
-                temp = CheckTalkCondition(current.NextTalk[i]);
-                if (temp != null)
-                    satisfies.Add(temp);
+                satisfied = CheckTalkCondition(current.NextTalk[i]);
+                if (satisfied != null)
+                    satisfies.Add(satisfied);
             }
             satisfies.Sort((Talk a, Talk b) => -((int)a.MessageType).CompareTo((int)b.MessageType));
         }
@@ -188,7 +188,7 @@ namespace Fenratro.UI
         private Talk CheckTalkCondition(Talk talk)
         {
             int timeout = 0;
-            Talk temp = talk;
+            Talk candidate = talk;
             Talk result = null;
 
             while (result == null)
@@ -199,18 +199,18 @@ namespace Fenratro.UI
                     Debug.Log("卡在判斷對話條件的迴圈中.....");
                     break;
                 }
-                if (temp == null) //如果全部條件都不滿足，那就直接結束對話流程
+                if (candidate == null) //如果全部條件都不滿足，那就直接結束對話流程
                 {
                     break;
                 }
-                bool flag = temp.Condition == null || temp.Condition.GetValue<bool>();
-                if (flag)
+                bool isConditionPass = candidate.Condition == null || candidate.Condition.GetValue<bool>();
+                if (isConditionPass)
                 {
-                    result = temp;
+                    result = candidate;
                     break;
                 }
 
-                temp = temp.FailTalk;
+                candidate = candidate.FailTalk;
             }
 
             return result;
