@@ -116,9 +116,7 @@ namespace Fenratro.UI
 
             if (list.Count <= 0) 
             {
-                var hint = Data.Get<StringTable>(inventoryEmptyHintId);
-                var text = hint?.Text;
-                view.OpenInventoryEmptyWindow(text);
+                view.OpenInventoryEmptyWindow(Data.Get<StringTable>(inventoryEmptyHintId)?.Text);
 
 
             }

@@ -863,8 +863,7 @@ namespace Fenratro.UI
                         int vit = Player.GetUpgradeableProperty(CharacterUpgradableProperty.Vit);
                         int dex = Player.GetUpgradeableProperty(CharacterUpgradableProperty.Dex);
                         int spi = Player.GetUpgradeableProperty(CharacterUpgradableProperty.Spi);
-                        int sum = str + vit + dex + spi;
-                        return sum;
+                        return str + vit + dex + spi;
                     }
                 default:
                     break;

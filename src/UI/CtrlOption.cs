@@ -65,8 +65,7 @@ namespace Fenratro.UI
             optiondata.MusicVolume = GameConfig.MusicVolume;
             optiondata.SoundVolume = GameConfig.SoundVolume;
 
-            var tmpLanguage = GameConfig.Language == eLaugnage.cht.ToString() ? 0: 1;
-            optiondata.Language = tmpLanguage;
+            optiondata.Language = GameConfig.Language == eLaugnage.cht.ToString() ? 0: 1;
             optiondata.Grid = GameConfig.IsShowNormalGrid ? 0: 1;
             optiondata.Element = GameConfig.IsShowElement ? 0 : 1;
 
@@ -100,14 +99,12 @@ namespace Fenratro.UI
 
         public void OpenStoreConfirmWindow()
         {
-            var tmpConfirmHint = Data.Get<Data.StringTable>(languageConfirmHintId)?.Text;
-            view.OpenConfirmWindow(tmpConfirmHint, true);
+            view.OpenConfirmWindow(Data.Get<Data.StringTable>(languageConfirmHintId)?.Text, true);
         }
 
         public void OpenExitConfirmWindow()
         {
-            var tmpConfirmHint = Data.Get<Data.StringTable>(exitHintId)?.Text;
-            view.OpenConfirmWindow(tmpConfirmHint, false);
+            view.OpenConfirmWindow(Data.Get<Data.StringTable>(exitHintId)?.Text, false);
         }
 
         public void OnMusicVolumnChange()

@@ -66,8 +66,7 @@ namespace Fenratro.UI
                 return Vector3.zero;
             }
 
-            Vector3 localPosition = Game.MainCamera.Camera.WorldToScreenPoint(worldPosition);
-            return localPosition;
+            return Game.MainCamera.Camera.WorldToScreenPoint(worldPosition);
         }
     }
 }
