@@ -70,7 +70,7 @@ namespace Fenratro.UI
 
         public void ChangeNurturanceMusic()
         {
-            if (GameData.Round.CurrentTime == 2)
+            if (GameData.Round.CurrentTime == (int)TimeType.Night)
                 MusicPlayer.ChangeMusic("In_develop_02.wav");
             else
                 MusicPlayer.ChangeMusic("In_develop_01.wav");

@@ -31,7 +31,7 @@ namespace Fenratro.UI
             if (!(sender is Fenratro.Manager.QuestManager questManager))
                 return;
 
-            int index = 2;
+            int index = (int)Fenratro.Manager.QuestManager.QuestKind.None;
             string title = String.Empty;
             string brief = String.Empty;
 

@@ -524,7 +524,7 @@ namespace Fenratro.UI
 
             // Keeps each attribute between 10 and 500; taking a point from an attribute at 10
             // gives 9 and changes nothing, so the pool is left as it was.
-            if (oldValue > 500 || oldValue < 10)
+            if (oldValue > 500 || oldValue < FourAttributesMin)
                 return;
 
             // The level and the pool change only after both checks pass, and then the view gets

@@ -156,7 +156,7 @@ namespace Fenratro.UI
             info.year = unit_firststr + Data.Get<StringTable>(string.Format(number, header.Year))?.Text + unit_yearstr;
             info.month = Data.Get<StringTable>(string.Format(number, header.Month))?.Text + unit_monthstr;
             info.season = Data.Get<StringTable>(roundOfTime + header.RoundOfMonth)?.Text;
-            info.daynight = Data.Get<StringTable>(header.CurrentTime == 1 ? day : night)?.Text;
+            info.daynight = Data.Get<StringTable>(header.CurrentTime == (int)TimeType.Day ? day : night)?.Text;
             info.savedate = header.SaveTime.ToString("yyyy / MM / dd");
             info.savetime = header.SaveTime.ToString("HH : mm");
             string hourstr = header.TotalTime.Hours.ToString();
