@@ -273,7 +273,7 @@ namespace Fenratro.UI
         {
             DirectoryInfo dir = new DirectoryInfo(UnityEngine.Application.dataPath + path);
             FileInfo[] file = dir.GetFiles("*" + extension, SearchOption.AllDirectories);
-            _Infos(list, file, cut, extension);
+            _addFileNames(list, file, cut, extension);
             // By name: not every file system lists a folder's files in that order.
             list.Sort(StringComparer.Ordinal);
         }
@@ -293,17 +293,17 @@ namespace Fenratro.UI
             DistanceList.Add("距離三格");
             DistanceList.Add("距離四格");
         }
-        private void _Infos(List<string> list, FileInfo[] files, string cut, string extension)
+        private void _addFileNames(List<string> list, FileInfo[] files, string cut, string extension)
         {
             for (int i = 0; i < files.Length; i++)
             {
-                string temp = files[i].FullName.Replace("\\", "/");
-                int idx = temp.IndexOf(cut);
-                temp = temp.Substring(idx);
-                temp = temp.Replace(cut + "/", "");
-                temp = temp.Replace(extension, "");
+                string name = files[i].FullName.Replace("\\", "/");
+                int idx = name.IndexOf(cut);
+                name = name.Substring(idx);
+                name = name.Replace(cut + "/", "");
+                name = name.Replace(extension, "");
 
-                list.Add(temp);
+                list.Add(name);
             }
         }
         private float _animSpeed;

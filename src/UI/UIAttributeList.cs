@@ -149,12 +149,12 @@ namespace Fenratro.UI
                     UIDynamic.SetTrigger("EarthHover");
                     break;
             }
-            var sterilizing = Game.Data.Get<StringTable>(id);
+            var stringTable = Game.Data.Get<StringTable>(id);
 
-            if (sterilizing != null)
+            if (stringTable != null)
             {
                 TipInfo tipInfo = abilityInfo.CreateTipInfo(WGTip.TipType.Context,
-                    sterilizing.Text, "");
+                    stringTable.Text, "");
 
                 tips.Add(tipInfo);
 

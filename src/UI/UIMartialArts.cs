@@ -70,10 +70,10 @@ namespace Fenratro.UI
         {
             controller.OnCharacterChanged(mapping);
 
-            bool isUnShow = (mapping.Id == GameConfig.Player);
+            bool isPlayer = (mapping.Id == GameConfig.Player);
             for (int i = 0; i < title.Length; i++)
             {
-                title[i].SetActive(isUnShow);
+                title[i].SetActive(isPlayer);
             }
 
             tab.IsOn(0);

@@ -265,10 +265,10 @@ namespace Fenratro.UI
             {
                 string path = string.Format(GameConfig.HeadProtraitPath, protraitId);
 
-                var op = Resource.Load<Sprite>(path);
-                if (op)
+                var sprite = Resource.Load<Sprite>(path);
+                if (sprite)
                 {
-                    Protrait.sprite = op;
+                    Protrait.sprite = sprite;
 
                     Protrait.color = new Color(1f, 1f, 1f, 1f);
                 }

@@ -144,16 +144,16 @@ namespace Fenratro.UI
 		{
 			Animator selectAni = BtnAnimators.Find(x => x == ani);
 			selectAni.SetTrigger("Normal");
-			WGBtn b = Btns.Find(x => x.gameObject == selectAni.gameObject);
-			b.enabled = true;
+			WGBtn btn = Btns.Find(x => x.gameObject == selectAni.gameObject);
+			btn.enabled = true;
 		}
 
 		public void DisableBtn(Animator ani)
 		{
 			Animator selectAni = BtnAnimators.Find(x => x == ani);
 			selectAni.SetTrigger("Disabled");
-			WGBtn b = Btns.Find(x => x.gameObject == selectAni.gameObject);
-			b.enabled = false;
+			WGBtn btn = Btns.Find(x => x.gameObject == selectAni.gameObject);
+			btn.enabled = false;
 		}
 
 		async void WaitHideAni()
@@ -203,8 +203,8 @@ namespace Fenratro.UI
 			await AsyncTools.Seconds(btnPressAniTime);
 			BlockActive(false);
 			this.Hide();
-			UISaveLoad a = Game.UI.Open<UISaveLoad>();
-			a.SetSaveLoad(true);
+			UISaveLoad saveLoad = Game.UI.Open<UISaveLoad>();
+			saveLoad.SetSaveLoad(true);
 		}
 
 		public async void OnLoadGame()
@@ -214,8 +214,8 @@ namespace Fenratro.UI
 			await AsyncTools.Seconds(btnPressAniTime);
 			BlockActive(false);
 			this.Hide();
-			UISaveLoad a = Game.UI.Open<UISaveLoad>();
-			a.SetSaveLoad(false);
+			UISaveLoad saveLoad = Game.UI.Open<UISaveLoad>();
+			saveLoad.SetSaveLoad(false);
 		}
 
 		public async void OnSetSystem()
