@@ -24,8 +24,7 @@ namespace Fenratro.UI {
         protected override void Awake() {
             base.Awake();
             tab = GetComponent<WGTab>();
-            var selectable = GetComponent<InputSelectable>();
-            SetInputSelectable(selectable);
+            SetInputSelectable(GetComponent<InputSelectable>());
         }
 
         public override void Show() {

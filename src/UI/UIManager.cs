@@ -205,7 +205,7 @@ namespace Fenratro.UI
             var prefab = Resource.Load<GameObject>($"UI/{"UIFrom"}/{type.Name}.prefab");
             // 如果有上Form，實例化
             if (prefab == false) return null;
-            var gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
+            var gameObject = UnityEngine.Object.Instantiate(prefab);
             // 綁定Form
             var uiForm = gameObject.GetComponent<UIForm>();
             if (uiForm == false) return null;
@@ -237,8 +237,7 @@ namespace Fenratro.UI
         /// <typeparam name="T"></typeparam>
         public void Hide<T>() where T : UIForm
         {
-            Type type = typeof(T);
-            Hide(type);
+            Hide(typeof(T));
         }
 
         public void Hide(Type type)

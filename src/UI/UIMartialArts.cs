@@ -31,8 +31,7 @@ namespace Fenratro.UI
             base.Awake();
             tab = GetComponent<WGTab>();
 
-            var _selectable = GetComponent<InputSelectable>();
-            SetInputSelectable(_selectable);
+            SetInputSelectable(GetComponent<InputSelectable>());
         }
 
         #endregion

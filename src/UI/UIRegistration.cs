@@ -437,13 +437,12 @@ namespace Fenratro.UI
         /// </summary>
         public TipInfo CreateTipInfo(WGTip.TipType type, string title, string value)
         {
-            TipInfo info = new TipInfo
+            return new TipInfo
             {
                 type = type,
                 title = title,
                 value = value
             };
-            return info;
         }
 
         public void OnTraitClick(WGTraitBtn trait)
