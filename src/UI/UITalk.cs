@@ -57,15 +57,15 @@ namespace Fenratro.UI {
         public void UpdateMessage(MessageInfo info) {
             message.UpdateWidget(info);
             var talkType = dynamic.GetInteger("TalkType");
-            if (talkType == 0)
+            if (talkType == (int)TalkType.Message)
                 message.Selectable.enabled = true;
             else
-                dynamic.SetInteger("TalkType", 0);
+                dynamic.SetInteger("TalkType", (int)TalkType.Message);
         }
 
         public void UpdateOption(OptionInfo info) {
             option.UpdateWidget(info);
-            dynamic.SetInteger("TalkType", 1);
+            dynamic.SetInteger("TalkType", (int)TalkType.Option);
         }
 
         public void OnNextBtnPressed() {
