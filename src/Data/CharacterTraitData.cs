@@ -61,18 +61,18 @@ namespace Fenratro.Data
 
         void check_add_chain_trait(List<string> checklist, List<string> addlist)
         {
-            bool flag = true;
+            bool hasAll = true;
             for (int i = 0; i < checklist.Count; i++)
             {
                 string _trait = checklist[i];
                 if (!ContainsKey(_trait))
                 {
-                    flag = false;
+                    hasAll = false;
                     break;
                 }
             }
 
-            if (!flag) return;
+            if (!hasAll) return;
 
             for (int i = 0; i < addlist.Count; i++)
             {

@@ -109,12 +109,12 @@ namespace Fenratro.Data
                     }
                     if (buffer == null)
                     {
-                        var buffer2 = resource.LoadBytes("Config/" + t.Name + ".json");
-                        if (buffer2 == null)
+                        var jsonBuffer = resource.LoadBytes("Config/" + t.Name + ".json");
+                        if (jsonBuffer == null)
                         {
                             continue;
                         }
-                        var json = System.Text.Encoding.UTF8.GetString(buffer2);
+                        var json = System.Text.Encoding.UTF8.GetString(jsonBuffer);
                         var dicType = typeof(Dictionary<,>);
                         dicType = dicType.MakeGenericType(new Type[] { typeof(string), t });
                         value = JsonConvert.DeserializeObject(json, dicType) as IDictionary;
@@ -305,9 +305,9 @@ namespace Fenratro.Data
                     var targetField = targetFields[i];
                     var linkString = linkField.GetValue(kv.Value) as string;
 
-                    var o = targetField.FieldType.GetInterface("IList");
+                    var listInterface = targetField.FieldType.GetInterface("IList");
 
-                    if (o == null)
+                    if (listInterface == null)
                     {
                         var target = dict[targetField.FieldType];
 

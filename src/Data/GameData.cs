@@ -60,15 +60,15 @@ namespace Fenratro.Data
             int maleFaceRand = UnityEngine.Random.Range(0, 100);
             if(maleFaceRand < 50)
             {
-                CharacterExterior exterior0 = gameDataProvider.Get<CharacterExterior>("in0101");
-                CharacterExteriorData ext0 = new CharacterExteriorData(exterior0);
-                data.Exterior.Add(GameConfig.Player, ext0);
+                CharacterExterior exterior = gameDataProvider.Get<CharacterExterior>("in0101");
+                CharacterExteriorData exteriorData = new CharacterExteriorData(exterior);
+                data.Exterior.Add(GameConfig.Player, exteriorData);
             }
             else
             {
-                CharacterExterior exterior0 = gameDataProvider.Get<CharacterExterior>("in0115");
-                CharacterExteriorData ext0 = new CharacterExteriorData(exterior0);
-                data.Exterior.Add(GameConfig.Player, ext0);
+                CharacterExterior exterior = gameDataProvider.Get<CharacterExterior>("in0115");
+                CharacterExteriorData exteriorData = new CharacterExteriorData(exterior);
+                data.Exterior.Add(GameConfig.Player, exteriorData);
             }
 
             return data;

@@ -46,7 +46,7 @@ namespace Fenratro.Data
             Logger.Log("Read Data Format = " + headerStr);
             if (headerStr == "WUXIASCHOOL_B_1_0")
             {
-                var future = LZ4MessagePackSerializer.Deserialize<PathOfWuxiaSaveHeader>(sr.BaseStream, FenratroResolver.Instance, true);
+                var saveHeader = LZ4MessagePackSerializer.Deserialize<PathOfWuxiaSaveHeader>(sr.BaseStream, FenratroResolver.Instance, true);
                 data = LZ4MessagePackSerializer.Deserialize<GameData>(sr.BaseStream, FenratroResolver.Instance, true);
             }
             else

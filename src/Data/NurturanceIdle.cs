@@ -80,12 +80,12 @@ namespace Fenratro.Data
             {
                 limit += ranlist[i].Weights;
             }
-            var tmp = UnityEngine.Random.Range(1, limit + 1);
-            var tmp2 = 0;
+            var roll = UnityEngine.Random.Range(1, limit + 1);
+            var weightSum = 0;
             for (int i = 0; i < ranlist.Count; i++)
             {
-                tmp2 += ranlist[i].Weights;
-                if (tmp <= tmp2)
+                weightSum += ranlist[i].Weights;
+                if (roll <= weightSum)
                 {
                     return ranlist[i].Id;
                 }

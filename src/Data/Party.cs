@@ -24,9 +24,9 @@ namespace Fenratro.Data
             {
                 if (Count > 1)
                 {
-                    var tmp = this[1];
+                    var displaced = this[1];
                     this[1] = id;
-                    Add(tmp);
+                    Add(displaced);
                 }
                 else
                     Add(id);

@@ -187,13 +187,13 @@ namespace Fenratro.Data
                 case TraitEffectType.PropertyMaxLevel:
                 case TraitEffectType.UpgradableProperty:
                 case TraitEffectType.BaseProperty:
-                    var temp = new TraitEffect();
-                    temp.Type = type;
+                    var effect = new TraitEffect();
+                    effect.Type = type;
 
-                    temp.Property = (CharacterUpgradableProperty)System.Enum.Parse(typeof(CharacterUpgradableProperty), from[1].Trim());
-                    temp.Value = float.Parse(from[2].Trim());
+                    effect.Property = (CharacterUpgradableProperty)System.Enum.Parse(typeof(CharacterUpgradableProperty), from[1].Trim());
+                    effect.Value = float.Parse(from[2].Trim());
 
-                    return temp;
+                    return effect;
                 case TraitEffectType.SkillQuicken:
                     return new TraitEffect() { Type = type, Value = float.Parse(from[2].Trim()), Id = from[3].Trim() };
                 case TraitEffectType.MantraQuicken:

@@ -126,10 +126,10 @@ namespace Fenratro.Data.Converter
                     {
                         text = vs[0].DIGITS().GetText();
                     }
-                    var type2 = GetTypeByText(text);
-                    if (type2 != null)
+                    var nodeType = GetTypeByText(text);
+                    if (nodeType != null)
                     {
-                        classAccessor = new ClassAccessor(type2);
+                        classAccessor = new ClassAccessor(nodeType);
                         //禁止解析底下的 value
                         context.children.Clear();
                     }

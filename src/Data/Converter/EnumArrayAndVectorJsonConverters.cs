@@ -152,7 +152,7 @@ namespace Fenratro.Data.Converter
 
     public class ShortColorConverter : JsonConverter
     {
-        private const float n = 1 / 255f;
+        private const float byteScale = 1 / 255f;
 
         public override bool CanConvert(Type objectType)
         {
@@ -168,13 +168,13 @@ namespace Fenratro.Data.Converter
                 int value = int.Parse(color.Substring(1, 8), System.Globalization.NumberStyles.HexNumber);
                 UnityEngine.Color result = UnityEngine.Color.white;
 
-                result.a = (byte)value * n;
+                result.a = (byte)value * byteScale;
                 value >>= 8;
-                result.b = (byte)value * n;
+                result.b = (byte)value * byteScale;
                 value >>= 8;
-                result.g = (byte)value * n;
+                result.g = (byte)value * byteScale;
                 value >>= 8;
-                result.r = (byte)value * n;
+                result.r = (byte)value * byteScale;
 
                 return result;
             }
@@ -188,12 +188,12 @@ namespace Fenratro.Data.Converter
         {
             UnityEngine.Color color = (UnityEngine.Color)value;
 
-            int a = ((byte)(color.r * 255) << 24) +
+            int rgba = ((byte)(color.r * 255) << 24) +
                     ((byte)(color.g * 255) << 16) +
                     ((byte)(color.b * 255) << 8) +
                     ((byte)(color.a * 255));
 
-            writer.WriteValue("#" + a.ToString("X8"));
+            writer.WriteValue("#" + rgba.ToString("X8"));
             writer.Flush();
         }
     }

@@ -53,12 +53,12 @@ namespace Fenratro.Data.Converter
         {
             List<TClass> list = new List<TClass>();
             if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
-            string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
-            string[] slist = s1.Split('*');
-            foreach (string s2 in slist)
+            string inner = from.Substring(1, from.Length - 2).Replace(")(", "*");
+            string[] slist = inner.Split('*');
+            foreach (string entry in slist)
             {
 
-                var effect = (TClass)converter.StringToField(s2);
+                var effect = (TClass)converter.StringToField(entry);
 				if(effect!=null)
 					list.Add(effect);
             }
@@ -169,12 +169,12 @@ namespace Fenratro.Data.Converter
         {
             List<Vector3> list = new List<Vector3>();
             if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
-            string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
-            string[] slist = s1.Split('*');
-            foreach (string s2 in slist)
+            string inner = from.Substring(1, from.Length - 2).Replace(")(", "*");
+            string[] slist = inner.Split('*');
+            foreach (string entry in slist)
             {
 
-                var vector3 = (Vector3)converter.StringToField(s2);
+                var vector3 = (Vector3)converter.StringToField(entry);
                 list.Add(vector3);
             }
 
@@ -267,12 +267,12 @@ namespace Fenratro.Data.Converter
         {
             List<CharacterSkill> list = new List<CharacterSkill>();
             if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
-            string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
-            string[] slist = s1.Split('*');
-            foreach (string s2 in slist)
+            string inner = from.Substring(1, from.Length - 2).Replace(")(", "*");
+            string[] slist = inner.Split('*');
+            foreach (string entry in slist)
             {
 
-                var skill = (CharacterSkill)converter.StringToField(s2);
+                var skill = (CharacterSkill)converter.StringToField(entry);
                 list.Add(skill);
             }
 
@@ -309,22 +309,22 @@ namespace Fenratro.Data.Converter
         }
         public override string FieldToString(object from)
         {
-            CharacterMantra skill = (CharacterMantra)from;
-            return string.Format("{0},{1},{2}", skill.Id, skill.Level, skill.IsWork);
+            CharacterMantra mantra = (CharacterMantra)from;
+            return string.Format("{0},{1},{2}", mantra.Id, mantra.Level, mantra.IsWork);
         }
         public object StringToField(string[] from, int index = 0)
         {
-            CharacterMantra skill = new CharacterMantra();
+            CharacterMantra mantra = new CharacterMantra();
             try
             {
-                skill.Id = from[index].Trim();
-                skill.Level = int.Parse(from[index + 1].Trim());
-                skill.IsWork = bool.Parse(from[index + 2].Trim());
-                return skill;
+                mantra.Id = from[index].Trim();
+                mantra.Level = int.Parse(from[index + 1].Trim());
+                mantra.IsWork = bool.Parse(from[index + 2].Trim());
+                return mantra;
             }
             catch (Exception)
             {
-                return skill;
+                return mantra;
             }
         }
     }
@@ -335,13 +335,13 @@ namespace Fenratro.Data.Converter
         {
             List<CharacterMantra> list = new List<CharacterMantra>();
             if (string.IsNullOrEmpty(from) || from.Length < 2) return list;
-            string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
-            string[] slist = s1.Split('*');
-            foreach (string s2 in slist)
+            string inner = from.Substring(1, from.Length - 2).Replace(")(", "*");
+            string[] slist = inner.Split('*');
+            foreach (string entry in slist)
             {
 
-                var skill = (CharacterMantra)converter.StringToField(s2);
-                list.Add(skill);
+                var mantra = (CharacterMantra)converter.StringToField(entry);
+                list.Add(mantra);
             }
 
             return list;
@@ -368,14 +368,14 @@ namespace Fenratro.Data.Converter
         {
             List<NurturanceReward> result = new List<NurturanceReward>();
             if (string.IsNullOrEmpty(from) || from.Length < 2) return result;
-            string s1 = from.Substring(1, from.Length - 2).Replace(")(", "*");
-            string[] slist = s1.Split('*');
-            foreach (string s2 in slist)
+            string inner = from.Substring(1, from.Length - 2).Replace(")(", "*");
+            string[] slist = inner.Split('*');
+            foreach (string entry in slist)
             {
-                string[] s = s2.Split(',');
-                NurturanceRewardType first = (NurturanceRewardType)Convert.ToInt32(s[0]);
-                int second = Convert.ToInt32(s[1]);
-                int third = Convert.ToInt32(s[2]);
+                string[] values = entry.Split(',');
+                NurturanceRewardType first = (NurturanceRewardType)Convert.ToInt32(values[0]);
+                int second = Convert.ToInt32(values[1]);
+                int third = Convert.ToInt32(values[2]);
                 NurturanceReward ns = NurturanceReward.Get(first, second, third);
                 result.Add(ns);
             }
@@ -448,20 +448,20 @@ namespace Fenratro.Data.Converter
 
     public class ColorConverter : ConverterBase
     {
-        private const float r = 0.003921569f;
+        private const float byteScale = 0.003921569f;
         public override object StringToField(string from)
         {
             if (from.Length == 9 && from[0] == '#')
             {
                 int integer = int.Parse(from.Substring(1, 8), NumberStyles.HexNumber);
                 Color color = Color.white;
-                color.a = r * (byte)integer;
+                color.a = byteScale * (byte)integer;
                 integer >>= 8;
-                color.b = r * (byte)integer;
+                color.b = byteScale * (byte)integer;
                 integer >>= 8;
-                color.g = r * (byte)integer;
+                color.g = byteScale * (byte)integer;
                 integer >>= 8;
-                color.r = r * (byte)integer;
+                color.r = byteScale * (byte)integer;
                 return color;
             }
             else
@@ -518,9 +518,9 @@ namespace Fenratro.Data.Converter
             string[] stringPair = cellData.Split('*');
             foreach (string pair in stringPair)
             {
-                string[] temp = pair.Split(',');
-                string keyStr = temp[0].Trim();
-                string valueStr = temp[1].Trim();
+                string[] parts = pair.Split(',');
+                string keyStr = parts[0].Trim();
+                string valueStr = parts[1].Trim();
                 dict.Add(KeyParse(keyStr), ValueParse(valueStr));
             }
 
@@ -632,10 +632,10 @@ namespace Fenratro.Data.Converter
         {
             if (from == EmptyString) return null;
  
-            OutputNode temp = OutputNodeConvert.Deserialize(from);
+            OutputNode outputNode = OutputNodeConvert.Deserialize(from);
             T result = new T()
             {
-                Output = temp as IOutput
+                Output = outputNode as IOutput
             };
             return result;
         }
