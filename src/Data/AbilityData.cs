@@ -224,8 +224,7 @@ namespace Fenratro.Data
 
             public List<string> GetBufferList(bool myself = false)
             {
-                var a = myself ? Item.SelfBuffList : Item.TargetBuffList;
-                return a;
+                return myself ? Item.SelfBuffList : Item.TargetBuffList;
             }
 
             public void NewLearn()

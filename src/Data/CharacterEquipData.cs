@@ -80,8 +80,7 @@ namespace Fenratro.Data
 		public Props GetEquip(EquipType type)
 		{
 			if (this[type].IsNullOrEmpty()) return null;
-			var props = Game.Data.Get<Props>(this[type]);
-			return props;
+			return Game.Data.Get<Props>(this[type]);
 		}
 	}
 }

@@ -215,8 +215,7 @@ namespace Fenratro.Data
                 return default(T);
             }
 
-            var item = dict[typeof(T)][id] as T;
-            return item;
+            return dict[typeof(T)][id] as T;
         }
         /// <summary>
         /// 將符合指定過濾條件的眾多項目取出

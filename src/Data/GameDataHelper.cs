@@ -79,8 +79,7 @@ namespace Fenratro.Data
         
         public static async Task<GameData> LoadFileAsync(StreamReader sr)
         {
-            GameData data = await Task.Factory.StartNew(() => LoadFile(sr));
-            return data;
+            return await Task.Factory.StartNew(() => LoadFile(sr));
         }
         #endregion
         #region Save
@@ -163,8 +162,7 @@ namespace Fenratro.Data
         
         public static async Task<byte[]> SaveFileAsync(GameData data)
         {
-            byte[] buffer = await Task.Factory.StartNew(() => SaveFile(data));
-            return buffer;
+            return await Task.Factory.StartNew(() => SaveFile(data));
         }
         #endregion
         #region Header

@@ -142,8 +142,7 @@ namespace Fenratro.Data
         /// </summary>
         public ScopeValue Clone()
         {
-            ScopeValue value = new ScopeValue(this.Min, this.Max);
-            return value;
+            return new ScopeValue(this.Min, this.Max);
         }
 
         public virtual void OnPropertyChanged(string propertyName)
@@ -235,8 +234,7 @@ namespace Fenratro.Data
         /// </summary>
         public PropertyValue Clone()
         {
-            PropertyValue value = new PropertyValue(this.Value);
-            return value;
+            return new PropertyValue(this.Value);
         }
     }
 }

@@ -74,8 +74,7 @@ namespace Fenratro.Data
         {
             if (index < 0 || index >= Count)
             { return string.Empty; }
-            var str = this[index];
-            return str;
+            return this[index];
         }
 
     }

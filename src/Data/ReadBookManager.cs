@@ -185,8 +185,7 @@ namespace Fenratro.Data
         {
             var datas = Data.Get<Book>();
             var books = datas.Where(x => this.ContainsKey(x.Key)).Select(x => x.Value);
-            List<Book> list = books.Where(x=>x.ShowCondition==null || x.ShowCondition.GetValue<bool>()).Where(x => !CheckBook(x.Id)).ToList();   
-            return list;
+            return books.Where(x=>x.ShowCondition==null || x.ShowCondition.GetValue<bool>()).Where(x => !CheckBook(x.Id)).ToList();   
         }
 
         /// <summary>

@@ -118,8 +118,7 @@ namespace Fenratro.Data
         /// </summary>
         public UpgradeableProperty Clone()
         {
-            var rs = new UpgradeableProperty(Level, Exp, MaxLevel);
-            return rs;
+            return new UpgradeableProperty(Level, Exp, MaxLevel);
         }
 
         /// <summary>
@@ -127,8 +126,7 @@ namespace Fenratro.Data
         /// </summary>
         public override int GetMaxExpByLevel(int level)
         {
-            var rs = 100;
-            return rs;
+            return 100;
         }
     }
 }

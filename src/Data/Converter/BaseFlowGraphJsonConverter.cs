@@ -41,9 +41,7 @@ namespace Fenratro.Data.Converter
             string source = reader.Value.ToString();
             Debug.Log(source);
             OutputNode outputNode = OutputNodeConvert.Deserialize(source);
-            BaseFlowGraph tempFlowGraph = new BaseFlowGraph(outputNode);
-
-            return tempFlowGraph;
+            return new BaseFlowGraph(outputNode);
         }
 
         public override bool CanConvert(Type objectType)

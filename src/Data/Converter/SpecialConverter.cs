@@ -88,8 +88,7 @@ namespace Fenratro.Data.Converter
         {
             Type type = typeof(T);
 
-            var item = JsonConvert.DeserializeObject(from, type);
-            return item;
+            return JsonConvert.DeserializeObject(from, type);
         }
         public override string FieldToString(object from)
         {
@@ -111,8 +110,7 @@ namespace Fenratro.Data.Converter
         {
             Type type = typeof(T);
 
-            T item = JsonConvert.DeserializeObject<T>(from, setting);
-            return item;
+            return JsonConvert.DeserializeObject<T>(from, setting);
         }
         public override string FieldToString(object from)
         {
@@ -376,8 +374,7 @@ namespace Fenratro.Data.Converter
                 NurturanceRewardType first = (NurturanceRewardType)Convert.ToInt32(values[0]);
                 int second = Convert.ToInt32(values[1]);
                 int third = Convert.ToInt32(values[2]);
-                NurturanceReward ns = NurturanceReward.Get(first, second, third);
-                result.Add(ns);
+                result.Add(NurturanceReward.Get(first, second, third));
             }
 
             return result;
@@ -400,8 +397,7 @@ namespace Fenratro.Data.Converter
     {
         public override object StringToField(string from)
         {
-            var result = (TEnum)Enum.Parse(typeof(TEnum), from);
-            return result;
+            return (TEnum)Enum.Parse(typeof(TEnum), from);
         }
 
         public override string FieldToString(object from)
@@ -547,8 +543,7 @@ namespace Fenratro.Data.Converter
 
         protected TEnum EnumCoverter<TEnum>(string from)
         {
-            var result = (TEnum)Enum.Parse(typeof(TEnum), from);
-            return result;
+            return (TEnum)Enum.Parse(typeof(TEnum), from);
         }
 
         protected int IntCoverter(string from)
@@ -633,11 +628,10 @@ namespace Fenratro.Data.Converter
             if (from == EmptyString) return null;
  
             OutputNode outputNode = OutputNodeConvert.Deserialize(from);
-            T result = new T()
+            return new T()
             {
                 Output = outputNode as IOutput
             };
-            return result;
         }
 
         public override string FieldToString(object from)
@@ -723,14 +717,12 @@ namespace Fenratro.Data.Converter
     {
         public override object StringToField(string from)
         {
-            List<CellData> cellData = JsonConvert.DeserializeObject<List<CellData>>(from);
-            return cellData;
+            return JsonConvert.DeserializeObject<List<CellData>>(from);
         }
         public override string FieldToString(object from)
         {
             List<CellData> cells = from as List<CellData>;
-            string target = JsonConvert.SerializeObject(cells);
-            return target;
+            return JsonConvert.SerializeObject(cells);
         }
     }
 }
