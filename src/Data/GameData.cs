@@ -28,7 +28,7 @@ namespace Fenratro.Data
         public static GameData GetDefault(IKernel kernel)
         {
             GameData data = new GameData();
-            data.GameVersion = "1.036041002";
+            data.GameVersion = GameConfig.GameVersion;
             // The player's entry is the only CommunityData created with true; every other listed
             // id gets false.
             data.Community.Add(GameConfig.Player, new CommunityData(true));

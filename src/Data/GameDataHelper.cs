@@ -32,7 +32,7 @@ namespace Fenratro.Data
         
         public static GameData LoadFile(StreamReader sr)
         {
-            byte[] header = new byte[17];
+            byte[] header = new byte[SaveFileHeader.HeaderSize];
             //For UTF-8
             sr.BaseStream.Read(header, 0, header.Length);
             if (header[0] == 0xef && header[1] == 0xbb && header[2] == 0xbf)
@@ -187,7 +187,7 @@ namespace Fenratro.Data
         
         public static void GetSaveHader(StreamReader sr, ref PathOfWuxiaSaveHeader header)
         {
-            byte[] bheader = new byte[17];
+            byte[] bheader = new byte[SaveFileHeader.HeaderSize];
             //For UTF-8
             sr.BaseStream.Read(bheader, 0, bheader.Length);
             if (bheader[0] == 0xef && bheader[1] == 0xbb && bheader[2] == 0xbf)
