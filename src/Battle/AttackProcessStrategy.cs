@@ -136,12 +136,12 @@ namespace Fenratro.Battle
             OnDefenderFaceTo(e.Attacker, e.Defender);
 
             #region 顯示攻擊到的圖像
-            bool is_0_1_sec = false;
+            bool hasCritical = false;
             bool miss = false;
             for (int i = 0; i < damageInfo.damages.Count; i++)
             {
                 Damage item = damageInfo.damages[i];
-                if (item.IsCritical) is_0_1_sec = true;
+                if (item.IsCritical) hasCritical = true;
                 if (!item.IsHit && !item.IsDodge)
                 {
                     miss = true;
@@ -156,7 +156,7 @@ namespace Fenratro.Battle
                 }
             }
 
-            if (is_0_1_sec)
+            if (hasCritical)
             {
                 await AsyncTools.GetAwaiter(0.3f);
                 BufferEffect(e.Attacker.gameObject, e.Attacker.transform.position);

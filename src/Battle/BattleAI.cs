@@ -76,7 +76,7 @@ namespace Fenratro.Battle
             // Exit candidates come from the lose conditions of type CharacterExit or FactionExit;
             // their IDs are looked up as cell keys below.
             List<WinLoseData> exitList = fsm.BattleManager.BattleWinLose.Lose.FindAll(
-                cell => cell.Type == WinLoseOption.CharacterExit || cell.Type == WinLoseOption.FactionExit).ToList();
+                node => node.Type == WinLoseOption.CharacterExit || node.Type == WinLoseOption.FactionExit).ToList();
 
             if (!exitList.HasData())
             {

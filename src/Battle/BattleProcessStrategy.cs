@@ -58,14 +58,14 @@ namespace Fenratro.Battle
                 var eatHp = Mathf.CeilToInt(e.Attacker.MaxHP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
 
                 //技能最大消耗AP
-                var hasAP = (e.Skill.Item.RequestAP) +
+                var apCost = (e.Skill.Item.RequestAP) +
                     Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 //玩家生命大於吃的血量
-                if (e.Attacker.HP > eatHp && e.Attacker.MP > hasAP)
+                if (e.Attacker.HP > eatHp && e.Attacker.MP > apCost)
                 {
                     e.Attacker.Damage(eatHp, MessageType.Normal);
-                    e.Attacker.MP -= hasAP;
+                    e.Attacker.MP -= apCost;
                 }
                 else
                 {
@@ -88,14 +88,14 @@ namespace Fenratro.Battle
                 var eatHp = Mathf.CeilToInt(e.Attacker.MaxHP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
 
                 //技能最大消耗AP
-                var hasAP = (e.Skill.Item.RequestAP) +
+                var apCost = (e.Skill.Item.RequestAP) +
                     Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 //玩家生命大於吃的血量
-                if (e.Attacker.HP > eatHp && e.Attacker.MP > hasAP)
+                if (e.Attacker.HP > eatHp && e.Attacker.MP > apCost)
                 {
                     e.Attacker.Damage(eatHp, MessageType.Normal);
-                    e.Attacker.MP -= hasAP;
+                    e.Attacker.MP -= apCost;
                 }
                 else
                 {
@@ -118,14 +118,14 @@ namespace Fenratro.Battle
                 var eatHp = Mathf.CeilToInt(e.Attacker.MaxHP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
 
                 //技能最大消耗AP
-                var hasAP = (e.Skill.Item.RequestAP) +
+                var apCost = (e.Skill.Item.RequestAP) +
                     Mathf.CeilToInt((e.Skill.Item.RequestAP) * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 //玩家生命大於吃的血量
-                if (e.Attacker.HP > eatHp && e.Attacker.MP > hasAP)
+                if (e.Attacker.HP > eatHp && e.Attacker.MP > apCost)
                 {
                     e.Attacker.Damage(eatHp, MessageType.Normal);
-                    e.Attacker.MP -= hasAP;
+                    e.Attacker.MP -= apCost;
                 }
                 else
                 {
@@ -269,9 +269,9 @@ namespace Fenratro.Battle
         #region 機率函數
         protected bool ProbabilityRandom(int propValue, float value, ref float damageValue, bool force = false)
         {
-            int num = Random.Range(1, 100);
+            int roll = Random.Range(1, 100);
 
-            if (force || num <= propValue)
+            if (force || roll <= propValue)
             {
                 damageValue *= value;
                 return true;
@@ -305,8 +305,8 @@ namespace Fenratro.Battle
 
         protected void BufferEffect(GameObject obj, Vector3 position)
         {
-            var temp = string.Format(GameConfig.EffectPrefabPathFormat, "Effect_Prefab/0_atk_effect_cn/effect_buff");
-            var effect = resource.Load<GameObject>(temp);
+            var path = string.Format(GameConfig.EffectPrefabPathFormat, "Effect_Prefab/0_atk_effect_cn/effect_buff");
+            var effect = resource.Load<GameObject>(path);
             effect.transform.position = position;
             var eff = effect.Instantiate();
             Object.Destroy(eff, 0.5f);
@@ -502,17 +502,17 @@ namespace Fenratro.Battle
 
         protected DamageDirection GetDirection(WuxiaUnit attacker, WuxiaUnit defender)
         {
-            var dir = Vector3.Angle(attacker.transform.forward, defender.transform.forward);
+            var angle = Vector3.Angle(attacker.transform.forward, defender.transform.forward);
 
             //目標正面是面對攻擊方像九十度 背面是彼此同向
             //如果攻擊方像相對目標 則兩者向量角度約為0度
             //攻擊者在目標後方
-            if (dir <= 60)
+            if (angle <= 60)
             {
                 //後方
                 return DamageDirection.Back;
             }
-            else if (dir <= 120)
+            else if (angle <= 120)
             {
                 //側方
                 return DamageDirection.Side;

@@ -90,8 +90,8 @@ namespace Fenratro.Battle
                     go.name = x + "," + y + "," + (-x - y);
                     go.name += string.Format(" : Cell{0:000}", index);
                     go.transform.SetParent(Grid, false);
-                    var result1 = HexCoord.HexToPixel(Cord, Vector2.zero, _orientation, HexSize);
-                    go.transform.localPosition = new Vector3(result1.x, 0, result1.y);
+                    var pixel = HexCoord.HexToPixel(Cord, Vector2.zero, _orientation, HexSize);
+                    go.transform.localPosition = new Vector3(pixel.x, 0, pixel.y);
                     go.transform.localEulerAngles = new Vector3(0, _orientation.hexangle, 0);
                     //CheckGameObject
                     WuxiaCell map_gird_data = go.GetComponent<WuxiaCell>();
@@ -131,8 +131,8 @@ namespace Fenratro.Battle
                 go.transform.SetParent(Grid, false);
                 go.transform.localPosition = cell.Pos;
                 HexCoord cord = new HexCoord(cell.Coord);
-                var result1 = HexCoord.HexToPixel(cord, Vector2.zero, _orientation, HexSize);
-                go.transform.localPosition = new Vector3(result1.x, 0, result1.y);
+                var pixel = HexCoord.HexToPixel(cord, Vector2.zero, _orientation, HexSize);
+                go.transform.localPosition = new Vector3(pixel.x, 0, pixel.y);
                 go.transform.localEulerAngles = new Vector3(0, _orientation.hexangle, 0);
                 //CheckGameObject
                 WuxiaCell wuxia_cell = go.GetComponent<WuxiaCell>();
@@ -181,8 +181,8 @@ namespace Fenratro.Battle
                 go.name = coord.X + "," + coord.Z + "," + coord.Y;
                 go.name += string.Format(" : Cell{0:000}", 0);
                 go.transform.SetParent(Grid, false);
-                var result1 = HexCoord.HexToPixel(coord, Vector2.zero, _orientation, HexSize);
-                go.transform.localPosition = new Vector3(result1.x, 0, result1.y);
+                var pixel = HexCoord.HexToPixel(coord, Vector2.zero, _orientation, HexSize);
+                go.transform.localPosition = new Vector3(pixel.x, 0, pixel.y);
                 go.transform.localEulerAngles = new Vector3(0, _orientation.hexangle, 0);
                 //CheckGameObject
                 WuxiaCell hex = go.GetComponent<WuxiaCell>();
@@ -316,8 +316,8 @@ namespace Fenratro.Battle
         {
             foreach (Transform item in Grid)
             {
-                var wall = item.GetComponent<WuxiaCell>();
-                HexInfoList.Add(wall.Key, wall);
+                var cell = item.GetComponent<WuxiaCell>();
+                HexInfoList.Add(cell.Key, cell);
             }
         }
         /// <summary>
@@ -350,26 +350,26 @@ namespace Fenratro.Battle
         /// 找目標前方的戰棋格
         /// </summary>
         /// <param name="source"></param>
-        /// <param name="dist"></param>
+        /// <param name="target"></param>
         /// <returns></returns>
-        public WuxiaCell FindTargetFrontCell(WuxiaCell source, WuxiaCell dist)
+        public WuxiaCell FindTargetFrontCell(WuxiaCell source, WuxiaCell target)
         {
-            HexDirtion dirtion = dist.Coord.Direction(source.Coord);
-            int disntace = Fenratro.Hexagon.HexCoord.Distance(source.Coord, dist.Coord);
-            WuxiaCell result = FindDirtionFist(dist, dirtion, disntace);
+            HexDirtion dirtion = target.Coord.Direction(source.Coord);
+            int disntace = Fenratro.Hexagon.HexCoord.Distance(source.Coord, target.Coord);
+            WuxiaCell result = FindDirtionFist(target, dirtion, disntace);
             return result;
         }
-        public WuxiaCell FindTargetBackCell(WuxiaCell source, WuxiaCell dist)
+        public WuxiaCell FindTargetBackCell(WuxiaCell source, WuxiaCell target)
         {
-            HexDirtion dirtion = dist.Coord.Direction(source.Coord);
-            int disntace = Fenratro.Hexagon.HexCoord.Distance(source.Coord, dist.Coord);
-            HexDirtion dirtion2 = (HexDirtion)(((int)dirtion + 3) % 6);
-            WuxiaCell result = FindDirtionFist(dist, dirtion2, 1);
+            HexDirtion dirtion = target.Coord.Direction(source.Coord);
+            int disntace = Fenratro.Hexagon.HexCoord.Distance(source.Coord, target.Coord);
+            HexDirtion backDirection = (HexDirtion)(((int)dirtion + 3) % 6);
+            WuxiaCell result = FindDirtionFist(target, backDirection, 1);
             if (result != null && result.Unit == null)
                 return result;
             else
             {
-                WuxiaCell result2 = FindDirtionFist(dist, dirtion, disntace);
+                WuxiaCell result2 = FindDirtionFist(target, dirtion, disntace);
                 return result2;
             }
         }
@@ -810,8 +810,8 @@ namespace Fenratro.Battle
                         break;
                     }
                     var nextCell = HexInfoList[key];
-                    int count = Hexagon.HexCoord.Distance(center.Coord, nextCell.Coord);
-                    if (count >= minRange)
+                    int distance = Hexagon.HexCoord.Distance(center.Coord, nextCell.Coord);
+                    if (distance >= minRange)
                         results.Add(nextCell);
                     if (!ignoreUnit && nextCell.Unit != null)
                     {

@@ -259,19 +259,19 @@ namespace Fenratro.Battle
                 }
             }
 
-            WuxiaCell temp = end_;
+            WuxiaCell cell = end_;
             List<WuxiaCell> path = new List<WuxiaCell>();
-            path.Add(temp);
+            path.Add(cell);
 
-            while (temp != start_)
+            while (cell != start_)
             {
-                if (!predecessors.ContainsKey(temp.Key))
+                if (!predecessors.ContainsKey(cell.Key))
                 {
                     break;
                 }
 
-                temp = predecessors[temp.Key];
-                path.Add(temp);
+                cell = predecessors[cell.Key];
+                path.Add(cell);
             }
 
             return path;
@@ -290,12 +290,12 @@ namespace Fenratro.Battle
             {
                 string partynumber = id.Substring("party".Length, id.Length - "party".Length);
                 int number = -1;
-                Party player = Game.GameData.Party;
+                Party party = Game.GameData.Party;
                 if (int.TryParse(partynumber, out number))
                 {
-                    if (number < player.Count)
+                    if (number < party.Count)
                     {
-                        id = player.GetPartyByIndex(number);
+                        id = party.GetPartyByIndex(number);
                     }
                     else
                     {
@@ -676,13 +676,13 @@ namespace Fenratro.Battle
 
             Game.Event.Send(sound);
 
-            string battle_debuff_path =
+            string effectPath =
                 string.Format(GameConfig.EffectPrefabPathFormat, "Effect_Prefab/0_atk_effect_cn/" + prefab);
-            var battle_debuff = Game.Resource.Load<GameObject>(battle_debuff_path);
+            var effectPrefab = Game.Resource.Load<GameObject>(effectPath);
 
-            battle_debuff.transform.position = unit.transform.position;
-            var battle = battle_debuff.Instantiate();
-            Destroy(battle, 2f);
+            effectPrefab.transform.position = unit.transform.position;
+            var effect = effectPrefab.Instantiate();
+            Destroy(effect, 2f);
         }
     }
 

@@ -26,9 +26,9 @@ namespace Fenratro.Battle
             {
                 try
                 {
-                    var path = Game.Resource.LoadString(GameConfig.ButtleSchedulePath + ScheduleID + ".json");
+                    var text = Game.Resource.LoadString(GameConfig.ButtleSchedulePath + ScheduleID + ".json");
                     FileHelperEngine<BattleSchedule> engine = new FileHelperEngine<BattleSchedule>(Encoding.UTF8);
-                    BattleSchedule = engine.ReadString(path)[0];
+                    BattleSchedule = engine.ReadString(text)[0];
                 }
                 catch
                 {

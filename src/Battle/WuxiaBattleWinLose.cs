@@ -132,8 +132,8 @@ namespace Fenratro.Battle
                         // faction 2 on any exit cell matches a Value1 of "2".
                         for (int i = 0; i <= manager.ExitCells.Count - 1; i++)
                         {
-                            int cell = manager.ExitCells[i];
-                            WuxiaCell wuxiaCell = manager.GridGenerator[cell];
+                            int cellNumber = manager.ExitCells[i];
+                            WuxiaCell wuxiaCell = manager.GridGenerator[cellNumber];
                             if (wuxiaCell != null && wuxiaCell.Unit != null && ((int)wuxiaCell.Unit.faction).ToString() == (string)node.Value1) val = true;
                         }
                     }

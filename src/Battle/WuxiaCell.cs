@@ -224,7 +224,7 @@ namespace Fenratro.Battle
         }
 
         [ContextMenu("c1")]
-        public void c1()
+        public void BuildAndHighlight()
         {
             BuildAndSetDirty();
             if (Decal != null) Decal.ChangeMaterial(Highlighted);

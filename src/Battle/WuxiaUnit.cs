@@ -170,7 +170,7 @@ namespace Fenratro.Battle
 
                     foreach (SkillData skilldata in info.Skill.Values)
                     {
-                        SkillData tempData = new SkillData()
+                        SkillData learnedSkill = new SkillData()
                         {
                             CharacterId = info.Id,
                             Id = skilldata.Id,
@@ -178,7 +178,7 @@ namespace Fenratro.Battle
                             Level = skilldata.Level,
                         };
 
-                        _learnedskills.Add(tempData.Id, tempData);
+                        _learnedskills.Add(learnedSkill.Id, learnedSkill);
                     }
                 }
 
@@ -475,7 +475,7 @@ namespace Fenratro.Battle
                 return;
             }
 
-            List<GameObject> _temp = new List<GameObject>();
+            List<GameObject> effects = new List<GameObject>();
 
             foreach (KeyValuePair<string, SkillData> item in unit.LearnedSkills)
             {
@@ -509,11 +509,11 @@ namespace Fenratro.Battle
 
                     go.transform.position = Vector3.zero;
 
-                    _temp.Add(go);
+                    effects.Add(go);
                 }
             }
 
-            _temp.ForEach(x => x.Destroy());
+            effects.ForEach(x => x.Destroy());
         }
 
         public void ResetWeaponBuffer(Props newWeapon, Props oldWeapon)

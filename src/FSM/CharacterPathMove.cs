@@ -113,9 +113,9 @@ namespace Fenratro.FSM
                 nextPos = GameObjectOnTerrain.GetTerrainPoint(nextPos);
                 go.transform.localPosition = nextPos;
 
-                float index = percent + 0.01f;
-                if (index <= 1) {
-                    Vector3 nextPosF = iTween.PointOnPath(nodes, index);
+                float nextPercent = percent + 0.01f;
+                if (nextPercent <= 1) {
+                    Vector3 nextPosF = iTween.PointOnPath(nodes, nextPercent);
                     // 讓第3個維度消除
                     go.transform.LookAt(new Vector3(nextPosF.x, go.transform.localPosition.y, nextPosF.z));
                 }

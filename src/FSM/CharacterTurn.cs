@@ -16,8 +16,8 @@ namespace Fenratro.FSM
         private ActorController actorController;
         private Tweener tweener;
 
-        private const float k = 0.0028f;
-        private const float e = 20;
+        private const float secondsPerDegree = 0.0028f;
+        private const float turnPerSecond = 20;
 
         public void Initialization(GameStateMachine fsm, GameObject go, ActorController actorController) {
             this.fsm = fsm;
@@ -54,8 +54,8 @@ namespace Fenratro.FSM
                 Vector3 result = Vector3.Cross(go.transform.forward, direction);
 
                 Vector3 nextRot = go.transform.rotation.eulerAngles;
-                float duration = angle * k;
-                turn = duration * e;
+                float duration = angle * secondsPerDegree;
+                turn = duration * turnPerSecond;
                 if (result.y >= 0)
                 {
                     nextRot.y += angle;

@@ -336,7 +336,7 @@ namespace Fenratro.FSM.Player
         {
             lock (nearEntities)
             {
-                Entity temp = null;
+                Entity nearest = null;
                 InteractiveInfo info = null;
                 InteractiveComponent interactive = null;
                 var playerTransform = ObjectComponent.Model.transform;
@@ -406,8 +406,8 @@ namespace Fenratro.FSM.Player
                         if (!hasWall && inAngle)
                         {
                             distance = d;
-                            temp = entity;
-                            info = temp?.GetBaseComponent<TargetComponent>().InteractiveInfo;
+                            nearest = entity;
+                            info = nearest?.GetBaseComponent<TargetComponent>().InteractiveInfo;
                             interactive = interactiveComponent;
                         }
                     }
@@ -416,7 +416,7 @@ namespace Fenratro.FSM.Player
 
                 // The prompt shows only when a candidate was chosen and its ClickType is not None;
                 // otherwise, including when no entity is near, it is hidden.
-                if (temp != null && info.ClickType != Data.ClickType.None)
+                if (nearest != null && info.ClickType != Data.ClickType.None)
                 {
                     uiTarget?.SetTarget(info, interactive.OnClick);
                     uiTarget?.Show();
@@ -428,7 +428,7 @@ namespace Fenratro.FSM.Player
 
                 // Cleared to null whenever no candidate qualifies, which disables
                 // ExecuteInteractive.
-                nearestEntity = temp;
+                nearestEntity = nearest;
             }
             
         }
