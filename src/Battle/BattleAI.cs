@@ -55,9 +55,7 @@ namespace Fenratro.Battle
 
             // Enemy status is decided by the current unit's IsEnemy check against each unit's
             // faction.
-            List<WuxiaUnit> list =
-                fsm.WuxiaUnits.FindAll(unit => current.IsEnemy(unit.faction));
-            return list;
+            return fsm.WuxiaUnits.FindAll(unit => current.IsEnemy(unit.faction));
         }
 
         protected virtual List<WuxiaUnit> GetTeammateList()
@@ -65,9 +63,7 @@ namespace Fenratro.Battle
 
             // The current unit matches its own faction, so the result includes the current unit
             // itself.
-            List<WuxiaUnit> list =
-                fsm.WuxiaUnits.FindAll(unit => current.faction == unit.faction);
-            return list;
+            return fsm.WuxiaUnits.FindAll(unit => current.faction == unit.faction);
         }
 
         protected virtual WuxiaCell GetNearestExit()
@@ -125,8 +121,6 @@ namespace Fenratro.Battle
         {
             Vector3 attackDir = unit.Cell.transform.position - moveCell.transform.position;
             Vector3 defenderDir = unit.transform.forward;
-            float dirAngle = Vector3.Angle(attackDir, defenderDir);
-
             return Vector3.Angle(attackDir, defenderDir);
         }
 

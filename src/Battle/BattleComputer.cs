@@ -349,8 +349,7 @@ namespace Fenratro.Battle
             float attacker_SubPercent = 1 - ChangeValueToCoefficient(attacker[BattleProperty.Attack_Damage_Sub]);
             float defender_AddPercent = 1 + ChangeValueToCoefficient(defender[BattleProperty.Defend_Damage_Add]);
             float defender_SubPercent = 1 - ChangeValueToCoefficient(defender[BattleProperty.Defend_Damage_Sub]);
-            float result = attacker_AddPercent * defender_AddPercent * attacker_SubPercent * defender_SubPercent;
-            return result;
+            return attacker_AddPercent * defender_AddPercent * attacker_SubPercent * defender_SubPercent;
         }
 
         /// <summary>

@@ -618,9 +618,7 @@ namespace Fenratro.Battle
 
             await 0;
 
-            var result = anim != null ? anim.length : 1.0f;
-
-            return result;
+            return anim != null ? anim.length : 1.0f;
         }
     }
 }

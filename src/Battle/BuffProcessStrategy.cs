@@ -24,8 +24,7 @@ namespace Fenratro.Battle
 
             damageInfo = default;
 
-            var buff = BuffAsync(e);
-            await buff;
+            await BuffAsync(e);
         }
 
         async Task<DamageInfo> BuffAsync(BuffEventArgs e)

@@ -23,8 +23,7 @@ namespace Fenratro.Battle
             }
 
             damageInfo = null;
-            var heal = HealAsync(e);
-            await heal;
+            await HealAsync(e);
         }
 
         protected override Damage CalculateDamage(WuxiaUnit attacker, WuxiaUnit defender, SkillData skill)

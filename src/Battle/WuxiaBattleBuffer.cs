@@ -242,8 +242,7 @@ namespace Fenratro.Battle
         {
             // Searches by buffer id alone and returns the first match in list order, whichever
             // unit carries it, or null when none matches.
-            var fre = BufferList.Find(info => info.BufferId == _bufferId);
-            return fre;
+            return BufferList.Find(info => info.BufferId == _bufferId);
         }
 
         /// <summary>

@@ -356,8 +356,7 @@ namespace Fenratro.Battle
         {
             HexDirtion dirtion = target.Coord.Direction(source.Coord);
             int disntace = Fenratro.Hexagon.HexCoord.Distance(source.Coord, target.Coord);
-            WuxiaCell result = FindDirtionFist(target, dirtion, disntace);
-            return result;
+            return FindDirtionFist(target, dirtion, disntace);
         }
         public WuxiaCell FindTargetBackCell(WuxiaCell source, WuxiaCell target)
         {
@@ -369,8 +368,7 @@ namespace Fenratro.Battle
                 return result;
             else
             {
-                WuxiaCell result2 = FindDirtionFist(target, dirtion, disntace);
-                return result2;
+                return FindDirtionFist(target, dirtion, disntace);
             }
         }
         /// <summary>
@@ -897,8 +895,7 @@ namespace Fenratro.Battle
             {
                 return null;
             }
-            WuxiaCell cell = HexInfoList[target.Key];
-            return cell;
+            return HexInfoList[target.Key];
         }
         List<WuxiaCell> AllCells = null;
         public List<WuxiaCell> GetAllCell()

@@ -649,15 +649,12 @@ namespace Fenratro.Battle
                         break;
                 }
 
-                SkillData temp_skill = new SkillData()
+                return new SkillData()
                 {
                     CharacterId = info.Id,
                     Id = skill_id,
                     Level = 10
                 };
-
-
-                return temp_skill;
             }
             else
             {
@@ -1155,16 +1152,16 @@ namespace Fenratro.Battle
                 return this[(BattleProperty)_prop];
 
             if (_prop is BattlePositiveState)
-                return (byte)this[(BattlePositiveState)_prop];
+                return this[(BattlePositiveState)_prop];
 
             if (_prop is BattleNegativeState)
-                return (byte)this[(BattleNegativeState)_prop];
+                return this[(BattleNegativeState)_prop];
 
             if (_prop is BattleLiberatedState)
-                return (byte)this[(BattleLiberatedState)_prop];
+                return this[(BattleLiberatedState)_prop];
 
             if (_prop is BattleRestrictedState)
-                return (byte)this[(BattleRestrictedState)_prop];
+                return this[(BattleRestrictedState)_prop];
 
             return 0;
         }

@@ -133,9 +133,7 @@ namespace Fenratro.FSM
 
             string json = Encoding.UTF8.GetString(data);
             MovePath movePath = JsonConvert.DeserializeObject<MovePath>(json, new ShortVector3JsonConverter());
-            Vector3[] nodes = movePath.Node.ToArray();
-
-            return nodes;
+            return movePath.Node.ToArray();
         }
 
         private void TurnToPath() {
