@@ -29,7 +29,7 @@ namespace Fenratro.Battle
 
         protected void AddElementBuffer(WuxiaUnit unit, int element)
         {
-            if (element < 1 || element > 5) return;
+            if (element < (int)Element.Metal || element > (int)Element.Earth) return;
             unit.RemoveBuffer("special_skill0101_gold");
             unit.RemoveBuffer("special_skill0101_wood");
             unit.RemoveBuffer("special_skill0101_water");
@@ -37,19 +37,19 @@ namespace Fenratro.Battle
             unit.RemoveBuffer("special_skill0101_earth");
             switch (element)
             {
-                case 1:
+                case (int)Element.Metal:
                     unit.AddBuffer("special_skill0101_gold", true);
                     break;
-                case 2:
+                case (int)Element.Wood:
                     unit.AddBuffer("special_skill0101_wood", true);
                     break;
-                case 3:
+                case (int)Element.Water:
                     unit.AddBuffer("special_skill0101_water", true);
                     break;
-                case 4:
+                case (int)Element.Fire:
                     unit.AddBuffer("special_skill0101_fire", true);
                     break;
-                case 5:
+                case (int)Element.Earth:
                     unit.AddBuffer("special_skill0101_earth", true);
                     break;
             }
@@ -57,24 +57,24 @@ namespace Fenratro.Battle
 
         protected void ChangeElementEffect(GameObject obj, Vector3 position, int element)
         {
-            if (element < 1 || element > 5) return;
+            if (element < (int)Element.Metal || element > (int)Element.Earth) return;
             // 顯示全員特效
             string key = "";
             switch (element)
             {
-                case 1:
+                case (int)Element.Metal:
                     key = "effect_buff_gold";
                     break;
-                case 2:
+                case (int)Element.Wood:
                     key = "effect_buff_wood";
                     break;
-                case 3:
+                case (int)Element.Water:
                     key = "effect_buff_water";
                     break;
-                case 4:
+                case (int)Element.Fire:
                     key = "effect_buff_fire";
                     break;
-                case 5:
+                case (int)Element.Earth:
                     key = "effect_buff_earth";
                     break;
             }

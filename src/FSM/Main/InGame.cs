@@ -77,7 +77,7 @@ namespace Fenratro.FSM.Main
                 // TotalTime above the total stored by the last auto-save. For example, after a
                 // save at 7, TotalTime 8 saves once and stores 8, so the next save waits for a
                 // higher total.
-                if (Game.GameData.Round.CurrentTime == 1)
+                if (Game.GameData.Round.CurrentTime == (int)TimeType.Day)
                 {
                     if (fsm.lastEnabledState.stateName != "UIOpen")
                     {

@@ -62,7 +62,7 @@ namespace Fenratro.FSM.Main
                 }
                 else
                 {
-                    if (GameData.Round.CurrentTime == 2)
+                    if (GameData.Round.CurrentTime == (int)TimeType.Night)
                         loading.SetPlayType(UILoading.LoadingType.NightToDay);
                     else
                         loading.SetPlayType(UILoading.LoadingType.DayToNight);
