@@ -33,9 +33,9 @@ public class OctTreeTest : MonoBehaviour
     {
         for (int i = 0; i < count; i++)
         {
-            var go = new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
+            var position = new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
             var s = GameObject.CreatePrimitive(PrimitiveType.Sphere);
-            s.transform.position = go;
+            s.transform.position = position;
             s.transform.localScale = Vector3.one * Random.Range(sphereMinSize, sphereMaxSize);
             s.name += " (" + i + ")";
             tree.Add(s);
@@ -79,9 +79,9 @@ public class OctTreeTest : MonoBehaviour
     {
         if (GUILayout.Button("Add"))
         {
-            var go = new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
+            var position = new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
             var s = GameObject.CreatePrimitive(PrimitiveType.Sphere);
-            s.transform.position = go;
+            s.transform.position = position;
             s.transform.localScale = Vector3.one * Random.Range(sphereMinSize, sphereMaxSize);
             // Spheres added here stay active, keep their colliders and get no numbered name.
             tree.Add(s);

@@ -32,11 +32,11 @@ public class OrbitCam : MonoBehaviour {
         // target does not swing the camera.
         transform.rotation = target.rotation;
         var rot = Quaternion.Euler(rotationX, rotationY + 0f, 0);
-        var tmp = new Vector3(0f, 0f, -distance);
+        var offset = new Vector3(0f, 0f, -distance);
 
         // Example: with rotationX 50, rotationY 180 and distance 3, the offset is about (0, 2.30,
         // 1.93), so the camera sits above the target on its +Z side.
-        transform.position += rot * tmp;
+        transform.position += rot * offset;
 
         transform.LookAt(target.position + new Vector3(0f, LookHight, 0f));
     }

@@ -580,7 +580,7 @@ namespace Fenratro
                 return true;
             }
 
-            protected virtual void ShowMessage(string npc_name, string skill_name)
+            protected virtual void ShowMessage(string npc_name, string mantra_name)
             { }
 
             public override string ToString()
@@ -640,7 +640,7 @@ namespace Fenratro
                 return true;
             }
 
-            protected override void ShowMessage(string npc_name, string skill_name)
+            protected override void ShowMessage(string npc_name, string mantra_name)
             {
                 string messageText = "{0}";
                 switch (method)
@@ -651,7 +651,7 @@ namespace Fenratro
                         break;
                 }
                 string message_text = "";
-                message_text = messageText.ParametersFormat(skill_name);
+                message_text = messageText.ParametersFormat(mantra_name);
                 Game.UI.AddMessage(message_text, UI.UIPromptMessage.PromptType.Special);
             }
         }
@@ -664,7 +664,7 @@ namespace Fenratro
 
             protected override string GetId() => npcId;
 
-            protected override void ShowMessage(string npc_name, string skill_name)
+            protected override void ShowMessage(string npc_name, string mantra_name)
             {
                 string messageText = "{0}";
                 switch (method)
@@ -675,7 +675,7 @@ namespace Fenratro
                         break;
                 }
                 string message_text = "";
-                message_text = messageText.ParametersFormat(npc_name, skill_name);
+                message_text = messageText.ParametersFormat(npc_name, mantra_name);
                 Game.UI.AddMessage(message_text, UI.UIPromptMessage.PromptType.Special);
             }
         }
@@ -707,18 +707,18 @@ namespace Fenratro
 
                 character_data.Mantra[Id].AddExp(0);
 
-                MantraData skill_data = character_data.Mantra[Id];
+                MantraData mantra_data = character_data.Mantra[Id];
                 if (Graph != null)
                 {
                     bool is_show_message = (bool)Graph?.GetVariable("IsShowMessage");
                     if (!is_show_message)
                         return true;
                 }
-                ShowMessage(npc_name, skill_data.Item.Name, value);
+                ShowMessage(npc_name, mantra_data.Item.Name, value);
                 return true;
             }
 
-            protected virtual void ShowMessage(string npc_name, string skill_name, int exp)
+            protected virtual void ShowMessage(string npc_name, string mantra_name, int exp)
             { }
 
             public override string ToString()
@@ -732,7 +732,7 @@ namespace Fenratro
         {
             protected override string GetId() => GameConfig.Player;
 
-            protected override void ShowMessage(string npc_name, string skill_name, int exp)
+            protected override void ShowMessage(string npc_name, string mantra_name, int exp)
             {
                 string messageText = "{0}";
                 switch (method)
@@ -743,7 +743,7 @@ namespace Fenratro
                         break;
                 }
                 string message_text = "";
-                message_text = messageText.ParametersFormat(skill_name, exp);
+                message_text = messageText.ParametersFormat(mantra_name, exp);
                 Game.UI.AddMessage(message_text, UI.UIPromptMessage.PromptType.Normal);
             }
         }
@@ -756,7 +756,7 @@ namespace Fenratro
 
             protected override string GetId() => npcId;
 
-            protected override void ShowMessage(string npc_name, string skill_name, int exp)
+            protected override void ShowMessage(string npc_name, string mantra_name, int exp)
             {
                 string messageText = "{0}";
                 switch (method)
@@ -767,7 +767,7 @@ namespace Fenratro
                         break;
                 }
                 string message_text = "";
-                message_text = messageText.ParametersFormat(npc_name, skill_name, exp);
+                message_text = messageText.ParametersFormat(npc_name, mantra_name, exp);
                 Game.UI.AddMessage(message_text, UI.UIPromptMessage.PromptType.Normal);
             }
         }
@@ -797,7 +797,7 @@ namespace Fenratro
                 {
                     character_data.ReplaceMantra(OldID, NewID);
                 }
-                MantraData skill_data = character_data.Mantra[NewID];
+                MantraData mantra_data = character_data.Mantra[NewID];
 
                 if (Graph != null)
                 {
@@ -805,10 +805,10 @@ namespace Fenratro
                     if (!is_show_message)
                         return true;
                 }
-                ShowMessage(npc_name, skill_data.Item.Name);
+                ShowMessage(npc_name, mantra_data.Item.Name);
                 return true;
             }
-            protected virtual void ShowMessage(string npc_name, string skill_name)
+            protected virtual void ShowMessage(string npc_name, string mantra_name)
             { }
             public override string ToString()
             {
@@ -839,12 +839,12 @@ namespace Fenratro
 
                 return true;
             }
-            protected override void ShowMessage(string npc_name, string skill_name)
+            protected override void ShowMessage(string npc_name, string mantra_name)
             {
                 string messageText = "{0}";
                 messageText = Game.Data.Get<StringTable>("Reward31101_PlayerMantraPowerUp").Text;
                 string message_text = "";
-                message_text = messageText.ParametersFormat(skill_name);
+                message_text = messageText.ParametersFormat(mantra_name);
                 Game.UI.AddMessage(message_text, UI.UIPromptMessage.PromptType.Special);
             }
         }
@@ -855,12 +855,12 @@ namespace Fenratro
             public string npcId;
 
             protected override string GetId() => npcId;
-            protected override void ShowMessage(string npc_name, string skill_name)
+            protected override void ShowMessage(string npc_name, string mantra_name)
             {
                 string messageText = "{0}";
                 messageText = Game.Data.Get<StringTable>("Reward31201_NpcMantraPowerUp").Text;
                 string message_text = "";
-                message_text = messageText.ParametersFormat(npc_name, skill_name);
+                message_text = messageText.ParametersFormat(npc_name, mantra_name);
                 Game.UI.AddMessage(message_text, UI.UIPromptMessage.PromptType.Special);
             }
         }

@@ -7,14 +7,14 @@ using UnityEngine;
 public class ScaleParticlesFromBound : MonoBehaviour
 {
     Collider targetCollider;
-    void GetMeshFilterParent(Transform t)
+    void FindParentCollider(Transform t)
     {
         // The search starts at the parent, so a collider on this object is never used.
         if (t.parent == null) return;
         Collider collider = t.parent.GetComponent<Collider>();
         if (collider == null)
         {
-            this.GetMeshFilterParent(t.parent);
+            this.FindParentCollider(t.parent);
         }
         else
         {
@@ -24,7 +24,7 @@ public class ScaleParticlesFromBound : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        this.GetMeshFilterParent(transform);
+        this.FindParentCollider(transform);
 
         // If no ancestor has a collider, the scale stays as it was.
         if (targetCollider == null) return;

@@ -255,18 +255,18 @@ namespace Fenratro.Actor
         }
         protected void OverrideAnimation(AnimationMapping mapping,List<(string,AnimationClip)> list)
         {
-            foreach (var (item1, item2)  in mapping)
+            foreach (var (state, clipName)  in mapping)
             {
-                if (item2.IsNullOrEmpty())
+                if (clipName.IsNullOrEmpty())
                 {
                     continue;
                 }
-                AnimationClip clip = Game.Resource.Load<AnimationClip>(GameConfig.AnimationPath + item2 + ".anim");
+                AnimationClip clip = Game.Resource.Load<AnimationClip>(GameConfig.AnimationPath + clipName + ".anim");
                 if (clip == null)
                 {
                     continue;
                 }
-                list.Add((item1, clip));
+                list.Add((state, clip));
             }
         }
 

@@ -122,8 +122,8 @@ namespace Fenratro.Actor
             {
                 var state = s.ToString().ToLower();
                 //Attacker/Defender 動畫檔名規則 00
-                var path = string.Format("{0}_{1}_{2}00", sex, w, state);
-                var ac = Game.Resource.Load<AnimationClip>(string.Format("Character/All_action/Animation/{0}.anim", path));
+                var animName = string.Format("{0}_{1}_{2}00", sex, w, state);
+                var ac = Game.Resource.Load<AnimationClip>(string.Format("Character/All_action/Animation/{0}.anim", animName));
 
                 if (ac != null) Override((state, ac));
             }
@@ -173,29 +173,29 @@ namespace Fenratro.Actor
             {
                 var state = s.ToString().ToLower();
                 var index = 0;
-                var path = string.Empty;
+                var animName = string.Empty;
 
                 if (s == State.Idle)
                 {
                     //隨機選角色IDLE
                     index = UnityEngine.Random.Range(0, 3);
-                    path = string.Format("{0}_{1}_{2}{3:00}", gender, w, state, index);
+                    animName = string.Format("{0}_{1}_{2}{3:00}", gender, w, state, index);
                 }
                 else if (s == State.Buffer)
                 {
-                    path = "m_empty_cast00";
+                    animName = "m_empty_cast00";
                 }
                 else
                 {
-                    path = string.Format("{0}_{1}_{2}{3:00}", gender, w, state, index);
+                    animName = string.Format("{0}_{1}_{2}{3:00}", gender, w, state, index);
                 }
 
-                if (path.IsNullOrEmpty())
+                if (animName.IsNullOrEmpty())
                 {
                     continue;
                 }
 
-                var ac = Game.Resource.Load<AnimationClip>(string.Format("Character/All_action/Animation/{0}.anim", path));
+                var ac = Game.Resource.Load<AnimationClip>(string.Format("Character/All_action/Animation/{0}.anim", animName));
                 if (ac != null) animList.Add((state, ac));
             }
 

@@ -39,17 +39,17 @@ namespace Fenratro.Art {
 
         protected void PlayerPause()
         {
-            PlayerStateMachine data = Game.EntityManager.GetComponent<PlayerStateMachine>(GameConfig.Player);
-            if (data == null)
+            PlayerStateMachine player = Game.EntityManager.GetComponent<PlayerStateMachine>(GameConfig.Player);
+            if (player == null)
                 return;
-            data.IsPause = true;
+            player.IsPause = true;
         }
         protected void PlayerResume()
         {
-            PlayerStateMachine data = Game.EntityManager.GetComponent<PlayerStateMachine>(GameConfig.Player);
-            if (data == null)
+            PlayerStateMachine player = Game.EntityManager.GetComponent<PlayerStateMachine>(GameConfig.Player);
+            if (player == null)
                 return;
-            data.IsPause = false;
+            player.IsPause = false;
         }
     }
 }

@@ -182,21 +182,21 @@ namespace Fenratro.Controller
 			{
 				return;
 			}
-			Vector2 target2 = new Vector2(target.position.x, target.position.z);
+			Vector2 targetPosition = new Vector2(target.position.x, target.position.z);
 			Vector2 position = new Vector2(base.transform.position.x, base.transform.position.z);
-			bool flag = SearchRange.IsPointInCircularSector(base.transform.position.x, base.transform.position.z, pointDir.x, pointDir.z, 100f, theta, target.position.x, target.position.z);
-			float num = Vector2.Distance(target2, position);
-			if (num > param.maxDistance)
+			bool inSector = SearchRange.IsPointInCircularSector(base.transform.position.x, base.transform.position.z, pointDir.x, pointDir.z, 100f, theta, target.position.x, target.position.z);
+			float distance = Vector2.Distance(targetPosition, position);
+			if (distance > param.maxDistance)
 			{
 				base.transform.position = Vector3.MoveTowards(base.transform.position, param.to, deltaTime * param.speed);
-				Debug.Log("距離大於 : " + num);
+				Debug.Log("距離大於 : " + distance);
 			}
-			else if (num < param.minDistance)
+			else if (distance < param.minDistance)
 			{
 				base.transform.position = Vector3.MoveTowards(base.transform.position, param.from, deltaTime * param.speed);
-				Debug.Log("距離小於 : " + num);
+				Debug.Log("距離小於 : " + distance);
 			}
-			if (flag)
+			if (inSector)
 			{
 				base.transform.LookAt(target.position + param.targetOffset);
 			}

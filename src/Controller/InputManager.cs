@@ -71,27 +71,27 @@ namespace Fenratro.Controller {
 
                 inputControls[i].Process();
 
-                float temp = inputControls[i].RightAxis.sqrMagnitude;
-                if (temp > rightAxisSqrMagnitude) {
-                    rightAxisSqrMagnitude = temp;
+                float sqrMagnitude = inputControls[i].RightAxis.sqrMagnitude;
+                if (sqrMagnitude > rightAxisSqrMagnitude) {
+                    rightAxisSqrMagnitude = sqrMagnitude;
                     inputType = i;
                 }
 
-                temp = inputControls[i].LeftAxis.sqrMagnitude;
-                if (temp > leftAxisSqrMagnitude) {
-                    leftAxisSqrMagnitude = temp;
+                sqrMagnitude = inputControls[i].LeftAxis.sqrMagnitude;
+                if (sqrMagnitude > leftAxisSqrMagnitude) {
+                    leftAxisSqrMagnitude = sqrMagnitude;
                     inputType = i;
                 }
 
-                temp = inputControls[i].DPadAxis.sqrMagnitude;
-                if (temp > dpadAxisSqrMagnitude) {
-                    dpadAxisSqrMagnitude = temp;
+                sqrMagnitude = inputControls[i].DPadAxis.sqrMagnitude;
+                if (sqrMagnitude > dpadAxisSqrMagnitude) {
+                    dpadAxisSqrMagnitude = sqrMagnitude;
                     inputType = i;
                 }
 
-                float tempFloat = inputControls[i].ThirdAxis * inputControls[i].ThirdAxis;
-                if(tempFloat > thirdAxisSqrMagnitude) {
-                    thirdAxisSqrMagnitude = tempFloat;
+                float thirdSqrMagnitude = inputControls[i].ThirdAxis * inputControls[i].ThirdAxis;
+                if(thirdSqrMagnitude > thirdAxisSqrMagnitude) {
+                    thirdAxisSqrMagnitude = thirdSqrMagnitude;
                     inputType = i;
                 }
             }
@@ -412,11 +412,11 @@ namespace Fenratro.Controller {
         public static T Pop<T>(this List<T> list) where T : class {
             if(list.Count == 0)
                 return default;
-            T temp = list[list.Count - 1];
+            T last = list[list.Count - 1];
 
             list.RemoveAt(list.Count - 1);
 
-            return temp;
+            return last;
         }
         public static T Peek<T>(this List<T> list) where T : class => list.Count > 0 ? list[list.Count - 1] : default;
     }

@@ -265,8 +265,8 @@ namespace Fenratro.Controller {
                     continue;
 
                 var rect = nav.transform as RectTransform;
-                Vector3 myVector = rect != null ? (Vector3)rect.rect.center : Vector3.zero;
-                Vector3 dirVector = nav.transform.TransformPoint(myVector) - pos;
+                Vector3 center = rect != null ? (Vector3)rect.rect.center : Vector3.zero;
+                Vector3 dirVector = nav.transform.TransformPoint(center) - pos;
 
                 // Calculate the score for how well this item matches the direction.
                 float dot = Vector3.Dot(dir, dirVector);

@@ -82,15 +82,15 @@ namespace Fenratro.Creator
         /// <param name="poolName">池子名稱</param>
         /// <param name="prefab">要放入池子的物件</param>
         /// <param name="autoActive">拿出來後是直接啟動物件或需要另外外自啟動</param>
-        /// <param name="autoCreate">池子尚無此池名時會自動以池子名稱和Prefab創建一個池子，以給定的值做為初始大小</param>
+        /// <param name="autoCreateSize">池子尚無此池名時會自動以池子名稱和Prefab創建一個池子，以給定的值做為初始大小</param>
         /// <returns></returns>
-        public GameObject GetObjectFromPool(string poolName, GameObject prefab, bool autoActive = true, int autoCreate = 0)
+        public GameObject GetObjectFromPool(string poolName, GameObject prefab, bool autoActive = true, int autoCreateSize = 0)
         {
             GameObject go = null;
             //在池子中找不到池子名稱而且autoCreateSize大於0，就會以這個初始值先創建池子，再拿來使用
-            if (!poolDict.ContainsKey(poolName) && autoCreate > 0)
+            if (!poolDict.ContainsKey(poolName) && autoCreateSize > 0)
             {
-                InitPool(poolName, prefab, autoCreate, PoolInflationType.INCREMENT);
+                InitPool(poolName, prefab, autoCreateSize, PoolInflationType.INCREMENT);
             }
 
             if (poolDict.ContainsKey(poolName))
@@ -146,7 +146,7 @@ namespace Fenratro.Creator
             foreach (var data in poolDict)
             {
                 // Only each pool's rootObj is destroyed. After the dictionary is emptied, an
-                // autoCreate request rebuilds its pool from scratch.
+                // autoCreateSize request rebuilds its pool from scratch.
                 Object.Destroy(data.Value.rootObj);
             }
             poolDict.Clear();

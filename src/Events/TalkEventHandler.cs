@@ -88,11 +88,11 @@ namespace Fenratro.Events
 		private List<Talk> GetAllTalk(Talk talk)
 		{
 			List<Talk> talks = new List<Talk>();
-			Stack<Talk> list = new Stack<Talk>();
-			list.Push(talk);
-			while (list.Count > 0)
+			Stack<Talk> stack = new Stack<Talk>();
+			stack.Push(talk);
+			while (stack.Count > 0)
 			{
-				Talk t = list.Pop();
+				Talk t = stack.Pop();
 				talks.Add(t);
 				List<Talk> nextTalk = t.NextTalk;
 				if (nextTalk != null)
@@ -101,7 +101,7 @@ namespace Fenratro.Events
 					for (int i = 0; i < count; i++)
 					{
 						if (talks.Contains(nextTalk[i]) == false)
-							list.Push(nextTalk[i]);
+							stack.Push(nextTalk[i]);
 					}
 				}
 
@@ -109,7 +109,7 @@ namespace Fenratro.Events
 				{
 					if(talks.Contains(t.FailTalk) == false)
 					{
-						list.Push(t.FailTalk);
+						stack.Push(t.FailTalk);
 					}
 				}
 			}

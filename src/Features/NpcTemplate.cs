@@ -33,13 +33,13 @@ namespace Fenratro.Features
 
             return e;
         }
-        private static void Build(in string name, GameObject prefab, ref Entity e, ref CharacterExteriorData exterior, ref Npc npc, ref string behaviourId)
+        private static void Build(in string path, GameObject prefab, ref Entity e, ref CharacterExteriorData exterior, ref Npc npc, ref string behaviourId)
         {
             NpcCreateInfo info = new NpcCreateInfo(prefab, e, exterior, npc, behaviourId);
             Game.WorldCreator.AddCreater(info);
         }
 
-        private static void BuildWithDefault(in string name, ref Entity e, ref CharacterExteriorData exterior, ref Npc npc, ref string behaviourId)
+        private static void BuildWithDefault(in string path, ref Entity e, ref CharacterExteriorData exterior, ref Npc npc, ref string behaviourId)
         {
             GameObject prefab = Game.Resource.Load<GameObject>(GameConfig.DefaultModelPath);
             NpcCreateInfo info = new NpcCreateInfo(prefab, e, exterior, npc, behaviourId);

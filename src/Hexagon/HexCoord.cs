@@ -66,10 +66,10 @@ namespace Fenratro.Hexagon
 
         public HexCoord(string key)
         {
-            string[] ss = key.Split(',');
-            X = int.Parse(ss[0]);
-            Z = int.Parse(ss[1]);
-            Y = int.Parse(ss[2]);
+            string[] parts = key.Split(',');
+            X = int.Parse(parts[0]);
+            Z = int.Parse(parts[1]);
+            Y = int.Parse(parts[2]);
             Key = key;
         }
 
@@ -88,17 +88,17 @@ namespace Fenratro.Hexagon
         /// <summary>
         /// 判断目标坐标与自己的相对方向
         /// </summary>
-        /// <param name="dis"></param>
+        /// <param name="target"></param>
         /// <returns></returns>
-        public HexDirtion Direction(HexCoord dis)
+        public HexDirtion Direction(HexCoord target)
         {
-            HexCoord temp = Subtract(dis, this);
-            if (temp.X > 0 && temp.Y < 0) return HexDirtion.down;//x + y = 0
-            else if (temp.Z > 0 && temp.Y < 0) return HexDirtion.down_right;// y + z = 0  
-            else if (temp.X < 0 && temp.Z > 0) return HexDirtion.up_right;// x + z = 0           
-            else if (temp.X < 0 && temp.Y > 0) return HexDirtion.up;// x + y = 0           
-            else if (temp.Z < 0 && temp.Y > 0) return HexDirtion.up_left;// y + z = 0           
-            else if (temp.X > 0 && temp.Z < 0) return HexDirtion.down_left;// x + z = 0
+            HexCoord offset = Subtract(target, this);
+            if (offset.X > 0 && offset.Y < 0) return HexDirtion.down;//x + y = 0
+            else if (offset.Z > 0 && offset.Y < 0) return HexDirtion.down_right;// y + z = 0  
+            else if (offset.X < 0 && offset.Z > 0) return HexDirtion.up_right;// x + z = 0           
+            else if (offset.X < 0 && offset.Y > 0) return HexDirtion.up;// x + y = 0           
+            else if (offset.Z < 0 && offset.Y > 0) return HexDirtion.up_left;// y + z = 0           
+            else if (offset.X > 0 && offset.Z < 0) return HexDirtion.down_left;// x + z = 0
             else return HexDirtion.down;
         }
 
@@ -218,9 +218,9 @@ namespace Fenratro.Hexagon
         /// <returns></returns>
         public static HexCoord PixelToHex(Vector2 p_, Vector2 origin_, HexOrientation orientation_, float hexsize_)
         {
-            Vector2 temp = new Vector2((p_.x - origin_.x) / hexsize_, (p_.y - origin_.y) / hexsize_);
-            float q = orientation_.b0 * temp.x + orientation_.b1 * temp.y;
-            float r = orientation_.b2 * temp.x + orientation_.b3 * temp.y;
+            Vector2 scaled = new Vector2((p_.x - origin_.x) / hexsize_, (p_.y - origin_.y) / hexsize_);
+            float q = orientation_.b0 * scaled.x + orientation_.b1 * scaled.y;
+            float r = orientation_.b2 * scaled.x + orientation_.b3 * scaled.y;
             // q, r, s 之间的关系 q + r + s = 0 所以s = -q - r;
             return HexRound(q, r, -q - r);
         }

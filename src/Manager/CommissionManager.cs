@@ -86,9 +86,9 @@ namespace Fenratro.Manager
 
         public bool HadNewCommission() {
             List<CommissionData> list = GetCommissionDatas().Where(x => !x.IsWatch).ToList();
-            List<CommissionData> list1 = GetPassedCommission().Where(x => !x.IsWatch).ToList();
+            List<CommissionData> passedList = GetPassedCommission().Where(x => !x.IsWatch).ToList();
 
-            int newCount = list.Count + list1.Count;
+            int newCount = list.Count + passedList.Count;
             if (newCount > 0)
                 return true;
             return false;

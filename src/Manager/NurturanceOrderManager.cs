@@ -63,10 +63,10 @@ namespace Fenratro.Manager
                 test.name += "_" + Value.Name;
             }
 
-            NurturanceOrderTree nOTree = Parent as NurturanceOrderTree;
-            if (nOTree != null)
+            NurturanceOrderTree parentTree = Parent as NurturanceOrderTree;
+            if (parentTree != null)
             {
-                test.transform.parent = nOTree.test.transform;
+                test.transform.parent = parentTree.test.transform;
             }
 
             for (int i = 0; i < Children.Count; i++)
@@ -79,14 +79,14 @@ namespace Fenratro.Manager
         public override void Add(string orderid)
         {
             Game.GameData.NurturanceOrder.OrderIds.Add(orderid);
-            string format = orderid.Replace(Nurturance_, "");
+            string address = orderid.Replace(Nurturance_, "");
             Tree<Nurturance> parent = Root;
-            string[] separatingChars = format.Split('_');
+            string[] doors = address.Split('_');
             string fullId = "Nurturance";
 
-            for (int i = 0; i < separatingChars.Length; ++i)
+            for (int i = 0; i < doors.Length; ++i)
             {
-                var door = separatingChars[i];
+                var door = doors[i];
                 var child = parent.Children.Find((x) => x.DoorPlate.Contains(door));
 
                 fullId = string.Format($"{fullId}_{door:00}");
@@ -104,13 +104,13 @@ namespace Fenratro.Manager
         {
             if (Children == null) return;
             if (Children.Count == 0) return;
-            string format = orderid.Replace(Nurturance_, "");
+            string address = orderid.Replace(Nurturance_, "");
             for (int i = 0; i < Children.Count; i++)
             {
                 var currentChild = Children[i];
                 if (currentChild == null) continue;
 
-                if (currentChild.Address == format) //直接指定的訂單id
+                if (currentChild.Address == address) //直接指定的訂單id
                 {
                     Children.Remove(currentChild);
                     return;
@@ -282,40 +282,40 @@ namespace Fenratro.Manager
 
         public void OpenCommunityOrder(string communityId)
         {
-            string format = string.Format("Nurturance_05_{0}", communityId);
-            OpenOrder(format);
+            string orderId = string.Format("Nurturance_05_{0}", communityId);
+            OpenOrder(orderId);
         }
 
         public void CloseCommunityOrder(string communityId)
         {
-            string format = string.Format("Nurturance_05_{0}", communityId);
-            CloseOrder(format);
+            string orderId = string.Format("Nurturance_05_{0}", communityId);
+            CloseOrder(orderId);
         }
 
         public void OpenSkillOrder(string skillid)
         {
             string type = skillid.Substring(2, 2);
-            string format = string.Format("Nurturance_03_{0}_{1}", type, skillid);
-            OpenOrder(format);
+            string orderId = string.Format("Nurturance_03_{0}_{1}", type, skillid);
+            OpenOrder(orderId);
         }
 
         public void CloseSkillOrder(string skillid)
         {
             string type = skillid.Substring(2, 2);
-            string format = string.Format("Nurturance_03_{0}_{1}", type, skillid);
-            CloseOrder(format);
+            string orderId = string.Format("Nurturance_03_{0}_{1}", type, skillid);
+            CloseOrder(orderId);
         }
 
         public void OpenMantraOrder(string mantraid)
         {
-            string format = string.Format("Nurturance_03_00_{0}", mantraid);
-            OpenOrder(format);
+            string orderId = string.Format("Nurturance_03_00_{0}", mantraid);
+            OpenOrder(orderId);
         }
 
         public void CloseMantraOrder(string mantraid)
         {
-            string format = string.Format("Nurturance_03_00_{0}", mantraid);
-            CloseOrder(format);
+            string orderId = string.Format("Nurturance_03_00_{0}", mantraid);
+            CloseOrder(orderId);
         }
 
         public void CteateDevelopOrderTree()

@@ -267,9 +267,9 @@ namespace Fenratro.Platform
             string name = Path.GetFileName(filename);
             long timestamp = SteamRemoteStorage.GetFileTimestamp(name);
             DateTime result;
-            DateTime ddd = new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
-            ddd = ddd.AddSeconds(timestamp);
-            result = ddd.ToLocalTime();
+            DateTime utcTime = new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
+            utcTime = utcTime.AddSeconds(timestamp);
+            result = utcTime.ToLocalTime();
             return result;
         }
 

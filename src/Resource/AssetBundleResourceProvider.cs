@@ -99,23 +99,23 @@ namespace Fenratro.Resource
 
             string bundleName = assetbundles.GetBundleName(assetPath);
             if (bundleName == null) return null;
-            var loadT = assetbundles.LoadBundleAsync(bundleName);
-            if (loadT == null) return null;
-            await loadT;
-            if (loadT.Result == null) return null;
-            if (loadT.Result.Contains(assetPath) == false) return null;
+            var loadTask = assetbundles.LoadBundleAsync(bundleName);
+            if (loadTask == null) return null;
+            await loadTask;
+            if (loadTask.Result == null) return null;
+            if (loadTask.Result.Contains(assetPath) == false) return null;
 
             //prefab 讀取時 若是繼承自 MonoBehaviour 先讀出 GameObj 再讀出 特定component
             if (assetPath.EndsWith(".prefab") && typeof(MonoBehaviour).IsAssignableFrom(typeof(T)))
             {
-                var goRequest = loadT.Result.LoadAssetAsync<GameObject>(assetPath);
+                var goRequest = loadTask.Result.LoadAssetAsync<GameObject>(assetPath);
                 if (goRequest == null) return null;
                 await goRequest;
                 var go = goRequest.asset as GameObject;
                 return go == null ? null : go.GetComponent<T>();
             }
 
-            var request = loadT.Result.LoadAssetAsync<T>(assetPath);
+            var request = loadTask.Result.LoadAssetAsync<T>(assetPath);
             if (request == null) return null;
             await request;
 

@@ -283,9 +283,9 @@ namespace Fenratro.Resource
 			foreach (var item in loaded)
 			{
 				string message = string.Format("名稱 : {0} 被使用次數 = {1}\r\n", item.Key, item.Value.ReferenceCount);
-				foreach (var item2 in item.Value.ReferencedBy)
+				foreach (var referrer in item.Value.ReferencedBy)
 				{
-					message += string.Format("\t{0}\r\n", item2);
+					message += string.Format("\t{0}\r\n", referrer);
 				}
 				records.Add(message);
 			}

@@ -45,24 +45,24 @@ namespace Fenratro.Resource
 		{
 			assetBundleResourceProvider = new AssetBundleResourceProvider(runner);
 			// 註冊各個處理方法 //
-			var methods = new IChainedResourceProvider[] {
+			var providers = new IChainedResourceProvider[] {
 				new BuiltinResourceProvider(runner),
 				new ExternalResourceProvider(runner),
 				assetBundleResourceProvider,
 				new DummyResourceProvider(runner)
 			};
 
-			for (int i = 0; i < methods.Length - 1; i++)
+			for (int i = 0; i < providers.Length - 1; i++)
 			{
-				if (methods[i + 1] is AssetBundleResourceProvider && !assetBundleResourceProvider.CheckActive())
+				if (providers[i + 1] is AssetBundleResourceProvider && !assetBundleResourceProvider.CheckActive())
 				{
-					methods[i].Successor = methods[i + 2];
+					providers[i].Successor = providers[i + 2];
 					i++;
 				}
-				methods[i].Successor = methods[i + 1];
+				providers[i].Successor = providers[i + 1];
 			}
 
-			provider = methods[0];
+			provider = providers[0];
 			this.dontCatchType = new HashSet<Type>(dontCatchType);
 		}
 

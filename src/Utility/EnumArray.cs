@@ -95,14 +95,14 @@ namespace Fenratro.Utility
 
         public object Clone()
         {
-            EnumArray<TEnum, TValue> tArray = new EnumArray<TEnum, TValue>();
+            EnumArray<TEnum, TValue> clone = new EnumArray<TEnum, TValue>();
             
             for(Int32 i = 0; i < count; i++)
             {
-                tArray.array[i] = array[i];
+                clone.array[i] = array[i];
             }
 
-            return tArray;
+            return clone;
         }
 
         //==============================================================

@@ -575,18 +575,18 @@ namespace Fenratro.Utility
                 index = UnityEngine.Random.Range(0, clipList.Length); //Pick a clip at random 
             }
 
-            AudioClip Temp = clipList[index];
+            AudioClip clip = clipList[index];
 
             if (rotateClips)
             {
                 // Swapping the pick into slot 0 keeps it from being drawn next time: [A, B, C]
                 // with index 2 returns C and leaves [C, B, A], so the next step gets B or A.
                 clipList[index] = clipList[0];
-                clipList[0] = Temp;
+                clipList[0] = clip;
                 //Preventing the system from playing the same sounds repeatedly
             }
 
-            return Temp;
+            return clip;
         }
     }
 }

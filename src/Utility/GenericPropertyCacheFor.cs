@@ -1,5 +1,5 @@
 /*
- * Reflects over T's public properties once per T. Properties lists them all, and NamedMethods maps
+ * Reflects over T's public properties once per T. Properties lists them all, and NamedProperties maps
  * each property name to its PropertyInfo, which requires those names to be unique because
  * ToDictionary throws on a repeat.
  */
@@ -22,7 +22,7 @@ namespace Fenratro.Utility
         /// 宣稱 T 型態的 Property ? 修口 class
         /// 提供 動態 Property 存取
         /// </summary>
-        internal static readonly Dictionary<string, PropertyInfo> NamedMethods =
+        internal static readonly Dictionary<string, PropertyInfo> NamedProperties =
             typeof(T).GetProperties().ToDictionary(prop => prop.Name);
     }
 }

@@ -494,10 +494,10 @@ namespace Fenratro.Features.Wearing
                             continue;
                         }
 
-                        var childs = transform[collider.name];
-                        var dynamicBoneColliders = childs.GetComponent<DynamicBoneCollider>();
+                        var child = transform[collider.name];
+                        var dynamicBoneCollider = child.GetComponent<DynamicBoneCollider>();
 
-                        targetBone.m_Colliders.Add(dynamicBoneColliders);
+                        targetBone.m_Colliders.Add(dynamicBoneCollider);
                     }
                 }
                 if (sourceBone.m_Exclusions != null)
