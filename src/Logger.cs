@@ -26,8 +26,7 @@ namespace Fenratro
                                sourceLineNumber,
                                memberName, message);
 
-            string s = String.Format("<color=yellow>[{0}]</color><color={1}>{2}</color>", level.ToString(), color, result);
-            UnityEngine.Debug.Log(s);
+            UnityEngine.Debug.Log(String.Format("<color=yellow>[{0}]</color><color={1}>{2}</color>", level.ToString(), color, result));
         }
 
         static StringBuilder sb = new StringBuilder();

@@ -315,9 +315,7 @@ namespace Fenratro
             while (_count < _fade_out_time)
             {
                 _count += Time.deltaTime;
-                float current_volume = _currentMusicVolume - _currentMusicVolume * (_count / _fade_out_time);
-
-                current_source.volume = current_volume;
+                current_source.volume = _currentMusicVolume - _currentMusicVolume * (_count / _fade_out_time);
 
                 yield return new WaitForEndOfFrame();
             }

@@ -29,8 +29,7 @@ public class ScaleParticlesFromBound : MonoBehaviour
         // If no ancestor has a collider, the scale stays as it was.
         if (targetCollider == null) return;
 
-        Vector3 size = targetCollider.bounds.size;
-        this.transform.localScale = size;
+        this.transform.localScale = targetCollider.bounds.size;
     }
 
     // Update is called once per frame

@@ -387,8 +387,7 @@ namespace Fenratro.Actor
             if (string.IsNullOrEmpty(clipName))
                 return null;
             var path = GameConfig.AnimationPath + clipName + ".anim";
-            var clip = Game.Resource.Load<AnimationClip>(path);
-            return clip;
+            return Game.Resource.Load<AnimationClip>(path);
         }
         public virtual AnimationClip PlayAnimation(string name, Action callback = null)
         {

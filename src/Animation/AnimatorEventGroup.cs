@@ -48,8 +48,7 @@ namespace Fenratro.Animation
             {
                 byte[] bytes = Game.Resource.LoadBytes(string.Format(GameConfig.EffectPathFormat, filename));
                 var json = System.Text.Encoding.UTF8.GetString(bytes);
-                var group = JsonConvert.DeserializeObject<AnimatorEventTrack>(json, SerializeSetting);
-                return group;
+                return JsonConvert.DeserializeObject<AnimatorEventTrack>(json, SerializeSetting);
             }
             catch (Exception e)
             {
@@ -63,8 +62,7 @@ namespace Fenratro.Animation
             if (string.IsNullOrEmpty(str))
                 return null;
 
-            var group = JsonConvert.DeserializeObject<AnimatorEventTrack>(str, SerializeSetting);
-            return group;
+            return JsonConvert.DeserializeObject<AnimatorEventTrack>(str, SerializeSetting);
         }
 
         public string Description { get; set; }

@@ -29,8 +29,7 @@ namespace Fenratro.Animation
             if (Game.MainCamera == null)
             {
                 var mainCamera = GameObject.FindObjectOfType<Camera>();
-                var cameraComponent = mainCamera.gameObject.AddComponentIfNotExist<GameCamera>();
-                Game.MainCamera = cameraComponent;
+                Game.MainCamera = mainCamera.gameObject.AddComponentIfNotExist<GameCamera>();
             }
 
             mode = Game.MainCamera.Mode;

@@ -213,7 +213,7 @@ namespace Fenratro.Controller
 
 		public void UpdateCustom(float deltaTime)
 		{
-			if ((bool)target)
+			if (target)
 			{
 				base.transform.LookAt(target.position + param.targetOffset);
 			}

@@ -391,8 +391,7 @@ namespace Fenratro.Controller {
         /// </summary>
         /// <param name="uIBehaviour">Button.</param>
         public void AddInputNavigation(UIBehaviour uIBehaviour) {
-            InputNavigation na = GetInputNavigation(uIBehaviour.gameObject);
-            AddInputNavigation(na);
+            AddInputNavigation(GetInputNavigation(uIBehaviour.gameObject));
         }
 
         /// <summary>
@@ -400,8 +399,7 @@ namespace Fenratro.Controller {
         /// </summary>
         /// <param name="go">Go.</param>
         public void AddInputNavigation(GameObject go) {
-            InputNavigation na = GetInputNavigation(go);
-            AddInputNavigation(na);
+            AddInputNavigation(GetInputNavigation(go));
         }
 
         /// <summary>
@@ -439,8 +437,7 @@ namespace Fenratro.Controller {
         /// 指定目前選取物件
         /// </summary>
         public void SetFirstSelected(GameObject go) {
-            InputNavigation na = go.GetComponent<InputNavigation>();
-            currentSelected = na;
+            currentSelected = go.GetComponent<InputNavigation>();
         }
 
         /// <summary>
@@ -463,8 +460,7 @@ namespace Fenratro.Controller {
         /// 抓取所有子物件的inputnavigation
         /// </summary>
         public void SetAllChildToInputNavigations(bool isEnable = true) {
-            var list = GetComponentsInChildren<InputNavigation>(isEnable);
-            inputNavigations = list.ToList();
+            inputNavigations = GetComponentsInChildren<InputNavigation>(isEnable).ToList();
             for (int i = 0; i < inputNavigations.Count; i++) {
                 inputNavigations[i].OnMouseClick -= OnMouseClick;
                 inputNavigations[i].OnMouseSelect -= OnMouseSelect;

@@ -95,8 +95,7 @@ namespace Fenratro.Creator
 
             if (poolDict.ContainsKey(poolName))
             {
-                GameObjectPool pool = poolDict[poolName];
-                go = pool.NextAvailableObject(autoActive);
+                go = poolDict[poolName].NextAvailableObject(autoActive);
             }
 
             return go;

@@ -66,8 +66,7 @@ namespace Fenratro.Events
                     for (int i = 0; i != list.Count; i++)
                         load(list[i]);
                 }
-                var all = Task.WhenAll(taskList);
-                await all;
+                await Task.WhenAll(taskList);
                 for (int i = 0; i < removeList.Count; i++)
                 {
                     var item = removeList[i];

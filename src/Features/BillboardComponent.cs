@@ -62,8 +62,7 @@ namespace Fenratro.Features
             {
                 return;
             }
-            ComponentType componentType = ComponentTypeManager.GetTypeFor(this.GetType());
-            owner.RemoveComponent(componentType);
+            owner.RemoveComponent(ComponentTypeManager.GetTypeFor(this.GetType()));
         }
 
         public void OnEnabled(Entity e) => owner = e;

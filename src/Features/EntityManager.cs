@@ -142,16 +142,14 @@ namespace Fenratro.Features
             if (id.IsNullOrEmpty()) return;
             if (entityUniqueIdById.ContainsKey(id))
             {
-                var uniqueId = entityUniqueIdById[id];
-                DeleteEntity(uniqueId);
+                DeleteEntity(entityUniqueIdById[id]);
             }
         }
 
         public void DeleteEntity(Entity entity)
         {
             if (entity == null) return;
-            var uniqueid = entity.UniqueId;
-            DeleteEntity(uniqueid);
+            DeleteEntity(entity.UniqueId);
         }
         public void DeleteEntity(long uniqueId)
         {

@@ -129,8 +129,7 @@ namespace Fenratro.Hexagon
         /// <returns></returns>
         public string NeighborKey(HexDirtion direction)
         {
-            var temp = Add(this, Direction(direction));
-            return temp.GetKey();
+            return Add(this, Direction(direction)).GetKey();
         }
 
         public string NeighborKey(HexDirtion direction, int dis)
@@ -184,8 +183,7 @@ namespace Fenratro.Hexagon
         /// <returns></returns>
         public static int Distance(HexCoord a_, HexCoord b_)
         {
-            var temp = Subtract(a_, b_);
-            return Length(temp);
+            return Length(Subtract(a_, b_));
         }
         #endregion
 
@@ -253,8 +251,7 @@ namespace Fenratro.Hexagon
 
         public static float Rotations(int dir, HexOrientation orientation_)
         {
-            float angle = orientation_.start_angle - 60f * dir;
-            return angle;
+            return orientation_.start_angle - 60f * dir;
         }
         #endregion
     }

@@ -106,8 +106,7 @@ namespace Fenratro.Manager
 
         public UIAlchemy OpenUIAlchemy()
         {
-            UIAlchemy ui = UI.Open<UIAlchemy>();
-            return ui;
+            return UI.Open<UIAlchemy>();
         }
     }
 }

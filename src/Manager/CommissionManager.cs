@@ -127,8 +127,7 @@ namespace Fenratro.Manager
 
         public UICommission OpenUICommission()
         {
-            UICommission ui = UI.Open<UICommission>();
-            return ui;
+            return UI.Open<UICommission>();
         }
     }
 }

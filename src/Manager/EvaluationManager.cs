@@ -25,8 +25,7 @@ namespace Fenratro.Manager
             {
                 if (id.IsNullOrEmpty() || !ContainsKey(id))
                 {
-                    EvaluationData data = new EvaluationData();
-                    Add(id, data);
+                    Add(id, new EvaluationData());
                 }
 
                 return base[id];
@@ -69,8 +68,7 @@ namespace Fenratro.Manager
 
         public void SetEvaluatuin(EvaluationPoint evaluationPoint, bool pass = true)
         {
-            int point = (int)evaluationPoint;
-            Results[point] = pass;
+            Results[(int)evaluationPoint] = pass;
         }
     }
 }

@@ -259,8 +259,7 @@ namespace Fenratro.Manager
             if (id.IsNullOrEmpty())
                 return QuestType.None;
 
-            var quest = this.Data.Get<Quest>(id);
-            return quest.Type;
+            return this.Data.Get<Quest>(id).Type;
         }
 
         /// <summary>

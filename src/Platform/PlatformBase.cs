@@ -45,16 +45,14 @@ namespace Fenratro.Platform
         {
             if (!File.Exists(filename)) return null;
             byte[] buffer = File.ReadAllBytes(filename);
-            GameData data = GameDataHepler.LoadFile(buffer);
-            return data;
+            return GameDataHepler.LoadFile(buffer);
         }
 
         public virtual async Task<GameData> LoadFileAsync(string filename)
         {
             if (!File.Exists(filename)) return null;
             byte[] buffer = File.ReadAllBytes(filename);
-            GameData data = await GameDataHepler.LoadFileAsync(buffer);
-            return data;
+            return await GameDataHepler.LoadFileAsync(buffer);
         }
 
         public virtual bool SaveFile(GameData data, string filename)

@@ -37,8 +37,7 @@ namespace Fenratro.Platform
         {
             if (!File.Exists(filename)) return null;
             string json = File.ReadAllText(filename);
-            var data = JsonConvert.DeserializeObject<AchievementData>(json);
-            return data;
+            return JsonConvert.DeserializeObject<AchievementData>(json);
         }
 
         public override bool SaveAchievementFile(AchievementData data, string filename)

@@ -148,8 +148,7 @@ namespace Fenratro.Platform
             int count = SteamRemoteStorage.FileRead(filename, buffer, buffer.Length);
             string json = System.Text.Encoding.UTF8.GetString(buffer);
 
-            var data = JsonConvert.DeserializeObject<AchievementData>(json);
-            return data;
+            return JsonConvert.DeserializeObject<AchievementData>(json);
         }
 
         public override bool SaveAchievementFile(AchievementData data, string filename)
@@ -223,8 +222,7 @@ namespace Fenratro.Platform
             byte[] buffer = new byte[size];
             int count = SteamRemoteStorage.FileRead(fileName, buffer, size);
 
-            GameData data = GameDataHepler.LoadFile(buffer);
-            return data;
+            return GameDataHepler.LoadFile(buffer);
         }
 
         public override async Task<GameData> LoadFileAsync(string filename)
@@ -234,8 +232,7 @@ namespace Fenratro.Platform
             byte[] buffer = new byte[size];
             int count = SteamRemoteStorage.FileRead(name, buffer, size);
 
-            GameData data = await GameDataHepler.LoadFileAsync(buffer);
-            return data;
+            return await GameDataHepler.LoadFileAsync(buffer);
 
         }
 
@@ -266,11 +263,9 @@ namespace Fenratro.Platform
         {
             string name = Path.GetFileName(filename);
             long timestamp = SteamRemoteStorage.GetFileTimestamp(name);
-            DateTime result;
             DateTime utcTime = new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
             utcTime = utcTime.AddSeconds(timestamp);
-            result = utcTime.ToLocalTime();
-            return result;
+            return utcTime.ToLocalTime();
         }
 
         public override void DeleteFile(string path)

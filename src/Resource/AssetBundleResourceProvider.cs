@@ -63,8 +63,7 @@ namespace Fenratro.Resource
             T result = null;
             if (assetPath.EndsWith(".prefab") && typeof(MonoBehaviour).IsAssignableFrom(typeof(T)))
             {
-                var assetO = bundle.LoadAsset<GameObject>(assetPath);
-                result = assetO.GetComponent<T>();
+                result = bundle.LoadAsset<GameObject>(assetPath).GetComponent<T>();
             }
             else
             {

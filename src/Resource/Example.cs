@@ -20,8 +20,7 @@ namespace Fenratro.Resource
             System.DateTime dt1970 = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
             long tricks1970 = dt1970.Ticks; // 1970年1月1日刻度
             long time = tricks1970 + timestamp * 10000;//日志日期刻度
-            System.DateTime dt = new System.DateTime(time);
-            return dt;
+            return new System.DateTime(time);
         }
     }
 

@@ -30,8 +30,7 @@ namespace Fenratro.Resource
 				tex.LoadImage(data);
 				if (type == typeof(Sprite))
 				{
-					Sprite result = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2(0.5f, 0.5f));
-					return result as T;
+					return Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f)) as T;
 				}
 				else
 				{
@@ -49,8 +48,7 @@ namespace Fenratro.Resource
 			bool isExists = System.IO.File.Exists(filename);
 			if (!isExists)
 				return null;
-			byte[] fileData = System.IO.File.ReadAllBytes(filename);
-			return fileData;
+			return System.IO.File.ReadAllBytes(filename);
 		}
 	}
 }

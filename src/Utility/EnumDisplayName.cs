@@ -27,8 +27,7 @@ namespace Fenratro.Utility
 			else
 			{
 				DisplayNameAttribute displayAttr = arrayAttr[0] as DisplayNameAttribute;
-				string displayName = displayAttr.Name;
-				return displayName;
+				return displayAttr.Name;
 			}
 		}
 	}

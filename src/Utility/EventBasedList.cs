@@ -142,8 +142,7 @@ namespace Fenratro.Utility
 			// index.
 			for (int i = 0; i < clearCount; ++i)
 			{
-				int current = i;
-				ItemRemoved?.Invoke(this, current);
+				ItemRemoved?.Invoke(this, i);
 			}
 
 			base.Clear();

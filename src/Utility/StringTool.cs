@@ -50,16 +50,14 @@ namespace Fenratro.Utility
 				// name and {1} the value, so "Learned {0} +{1}<nu_skill>" with a skill named Sword
 				// and a value of 3 gives "Learned Sword +3".
 				var skill = Game.Data.Get<Skill>(NutruanceAddInfo.Name);
-				string skillName = skill.Name;
-				text = string.Format(text, skillName, NutruanceAddInfo.Value);
+				text = string.Format(text, skill.Name, NutruanceAddInfo.Value);
 			}
 
 			if (text.Contains("<nu_mantra>"))
 			{
 				text = text.Replace("<nu_mantra>", string.Empty);
 				var mantra = Game.Data.Get<Mantra>(NutruanceAddInfo.Name);
-				string mantraName = mantra.Name;
-				text = string.Format(text, mantraName, NutruanceAddInfo.Value);
+				text = string.Format(text, mantra.Name, NutruanceAddInfo.Value);
 			}
 
 			return text;

@@ -901,8 +901,7 @@ namespace Fenratro.Features.Wearing
 
                 if (isHandheld)
                 {
-                    var handheld = HandheldWeapon(info);
-                    weaponInfos[i].HandheldObject = handheld;
+                    weaponInfos[i].HandheldObject = HandheldWeapon(info);
                 }
                 else
                 {
