@@ -68,7 +68,7 @@ namespace Fenratro.Features
         /// </summary>
         public void OnCullingLevelIncrease(CullingGroupEvent e, float prevDistance, float currDistance)
         {
-            if (prevDistance > 5f && 5f >= currDistance)
+            if (prevDistance > (float)CullingLevel.Near && (float)CullingLevel.Near >= currDistance)
             {
                 interactive?.OnPlayerEnter(owner);
             }
@@ -76,7 +76,7 @@ namespace Fenratro.Features
 
         public void OnCullingLevelDecrease(CullingGroupEvent e, float prevDistance, float currDistance)
         {
-            if (prevDistance <= 5f && 5f < currDistance)
+            if (prevDistance <= (float)CullingLevel.Near && (float)CullingLevel.Near < currDistance)
             {
                 interactive?.OnPlayerLeave(owner);
             }
