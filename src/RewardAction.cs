@@ -1121,7 +1121,7 @@ namespace Fenratro
                 return true;
             }
 
-            protected virtual void ShowMessage(string npc_name, string skill_name)
+            protected virtual void ShowMessage(string npc_name, string trait_name)
             { }
 
             public override string ToString()

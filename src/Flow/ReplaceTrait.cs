@@ -67,7 +67,7 @@ namespace Fenratro.Flow
         /// Empty by default, so a subclass that does not override it swaps traits without any
         /// prompt.
         /// </summary>
-        protected virtual void ShowMessage(string npc_name, string skill_name)
+        protected virtual void ShowMessage(string npc_name, string trait_name)
         {
 
         }
@@ -86,12 +86,12 @@ namespace Fenratro.Flow
             return GameConfig.Player;
         }
 
-        protected override void ShowMessage(string npc_name, string skill_name)
+        protected override void ShowMessage(string npc_name, string trait_name)
         {
             string messageText = "{0}";
             messageText = Game.Data.Get<Fenratro.Data.StringTable>("Reward31502_PlayerTraitPowerUp").Text;
             string txt = "";
-            txt = string.Format(messageText, skill_name);
+            txt = string.Format(messageText, trait_name);
             Game.UI.AddMessage(txt, UIPromptMessage.PromptType.Special);
         }
     }
@@ -105,12 +105,12 @@ namespace Fenratro.Flow
             return npcId;
         }
 
-        protected override void ShowMessage(string npc_name, string skill_name)
+        protected override void ShowMessage(string npc_name, string trait_name)
         {
             string messageText = "{0}";
             messageText = Game.Data.Get<Fenratro.Data.StringTable>("Reward31602_NpcTraitPowerUp").Text;
             string txt = "";
-            txt = string.Format(messageText, npc_name, skill_name);
+            txt = string.Format(messageText, npc_name, trait_name);
             Game.UI.AddMessage(txt, UIPromptMessage.PromptType.Special);
         }
     }

@@ -16,7 +16,7 @@ namespace Fenratro.Flow
             return GameConfig.Player;
         }
 
-        protected override void ShowMessage(string npc_name, string skill_name)
+        protected override void ShowMessage(string npc_name, string trait_name)
         {
             string messageText = "{0}";
 
@@ -31,7 +31,7 @@ namespace Fenratro.Flow
                     break;
             }
             string txt = "";
-            txt = string.Format(messageText, skill_name);
+            txt = string.Format(messageText, trait_name);
             Game.UI.AddMessage(txt, UIPromptMessage.PromptType.Special);
         }
     }
@@ -45,7 +45,7 @@ namespace Fenratro.Flow
         {
             return npcId;
         }
-        protected override void ShowMessage(string npc_name, string skill_name)
+        protected override void ShowMessage(string npc_name, string trait_name)
         {
             string messageText = "{0}";
 
@@ -61,7 +61,7 @@ namespace Fenratro.Flow
                     break;
             }
             string txt = "";
-            txt = string.Format(messageText, npc_name, skill_name);
+            txt = string.Format(messageText, npc_name, trait_name);
             Game.UI.AddMessage(txt, UIPromptMessage.PromptType.Special);
         }
     }
