@@ -144,9 +144,9 @@ namespace Fenratro.FSM.Battle
             }
             else
             {
+                isLAMove = true;
                 if (isLAMoveTime < KeyDownTime) return;
                 isLAMoveTime = 0;
-                isLAMove = true;
                 OnMove(axis);
             }
         }
