@@ -111,13 +111,13 @@ namespace Fenratro.FSM.Main
         }
 
         protected override void OnDisable() {
+            NPCGravity(true);
+            PlayerGravity(true);
             if (cinematic == null) return;
             // A finished cinematic is dropped so the next entry cannot resume it, while an
             // unfinished one is only paused.
             if (cinematic.IsComplete()) cinematic = null;
             else cinematic.Pause();
-            NPCGravity(true);
-            PlayerGravity(true);
         }
     }
 }
