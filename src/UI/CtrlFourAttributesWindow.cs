@@ -77,7 +77,7 @@ namespace Fenratro.UI {
         }
 
         public void ExecuteCalculate() {
-            if (point <= 0) return;
+            if (isAdd && point <= 0) return;
             int value = isAdd ? 1 : -1;
             point -= value;
             switch (fourAttributes) {
