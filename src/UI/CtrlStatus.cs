@@ -48,7 +48,7 @@ namespace Fenratro.UI
                 learned.Add(talent_info);
             }
             //為推出一頁資料，第2頁開始擁有左頁箭頭
-            view.UpdateTalent(Mathf.CeilToInt(learned.Count / PageLimit) + 1);
+            view.UpdateTalent(Mathf.CeilToInt((float)learned.Count / PageCount));
         }
 
         /// <summary>
