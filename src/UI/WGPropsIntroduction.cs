@@ -23,6 +23,8 @@ namespace Fenratro.UI
             if (propsIntroductionInfo != null)
             {
                 Show();
+                if (empty != null)
+                    empty.SetActive(false);
                 foreach (WGText text in new[] { propsName, description, effectDescription, conditionDescription }) if (text != null) text.Show();
                 if (propsName != null)
                     propsName.Text = propsIntroductionInfo.PropsName;
