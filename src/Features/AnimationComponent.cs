@@ -150,13 +150,13 @@ namespace Fenratro.Features
             controller[State.Custom.ToString()] = clip;
             Animator.SetTrigger(Params.CustomTrigger);
             this.callback = callback;
+            if (timer != null)
+            {
+                timer.Stop();
+            }
             
             if (time > 0 && callback != null)
             {
-                if (timer != null)
-                {
-                    timer.Stop();
-                }
                 timer = new Timer(time, StopCustom);
                 timer.Start();
             }
