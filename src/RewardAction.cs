@@ -488,8 +488,8 @@ namespace Fenratro
                 var nurturance_order_manager = Game.GameData.NurturanceOrder;
                 if (nurturance_order_manager != null)
                 {
-                    nurturance_order_manager.OpenSkillOrder(OldID);
-                    nurturance_order_manager.CloseSkillOrder(NewID);
+                    nurturance_order_manager.CloseSkillOrder(OldID);
+                    nurturance_order_manager.OpenSkillOrder(NewID);
                 }
 
                 return true;
@@ -833,8 +833,8 @@ namespace Fenratro
                 var nurturance_order_manager = Game.GameData.NurturanceOrder;
                 if (nurturance_order_manager != null)
                 {
-                    nurturance_order_manager.OpenMantraOrder(OldID);
-                    nurturance_order_manager.CloseMantraOrder(NewID);
+                    nurturance_order_manager.CloseMantraOrder(OldID);
+                    nurturance_order_manager.OpenMantraOrder(NewID);
                 }
 
                 return true;
