@@ -101,9 +101,9 @@ namespace Fenratro.UI
                     titlevalue.SetHihgt((int)titlevalue.Title.preferredHeight);
                     break;
                 case TipType.FacilityContext:
-                    titlevalue.SetHihgt((int)titlevalue.Title.preferredHeight);
                     titlevalue.TitleFormat(title, true, new Vector2(0, 0), new Color(255 / 255f, 244 / 255f, 225 / 255f), TextAnchor.MiddleCenter, 24);
                     titlevalue.ValueFromat(value, true, new Vector2(60, 0), Color.white, TextAnchor.MiddleRight, 24);
+                    titlevalue.SetHihgt((int)titlevalue.Title.preferredHeight);
                     break;
                 case TipType.LevelUP:
                     titlevalue.SetHihgt(36);
