@@ -2,7 +2,7 @@
  * Holds a character's upgradable stats as an enum-indexed array, with one UpgradeableProperty per
  * CharacterUpgradableProperty member, serialized with a custom MessagePack array formatter. Each
  * property's level comes from the table, and Extra is a separately set bonus. Value is their sum,
- * and any change to Extra raises notifications for both Value and Extra.
+ * and any change to Extra or Level raises a notification for Value as well.
  */
 using System;
 
@@ -100,6 +100,16 @@ namespace Fenratro.Data
         [Flow.Filter]
         [JsonIgnore]
         public int Value => Level + Extra;
+
+        /// <summary>
+        /// Value is derived from Level too, so a level change also raises Value.
+        /// </summary>
+        public override void OnPropertyChanged(string propertyName)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == "Level")
+                base.OnPropertyChanged("Value");
+        }
 
 
         public UpgradeableProperty() : base()
