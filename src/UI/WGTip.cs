@@ -36,7 +36,7 @@ namespace Fenratro.UI
             if (Values == null)
             {
                 Values = new List<WGTitleValue>();
-                Values.AddRange(GetComponentsInChildren<WGTitleValue>());
+                Values.AddRange(GetComponentsInChildren<WGTitleValue>(true));
             }
             for (int i = 0; i < Values.Count; i++)
             {
