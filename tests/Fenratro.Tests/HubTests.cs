@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using Fenratro.Controller;
 using Fenratro.Data;
+using Fenratro.Data.Converter;
+using Fenratro.Features;
+using Fenratro.Flow;
 using Fenratro.FSM.Main;
 using Fenratro.Manager;
 using Fenratro.UI;
@@ -65,12 +68,15 @@ namespace Fenratro.Tests
             UINurturance hub = EnterHub("Nurturance_01_01");
             CharacterInfoData player = Game.GameData.Character[GameConfig.Player];
             Assert.Equal((10, 0), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Str), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Str)));
+            int valueRaised = 0;
+            player.UpgradeableProperty[CharacterUpgradableProperty.Str].PropertyChanged += (sender, e) => { if (e.PropertyName == "Value") valueRaised++; };
 
             RunOrder(hub);
 
-            // 300 exp, 330 with the trait's 1.1: three levels of 100 and 30 over
+            // 300 exp, 330 with the trait's 1.1: three levels of 100 and 30 over, each level raising Value
             Assert.Equal(90, Game.GameData.Emotion);
             Assert.Equal((13, 30), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Str), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Str)));
+            Assert.Equal(3, valueRaised);
             Assert.Equal("13 /  10000", hub.transform.Find("Values/Str/Display").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal((int)TimeType.Night, Game.GameData.Round.CurrentTime);
         }
@@ -175,6 +181,53 @@ namespace Fenratro.Tests
             Assert.Equal(90, Game.GameData.Emotion);
             Assert.Equal((11, 50), (player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Spi), player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Spi)));
             Assert.Equal((int)TimeType.Night, Game.GameData.Round.CurrentTime);
+        }
+
+        [Fact]
+        public void AFriendOrdersFirstTipShowsItsRowsEachAsHighAsItsOwnTitle()
+        {
+            UINurturance hub = EnterHub("Nurturance_05_in0102");
+            Click(hub, 1);
+
+            // The tip was hidden when the hub opened; its first showing still finds its rows.
+            hub.OnOrderSelect(1);
+            Transform row = hub.transform.Find("Tip/Row1");
+            UnityEngine.UI.Text title = row.Find("Title").GetComponent<UnityEngine.UI.Text>();
+            Assert.True(row.gameObject.activeSelf);
+            Assert.Equal("Spend the afternoon together", title.text);
+            Assert.Equal((int)title.preferredHeight, (int)((RectTransform)row).sizeDelta.y);
+        }
+
+        [Fact]
+        public void ANurturanceEnteredWithoutACinematicFreesThePlayerWhenItEnds()
+        {
+            EnterHub("Nurturance_01_01");
+            InNurturance.cinematic = null;
+            Rigidbody body = Game.EntityManager.GetPlayerEntity().GetBaseComponent<ObjectComponent>().Model.GetComponent<Rigidbody>();
+
+            // No cinematic to play or resume: the state ends at once with NURTURANCE_END.
+            Assert.True(Game.FSM.SendEvent("NURTURANCE"));
+            GameBoot.RunUntil("UINurturanceOpen");
+
+            Assert.Equal(RigidbodyConstraints.FreezeRotation, body.constraints);
+        }
+
+        [Fact]
+        public void ReplacingAPlayerSkillClosesTheOldSkillsOrderAndOpensTheNewOnes()
+        {
+            GameBoot.BootToMainMenu();
+            GameBoot.NewGame();
+            NurturanceOrderManager orders = Game.GameData.NurturanceOrder;
+            string Order(string skill) => $"Nurturance_03_{skill.Substring(2, 2)}_{skill}";
+            Game.Data.Get<Reward>("rw_tr01").GetValue();                        // learning sk_tr01 opens its order
+            Assert.True(orders.NurturanceOrders.ContainsKey(Order("sk_tr01")));
+
+            var replace = new Reward { IsShowMessage = false, Rewards = (BaseFlowGraph)new BaseFlowGraphConverter().StringToField("{ \"ReplacePlayerSkill\" : \"sk_tr01\", \"btl_strike\"} ") };
+            replace.GetValue();
+
+            Assert.True(Game.GameData.Character[GameConfig.Player].Skill.ContainsKey("btl_strike"));
+            Assert.False(orders.NurturanceOrders.ContainsKey(Order("sk_tr01")));
+            Assert.True(orders.NurturanceOrders.ContainsKey(Order("btl_strike")));
         }
 
         [Fact]

@@ -103,6 +103,24 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void FourAttributesWindowMovesATakenPointToAnotherAttributeButAddsNoneFromAnEmptyPool()
+        {
+            GameBoot.Start();
+            var player = Game.GameData.Character[GameConfig.Player];
+            int Level(CharacterUpgradableProperty p) => player.GetUpgradeablePropertyLevel(p);
+            int str = Level(CharacterUpgradableProperty.Str), vit = Level(CharacterUpgradableProperty.Vit), dex = Level(CharacterUpgradableProperty.Dex);
+            var window = Game.UI.Open<UIFourAttributesWindow>();
+            window.OpenWindow(GameConfig.Player);
+
+            // The pool starts empty: taking a point from Str fills it, so Vit can take it; Dex then finds it empty.
+            window.OnStrLessBtnPressed();
+            window.OnVitAddBtnPressed();
+            window.OnDexAddBtnPressed();
+            window.OnConfirmBtnPressed();
+            Assert.Equal((str - 1, vit + 1, dex), (Level(CharacterUpgradableProperty.Str), Level(CharacterUpgradableProperty.Vit), Level(CharacterUpgradableProperty.Dex)));
+        }
+
+        [Fact]
         public void RegistrationTraitsKeepToTheTraitBudget()
         {
             BootToTitle();
