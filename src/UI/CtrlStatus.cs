@@ -12,7 +12,6 @@ namespace Fenratro.UI
 
         private List<TalentInfo> learned = new List<TalentInfo>();
 
-        private const int PageLimit = 4;
         private const int PageCount = 3;
 
         public CtrlStatus(UIStatus view)
